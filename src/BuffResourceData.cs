@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BuffResourceData
+{
+	public string BuffName;
+	public int BuffId;
+	public Texture2D NotificationIcon;
+	public Color color;
+	public Color colorGradient;
+}

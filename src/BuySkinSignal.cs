@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries the skin mod to buy.
+/// </summary>
+public class BuySkinSignal : Signal<ModVo> { }

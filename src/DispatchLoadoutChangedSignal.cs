@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+/// <summary>
+/// Says which item type's loadout changed.
+/// </summary>
+public class DispatchLoadoutChangedSignal : Signal<ItemTileData.ItemType> { }

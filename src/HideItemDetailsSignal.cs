@@ -1,0 +1,9 @@
+using Twitch.Pooling;
+using strange.extensions.signal.impl;
+
+/// <summary>
+/// Has no payload; dispatching it hides item details.
+/// </summary>
+public class HideItemDetailsSignal : Signal
+{
+}

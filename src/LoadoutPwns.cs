@@ -1,0 +1,18 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+using Twitch;
+using ApexServices;
+using strange.extensions.context.api;
+using strange.extensions.injector.api;
+
+/// <summary>
+/// Sets the shared prefab path from the static constructor, which runs before first use of this
+/// type.
+/// </summary>
+public class LoadoutPwns : BaseLoadoutView
+{
+    static LoadoutPwns()
+    {
+        PREFAB_PATH = "Prefabs/UI/Loadout/LoadoutPwns";
+    }
+}

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries the camera the main menu should use.
+/// </summary>
+public class MainMenuCameraSignal : Signal<MainMenuCamera> { }

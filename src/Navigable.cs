@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base view type that navigation screens derive from.
+/// </summary>
+public class Navigable : BaseView
+{
+}

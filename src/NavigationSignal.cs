@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+/// <summary>
+/// Carries the navigation target and a bool flag.
+/// </summary>
+public class NavigationSignal : Signal<NavigableType, bool> { }

@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+using Twitch.Pooling;
+using UnityEngine;
+
+/// <summary>
+/// The payload is the popup data and a bool flag.
+/// </summary>
+public class PopupSignal : Signal<IPopupData, bool>
+{
+}

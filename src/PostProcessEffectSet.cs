@@ -1,0 +1,386 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DestroyedState
+{
+	public int Percentage;
+}
+/// <summary>
+/// Each threshold is the lowest quality level that keeps its effect on. A threshold of 0 never
+/// turns the effect off. Bloom defaults to 0.
+/// </summary>
+[Serializable]
+public class LocalPlayerCameraPostProcess
+{
+	public int BloomThreshold;
+
+	public int SunShaftsThreshold = 4;
+
+	public int DepthOfFieldThreshold = 4;
+
+	public int ColorCorrectionThreshold = 2;
+
+	public int GlobalFogThreshold = 1;
+
+	private string requestedEffectSet = "Default";
+
+	private string lastKnownEffectSet = string.Empty;
+
+	/// <summary>
+	/// -1 never equals a real quality level, so the first Update always applies the effects.
+	/// </summary>
+	private int lastKnownQualityLevel = -1;
+
+	private Camera mainCamera;
+
+	private Camera gunCamera;
+
+	private PostProcessEffectSet baseEffectSet;
+
+	/// <summary>
+	/// Takes a snapshot of the cameras' starting effects to use as the base for every later apply.
+	/// </summary>
+	public LocalPlayerCameraPostProcess(LocalPlayer localPlayer)
+	{
+		mainCamera = localPlayer.MainCamera;
+		gunCamera = localPlayer.GunCamera;
+		baseEffectSet = GetMainAndGunCameraEffectSet(mainCamera, gunCamera);
+		lastKnownQualityLevel = -1;
+	}
+
+	/// <summary>
+	/// Bloom and colour correction are read from the gun camera; sun shafts, depth of field and
+	/// global fog from the main camera. GlobalFogOpaque is not read.
+	/// </summary>
+	public static PostProcessEffectSet GetMainAndGunCameraEffectSet(Camera mainCam, Camera gunCam)
+	{
+		PostProcessEffectSet postProcessEffectSet = new PostProcessEffectSet();
+		BloomAndLensFlares component = gunCam.GetComponent<BloomAndLensFlares>();
+		if (component != null)
+		{
+			postProcessEffectSet.BloomAndLensFlares = new BloomAndLensFlares();
+			component.CopyValuesTo(postProcessEffectSet.BloomAndLensFlares);
+			postProcessEffectSet.BloomAndLensFlaresEnabled = component.enabled;
+		}
+		ColorCorrectionCurves component2 = gunCam.GetComponent<ColorCorrectionCurves>();
+		if (component2 != null)
+		{
+			postProcessEffectSet.ColorCorrectionCurves = new ColorCorrectionCurves();
+			component2.CopyValuesTo(postProcessEffectSet.ColorCorrectionCurves);
+			postProcessEffectSet.ColorCorrectionCurvesEnabled = component2.enabled;
+		}
+		SunShafts component3 = mainCam.GetComponent<SunShafts>();
+		if (component3 != null)
+		{
+			postProcessEffectSet.SunShafts = new SunShafts();
+			component3.CopyValuesTo(postProcessEffectSet.SunShafts);
+			postProcessEffectSet.SunShaftsEnabled = component3.enabled;
+		}
+		DepthOfFieldScatter component4 = mainCam.GetComponent<DepthOfFieldScatter>();
+		if (component4 != null)
+		{
+			postProcessEffectSet.DepthOfFieldScatter = new DepthOfFieldScatter();
+			component4.CopyValuesTo(postProcessEffectSet.DepthOfFieldScatter);
+			postProcessEffectSet.DepthOfFieldScatterEnabled = component4.enabled;
+		}
+		GlobalFog component5 = mainCam.GetComponent<GlobalFog>();
+		if (component5 != null)
+		{
+			postProcessEffectSet.GlobalFog = new GlobalFog();
+			component5.CopyValuesTo(postProcessEffectSet.GlobalFog);
+			postProcessEffectSet.GlobalFogEnabled = component5.enabled;
+		}
+		return postProcessEffectSet;
+	}
+
+	/// <summary>
+	/// Only records the request; Update applies it later.
+	/// </summary>
+	public void SetActiveEffects(string effectSetName = "Default")
+	{
+		requestedEffectSet = effectSetName;
+	}
+
+	private void ForceReset()
+	{
+		lastKnownQualityLevel = -1;
+	}
+
+	/// <summary>
+	/// Does nothing unless the effect set or the quality level changed since the last apply.
+	/// </summary>
+	public void Update()
+	{
+		if (mainCamera == null || gunCamera == null)
+		{
+			return;
+		}
+		if (lastKnownEffectSet == requestedEffectSet && lastKnownQualityLevel == QualitySettings.GetQualityLevel())
+		{
+			return;
+		}
+		lastKnownQualityLevel = QualitySettings.GetQualityLevel();
+		lastKnownEffectSet = requestedEffectSet;
+		// The base set goes first with disableMissingEffects true, clearing whatever an earlier
+		// set turned on. The map and custom sets are then layered on top.
+		baseEffectSet.ApplyToCameras(mainCamera, gunCamera, true);
+		// Names are compared ignoring case. "basic" uses only the base set; "default" adds the map
+		// default; any other name also adds that custom set.
+		if (string.Compare(requestedEffectSet, "basic", true) != 0)
+		{
+			GameSession.Instance.MapSettings.DefaultPostProcessEffectSet.ApplyToCameras(mainCamera, gunCamera, false);
+			if (string.Compare(requestedEffectSet, "default", true) != 0)
+			{
+				PostProcessEffectSet value;
+				if (GameSession.Instance.MapSettings.CustomPostProcessEffectSets.TryGetValue(requestedEffectSet, out value))
+				{
+					value.ApplyToCameras(mainCamera, gunCamera, false);
+				}
+				else
+				{
+					Debug.LogError("Undefined post process effect set: " + requestedEffectSet + ".  Using Default");
+					// Records "Default" so the next frame sees a change and applies the map
+					// default again. The unknown name stays requested, so this error repeats each
+					// time the quality level changes.
+					lastKnownEffectSet = "Default";
+				}
+			}
+		}
+		// Quality limits run last, so they override any set that turned an effect on. They only
+		// turn effects off, never on.
+		BloomAndLensFlares component = gunCamera.GetComponent<BloomAndLensFlares>();
+		if (component != null && lastKnownQualityLevel < BloomThreshold)
+		{
+			component.enabled = false;
+		}
+		SunShafts component2 = mainCamera.GetComponent<SunShafts>();
+		if (component2 != null && lastKnownQualityLevel < SunShaftsThreshold)
+		{
+			component2.enabled = false;
+		}
+		DepthOfFieldScatter component3 = mainCamera.GetComponent<DepthOfFieldScatter>();
+		if (component3 != null && lastKnownQualityLevel < DepthOfFieldThreshold)
+		{
+			component3.enabled = false;
+		}
+		ColorCorrectionCurves component4 = gunCamera.GetComponent<ColorCorrectionCurves>();
+		if (component4 != null && lastKnownQualityLevel < ColorCorrectionThreshold)
+		{
+			component4.enabled = false;
+		}
+		GlobalFog component5 = mainCamera.GetComponent<GlobalFog>();
+		if (component5 != null && lastKnownQualityLevel < GlobalFogThreshold)
+		{
+			component5.enabled = false;
+		}
+	}
+}
+/// <summary>
+/// Holds copies of effect settings; a null field means this set does not touch that effect.
+/// </summary>
+public class PostProcessEffectSet
+{
+	public BloomAndLensFlares BloomAndLensFlares;
+
+	public ColorCorrectionCurves ColorCorrectionCurves;
+
+	public DepthOfFieldScatter DepthOfFieldScatter;
+
+	public GlobalFogOpaque GlobalFogOpaque;
+
+	public GlobalFog GlobalFog;
+
+	public SunShafts SunShafts;
+
+	public bool BloomAndLensFlaresEnabled;
+
+	public bool ColorCorrectionCurvesEnabled;
+
+	public bool DepthOfFieldScatterEnabled;
+
+	public bool GlobalFogOpaqueEnabled;
+
+	public bool GlobalFogEnabled;
+
+	public bool SunShaftsEnabled;
+
+	private void ApplyOverrides(PostProcessEffectSet overrides)
+	{
+		if (overrides.BloomAndLensFlares != null)
+		{
+			BloomAndLensFlares = null;
+			if ((bool)BloomAndLensFlares)
+			{
+				BloomAndLensFlares = new BloomAndLensFlares();
+			}
+			overrides.BloomAndLensFlares.CopyValuesTo(BloomAndLensFlares);
+			BloomAndLensFlaresEnabled = overrides.BloomAndLensFlaresEnabled;
+		}
+		if (overrides.ColorCorrectionCurves != null)
+		{
+			ColorCorrectionCurves = null;
+			if ((bool)ColorCorrectionCurves)
+			{
+				ColorCorrectionCurves = new ColorCorrectionCurves();
+			}
+			overrides.ColorCorrectionCurves.CopyValuesTo(ColorCorrectionCurves);
+			ColorCorrectionCurvesEnabled = overrides.ColorCorrectionCurvesEnabled;
+		}
+		if (overrides.DepthOfFieldScatter != null)
+		{
+			DepthOfFieldScatter = null;
+			if ((bool)DepthOfFieldScatter)
+			{
+				DepthOfFieldScatter = new DepthOfFieldScatter();
+			}
+			overrides.DepthOfFieldScatter.CopyValuesTo(DepthOfFieldScatter);
+			DepthOfFieldScatterEnabled = overrides.DepthOfFieldScatterEnabled;
+		}
+		if (overrides.GlobalFog != null)
+		{
+			GlobalFog = null;
+			if ((bool)GlobalFog)
+			{
+				GlobalFog = new GlobalFog();
+			}
+			overrides.GlobalFog.CopyValuesTo(GlobalFog);
+			GlobalFogEnabled = overrides.GlobalFogEnabled;
+		}
+		if (overrides.SunShafts != null)
+		{
+			SunShafts = null;
+			if ((bool)SunShafts)
+			{
+				SunShafts = new SunShafts();
+			}
+			overrides.SunShafts.CopyValuesTo(SunShafts);
+			SunShaftsEnabled = overrides.SunShaftsEnabled;
+		}
+	}
+
+	/// <summary>
+	/// Handles only the main camera effects; the fog and depth of field effects live there.
+	/// </summary>
+	private void ApplyToMainCamera(Camera mainCamera, bool disableMissingEffects)
+	{
+		if (DepthOfFieldScatter != null)
+		{
+			DepthOfFieldScatter component = mainCamera.GetComponent<DepthOfFieldScatter>();
+			if (component == null)
+			{
+				component = mainCamera.gameObject.AddComponent<DepthOfFieldScatter>();
+			}
+			DepthOfFieldScatter.CopyValuesTo(component);
+			component.enabled = DepthOfFieldScatterEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			DepthOfFieldScatter component2 = mainCamera.GetComponent<DepthOfFieldScatter>();
+			if ((bool)component2)
+			{
+				component2.enabled = false;
+			}
+		}
+		if (GlobalFog != null)
+		{
+			GlobalFog component3 = mainCamera.GetComponent<GlobalFog>();
+			if (component3 == null)
+			{
+				component3 = mainCamera.gameObject.AddComponent<GlobalFog>();
+			}
+			GlobalFog.CopyValuesTo(component3);
+			component3.enabled = GlobalFogEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			GlobalFog component4 = mainCamera.GetComponent<GlobalFog>();
+			if ((bool)component4)
+			{
+				component4.enabled = false;
+			}
+		}
+		if (GlobalFogOpaque != null)
+		{
+			GlobalFogOpaque component5 = mainCamera.GetComponent<GlobalFogOpaque>();
+			if (component5 == null)
+			{
+				component5 = mainCamera.gameObject.AddComponent<GlobalFogOpaque>();
+			}
+			GlobalFogOpaque.CopyValuesTo(component5);
+			component5.enabled = GlobalFogOpaqueEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			GlobalFogOpaque component6 = mainCamera.GetComponent<GlobalFogOpaque>();
+			if ((bool)component6)
+			{
+				component6.enabled = false;
+			}
+		}
+		if (SunShafts != null)
+		{
+			SunShafts component7 = mainCamera.GetComponent<SunShafts>();
+			if (component7 == null)
+			{
+				component7 = mainCamera.gameObject.AddComponent<SunShafts>();
+			}
+			SunShafts.CopyValuesTo(component7);
+			component7.enabled = SunShaftsEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			SunShafts component8 = mainCamera.GetComponent<SunShafts>();
+			if ((bool)component8)
+			{
+				component8.enabled = false;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Bloom and colour correction go on the gun camera, the rest on the main camera. Missing
+	/// components are added. With disableMissingEffects true, effects this set leaves null are
+	/// turned off instead of left as they were.
+	/// </summary>
+	public void ApplyToCameras(Camera mainCamera, Camera gunCamera, bool disableMissingEffects)
+	{
+		if (BloomAndLensFlares != null)
+		{
+			BloomAndLensFlares component = gunCamera.GetComponent<BloomAndLensFlares>();
+			if (component == null)
+			{
+				component = gunCamera.gameObject.AddComponent<BloomAndLensFlares>();
+			}
+			BloomAndLensFlares.CopyValuesTo(component);
+			component.enabled = BloomAndLensFlaresEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			BloomAndLensFlares component2 = gunCamera.GetComponent<BloomAndLensFlares>();
+			if ((bool)component2)
+			{
+				component2.enabled = false;
+			}
+		}
+		if (ColorCorrectionCurves != null)
+		{
+			ColorCorrectionCurves component3 = gunCamera.GetComponent<ColorCorrectionCurves>();
+			if (component3 == null)
+			{
+				component3 = gunCamera.gameObject.AddComponent<ColorCorrectionCurves>();
+			}
+			ColorCorrectionCurves.CopyValuesTo(component3);
+			component3.enabled = ColorCorrectionCurvesEnabled;
+		}
+		else if (disableMissingEffects)
+		{
+			ColorCorrectionCurves component4 = gunCamera.GetComponent<ColorCorrectionCurves>();
+			if ((bool)component4)
+			{
+				component4.enabled = false;
+			}
+		}
+		ApplyToMainCamera(mainCamera, disableMissingEffects);
+	}
+}

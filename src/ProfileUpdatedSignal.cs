@@ -1,0 +1,9 @@
+using Twitch.Pooling;
+using strange.extensions.command.api;
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries one bool flag about the profile update.
+/// </summary>
+public class ProfileUpdatedSignal : Signal<bool>
+{
+}

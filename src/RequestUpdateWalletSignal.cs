@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Payload-free request for a wallet refresh.
+/// </summary>
+public class RequestUpdateWalletSignal: Signal { }

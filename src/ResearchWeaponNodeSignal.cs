@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries the weapon id, the node id and a bool flag.
+/// </summary>
+public class ResearchWeaponNodeSignal : Signal<string, short, bool> { }

@@ -1,0 +1,7 @@
+public class SettingsPanelSubTitleRowData : SettingsPanelRowData
+{
+	public SettingsPanelSubTitleRowData(string label)
+		: base(label, SettingsPanelRowType.SubTitle)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+public class SettingsPanelTitleRowData : SettingsPanelRowData
+{
+	public string SubLabel;
+
+	public SettingsPanelTitleRowData(string label, string subLabel = "")
+		: base(label, SettingsPanelRowType.Title)
+	{
+		SubLabel = subLabel;
+	}
+}

@@ -1,0 +1,7 @@
+using strange.extensions.signal.impl;
+using Twitch;
+/**
+ * Bool when showing loadout if we should show body parts
+ * or the Weapon Slots
+ */
+public class ShowLoadoutBodyPartsSignal : Signal<bool, BodyPartSlots?> { }

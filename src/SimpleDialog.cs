@@ -1,0 +1,146 @@
+using UnityEngine;
+using Twitch;
+
+public partial class SimpleDialog : BasePopup
+{
+    public SimpleDialog()
+    {
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        startingTextOffsetY = bodyText.transform.localPosition.y;
+        startingOkButtonX = okButton.transform.localPosition.x;
+        startingImageY = image.transform.localPosition.y;
+        // These layout values are read from the prefab once and reused by every UpdateData.
+        buttonSpacingY = 0.5f * bodyBackground.transform.localScale.y + okButton.transform.localPosition.y;
+        // This is the margin the prefab has beyond its body text, added back to each new text
+        // height.
+        additionalHeight = bodyBackground.transform.localScale.y - NGUITools.GetTextHeight(bodyText.gameObject);
+        UIEventListener.Get(okButton).onClick += OnOkClicked;
+        UIEventListener.Get(cancelButton).onClick += OnCancelClicked;
+        UIEventListener.Get(closeButton).onClick += OnCloseClicked;
+        UIEventListener.Get(scrim).onClick += OnScrimClicked;
+
+    }
+
+    public override void Accept()
+    {
+        base.Accept();
+        Hide(SimpleDialogDismissedType.Ok);
+    }
+
+    public override void Decline()
+    {
+        base.Decline();
+        // Decline prefers close, then cancel; with neither shown it does nothing more.
+        if (data.ShowCloseButton)
+        {
+            OnCloseClicked();
+        }
+        else if (cancelButton.enabled)
+        {
+            OnCancelClicked();
+        }
+    }
+
+    protected void OnOkClicked(GameObject go = null)
+    {
+        Hide(SimpleDialogDismissedType.Ok);
+    }
+
+    protected void OnCancelClicked(GameObject go = null)
+    {
+        Hide(SimpleDialogDismissedType.Cancel);
+    }
+
+    protected void OnCloseClicked(GameObject go = null)
+    {
+        Hide(SimpleDialogDismissedType.Close);
+    }
+
+    protected void OnScrimClicked(GameObject go)
+    {
+        // The scrim only dismisses when the data allows it, reporting it as a close.
+        if (data.ScrimDismisses)
+        {
+            Hide(SimpleDialogDismissedType.Close);
+        }
+    }
+
+    protected virtual void Hide(SimpleDialogDismissedType type = SimpleDialogDismissedType.Cancel)
+    {
+        // The popup is dispatched hidden before the callback, so the callback can open another
+        // dialog.
+        PopupSignal.Dispatch(new SimpleDialogData(), false);
+        if (data.Callback != null)
+        {
+            data.Callback(type);
+        }
+    }
+
+    public override void UpdateData(IPopupData newData)
+    {
+        data = (SimpleDialogData)newData;
+        Vector2 vector = new Vector2(data.Width, 100f);
+        titleText.text = data.TitleText;
+        bodyText.text = data.BodyText;
+        bodyText.WrapText(vector.x - 20f);
+        float num = additionalHeight;
+        // Height is the wrapped text height plus the prefab margin; the 100 set above is always
+        // replaced.
+        vector.y = (float)bodyText.height + num;
+        NGUITools.SetEnabled(closeButton, data.ShowCloseButton);
+        bool flag = !string.IsNullOrEmpty(data.CancelButtonText);
+        NGUITools.SetEnabled(cancelButton, flag);
+        if (flag)
+        {
+            cancelButton.SetText(data.CancelButtonText, true);
+        }
+
+        bool flag2 = !string.IsNullOrEmpty(data.OkButtonText);
+        NGUITools.SetEnabled(okButton, flag2);
+        if (flag2)
+        {
+            okButton.SetText(data.OkButtonText, true);
+        }
+
+        float num2 = startingTextOffsetY;
+        // With no buttons the panel shrinks by two button spacings and the text moves down by one.
+        if (!flag && !flag2)
+        {
+            vector.y -= 2f * buttonSpacingY;
+            num2 -= buttonSpacingY;
+        }
+
+        MathUtilities.SetLocalScale(bodyBackground.transform, vector.x, vector.y, float.NaN);
+        MathUtilities.SetLocalPosition(bodyText.transform, 0f, num2, float.NaN);
+        if (titleText != null)
+        {
+            MathUtilities.SetLocalPosition(titleText.transform, -0.5f * vector.x + 10f, 0.5f * vector.y - 3f, float.NaN);
+        }
+        if (closeButton != null)
+        {
+            MathUtilities.SetLocalPosition(closeButton.transform, 0.5f * vector.x, 0.5f * vector.y, float.NaN);
+        }
+
+        // OK is centred when there is no cancel button, else kept at its prefab X.
+        MathUtilities.SetLocalPosition(okButton.transform, (!flag) ? 0f : startingOkButtonX, -0.5f * vector.y + buttonSpacingY, float.NaN);
+        if (cancelButton != null)
+        {
+            MathUtilities.SetLocalPosition(cancelButton.transform, float.NaN, -0.5f * vector.y + buttonSpacingY, float.NaN);
+        }
+    }
+
+    protected void OnImageDownloaded(WebTexture tex)
+    {
+        // Unity's overloaded comparison makes this false once the dialog is destroyed before the
+        // download ends.
+        if (this != null && image != null)
+        {
+            image.enabled = true;
+            image.mainTexture = tex.Image;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+/// <summary>
+/// Payload-free signal that starts the flow.
+/// </summary>
+public class StartSignal : Signal { }

@@ -1,0 +1,16 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+using Twitch.Client.Shared.Model;
+using Twitch.Client.Model;
+using Twitch.Pooling;
+using strange.extensions.command.api;
+
+namespace Twitch.Client.Signals
+{
+    /// <summary>
+    /// A bool sets whether a chat scrim is needed.
+    /// </summary>
+    public class ChatLogScrimRequiredSignal : Signal<bool>
+    {
+    }
+}

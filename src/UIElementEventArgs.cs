@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Cancel starts false; a handler sets it to true to cancel the UI event.
+/// </summary>
+public class UIElementEventArgs
+{
+    public bool Cancel = false;
+    public Vector3 MousePosition;
+}

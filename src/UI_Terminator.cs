@@ -1,0 +1,6 @@
+using Twitch;
+using UnityEngine;
+
+public class UI_Terminator : Navigable
+{
+}

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries the mod to unequip.
+/// </summary>
+public class UnequipModSignal: Signal<ModVo> { }

@@ -1,0 +1,107 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using System.Net;
+using System.Text;
+
+public static class WWWUtilities
+{
+    public static string GetWWWDetails(WWW www)
+    {
+        // A null error is printed as the text "null", so the Error line is always present.
+        string details = "URL: " + www.url + Environment.NewLine 
+            + "Error: " + (www.error ?? "null") + Environment.NewLine;
+
+        if(www.responseHeaders == null || www.responseHeaders.Count == 0)
+        {
+            details += "No Response Headers" + Environment.NewLine;
+        }
+        else
+        {
+            foreach(var header in www.responseHeaders)
+            {
+                details += "Header[" + header.Key + "]: " + header.Value  + Environment.NewLine;
+            }
+        }
+
+        // The trace shows the caller of this method, not where the request was made.
+        details += "Stack Trace:" + Environment.NewLine + StackTraceUtility.ExtractStackTrace();
+        return details;
+    }
+
+    public static bool TryGetStatusCode(WWW www, out HttpStatusCode code)
+    {
+        string statusResult = string.Empty;
+        // STATUS holds the status line, e.g. "HTTP/1.1 404 Not Found". The second space-separated
+        // token gives 404.
+        if (www.responseHeaders.TryGetValue("STATUS", out statusResult))
+        {
+            string statusCode = statusResult.Split(' ')[1];
+            // Only the header's presence is checked; int.Parse throws if the token is not a
+            // number.
+            code = (HttpStatusCode)int.Parse(statusCode);
+            return true;
+        }
+        code = HttpStatusCode.Unused;
+        return false;
+    }
+
+    public static HttpStatusCode GetStatusCode(WWW www)
+    {
+        // Defaults to 100 when STATUS is missing, so a missing header reads the same as a real
+        // 100.
+        HttpStatusCode statusCode = (HttpStatusCode)100;
+        string statusResult = string.Empty;
+        if (www.responseHeaders.TryGetValue("STATUS", out statusResult))
+        {
+            statusResult = statusResult.Split(' ')[1];
+            statusCode = (HttpStatusCode)int.Parse(statusResult);
+        }        
+        return statusCode;
+    }
+
+    public static string GetResponseText(WWW www)
+    {
+        string responseText = string.Empty;
+
+        // The error is only logged; any bytes received are still decoded below.
+        if(!string.IsNullOrEmpty(www.error) || www.bytes == null)
+        {
+            Debug.LogError("www.bytes are null. " + GetWWWDetails(www));
+        }
+
+        // An empty string is returned while unfinished, or when there are no bytes.
+        if(www.isDone && www.bytes != null && www.bytes.Length > 0)
+        {
+            responseText = UTF8Encoding.UTF8.GetString(www.bytes);
+        }
+
+        return responseText;
+    }
+
+    public static string Encode(string str)
+    {
+        // Letters, digits and -_.!~*'() pass through unchanged. Everything else is escaped.
+        string reserved = string.Format("0-9a-zA-Z{0}", System.Text.RegularExpressions.Regex.Escape("-_.!~*'()"));
+        return System.Text.RegularExpressions.Regex.Replace(str, string.Format("[^{0}]", reserved), EncodeEvaluator);
+    }
+
+    private static string EncodeEvaluator(System.Text.RegularExpressions.Match match)
+    {
+        // Space becomes '+'. Other characters are escaped by UTF-16 code unit, not UTF-8 bytes:
+        // 'é' gives "%E9" and '€' gives "%20AC".
+        return match.Value == " " ? "+" : string.Format("%{0:X2}", Convert.ToInt32(match.Value[0]));
+    }
+
+    private static string DecodeEvaluator(System.Text.RegularExpressions.Match match)
+    {
+        return Convert.ToChar(Int32.Parse(match.Value.Substring(1), System.Globalization.NumberStyles.HexNumber)).ToString();
+    }
+
+    public static string Decode(string str)
+    {
+        // '+' becomes a space first, so a literal plus has to arrive as "%2B". Only two-digit
+        // escapes are decoded.
+        return System.Text.RegularExpressions.Regex.Replace(str.Replace('+', ' '), "%[0-9a-zA-Z][0-9a-zA-Z]", DecodeEvaluator);
+    }
+}

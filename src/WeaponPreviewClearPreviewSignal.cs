@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Payload-free request to clear the preview.
+/// </summary>
+public class WeaponPreviewClearPreviewSignal : Signal { }

@@ -1,0 +1,12 @@
+using Twitch;
+using Twitch.DataContracts.Marketplace;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+/// <summary>
+/// Carries no members of its own; all behaviour comes from Navigable.
+/// </summary>
+public class WeaponTree: Navigable
+{
+
+}

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Carries one node's data.
+/// </summary>
+public class WeaponTreeMidLevelDataUpdatedSignal : Signal<WeaponTreeWeaponNodeVO> { }
