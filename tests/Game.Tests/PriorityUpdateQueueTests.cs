@@ -31,6 +31,6 @@ public class PriorityUpdateQueueTests
 		Assert.Same(first, Assert.Single(queue.GetDoneItemsThisUpdate()));
 		queue.Update();
 		Assert.Equal(new[] { "first", "high" }, log);
-		Assert.Equal(2, queue.GetNumTotalItems());
+		Assert.Equal("low", Assert.Single(queue.GetWaitingItems()).Name);
 	}
 }
