@@ -316,7 +316,7 @@ public class AiGameSession : GameSession
         };
         HomeServerManager.Instance.CallOpRequest(Twitch.DataContracts.HomeServer.OpCode.GiveSinglePlayerReward, requestBody, delegate (ReturnCode returnCode, ExitGames.Client.Photon.OperationResponse operationResponse)
         {
-            if (returnCode != ReturnCode.Success) { Debug.LogError("Failed to give player bot reward, Error Code: " + returnCode.ToString()); }
+            if (returnCode != ReturnCode.OK) { Debug.LogError("Failed to give player bot reward, Error Code: " + returnCode.ToString()); }
         });
     }
 

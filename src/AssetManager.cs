@@ -363,11 +363,11 @@ public class AssetManager
         cache.AddToDoNotPurgeList(ProfileManager.Profile.Weapons.Loadout.SecondaryWeaponID);
         cache.AddToDoNotPurgeList(ProfileManager.Profile.Weapons.Loadout.MeleeWeaponID);
 
-        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.HEAD).Id);
-        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.HANDS).Id);
-        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.CHEST).Id);
-        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.LEGS).Id);
-        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.ARMS).Id);
+        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.Head).Id);
+        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.Hands).Id);
+        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.Chest).Id);
+        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.Legs).Id);
+        cache.AddToDoNotPurgeList(ProfileManager.Profile.Avatar.GetAvatarPartInSlot(BodyPartSlots.Arms).Id);
     }
     #endregion
 

@@ -370,7 +370,7 @@ public partial class UI_SettingsPanel : Navigable
 		ProfileManager.UseRedeemCode(code, delegate(ReturnCode returnCode, UseRedeemCodeResponse response)
 		{
 			SimpleDialogData simpleDialogData = new SimpleDialogData();
-			if (returnCode == ReturnCode.Success)
+			if (returnCode == ReturnCode.OK)
 			{
 				simpleDialogData.TitleText = LocDataManager.GetString(Twitch.LocStrings.REDEEM_CODE_SUCCESS_DIALOG_TITLE);
 				simpleDialogData.BodyText = LocDataManager.GetString(Twitch.LocStrings.REDEEM_CODE_SUCCESS_DIALOG_BODY);
@@ -1029,7 +1029,7 @@ public partial class UI_SettingsPanel : Navigable
 		simpleDialogData.TitleText = LocDataManager.GetString(Twitch.LocStrings.OPTION_CONFIRM_KEYBIND_RESET_TITLE);
 		simpleDialogData.BodyText = LocDataManager.GetString(Twitch.LocStrings.OPTION_CONFIRM_RESET_BODY);
 		simpleDialogData.OkButtonText = LocDataManager.GetString(Twitch.LocStrings.OPTION_CANCEL_OK);
-		simpleDialogData.CancelButtonText = LocDataManager.GetString(Twitch.LocStrings.CANCEL);
+		simpleDialogData.CancelButtonText = LocDataManager.GetString(Twitch.LocStrings.Cancel);
 		simpleDialogData.Callback = delegate(SimpleDialogDismissedType type)
 		{
 			if (type == SimpleDialogDismissedType.OK)

@@ -58,10 +58,10 @@ public class AwardNotificationDisplayTotals : UIGenericFadePanel
 
 	protected override IEnumerator TweenInPanel()
 	{
-		tweenGroup.Add( TweenTG.Tween( localTransform, RectTransformVector2.SizeDelta, Axis2.Y, 0f, PREFFERED_HEIGHT, TWEEN_TIME, Easing.Mode.QuintOut ) );
-		tweenGroup.Add( TweenTG.Tween( layoutElement, LayoutElementVector2.PreferredSize, Axis2.Y, 0f, PREFFERED_HEIGHT, TWEEN_TIME, Easing.Mode.QuintOut ) );
+		tweenGroup.Add( TweenTG.Tween( localTransform, RectTransformVector2.SizeDelta, Axis2.Y, 0f, PREFFERED_HEIGHT, TWEEN_TIME, IxroNix.Easing.Mode.QuintOut ) );
+		tweenGroup.Add( TweenTG.Tween( layoutElement, LayoutElementVector2.PreferredSize, Axis2.Y, 0f, PREFFERED_HEIGHT, TWEEN_TIME, IxroNix.Easing.Mode.QuintOut ) );
 
-		tweenGroup.Add( TweenTG.Tween( canvasGroup, 0f, 1f, TWEEN_TIME, Easing.Mode.QuadIn ) );
+		tweenGroup.Add( TweenTG.Tween( canvasGroup, 0f, 1f, TWEEN_TIME, IxroNix.Easing.Mode.QuadIn ) );
 
 		yield return new WaitForTweenGroup( tweenGroup );
 	}

@@ -50,8 +50,8 @@ public partial class BotPlayerMeshLazyLoader : MonoBehaviour
             assetReferences.Add(assetReference);
 
         // Building starts only when every slot is filled, whatever order the loads finish in.
-        if(BodyPartPrefabs[(int)BodyPartSlots.HEAD] != null && BodyPartPrefabs[(int)BodyPartSlots.ARM] != null && BodyPartPrefabs[(int)BodyPartSlots.HAND] != null &&
-           BodyPartPrefabs[(int)BodyPartSlots.CHEST] != null && BodyPartPrefabs[(int)BodyPartSlots.LEG] != null)
+        if(BodyPartPrefabs[(int)BodyPartSlots.Head] != null && BodyPartPrefabs[(int)BodyPartSlots.Arm] != null && BodyPartPrefabs[(int)BodyPartSlots.Hand] != null &&
+           BodyPartPrefabs[(int)BodyPartSlots.Chest] != null && BodyPartPrefabs[(int)BodyPartSlots.Leg] != null)
         {
             BuildMeshStep = RemotePlayerMeshBuildStep.CreatingHead;
         }
@@ -187,15 +187,15 @@ public partial class BotPlayerMeshLazyLoader : MonoBehaviour
     {
         // Checks run in order, so a name containing more than one prefix gets the first match.
         if (bundleName.Contains("head-"))
-            return BodyPartSlots.HEAD;
+            return BodyPartSlots.Head;
         else if (bundleName.Contains("chest-"))
-            return BodyPartSlots.CHEST;
+            return BodyPartSlots.Chest;
         else if (bundleName.Contains("arm-"))
-            return BodyPartSlots.ARM;
+            return BodyPartSlots.Arm;
         else if (bundleName.Contains("hand-"))
-            return BodyPartSlots.HAND;
+            return BodyPartSlots.Hand;
         else
-            return BodyPartSlots.LEG;
+            return BodyPartSlots.Leg;
 
     }
 

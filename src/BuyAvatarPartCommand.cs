@@ -52,7 +52,7 @@ public class BuyAvatarPartCommand : Command
     private void OnBuyAvatarPart(Twitch.DataContracts.ReturnCode code)
     {
         // The achievement and the signals fire only on success; Release runs on every code.
-        if (code.Equals(ReturnCode.SUCCESS))
+        if (code.Equals(ReturnCode.OK))
         {
             SingletonBehaviour<SteamAchivementHandler>.Instance.SetAchivementByName(SteamAchivementHandler.SteamAchivementNames.ACHIV_BUY_AVATARPART);
             this.AvatarPartPurchasedSignal.Dispatch(this.Id);

@@ -61,7 +61,7 @@ public class BuyCrateCommand : Command
 
     private void OnBuyCrate(ReturnCode code, BuyCrateResponse response)
     {
-        if (code.Equals(ReturnCode.SUCCESS))
+        if (code.Equals(ReturnCode.OK))
         {
             // The avatar is re-bound before the wallet refresh, since the crate can grant items.
             this.BindAvatarToProfileSignal.Dispatch();

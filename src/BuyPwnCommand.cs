@@ -53,7 +53,7 @@ public class BuyPwnCommand : Command
     private void OnBuyPwn(ReturnCode code)
     {
         // Signals fire only on success; Release runs whatever the code.
-        if (code.Equals(ReturnCode.SUCCESS))
+        if (code.Equals(ReturnCode.OK))
         {
             this.PwnPurchasedSignal.Dispatch(this.Id);
             this.UpdateWalletSignal.Dispatch();

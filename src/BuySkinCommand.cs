@@ -47,9 +47,9 @@ public class BuySkinCommand : strange.extensions.command.impl.Command
     }
 
 
-    private void OnBuyWeaponMod(ReturnCode code)
+    private void OnBuyWeaponMod(Twitch.DataContracts.ReturnCode code)
     {
-        if (code.Equals(ReturnCode.OK))
+        if (code.Equals(Twitch.DataContracts.ReturnCode.OK))
         {
             var weaponData = ProfileManager.Profile.Weapons.GetOwnedWeapon(vo.WeaponId);
 

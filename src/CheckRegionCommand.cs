@@ -46,7 +46,7 @@ public class CheckRegionCommand : Command
 
 		// A missing preference yields NONE, which only matches a listed server if one reports that
 		// region.
-		RegionIDs preferedRegion = (RegionIDs)ClientPrefs.GetInt("QuickStart.PreferedRegion", (int)RegionIDs.NONE);
+		RegionIDs preferedRegion = (RegionIDs)ClientPrefs.GetInt("QuickStart.PreferedRegion", (int)RegionIDs.None);
 
 		Debug.LogFormat("Current prefered region: {0} ({1})", (int)preferedRegion, preferedRegion);
 

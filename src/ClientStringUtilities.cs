@@ -110,7 +110,7 @@ public static class ClientStringUtilities
         return hours + ":" + (remainingMinutes < 10 ? "0" : string.Empty) + remainingMinutes + ":" + (remainingSeconds < 10 ? "0" : string.Empty) + remainingSeconds;
     }
 
-    public static Rect ToRect(string bounds)
+    public static Rect ToRect(this string bounds)
     {
         // Expects "x,y,width,height"; missing or unparsable parts become 0.
         string remainingBoundsString = bounds.Replace(" ", string.Empty);

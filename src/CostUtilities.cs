@@ -32,9 +32,9 @@ public class CostUtilities
 		        data.TitleText = LocDataManager.GetString(LocStrings.MARKETPLACE_PURCHASE_TITLE);
 		        data.BodyText = LocDataManager.FormatString(messageBody, name);
 		        data.OkButtonText = LocDataManager.GetString(LocStrings.CONFIRM);
-		        data.CancelButtonText = LocDataManager.GetString(LocStrings.CANCEL);
+		        data.CancelButtonText = LocDataManager.GetString(LocStrings.Cancel);
 				// Any dismissal other than Ok, including Cancel, reports false.
-				data.Callback = type => { callback(type == SimpleDialogDismissedType.Ok); };
+				data.Callback = type => { callback(type == SimpleDialogDismissedType.OK); };
 		        
 		        PopupSignal.Dispatch(data);
 			}

@@ -280,7 +280,7 @@ using Twitch.DataContracts.Profile;
 			switch (tag) {
 			case GameItemTagCodes.Head:
 				break;
-			case GameItemTagCodes.Torso:
+			case GameItemTagCodes.TORSO:
 				newType = ItemTileData.ItemType.Chest;
 				break;
 			case GameItemTagCodes.Arms:

@@ -64,7 +64,7 @@ public partial class CraftingMachineMediator : strange.extensions.mediation.impl
 		else 
 		{
 			SimpleDialogData data = new SimpleDialogData();
-			data.OkButtonText = LocDataManager.GetString (LocStrings.Ok);
+			data.OkButtonText = LocDataManager.GetString (LocStrings.OK);
 			data.TitleText = LocDataManager.GetString (LocStrings.NotEnoughItemForMergeTitle);
 			data.BodyText = LocDataManager.GetString (LocStrings.NotEnoughItemForMergeMessage);
 			PopupSignal.Dispatch(data, true);
@@ -81,7 +81,7 @@ public partial class CraftingMachineMediator : strange.extensions.mediation.impl
 		Debug.LogWarning ("Crafting restult: " + response.Result);
 		switch (response.Result) {
 
-		case CraftAvatarResult.Succeed:
+		case CraftAvatarResult.Success:
 		case CraftAvatarResult.SucceedCritical:
 		case CraftAvatarResult.SucceedProtected:
 			

@@ -187,7 +187,7 @@ public partial class CraftingMediator : strange.extensions.mediation.impl.Mediat
                     view.Dialog.DataBind(response);
                 }
                 break;
-            case CraftAvatarResult.Fail:
+            case CraftAvatarResult.Failure:
             case CraftAvatarResult.FailWithFragment:
             case CraftAvatarResult.FailWithFragmentAndSacrifice:
                 ShowResultDialog(true);
@@ -347,7 +347,7 @@ public partial class CraftingMediator : strange.extensions.mediation.impl.Mediat
     }
 
     void OnConfirmShopNav(SimpleDialogDismissedType type) {
-        if(type == SimpleDialogDismissedType.Ok) {
+        if(type == SimpleDialogDismissedType.OK) {
             NavigationSignal.Dispatch(NavigableType.Shop, true);
             // Shop is opened first, then Crafting is closed. On cancel, the shop's default tab is
             // set back to Extra.

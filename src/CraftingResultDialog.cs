@@ -111,7 +111,7 @@ public partial class CraftingResultDialog : BaseView
             case BodyPartSlots.PRIMARY_WEAPON:
                 StatLabel.text = LocDataManager.GetString(LocStrings.DamageTitle);
                 break;
-            case BodyPartSlots.HEAD:
+            case BodyPartSlots.Head:
                 StatLabel.text = LocDataManager.GetString(LocStrings.DefenseTitle);
                 break;
             case BodyPartSlots.SECONDARY_WEAPON:

@@ -22,7 +22,7 @@ public static class CredentialsManager
         Account.AccountName = "EditorDevAccount";
         Account.Id = new Guid("ccfec6f3-5a23-4773-aaf7-13ccb335c018");
         Account.LoginMethod = LoginMethod.Twitch;
-        ProfileManager.Profile = Profile.PlayerProfile.CreateDefaultProfile(Account.Id, Account.AccountName, 0);
+        ProfileManager.Profile = Twitch.DataContracts.Profile.PlayerProfile.CreateDefaultProfile(Account.Id, Account.AccountName, 0);
         ProfileManager.Profile.AccountId = Account.Id;
     }
 

@@ -1,3 +1,4 @@
+using OpCode = Twitch.DataContracts.HomeServer.OpCode;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -82,7 +82,7 @@ public partial class DroppedItem : MonoBehaviour
                 WorldAudioManager.Instance.PlayAudio(ItemDroppedSound.GetComponent<AudioSource>().clip, WorldAudioManager.AudioSourceType.Pickup, this.transform.position);
                 break;
 
-            case CommonEffects.PickUp:
+            case CommonEffects.Pickup:
                 if (Camera.main != null)
                 {
                     // The pickup sound follows the main camera, so the local listener always hears

@@ -85,7 +85,7 @@ public class DummyRemotePlayer : Player
 
     private void Start()
     {        
-        if (NameplatePrefix == Twitch.LocStrings.None)
+        if (NameplatePrefix == Twitch.LocStrings.NONE)
         {
             AccountName = NameplateName;
         }

@@ -28,9 +28,9 @@ public class EquipModCommand : strange.extensions.command.impl.Command
     }
 
 
-    private void OnEquip(ReturnCode code)
+    private void OnEquip(Twitch.DataContracts.ReturnCode code)
     {
-        if (code.Equals(ReturnCode.OK))
+        if (code.Equals(Twitch.DataContracts.ReturnCode.OK))
         {
             var weaponData = ProfileManager.Profile.Weapons.GetOwnedWeapon(vo.WeaponId);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.GameServer.ServerToImposter;
+using static Twitch.DataContracts.GameServer.ServerToImposter;
 
 [AddComponentMenu("Valvafen/Server Objects/Imposters/Flag Imposter")]
 public partial class FlagImposter : Imposter

@@ -1,3 +1,5 @@
+using EventCode = Twitch.DataContracts.GameServer.EventCode;
+using OpCode = Twitch.DataContracts.GameServer.OpCode;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -181,7 +181,7 @@ public partial class GameplayHUD : UIGenericPanel
 	{
 		// With the ammo-regen buff, every slot except the pistol shows infinite ammo; melee always
 		// does.
-		if (slot == WeaponSlots.MELEE || (ammoRegenBuff && slot != WeaponSlots.PISTOL))	// note: this suppresses the display of _total_conversion_ infinite ammo for melee and sidearm.
+		if (slot == WeaponSlots.Melee || (ammoRegenBuff && slot != WeaponSlots.PISTOL))	// note: this suppresses the display of _total_conversion_ infinite ammo for melee and sidearm.
 		{
 			ammoDisplay.SetInfiniteAmmo(true);
 		}

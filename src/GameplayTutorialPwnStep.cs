@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.GameServer.ServerToLocalPlayer;
+using static Twitch.DataContracts.GameServer.ServerToLocalPlayer;
 using UnityEngine;
 
 [AddComponentMenu("U4ia/Tutorial/Steps/Pwn")]

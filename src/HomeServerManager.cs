@@ -383,7 +383,7 @@ public partial class HomeServerManager
 					if (localLootEvent.Loot.Credits > 0)
 						localMessage = localMessage + string.Format("[{0} {1}] ", localLootEvent.Loot.Credits.ToString(), LocDataManager.GetString(LocStrings.Credits));
 					if (localLootEvent.Loot.Coins > 0)
-						localMessage = localMessage + string.Format("[{0} {1}] ", localLootEvent.Loot.Coins.ToString(), LocDataManager.GetString(LocStrings.Coins));
+						localMessage = localMessage + string.Format("[{0} {1}] ", localLootEvent.Loot.Coins.ToString(), LocDataManager.GetString(LocStrings.COINS));
 					if(localLootEvent.Loot.GXP > 0)
 						localMessage = localMessage + string.Format("[{0} {1}] ", localLootEvent.Loot.GXP.ToString(), LocDataManager.GetString(LocStrings.GXP));
 				}
@@ -397,7 +397,7 @@ public partial class HomeServerManager
 					if (remoteLootEvent.Loot.Credits > 0)
 						remoteMessage = remoteMessage + string.Format("[{0} {1}] ", remoteLootEvent.Loot.Credits.ToString(), LocDataManager.GetString(LocStrings.Credits));
 					if (remoteLootEvent.Loot.Coins > 0)
-						remoteMessage = remoteMessage + string.Format("[{0} {1}] ", remoteLootEvent.Loot.Coins.ToString(), LocDataManager.GetString(LocStrings.Coins));
+						remoteMessage = remoteMessage + string.Format("[{0} {1}] ", remoteLootEvent.Loot.Coins.ToString(), LocDataManager.GetString(LocStrings.COINS));
 					if (remoteLootEvent.Loot.GXP > 0)
 						remoteMessage = remoteMessage + string.Format("[{0} {1}] ", remoteLootEvent.Loot.GXP.ToString(), LocDataManager.GetString(LocStrings.GXP));
 				}

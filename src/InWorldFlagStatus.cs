@@ -25,7 +25,7 @@ public partial class InWorldFlagStatus : MonoBehaviour
 
 			// Update friendly/enemy overlays
 			if(gameSession.LocalPlayer == null ||
-				gameSession.LocalPlayer.Team == Twitch.TwitchTeams.Blue)
+				gameSession.LocalPlayer.Team == Twitch.TwitchTeams.BLUE)
 			{
 				// A null local player is treated like Blue, so Team A is then shown as friendly.
 				flagOverlayA.IsFriendly = baseOverlayA.IsFriendly = true;
@@ -81,7 +81,7 @@ public partial class InWorldFlagStatus : MonoBehaviour
 				SO_FlagSpawn flagSpawnB = (SO_FlagSpawn) flagSpawns[1];
 
 				// This is okay for now, because both of the spawns currently have the same color settings...
-				bool spawnAIsBlue = (flagSpawnA.GetComponent<TeamColorizer>().Team == Twitch.TwitchTeams.Blue);
+				bool spawnAIsBlue = (flagSpawnA.GetComponent<TeamColorizer>().Team == Twitch.TwitchTeams.BLUE);
 
 				Object baseOverlayPrefab = ResourceBundle.Load("Prefabs/UI/GameSession/UIElement/Base Status Overlay");
 				uiObject = (GameObject) GameObject.Instantiate(baseOverlayPrefab);

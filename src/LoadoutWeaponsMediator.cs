@@ -264,7 +264,7 @@ public partial class LoadoutWeaponsMediator : Mediator
     private void AddWeaponTile(WeaponSlots slot, Transform parent)
     {
         string selectedWeaponId = ProfileManager.Profile.Weapons.Loadout.GetWeaponIDInSlot(slot);
-        Weapon currentWeapon = ProfileManager.Profile.Weapons.ByID[selectedWeaponId];
+        Twitch.DataContracts.Profile.Weapon currentWeapon = ProfileManager.Profile.Weapons.ByID[selectedWeaponId];
         WeaponDefinition weaponDef = currentWeapon.Definition;
 
         ItemTileData tileData = new ItemTileData(weaponDef, currentWeapon);

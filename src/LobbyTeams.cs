@@ -78,20 +78,20 @@ public partial class LobbyTeams : MonoBehaviour {
         }
 
         List<LobbyData.LobbyPlayerData> redTeam;
-        if( data.Players.TryGetValue( TwitchTeams.RED, out redTeam ) )
+        if( data.Players.TryGetValue( TwitchTeams.Red, out redTeam ) )
         {
             foreach( LobbyData.LobbyPlayerData player in redTeam )
             {
-                AssignToTeam( player.AccountName, player.AccountId, player.Id, TwitchTeams.RED );
+                AssignToTeam( player.AccountName, player.AccountId, player.Id, TwitchTeams.Red );
             }
         }
 
         List<LobbyData.LobbyPlayerData> noTeam;
-        if( data.Players.TryGetValue( TwitchTeams.NONE, out noTeam ) )
+        if( data.Players.TryGetValue( TwitchTeams.None, out noTeam ) )
         {
             foreach( LobbyData.LobbyPlayerData player in noTeam )
             {
-                AssignToTeam( player.AccountName, player.AccountId, player.Id, TwitchTeams.NONE );
+                AssignToTeam( player.AccountName, player.AccountId, player.Id, TwitchTeams.None );
             }
         }
     }
@@ -144,7 +144,7 @@ public partial class LobbyTeams : MonoBehaviour {
 	public void AssignToTeam( PeerJoinedLobby Peer )
 	{
 		// Only want to add players with the NO_TEAM designation here, other joins are handled by the server messages.
-		if ( Peer.Team == TwitchTeams.NONE )
+		if ( Peer.Team == TwitchTeams.None )
 		{
 			var accountName = Peer.AccountName;
 			var team = Peer.Team;
@@ -167,7 +167,7 @@ public partial class LobbyTeams : MonoBehaviour {
                 }
             }
         }
-        else if( team.Equals( TwitchTeams.RED ) )
+        else if( team.Equals( TwitchTeams.Red ) )
         {
             for( int i = 0; i < RedPlayerRows.Count; i++ )
             {

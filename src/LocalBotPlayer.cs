@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Twitch;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.GameServer.ServerToRemotePlayer;
+using static Twitch.DataContracts.GameServer.ServerToRemotePlayer;
 using ZALDATEC;
 
 /// <summary>
@@ -563,7 +563,7 @@ public partial class LocalBotPlayer : Player, IMinimapController
             case GameStateConditionCodes.IsShotgunEquipped:
                 return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
             case GameStateConditionCodes.IsMeleeEquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Melee);
+                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.MELEE);
             case GameStateConditionCodes.IsMGEquipped:
                 return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.MG);
             case GameStateConditionCodes.IsLocalPlayer:

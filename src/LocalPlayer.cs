@@ -776,7 +776,7 @@ public partial class LocalPlayer : MonoBehaviour
         if (characterMotor.IsCrouching) stateData.PlayerFlags |= PlayerFlags.Crouching;
         if (characterMotor.IsMoving) stateData.PlayerFlags |= PlayerFlags.Moving;
         if (characterMotor.IsSprinting) stateData.PlayerFlags |= PlayerFlags.Sprinting;
-        if (characterMotor.IsJumping) stateData.PlayerFlags |= PlayerFlags.Jumpting;
+        if (characterMotor.IsJumping) stateData.PlayerFlags |= PlayerFlags.Jumping;
         if (IsZooming) stateData.PlayerFlags |= PlayerFlags.Zooming;
         // The Turning flag is set on every tick except while pwning.
         if (PlayerState != PlayerStates.Pwning) stateData.PlayerFlags |= PlayerFlags.Turning;
@@ -991,7 +991,7 @@ public partial class LocalPlayer : MonoBehaviour
             case GameStateConditionCodes.Always                     : return true;
             case GameStateConditionCodes.MovingDirection            : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Moving      ) > 0);
             case GameStateConditionCodes.CrouchingDirection         : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Crouching   ) > 0);
-            case GameStateConditionCodes.MidairDirection            : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Jumpting    ) > 0);
+            case GameStateConditionCodes.MidairDirection            : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Jumping    ) > 0);
             case GameStateConditionCodes.SprintingDirection         : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Sprinting   ) > 0);
             case GameStateConditionCodes.LookingAtDirection         : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Turning     ) > 0);
             case GameStateConditionCodes.ZoomingDirection           : return condition.CompareValue((currentPlayerFlags & PlayerFlags.Zooming     ) > 0);
@@ -1015,7 +1015,7 @@ public partial class LocalPlayer : MonoBehaviour
             case GameStateConditionCodes.EquippedWeaponIsPistol     : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Pistol);
             case GameStateConditionCodes.EquippedWeaponIsShotgun    : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
             case GameStateConditionCodes.EquippedWeaponIsSniper     : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Sniper);
-            case GameStateConditionCodes.EquippedWeaponIsAr         : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Ar);
+            case GameStateConditionCodes.EquippedWeaponIsAr         : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.AR);
             case GameStateConditionCodes.EquippedWeaponIsSmg        : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Smg);
             case GameStateConditionCodes.EquippedWeaponIsLmg        : return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Lmg);
             case GameStateConditionCodes.EquippedWeaponRemainingAmmo: return condition.CompareValue((EquippedWeapon.MagAmmo + EquippedWeapon.AmmoRemaining));
@@ -1319,7 +1319,7 @@ public partial class LocalPlayer : MonoBehaviour
 
                         ObjectIdThatKilledMe = killed.KillerID;
                         DeathFlags = killed.DamageFlags;
-                        SecondsTillPlayerRespawn = killed.SecondsUtilRespawn;
+                        SecondsTillPlayerRespawn = killed.SecondsUntilRespawn;
                         WeaponIdThatKilledMe = killed.KillingWeaponID;
                         ThirdPersonViewer.KillerWeapon = killed.KillingWeaponID;
                         SessionUIRoot.Instance.HUD.SetScopeOverlay(false);
@@ -1525,7 +1525,7 @@ public partial class LocalPlayer : MonoBehaviour
             totalNutsDamageInflicted += damageAmount;
             textType = PopcornTextType.Nutshot;
         }
-        else if ((damageFlags & DamageFlags.BackStab) > 0)
+        else if ((damageFlags & DamageFlags.Backstab) > 0)
         {
             totalBackDamageInflicted += damageAmount;
         }

@@ -456,7 +456,7 @@ public class LoginGameState : GameStateBase
 		{
 			TitleText = string.Empty,
 			BodyText = LocDataManager.GetString(Twitch.LocStrings.ErrorDialogBodyPatN),
-			OkButtonText = LocDataManager.GetString(Twitch.LocStrings.Ok),
+			OkButtonText = LocDataManager.GetString(Twitch.LocStrings.OK),
 			Callback = delegate(SimpleDialogDismissedType type)
 			{
 				this.ExitGameSignal.Dispatch();

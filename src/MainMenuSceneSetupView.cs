@@ -115,7 +115,7 @@ public partial class MainMenuSceneSetupView : Navigable, IExplicitRootContext
         float endAperture = AnglesToDOF[cameraCurrentActive].aperture;
 
         // The eased value is negated before it is written to focusPlaneZ.
-        TweenTGManager.Instance.StartTween(dofTweenTime, t => dofComponent.focusPlaneZ = -EasingUtility.Interpolate(startFocalLength, endFocalLength, t, Easing.Mode.SmoothStep));
+        TweenTGManager.Instance.StartTween(dofTweenTime, t => dofComponent.focusPlaneZ = -EasingUtility.Interpolate(startFocalLength, endFocalLength, t, IxroNix.Easing.Mode.SmoothStep));
         anglesToVirtualCameras[cameraCurrentActive].gameObject.SetActive(true);
     }
 
@@ -149,8 +149,8 @@ public partial class MainMenuSceneSetupView : Navigable, IExplicitRootContext
 
         rotationTween = TweenTGManager.Instance.StartTween(0.4f, t =>
         {
-            CharacterPreviewRoot.rotation = EasingUtility.Interpolate(startCharacterRotation, defaultCharacterRootRotation, t, Easing.Mode.SmoothStop);
-            WeaponPreviewRoot.rotation = EasingUtility.Interpolate(startWeaponRotation, defaultWeaponRootRotation, t, Easing.Mode.SmoothStop);
+            CharacterPreviewRoot.rotation = EasingUtility.Interpolate(startCharacterRotation, defaultCharacterRootRotation, t, IxroNix.Easing.Mode.SmoothStop);
+            WeaponPreviewRoot.rotation = EasingUtility.Interpolate(startWeaponRotation, defaultWeaponRootRotation, t, IxroNix.Easing.Mode.SmoothStop);
         }, () =>
         {
             rotationTween = -1;

@@ -5,7 +5,7 @@ using ZaldaTecConstants;
 using OC_UIConstants;
 using Twitch;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.GameServer.ServerToImposter;
+using static Twitch.DataContracts.GameServer.ServerToImposter;
 using UnityEngine;
 
 public partial class OfflineSessionGrenade : MonoBehaviour

@@ -15,7 +15,7 @@ public partial class OverviewAvatarPart : MonoBehaviour
     /// <summary>
     /// Only the category text is applied; the other parameters are not read.
     /// </summary>
-    public void UpdateData(AvatarPart part, float lineLen, string category, string statCategory)
+    public void UpdateData(Twitch.DataContracts.Profile.AvatarPart part, float lineLen, string category, string statCategory)
     {
         this.SlotLabel.text = category;
     }

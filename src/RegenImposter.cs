@@ -1,5 +1,5 @@
 using Twitch;
-using Twitch.DataContracts.GameServer.ServerToImposter;
+using static Twitch.DataContracts.GameServer.ServerToImposter;
 using UnityEngine;
 
 [AddComponentMenu("Valvafen/Server Objects/Imposters/Regen Imposter")]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Twitch;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.GameServer.ServerToRemotePlayer;
+using static Twitch.DataContracts.GameServer.ServerToRemotePlayer;
 
 [AddComponentMenu("Valvafen/Server Objects/Players/Remote Player")]
 public partial class RemotePlayer : Player, IMinimapController

@@ -72,7 +72,7 @@ public class RequestMatchmakeCommand : Command
             {
                 TitleText = LocDataManager.GetString(LocStrings.MainMenuErrorDialogTitle),
                 BodyText = LocDataManager.GetString(LocStrings.GroupMatchmakeFailedBlacklisted),
-                OkButtonText = LocDataManager.GetString(LocStrings.Ok)
+                OkButtonText = LocDataManager.GetString(LocStrings.OK)
             };
             PopupSignal.Dispatch(errorDialog, true);
         }
@@ -83,7 +83,7 @@ public class RequestMatchmakeCommand : Command
             {
                 TitleText = LocDataManager.GetString(LocStrings.GenericError),
                 BodyText = string.Format("Failed to matchmake ({0})", returnCode),
-                OkButtonText = LocDataManager.GetString(LocStrings.Ok),
+                OkButtonText = LocDataManager.GetString(LocStrings.OK),
                 Callback = (type) =>
                 {
                     // Closing the generic error quits through the first LobbyMediator in the

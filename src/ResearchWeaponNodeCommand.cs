@@ -61,10 +61,10 @@ public class ResearchWeaponNodeCommand : strange.extensions.command.impl.Command
                 if (ShowConfirmationDialog)
                 {
                     var data = new SimpleDialogData();
-                    data.TitleText = LocDataManager.GetString(global::LocStrings.KEY_WEAPON_TREE_RESEARCH_DIALOG_TITLE);
-                    data.BodyText = LocDataManager.FormatString(global::LocStrings.KEY_WEAPON_TREE_RESEARCH_DIALOG_BODY, nodeDef.Name);
-                    data.OkButtonText = LocDataManager.GetString(global::LocStrings.KEY_UI_WEAPON_TREE_RESEARCH_BUTTON);
-                    data.CancelButtonText = LocDataManager.GetString(global::LocStrings.KEY_UI_BUTTONS_CANCEL);
+                    data.TitleText = LocDataManager.GetString(LocStrings.KEY_WEAPON_TREE_RESEARCH_DIALOG_TITLE);
+                    data.BodyText = LocDataManager.FormatString(LocStrings.KEY_WEAPON_TREE_RESEARCH_DIALOG_BODY, nodeDef.Name);
+                    data.OkButtonText = LocDataManager.GetString(LocStrings.KEY_UI_WEAPON_TREE_RESEARCH_BUTTON);
+                    data.CancelButtonText = LocDataManager.GetString(LocStrings.KEY_UI_BUTTONS_CANCEL);
                     // The research call runs only when the dialog is dismissed with OK.
                     data.Callback = (type) =>
                     {

@@ -111,7 +111,7 @@ public partial class RoundTimerDisplay : MonoBehaviour
 
         // Blue is always the local team, so the scores and fill are swapped when the local player
         // is on the other team.
-        if (LocalPlayer.Instance == null || LocalPlayer.Instance.Team == TwitchTeams.Blue)
+        if (LocalPlayer.Instance == null || LocalPlayer.Instance.Team == TwitchTeams.BLUE)
         {
             blueScore.text = teamScore.TeamAScore.ToString();
             redScore.text = teamScore.TeamBScore.ToString();

@@ -1,3 +1,4 @@
+using Vector3 = UnityEngine.Vector3;
 using Twitch;
 using Twitch.Math;
 using UnityEngine;

@@ -19,8 +19,8 @@ public class SO_PickupSpawnerBase : ServerObject
 		GameSession currentGame = GameSession.Instance;
 		if( currentGame != null )
 		{
-			if( ( ( currentGame.GameType == Twitch.GameTypes.Deathmatch ) && (!UseInDeathmatch) ) ||
-				( ( currentGame.GameType == Twitch.GameTypes.TeamDeathmatch ) && (!UseInTeamDM) ) ||
+			if( ( ( currentGame.GameType == Twitch.GameTypes.DeathMatch ) && (!UseInDeathmatch) ) ||
+				( ( currentGame.GameType == Twitch.GameTypes.TeamDeathMatch ) && (!UseInTeamDM) ) ||
 				( ( currentGame.GameType == Twitch.GameTypes.CTF ) && (!UseInCTF) ) ||
 				( ( currentGame.GameType == Twitch.GameTypes.Domination ) && (!UseInDomination) ) )
 			{

@@ -16,7 +16,7 @@ public partial class SO_PlayerSpawn : MonoBehaviour
 		// Outline colour by team; any other team is drawn grey.
 		switch( this.Team )
 		{
-			case TwitchTeams.Blue:
+			case TwitchTeams.BLUE:
 				return new Color( 0.0f, 0.4f, 0.9f, a );
 			case TwitchTeams.Red:
 				return new Color( 0.7f, 0.0f, 0.0f, a );

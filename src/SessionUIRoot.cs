@@ -373,7 +373,7 @@ public partial class SessionUIRoot : UIGenericRootStateMachine<SessionUIRoot, Se
                     break;
                 case EventCode.TeamUpdated:
                     break;
-                case EventCode.TeamScoreUpdated:
+                case EventCode.TeamScoreUpdate:
                     TeamScoreData teamScore = DataContract.FromParams<TeamScoreData>(eventData.Parameters);
                     this.OnEventTeamScoreUpdated(teamScore);
                     break;

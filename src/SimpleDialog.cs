@@ -28,7 +28,7 @@ public partial class SimpleDialog : BasePopup
     public override void Accept()
     {
         base.Accept();
-        Hide(SimpleDialogDismissedType.Ok);
+        Hide(SimpleDialogDismissedType.OK);
     }
 
     public override void Decline()
@@ -47,7 +47,7 @@ public partial class SimpleDialog : BasePopup
 
     protected void OnOkClicked(GameObject go = null)
     {
-        Hide(SimpleDialogDismissedType.Ok);
+        Hide(SimpleDialogDismissedType.OK);
     }
 
     protected void OnCancelClicked(GameObject go = null)

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using IxroNix;
-using Easing = IxroNix.Easing;
 
 public partial class SmokeGrenadeEffect : MonoBehaviour {
 	void Start() {
@@ -208,7 +207,7 @@ public partial class SmokeGrenadeEffect : MonoBehaviour {
 		var growthCurve = AnimationCurveFromEasingMode(GrowthEasing, numberOfGrowthFrames);
 		// The shrink section fills the keys after the growth frames, and the +1 below lifts it to
 		// start from full size.
-		var shrinkCurve = AnimationCurveFromEasingMode(Easing.Mode.InOutBack, numberOfFrames - numberOfGrowthFrames);
+		var shrinkCurve = AnimationCurveFromEasingMode(IxroNix.Easing.Mode.InOutBack, numberOfFrames - numberOfGrowthFrames);
 
 		for (int i = 0; i < numberOfGrowthFrames; i++) {
 			keys[i] = growthCurve[i];
@@ -231,7 +230,7 @@ public partial class SmokeGrenadeEffect : MonoBehaviour {
 		return newCurve;
 	}
 
-	public static AnimationCurve AnimationCurveFromEasingMode(Easing.Mode mode, int frames) {
+	public static AnimationCurve AnimationCurveFromEasingMode(IxroNix.Easing.Mode mode, int frames) {
 		var newCurve = new AnimationCurve();
 		Keyframe[] keyframes = new Keyframe[frames];
 

@@ -278,11 +278,11 @@ public class SteamAchivementHandler : SingletonBehaviour<SteamAchivementHandler>
                     IncrementWeaponKillStat(playerKilledData.KillingWeaponId);
                     // A kill with both flags counts as a headshot only, because the nutshot test
                     // is in the else branch.
-                    if((playerKilledData.DamageFlags & Twitch.DataContracts.GameServer.EDamageFlags.Headshot) > 0)
+                    if(((Twitch.DataContracts.GameServer.EDamageFlags)playerKilledData.DamageFlags & Twitch.DataContracts.GameServer.EDamageFlags.Headshot) > 0)
                     {
                         IncrementStat(SteamStatNames.STAT_HEADSHOTS); //Headshot!
                     }
-                    else if ((playerKilledData.DamageFlags & Twitch.DataContracts.GameServer.EDamageFlags.Nutshot) > 0)
+                    else if (((Twitch.DataContracts.GameServer.EDamageFlags)playerKilledData.DamageFlags & Twitch.DataContracts.GameServer.EDamageFlags.Nutshot) > 0)
                     {
                         IncrementStat(SteamStatNames.STAT_NUTSHOTS);
                     }

@@ -1,3 +1,4 @@
+using OpCode = Twitch.DataContracts.HomeServer.OpCode;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -341,7 +342,7 @@ public class TdAiGameSession : GameSession
 
             GXP = lootPackage.GXP
         };
-        HomeServerManager.Instance.CallOpRequest(OpCode.SinglePlayerReward, data, delegate (ReturnCode returnCode, ExitGames.Client.Photon.OperationResponse operationResponse)
+        HomeServerManager.Instance.CallOpRequest(OpCode.GiveSinglePlayerReward, data, delegate (ReturnCode returnCode, ExitGames.Client.Photon.OperationResponse operationResponse)
         {
             if (returnCode != 0)
             {
@@ -457,7 +458,7 @@ public class TdAiGameSession : GameSession
             }
             offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * ((Component)LocalPlayer.MainCamera).transform.forward, weaponInSlot);
         }
-        else if (weaponDef.ShotType == ShotType.HitScan)
+        else if (weaponDef.ShotType == ShotType.Hitscan)
         {
             ZALDATEC.AiSceneManager.Instance.OnGlobalThreatEvent(ZALDATEC.WorldEventType.WeaponFire, ZALDATEC.ThreatType.Enemy, ZALDATEC.AiSceneManager.Instance.Player, ZALDATEC.AiSceneManager.Instance.Player.gameRoundObjectIndex, ZALDATEC.AiSceneManager.Instance.Player.transform.position);
 
@@ -492,7 +493,7 @@ public class TdAiGameSession : GameSession
             }
             offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * ((Component)LocalPlayer.MainCamera).transform.forward, null, weaponInSlot.WeaponScript);
         }
-        else if (weaponDef.ShotType == ShotType.HitScan)
+        else if (weaponDef.ShotType == ShotType.Hitscan)
         {
             ZALDATEC.AiSceneManager.Instance.OnGlobalThreatEvent(ZALDATEC.WorldEventType.WeaponFire, ZALDATEC.ThreatType.Enemy, ZALDATEC.AiSceneManager.Instance.Player, bot._bot.gameRoundObjectIndex, bot.transform.position);
 

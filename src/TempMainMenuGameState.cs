@@ -1,3 +1,4 @@
+using OpCode = Twitch.DataContracts.HomeServer.OpCode;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -1126,7 +1127,7 @@ using Random = UnityEngine.Random;
             {
                 case OpCode.CreateGameSession:
                 {
-                    if (returnCode == ReturnCode.Success)
+                    if (returnCode == ReturnCode.OK)
                     {
                         var response = DataContract.FromParams<CustomGameResponse>(operationResponse.Parameters);
                         // The creator joins its own session with the same hashed password used in
@@ -1136,7 +1137,7 @@ using Random = UnityEngine.Random;
                 }
                     break;
                 case OpCode.Matchmake:
-                    if (returnCode == ReturnCode.Success)
+                    if (returnCode == ReturnCode.OK)
                     {
                         var response = DataContract.FromParams<MatchmakeResponse>(operationResponse.Parameters);
                         Debug.Log("Matchmake successful: " + response.ServerIP + " - " + response.SessionId);

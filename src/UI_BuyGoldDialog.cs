@@ -215,7 +215,7 @@ public partial class UI_BuyGoldDialog : BasePopup
 		SimpleDialogData sdd = new SimpleDialogData();
 		sdd.TitleText = LocDataManager.GetString(LocStrings.WaitForPopup_Title);
 		sdd.BodyText = LocDataManager.GetString(LocStrings.WaitForPopup_Body);
-		sdd.OkButtonText = LocDataManager.GetString(LocStrings.Button_Ok);
+		sdd.OkButtonText = LocDataManager.GetString(LocStrings.BUTTON_OK);
 		PopupSignal.Dispatch(sdd, true);
 		Hide(BuyGoldDialogDismissedType.Purchased);
 	}

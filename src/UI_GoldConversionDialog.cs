@@ -77,7 +77,7 @@ public partial class UI_GoldConversionDialog : BasePopup
 
     private void onConvertCallback(ReturnCode code, BuyCrateResponse response)
     {
-        if (code == ReturnCode.Ok)
+        if (code == ReturnCode.OK)
         {
             Hide(ConversionDialogDismissedType.Converted);
         }
@@ -89,7 +89,7 @@ public partial class UI_GoldConversionDialog : BasePopup
             SimpleDialogData sdd = new SimpleDialogData();
             sdd.TitleText = LocDataManager.GetString(LocStrings.SimpleDialog_Error_Title);
             sdd.BodyText = LocDataManager.GetString(LocStrings.SimpleDialog_Error_Body);
-            sdd.OkButtonText = LocDataManager.GetString(LocStrings.Button_Ok);
+            sdd.OkButtonText = LocDataManager.GetString(LocStrings.BUTTON_OK);
             PopupSignal.Dispatch(sdd, true);
         }
     }

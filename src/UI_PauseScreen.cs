@@ -111,7 +111,7 @@ public partial class UI_PauseScreen : Navigable
 					dialogData.CancelButtonText = LocDataManager.GetString(LocStrings.No);
 					dialogData.Callback = delegate(SimpleDialogDismissedType button)
 					{
-						if (button == SimpleDialogDismissedType.Ok)
+						if (button == SimpleDialogDismissedType.OK)
 						{
 							this.Quit();
 						}
@@ -131,7 +131,7 @@ public partial class UI_PauseScreen : Navigable
 				dialogData.CancelButtonText = LocDataManager.GetString(LocStrings.Cancel);
 				dialogData.Callback = delegate(SimpleDialogDismissedType button)
 				{
-					if (button == SimpleDialogDismissedType.Ok)
+					if (button == SimpleDialogDismissedType.OK)
 					{
 						this.Quit();
 					}

@@ -37,7 +37,7 @@ public partial class UI_RoundInfo : Navigable
 		
 		// Setup and CountDown count as pre-round: the pre-round panel is shown and the in-round
 		// widgets are hidden.
-		bool preround = currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.CountDown;
+		bool preround = currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.Countdown;
 		
 		NGUITools.SetEnabled(RoundInfoGO, !preround);
 		NGUITools.SetActive(PreRoundInfoGO, preround);
@@ -99,7 +99,7 @@ public partial class UI_RoundInfo : Navigable
 		// runs out, for example 30 seconds left shows 30 and not 29.
 		roundEndTime = Time.time + roundState.SecondsRemaining + 1;
 		currentRoundState = roundState.NewState;
-		bool preround = currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.CountDown;
+		bool preround = currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.Countdown;
 		
 		// The queue is only built the first time a pre-round state is entered, so the two prep
 		// messages play just once for each instance.
@@ -129,7 +129,7 @@ public partial class UI_RoundInfo : Navigable
 			// Each pre-round message is held for ShowPreRoundTextFor seconds. In Setup,
 			// GameUI_Prep_2 then repeats; in CountDown, the countdown panel fades in over 1
 			// second.
-			if(currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.CountDown)
+			if(currentRoundState == RoundState.StateEnum.Setup || currentRoundState == RoundState.StateEnum.Countdown)
 			{
 				if(Time.time >= preRoundTextShownAt + ShowPreRoundTextFor)
 				{
@@ -143,7 +143,7 @@ public partial class UI_RoundInfo : Navigable
 						SetupField.text = LocDataManager.GetString(LocStrings.GameUI_Prep_2);
 						preRoundTextShownAt = Time.time;
 					}
-					else if(currentRoundState == RoundState.StateEnum.CountDown)
+					else if(currentRoundState == RoundState.StateEnum.Countdown)
 					{
 						countdownPanel.alpha = Mathf.Clamp01(Time.time - (preRoundTextShownAt + ShowPreRoundTextFor));
 					}
@@ -170,7 +170,7 @@ public partial class UI_RoundInfo : Navigable
 			roundTimerTextField.text = ClientStringUtilities.SecondsToTimeString(wholeSecs);	
 		}
 		
-		if(currentRoundState == RoundState.StateEnum.CountDown)
+		if(currentRoundState == RoundState.StateEnum.Countdown)
 		{
 			CountdownSecondsField.text = Mathf.Max(0, wholeSecs).ToString();
 		}
@@ -187,7 +187,7 @@ public partial class UI_RoundInfo : Navigable
 						AudioItem.Create(audioItem);
 				}
 				
-				if(currentRoundState == RoundState.StateEnum.Waiting || currentRoundState == RoundState.StateEnum.CountDown)
+				if(currentRoundState == RoundState.StateEnum.Waiting || currentRoundState == RoundState.StateEnum.Countdown)
 				{
 					if(wholeSecs <= SecondsToPlayRoundStartCountdownSound)
 					{

@@ -134,7 +134,7 @@ public partial class UI_XpConversionDialog : BasePopup
         SimpleDialogData dialogData = new SimpleDialogData();
         PopupSignal.Dispatch(dialogData, false);
 
-        if (code == ReturnCode.Ok)
+        if (code == ReturnCode.OK)
         {
             WorldAudioManager.Instance.PlayAudio(GlobalResources.GetGlobalResources().Sounds.Menu.Purchase.GetComponent<AudioSource>().clip,
                 WorldAudioManager.AudioSourceType.GUI, Camera.main.transform);
@@ -144,7 +144,7 @@ public partial class UI_XpConversionDialog : BasePopup
         {
             dialogData.TitleText = LocDataManager.GetString(LocStrings.SimpleDialog_Error_Title);
             dialogData.BodyText = LocDataManager.GetString(LocStrings.SimpleDialog_Error_Body);
-            dialogData.OkButtonText = LocDataManager.GetString(LocStrings.Button_Ok);
+            dialogData.OkButtonText = LocDataManager.GetString(LocStrings.BUTTON_OK);
             PopupSignal.Dispatch(dialogData, true);
         }
     }

@@ -54,11 +54,11 @@ public class UnlockWeaponNodeCommand : strange.extensions.command.impl.Command
                 if (ShowConfirmationDialog)
                 {
                     var data = new SimpleDialogData();
-                    data.TitleText = LocDataManager.GetString(global::LocStrings.KEY_WEAPON_TREE_UNLOCK_DIALOG_TITLE);
-                    data.BodyText = LocDataManager.FormatString(global::LocStrings.KEY_WEAPON_TREE_UNLOCK_DIALOG_BODY, nodeDef.Name);
+                    data.TitleText = LocDataManager.GetString(LocStrings.KEY_WEAPON_TREE_UNLOCK_DIALOG_TITLE);
+                    data.BodyText = LocDataManager.FormatString(LocStrings.KEY_WEAPON_TREE_UNLOCK_DIALOG_BODY, nodeDef.Name);
                     Debug.Log("purchase weapon body: " + data.BodyText);
-                    data.OkButtonText = LocDataManager.GetString(global::LocStrings.KEY_UI_WEAPON_TREE_UNLOCK_BUTTON);
-                    data.CancelButtonText = LocDataManager.GetString(global::LocStrings.KEY_UI_BUTTONS_CANCEL);
+                    data.OkButtonText = LocDataManager.GetString(LocStrings.KEY_UI_WEAPON_TREE_UNLOCK_BUTTON);
+                    data.CancelButtonText = LocDataManager.GetString(LocStrings.KEY_UI_BUTTONS_CANCEL);
                     // The unlock call runs only on OK.
                     data.Callback = (type) =>
                     {

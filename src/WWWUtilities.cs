@@ -6,7 +6,7 @@ using System.Text;
 
 public static class WWWUtilities
 {
-    public static string GetWWWDetails(WWW www)
+    public static string GetWWWDetails(this WWW www)
     {
         // A null error is printed as the text "null", so the Error line is always present.
         string details = "URL: " + www.url + Environment.NewLine 
@@ -46,7 +46,7 @@ public static class WWWUtilities
         return false;
     }
 
-    public static HttpStatusCode GetStatusCode(WWW www)
+    public static HttpStatusCode GetStatusCode(this WWW www)
     {
         // Defaults to 100 when STATUS is missing, so a missing header reads the same as a real
         // 100.

@@ -277,7 +277,7 @@ public partial class WeaponLazyLoader : MonoBehaviour
 		{
 			case WeaponCategory.AssaultRifle:
 				return "Proxy_AR";
-			case WeaponCategory.Grenade:
+			case WeaponCategory.GRENADE:
 				return "Proxy_Grenade";
 			case WeaponCategory.Pistol:
 				return "Proxy_Pistol";

@@ -214,16 +214,16 @@ public partial class WeaponPreview : MonoBehaviour
             case WeaponCategory.GRENADE:
                 proxyAssetName = "Proxy_Grenade";
                 break;
-            case WeaponCategory.PISTOL:
+            case WeaponCategory.Pistol:
                 proxyAssetName = "Proxy_Pistol";
                 break;
-            case WeaponCategory.SHOTGUN:
+            case WeaponCategory.Shotgun:
                 proxyAssetName = "Proxy_Shotgun";
                 break;
-            case WeaponCategory.SMG:
+            case WeaponCategory.Smg:
                 proxyAssetName = "Proxy_SMG";
                 break;
-            case WeaponCategory.SNIPER:
+            case WeaponCategory.Sniper:
                 proxyAssetName = "Proxy_Sniper";
                 break;
             case WeaponCategory.SUPER:
@@ -401,9 +401,9 @@ public partial class WeaponPreview : MonoBehaviour
     {
         switch (cat)
         {
-            case WeaponCategory.SNIPER:
+            case WeaponCategory.Sniper:
                 return 0.35f;
-            case WeaponCategory.PISTOL:
+            case WeaponCategory.Pistol:
                 return 0.2f;
             case WeaponCategory.GRENADE: //grenades need to be specially set now in CenterBounds()
                 return 0.1f;
@@ -517,7 +517,7 @@ public partial class WeaponPreview : MonoBehaviour
 
     private void CreateMod(WeaponModCategory cat)
     {
-        if(cat == WeaponModCategory.SKIN)
+        if(cat == WeaponModCategory.Skin)
         {
             // A skin prefab carries only materials. They replace the base weapon's materials, and
             // no object is spawned.
@@ -694,7 +694,7 @@ public partial class WeaponPreview : MonoBehaviour
     {
         switch (cat)
         {
-            case WeaponModCategory.CLIP:
+            case WeaponModCategory.Clip:
                 return 0;
             case WeaponModCategory.PERIPHERAL:
                 return 1;

@@ -328,7 +328,7 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 				proxyName = "Proxy_AR";
 				break;
 
-			case WeaponCategory.Grenade:
+			case WeaponCategory.GRENADE:
 				proxyName = "Proxy_Grenade";
 				break;
 
@@ -340,7 +340,7 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 				proxyName = "Proxy_Shotgun";
 				break;
 			
-			case WeaponCategory.SMG:
+			case WeaponCategory.Smg:
 				proxyName = "Proxy_SMG";
 				break;
 			
@@ -348,7 +348,7 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 				proxyName = "Proxy_Sniper";
 				break;
 			
-			case WeaponCategory.Super:
+			case WeaponCategory.SUPER:
 				proxyName = "Proxy_Super";
 				break;
 		}
@@ -485,8 +485,8 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 
 	Quaternion GetWeaponInstanceRotation(WeaponCategory cat) {
 		switch (cat) {
-		case WeaponCategory.Melee:
-		case WeaponCategory.Grenade:
+		case WeaponCategory.MELEE:
+		case WeaponCategory.GRENADE:
 			return Quaternion.Euler(new Vector3(90,0,0));
 		
 		default:
@@ -502,7 +502,7 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 		case WeaponCategory.Pistol:
 			return .2f;
 			
-		case WeaponCategory.Grenade:
+		case WeaponCategory.GRENADE:
 			return .1f;
 			
 		default:

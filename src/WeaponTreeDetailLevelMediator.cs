@@ -489,7 +489,7 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
       case WeaponCategory.GRENADES:
         categoryString = LocDataManager.GetString(LocStrings.ID_GRENADES);
         break;
-      case WeaponCategory.PISTOL:
+      case WeaponCategory.Pistol:
         categoryString = LocDataManager.GetString(LocStrings.ID_PISTOLS);
         break;
     }

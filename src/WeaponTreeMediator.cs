@@ -159,7 +159,7 @@ public partial class WeaponTreeMediator : Mediator
         UIEventListener.Get(view.DetailLevel.BackButton.gameObject).onClick -= OnDetailLevelBackMelee;
         // The melee slot is requested explicitly, and then LoadHighLevel requests the data for the
         // current category.
-        WeaponTreeRequestHighLevelDataSignal.Dispatch(WeaponSlots.MELEE);
+        WeaponTreeRequestHighLevelDataSignal.Dispatch(WeaponSlots.Melee);
         LoadHighLevel(null);
     }
 

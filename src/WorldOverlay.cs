@@ -114,7 +114,7 @@ public partial class WorldOverlay : UIGenericPanel
                 break;
             case GameTypes.FIESTA:
                 break;
-            case GameTypes.TRAINING:
+            case GameTypes.Training:
                 break;
         }
     }

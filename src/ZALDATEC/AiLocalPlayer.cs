@@ -1,3 +1,4 @@
+using Vector3 = UnityEngine.Vector3;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -277,7 +278,7 @@ namespace ZALDATEC
 			}
 			else if (health == 0)
 			{
-                AiScoreManager.Instance.UpdateScoreBoardKills(localPlayer.ServerId, localPlayer.ServerId, GameplayAwardCodes.None, 0);
+                AiScoreManager.Instance.UpdateScoreBoardKills(localPlayer.ServerId, localPlayer.ServerId, GameplayAwardCodes.NONE, 0);
 			}
             // Resetting this timer restarts the wait that HealthRegen checks against
             // HealthRegenDelay. It runs only after damage has actually been applied, because the

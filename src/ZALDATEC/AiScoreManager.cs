@@ -274,19 +274,19 @@ namespace ZALDATEC
             // Dole out Kill Combo bonus points here
             if (this.scoreKeeper[playerId].KillCombo == 2)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Double_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.DOUBLE_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 3)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Triple_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.TRIPLE_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 4)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Mega_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.MEGA_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 5)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Ultra_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.ULTRA_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 6)
             {
@@ -294,11 +294,11 @@ namespace ZALDATEC
             }
             else if (this.scoreKeeper[playerId].KillCombo == 7)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Monster_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.MONSTER_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 8)
             {
-                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.Ludicrous_Kill].DMIndividualPoints;
+                this.scoreKeeper[playerId].scoreData.Score += GlobalGameData.Data.GameplayAwards[GameplayAwardCodes.LUDICROUS_KILL].DMIndividualPoints;
             }
             else if (this.scoreKeeper[playerId].KillCombo == 9)
             {

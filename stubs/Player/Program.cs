@@ -1,16 +1,98 @@
-// The start (stand-in for the engine's player executable): makes the first scene's root object and runs frames.
+// The start (stand-in for the engine's player executable): does what the engine does with the first scene, a
+// GameObject holding RootContextView, then runs frames and reads one command a line on standard input between them.
 using System;
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 static class Program
 {
 	static int Main(string[] args)
 	{
-		var root = Type.GetType("RootContextView, Game");
+		string scene = "LogoMovieScene";
+		int i = Array.IndexOf(args, "--scene");
+		if (i >= 0 && i + 1 < args.Length) scene = args[i + 1];
+		Type root = Type.GetType("RootContextView, Game");
 		if (root == null)
 		{
 			Console.Error.WriteLine("RootContextView is not in the build yet (see README).");
 			return 1;
 		}
+		Engine.Boot();
+		Engine.StartScene(scene);
+		new GameObject("RootContextView").AddComponent(root);
+
+		var commands = new BlockingCollection<string>();
+		new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) commands.Add(line); commands.CompleteAdding(); }) { IsBackground = true }.Start();
+		int waitFrames = 0;
+		while (!Engine.QuitRequested)
+		{
+			if (waitFrames == 0 && commands.TryTake(out string command))
+			{
+				waitFrames = Run(command.Trim());
+				continue;
+			}
+			if (waitFrames == 0 && commands.IsCompleted) break;
+			if (waitFrames > 0) waitFrames--;
+			Engine.Frame();
+			Thread.Sleep(1);
+		}
+		if (!Engine.QuitRequested) Engine.Quit();
 		return 0;
+	}
+
+	// Runs one command; returns the number of frames to run before the next one.
+	static int Run(string command)
+	{
+		string[] parts = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return 0;
+		string arg = parts.Length > 1 ? parts[1] : null;
+		switch (parts[0])
+		{
+		case "wait":
+			return int.TryParse(arg, out int n) ? n : 1;
+		case "key":
+			if (Enum.TryParse(arg, true, out KeyCode key)) Engine.PressKey(key);
+			else Console.WriteLine("no key " + arg);
+			return 1;
+		case "dump":
+			Console.Write(Engine.Dump(arg == null ? null : Engine.Find(arg, true)));
+			return 0;
+		case "quit":
+			Engine.Quit();
+			return 0;
+		case "click":
+		case "type":
+			GameObject go = Engine.Find(arg, false);
+			if (go == null) { Console.WriteLine("no object " + arg); return 0; }
+			if (parts[0] == "type") SetText(go, parts.Length > 2 ? parts[2] : "");
+			else Click(go);
+			return 1;
+		}
+		Console.WriteLine("unknown command " + parts[0]);
+		return 0;
+	}
+
+	// A mouse click on a widget: NGUI's OnClick message, and uGUI's pointer click (a Button's onClick).
+	static void Click(GameObject go)
+	{
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		foreach (Component c in go.GetComponents<Component>())
+			if (c is IPointerClickHandler handler) handler.OnPointerClick(new PointerEventData(EventSystem.current));
+	}
+
+	// Typing into a field: sets the text of the first component with a writable `text`.
+	static void SetText(GameObject go, string text)
+	{
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			PropertyInfo p = c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
+			if (p != null && p.CanWrite && p.PropertyType == typeof(string)) { p.SetValue(c, text); return; }
+			FieldInfo f = c.GetType().GetField("text", BindingFlags.Instance | BindingFlags.Public);
+			if (f != null && f.FieldType == typeof(string)) { f.SetValue(c, text); return; }
+		}
+		Console.WriteLine("no text field on " + go.name);
 	}
 }

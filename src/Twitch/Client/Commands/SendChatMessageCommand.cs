@@ -19,8 +19,8 @@ namespace Twitch.Client.Commands
         {
             // Lobby and party chat go to the lobby and also to the game session when one exists.
             // Every other channel goes through the home server.
-            if (request.Channel == ChatMessageChannel.LOBBY ||
-                request.Channel == ChatMessageChannel.PARTY)
+            if (request.Channel == ChatMessageChannel.Lobby ||
+                request.Channel == ChatMessageChannel.Party)
             {
                 LobbyClient.SendChat(request.Message, request.Channel);
 

@@ -52,7 +52,7 @@ namespace Twitch.Client.Commands
         {
             switch (retCode)
             {
-                case ReturnCode.Success:
+                case ReturnCode.OK:
                     {
                         var response = DataContract.FromParams<SpectateFriendResponse>(opResponse.Parameters);
                         // Uses the address from the response, not the one sent, and passes true,

@@ -1,0 +1,5 @@
+public enum AdResizeType
+{
+	None,
+	Width,
+}

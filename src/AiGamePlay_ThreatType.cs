@@ -1,0 +1,4 @@
+public enum AiGamePlay_ThreatType
+{
+	Enemy,
+}

@@ -1,0 +1,13 @@
+public enum AnchorDirection
+{
+	BOTTOM,
+	BOTTOM_LEFT,
+	BOTTOM_RIGHT,
+	CENTER,
+	LEFT,
+	RIGHT,
+	TOP,
+	TOP_LEFT,
+	TOP_RIGHT,
+	WORLD,
+}

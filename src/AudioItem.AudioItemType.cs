@@ -1,0 +1,10 @@
+public partial class AudioItem
+{
+	public enum AudioItemType
+	{
+		Gameplay,
+		Master,
+		Music,
+		VoiceOver,
+	}
+}

@@ -1,0 +1,8 @@
+public enum AwardNotificationIconType
+{
+	CP,
+	FLAG,
+	GENERIC,
+	KILL,
+	PWN,
+}

@@ -1,0 +1,7 @@
+public enum BoosterCategories
+{
+	Coin,
+	PWN,
+	Token,
+	XP,
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Flags]
+public enum BuffFlags
+{
+	Self = 1 << 0,
+}

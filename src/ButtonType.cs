@@ -1,0 +1,8 @@
+public enum ButtonType
+{
+	CANCEL,
+	NO,
+	PLAY,
+	SIDE,
+	YES,
+}

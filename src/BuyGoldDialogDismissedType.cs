@@ -1,0 +1,5 @@
+public enum BuyGoldDialogDismissedType
+{
+	Close,
+	Purchased,
+}

@@ -1,0 +1,8 @@
+public enum CTFFlagState
+{
+	BASE,
+	HELD,
+	Home,
+	Owned,
+	Safe,
+}

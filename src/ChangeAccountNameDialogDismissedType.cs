@@ -1,0 +1,6 @@
+public enum ChangeAccountNameDialogDismissedType
+{
+	Cancel,
+	Close,
+	Ok,
+}

@@ -1,0 +1,9 @@
+public partial class ChatLog
+{
+	public enum ChatLogState
+	{
+		Closed,
+		Open,
+		Partial,
+	}
+}

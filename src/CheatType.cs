@@ -1,0 +1,8 @@
+public enum CheatType
+{
+	Invalid,
+	DLLInjection,
+	SpeedHack,
+	TimeHack,
+	WallHack,
+}

@@ -1,0 +1,9 @@
+public enum ColliderMaterialTypes
+{
+	Concrete,
+	DarkWater,
+	Default,
+	Flesh,
+	Generic,
+	PlayerSlippery,
+}

@@ -1,0 +1,10 @@
+public enum CommonEffects
+{
+	Unknown,
+	AmmoGearPickup,
+	Drop,
+	Pickup,
+	PickupSpawned,
+	PickupTaken,
+	RegenUsed,
+}

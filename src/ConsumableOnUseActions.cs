@@ -1,0 +1,4 @@
+public enum ConsumableOnUseActions
+{
+	HACK_EYE,
+}

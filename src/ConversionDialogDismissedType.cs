@@ -1,0 +1,5 @@
+public enum ConversionDialogDismissedType
+{
+	Closed,
+	Converted,
+}

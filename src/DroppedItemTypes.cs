@@ -1,0 +1,9 @@
+public enum DroppedItemTypes
+{
+	BigGift,
+	BlackFriday,
+	Coin,
+	Generic,
+	HolidayToken,
+	SmallGift,
+}

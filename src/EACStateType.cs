@@ -1,0 +1,7 @@
+public enum EACStateType
+{
+	Invalid,
+	ClientErrorStarting,
+	IntegrityCheckFailure,
+	OfflineInitHeartbeatFailure,
+}

@@ -1,0 +1,5 @@
+public enum EntityEventType
+{
+	Killed,
+	Respawned,
+}

@@ -1,0 +1,8 @@
+public enum EntityType
+{
+	Agent,
+	Human,
+	Item,
+	LivingEntity,
+	Player,
+}

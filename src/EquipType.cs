@@ -1,0 +1,7 @@
+public enum EquipType
+{
+	AttackEquip,
+	Equip,
+	QuickEquip,
+	SkipAnim,
+}

@@ -1,0 +1,11 @@
+public enum GameplayStates
+{
+	None,
+	EndOfRound,
+	PlayerCreationRequested,
+	Playing,
+	PreRound,
+	Spectating,
+	WaitingToRespawn,
+	WillCreatePlayerNextRound,
+}

@@ -1,0 +1,8 @@
+public enum GraphicsLevel
+{
+	Low,
+	Medium,
+	High,
+	Highest,
+	Editor,
+}

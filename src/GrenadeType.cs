@@ -1,0 +1,4 @@
+public enum GrenadeType
+{
+	COMPANION_SQUARE,
+}

@@ -1,0 +1,11 @@
+public partial class GunRangeManager
+{
+    public enum GunRangeShotFiredHit
+    {
+        Nothing,
+        Player,
+        PlayerHead,
+        PlayerNuts,
+        Target,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IAgent
+{
+	int id { get; set; }
+	EntityType entityType { get; }
+	GameObject gameObject { get; }
+}

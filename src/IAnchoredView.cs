@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IAnchoredView
+{
+	Transform GetAnchor(AnchorDirection direction);
+}

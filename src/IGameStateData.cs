@@ -1,0 +1,4 @@
+public interface IGameStateData
+{
+	void GoToGameState(IGameStateDataHandler handler);
+}

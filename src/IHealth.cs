@@ -1,0 +1,4 @@
+public interface IHealth
+{
+	void TakeDamage(int amount);
+}

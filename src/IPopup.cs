@@ -1,0 +1,6 @@
+public interface IPopup
+{
+	void Hide();
+	void Accept();
+	void Decline();
+}

@@ -1,0 +1,5 @@
+public interface IPopupData
+{
+	void ShowPopup(IPopupCreator creator);
+	void HidePopup(IPopupCreator creator);
+}

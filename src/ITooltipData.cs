@@ -1,0 +1,5 @@
+public interface ITooltipData
+{
+	void ShowTooltip(ITooltipCreator creator, UIWidget target);
+	void HideTooltip(ITooltipCreator creator);
+}

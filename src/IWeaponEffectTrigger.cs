@@ -1,0 +1,4 @@
+public interface IWeaponEffectTrigger
+{
+	void OnFire();
+}

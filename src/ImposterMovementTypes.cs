@@ -1,0 +1,8 @@
+public enum ImposterMovementTypes
+{
+	AttachToObject,
+	Automatic,
+	Deterministic,
+	Linked,
+	Timestamped,
+}

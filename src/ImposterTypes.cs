@@ -1,0 +1,8 @@
+public enum ImposterTypes
+{
+	AmmoRegen,
+	Custom,
+	Flag,
+	Projectile,
+	WeaponPickup,
+}

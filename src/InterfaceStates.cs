@@ -1,0 +1,12 @@
+public enum InterfaceStates
+{
+	None,
+	DeathScreen,
+	EndOfRound,
+	GenericOverlay,
+	PauseMenu,
+	Playing,
+	PwnPicker,
+	PwnProgress,
+	Spectating,
+}

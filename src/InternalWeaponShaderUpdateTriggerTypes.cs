@@ -1,0 +1,8 @@
+public enum InternalWeaponShaderUpdateTriggerTypes
+{
+	AlwaysUpdate,
+	OnlyIfHasAmmo,
+	OnlyIfNotReloading,
+	OnlyIfOutOfAmmo,
+	OnlyIfReloading,
+}

@@ -1,0 +1,10 @@
+public enum KeyCategory
+{
+	None,
+	Actions,
+	All,
+	Misc,
+	Movement,
+	UI,
+	Weapons,
+}

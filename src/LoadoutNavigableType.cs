@@ -1,0 +1,7 @@
+public enum LoadoutNavigableType
+{
+	Character,
+	Overview,
+	Pwns,
+	Weapons,
+}

@@ -1,0 +1,10 @@
+public partial class LocalPlayerAnimation
+{
+	public enum ReloadAnimState
+	{
+		NotReloading,
+		PostReload,
+		PreReload,
+		Reloading,
+	}
+}

@@ -1,0 +1,9 @@
+public enum MainMenuCamera
+{
+	NONE,
+	CHARACTER_PREVIEW,
+	GAME_MODE_SELECTION,
+	HOME,
+	WEAPON_PREVIEW,
+	WEAPON_TREE,
+}

@@ -1,0 +1,6 @@
+public enum MouseButtonType
+{
+	Aim,
+	Fire,
+	SwitchWeapons,
+}

@@ -1,0 +1,5 @@
+public enum OverlayMode
+{
+	IgnoreThis,
+	StopOthers,
+}

@@ -1,0 +1,5 @@
+public enum PlaybackType
+{
+	Gameplay,
+	RoundInfo,
+}

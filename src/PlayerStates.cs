@@ -1,0 +1,7 @@
+public enum PlayerStates
+{
+	Alive,
+	Dead,
+	Idle,
+	Pwning,
+}

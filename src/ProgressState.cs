@@ -1,0 +1,5 @@
+public enum ProgressState
+{
+	LOADING,
+	PROCESSING,
+}

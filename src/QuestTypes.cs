@@ -1,0 +1,6 @@
+public enum QuestTypes
+{
+	QT_DAILY,
+	QT_SURPRISE,
+	QT_WEEKLY,
+}

@@ -1,0 +1,5 @@
+public enum RegionIDs
+{
+	None,
+	NA_2,
+}

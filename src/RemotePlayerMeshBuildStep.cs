@@ -1,0 +1,11 @@
+public enum RemotePlayerMeshBuildStep
+{
+	Cleanup,
+	CombiningMeshes,
+	CreatingArm,
+	CreatingChest,
+	CreatingHand,
+	CreatingHead,
+	CreatingLeg,
+	Waiting,
+}

@@ -1,0 +1,6 @@
+public enum ScoreBoardFriendlyStatus
+{
+	ENEMY,
+	FFA,
+	FRIENDLY,
+}

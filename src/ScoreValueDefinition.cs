@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class ScoreValueDefinition
+{
+	public int IndividualPoints { get; set; }
+}

@@ -1,0 +1,11 @@
+public enum ScoreboardProperty
+{
+	Assists,
+	Captures,
+	Deaths,
+	KDR,
+	Kills,
+	PWNS,
+	Ping,
+	Score,
+}

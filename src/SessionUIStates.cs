@@ -1,0 +1,9 @@
+public enum SessionUIStates
+{
+	NONE,
+	DEATHSCREEN,
+	ENDOFROUND,
+	PAUSE,
+	PLAYING,
+	SPECTATING,
+}

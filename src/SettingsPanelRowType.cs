@@ -1,0 +1,11 @@
+public enum SettingsPanelRowType
+{
+	Button,
+	Checkbox,
+	DropDown,
+	KeyBind,
+	Slider,
+	SubTitle,
+	TextInput,
+	Title,
+}

@@ -1,0 +1,8 @@
+public enum ShotType
+{
+	ClosestEnemyInMeleeRange,
+	FromEyeToImpact,
+	Hitscan,
+	Melee,
+	Projectile,
+}

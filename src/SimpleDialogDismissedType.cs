@@ -1,0 +1,7 @@
+public enum SimpleDialogDismissedType
+{
+	ACCEPT,
+	Cancel,
+	Close,
+	OK,
+}

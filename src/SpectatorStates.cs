@@ -1,0 +1,9 @@
+public enum SpectatorStates
+{
+	CameraMount,
+	FollowFlag,
+	FollowFlagAim,
+	FollowPlayer,
+	FollowPlayerAim,
+	FreeFly,
+}

@@ -1,0 +1,11 @@
+public enum Style
+{
+	None,
+	Horizontal,
+	Vertical,
+	Both,
+	BasedOnHeight,
+	FillKeepingRatio,
+	FitInternalKeepingRatio,
+	Chat,
+}

@@ -1,0 +1,10 @@
+public enum TabSelect
+{
+	Avatars,
+	CustomGame,
+	Pwns,
+	ServerBrowser,
+	Settings,
+	Skills,
+	Weapons,
+}

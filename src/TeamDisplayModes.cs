@@ -1,0 +1,6 @@
+public enum TeamDisplayModes
+{
+	Enemy,
+	Friendly,
+	Neutral,
+}

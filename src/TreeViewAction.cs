@@ -1,0 +1,5 @@
+public enum TreeViewAction
+{
+	Collapse,
+	Expand,
+}

@@ -1,0 +1,8 @@
+namespace Twitch.DataContracts.GameServer
+{
+    public enum JoinLobbyResponseCode : byte
+    {
+        Success,
+        SessionChange,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Twitch.DataContracts.GameServer
+{
+    public enum JoinSessionResponseCode : byte
+    {
+        Success,
+        RejectedByGameServer,
+    }
+}

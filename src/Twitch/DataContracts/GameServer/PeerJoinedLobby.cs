@@ -1,0 +1,16 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.HomeServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.GameServer
+{
+    public class PeerJoinedLobby : DataContract
+    {
+        public int PlayerId { get; set; }
+        public Guid AccountId { get; set; }
+        public string AccountName { get; set; }
+        public ulong SteamId { get; set; }
+        public TwitchTeams Team { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Twitch;
+using Twitch.DataContracts.HomeServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.GameServer
+{
+    public class RespawnRequest : DataContract
+    {
+        public int PlayerId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Twitch.DataContracts.GameServer
+{
+    public enum ServerToDroppedItemActions : byte
+    {
+        Sound,
+    }
+}

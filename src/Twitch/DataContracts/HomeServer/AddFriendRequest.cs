@@ -1,0 +1,15 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class AddFriendRequest : DataContract
+    {
+        public Guid AccountId { get; set; }
+        public string AccountName { get; set; }
+        public string Note { get; set; }
+        public byte Priority { get; set; }
+    }
+}

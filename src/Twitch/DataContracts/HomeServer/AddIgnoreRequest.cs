@@ -1,0 +1,14 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class AddIgnoreRequest : DataContract
+    {
+        public Guid AccountId { get; set; }
+        public string AccountName { get; set; }
+        public string Note { get; set; }
+    }
+}

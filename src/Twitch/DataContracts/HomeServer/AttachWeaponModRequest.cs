@@ -1,0 +1,12 @@
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class AttachWeaponModRequest : DataContract
+    {
+        public string WeaponID { get; set; }
+        public string WeaponModID { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class KickPartyMemberRequest : DataContract
+    {
+        public Guid AccountId { get; set; }
+    }
+}

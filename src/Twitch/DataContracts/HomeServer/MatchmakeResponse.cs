@@ -1,0 +1,13 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class MatchmakeResponse : DataContract
+    {
+        public Guid SessionId { get; set; }
+        public string ServerIP { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Twitch.DataContracts.HomeServer
+{
+    public enum PartyLeaveReason : byte
+    {
+        Leave,
+        Kick,
+        InactiveForTooLong,
+    }
+}

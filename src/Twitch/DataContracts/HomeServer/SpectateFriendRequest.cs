@@ -1,0 +1,15 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class SpectateFriendRequest : DataContract
+    {
+        public Guid AccountId { get; set; }
+        public Guid FriendId { get; set; }
+        public Guid SessionId { get; set; }
+        public string ServerIp { get; set; }
+    }
+}

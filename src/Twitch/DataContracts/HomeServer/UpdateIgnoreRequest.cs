@@ -1,0 +1,13 @@
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.HomeServer
+{
+    public class UpdateIgnoreRequest : DataContract
+    {
+        public Guid AccountId { get; set; }
+        public string Note { get; set; }
+    }
+}

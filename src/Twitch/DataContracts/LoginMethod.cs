@@ -1,0 +1,8 @@
+namespace Twitch.DataContracts
+{
+    public enum LoginMethod : byte
+    {
+        Twitch,
+        Steam,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Twitch.DataContracts
+{
+    public enum TwitchPlayerState : byte
+    {
+        Normal,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Twitch
+{
+    public enum ProjectileHitActions : byte
+    {
+        None,
+        Remove,
+        Stick,
+        Explode,
+    }
+}

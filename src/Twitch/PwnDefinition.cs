@@ -1,0 +1,13 @@
+using System;
+
+namespace Twitch
+{
+	[Serializable]
+	public class PwnDefinition : MarketplaceItemDefinition
+	{
+		public static float AmountToShortenPwns;
+
+		public float Duration { get; set; }
+		public string DropLootTable { get; set; }
+	}
+}

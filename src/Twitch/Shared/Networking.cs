@@ -1,0 +1,12 @@
+namespace Twitch.Shared
+{
+    public static class Networking
+    {
+        public static class Events
+        {
+            public enum EventCode : byte
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+public enum UITutorialArrowDirection
+{
+	NONE,
+	DOWN,
+	LEFT,
+	NO_ARROW_OR_TEXT,
+	RIGHT,
+	UP,
+}

@@ -1,0 +1,16 @@
+public enum WeaponModCategory
+{
+	NONE,
+	Barrel,
+	Body,
+	Clip,
+	Grip,
+	Magazine,
+	PERIPHERAL,
+	SKILL,
+	Skin,
+	SPECIAL,
+	Scope,
+	Stock,
+	Tip,
+}

@@ -1,0 +1,10 @@
+public enum WeaponNodeTypes
+{
+	CategoryMod,
+	IntensityBoost,
+	Level,
+	Mod,
+	SkinUnlock,
+	Weapon,
+	WeaponUnlock,
+}

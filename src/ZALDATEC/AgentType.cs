@@ -1,0 +1,7 @@
+namespace ZALDATEC
+{
+	public enum AgentType
+	{
+		Bot,
+	}
+}

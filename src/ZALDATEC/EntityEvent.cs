@@ -1,0 +1,4 @@
+namespace ZALDATEC
+{
+    public delegate void EntityEvent(IEntity entity, EntityEventType eventType);
+}

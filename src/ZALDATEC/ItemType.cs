@@ -1,0 +1,13 @@
+namespace ZALDATEC
+{
+	public enum ItemType
+	{
+		Weapon,
+		Ammo,
+		Armor,
+		Health,
+		BuffPowerup,
+		GrenadeLauncher,
+		Location,
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZALDATEC
+{
+	public enum ThreatType
+	{
+		Enemy,
+		Event,
+	}
+}

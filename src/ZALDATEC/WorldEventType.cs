@@ -1,0 +1,12 @@
+namespace ZALDATEC
+{
+	public enum WorldEventType
+	{
+		FiredWeapon,
+		GrenadeBounce,
+		GrenadeExplosion,
+		Jumping,
+		Reloading,
+		WeaponFire,
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for IxroNix ColorTG: colors from hex numbers and RGB replacement keeping alpha.
+using UnityEngine;
+
+namespace IxroNix
+{
+	public static class ColorTG
+	{
+		public static Color FromHex(int hex, float alpha = 1f)
+		{
+			return new Color(((hex >> 16) & 0xFF) / 255f, ((hex >> 8) & 0xFF) / 255f, (hex & 0xFF) / 255f, alpha);
+		}
+
+		public static Color SetRGB(this Color color, Color rgb) { return new Color(rgb.r, rgb.g, rgb.b, color.a); }
+	}
+}

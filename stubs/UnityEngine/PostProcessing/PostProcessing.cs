@@ -1,0 +1,13 @@
+// Stand-in for the parts of UnityEngine.PostProcessing (post-processing stack v1) that src/ uses and does not declare: the context and GetSetAttribute.
+namespace UnityEngine.PostProcessing
+{
+	public class PostProcessingContext
+	{
+	}
+
+	public sealed class GetSetAttribute : PropertyAttribute
+	{
+		public readonly string name;
+		public GetSetAttribute(string name) { this.name = name; }
+	}
+}
