@@ -6,11 +6,8 @@ using ZALDATEC;
 using UnityEngine;
 using Twitch;
 using Twitch.DataContracts.GameServer;
-using Twitch.Client.Shared.Controller;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Service;
-using Twitch.Client.Shared.Signal;
-using Twitch.Client.Shared.View;
 
 #if UNITY_EDITOR
 using UnityEditor;

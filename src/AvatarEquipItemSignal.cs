@@ -1,5 +1,4 @@
 using Twitch.DataContracts.Profile;
-using Twitch.Pooling;
 using strange.extensions.command.api;
 using strange.extensions.signal.impl;
 

@@ -1,7 +1,6 @@
 using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.Profile;
-using Twitch.DataContracts.Multiplayer;
 using IxroNix;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UI;
-using UI_AwardNotifications;
+using static UI_AwardNotifications;
 using Twitch;
 
 public partial class AwardNotificationsMediator : GameSessionMediator

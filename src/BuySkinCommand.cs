@@ -1,10 +1,6 @@
 using Twitch;
 
 using Twitch.DataContracts.Profile;
-using Twitch.Signals.MainMenu;
-using Twitch.Signals;
-using Twitch.Definitions;
-using Twitch.Signals.UI;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Twitch.Pooling;
 using strange.extensions.command.api;
 using strange.extensions.signal.impl;
 

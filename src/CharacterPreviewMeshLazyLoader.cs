@@ -1,5 +1,4 @@
 using System;
-using ApexShared;
 using Twitch;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Twitch.Client.Shared;
 using strange.extensions.command.impl;
 using UnityEngine;
 using Twitch.Client.Shared.Model;
-using Twitch.Client.Unity.Service;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
 using Twitch.Client.Shared.Signals;
 using IxroNix;

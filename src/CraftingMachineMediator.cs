@@ -1,6 +1,5 @@
 using UnityEngine;
 using Twitch;
-using HomeCommandMessages;
 
 public partial class CraftingMachineMediator : strange.extensions.mediation.impl.Mediator
 {

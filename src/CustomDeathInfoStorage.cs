@@ -1,4 +1,3 @@
-using Data.CustomAvatar;
 using UnityEngine;
 
 /// <summary>

@@ -6,7 +6,6 @@ using Twitch.DataContracts.Profile;
 using Twitch.DataContracts.GameServer;
 using System;
 using ZALDATEC;
-using ApexGame;
 
 public partial class DeathScreen : Navigable
 {

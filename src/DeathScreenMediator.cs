@@ -6,8 +6,6 @@ using HSM = HomeServerManager;
 using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;
-using ApexGame;
-using Twitch.DataContracts.Intent;
 using Twitch.DataContracts.Profile;
 
 public partial class DeathScreenMediator : GameSessionMediator

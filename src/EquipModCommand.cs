@@ -1,8 +1,6 @@
 using Twitch;
 
 using Twitch.DataContracts.Profile;
-using Twitch.Signals.MainMenu;
-using Twitch.Signals;
 
 
 /// <summary>

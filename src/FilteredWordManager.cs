@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Twitch.Client.Shared.Services.Wrappers;
 using UnityEngine;
 using Twitch;
-using Twitch.DataContracts.QoS;
 using System.IO;
 
 public static class FilteredWordManager

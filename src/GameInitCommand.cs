@@ -3,8 +3,6 @@ using strange.extensions.command.impl;
 using ExitGames.Client.Photon;
 using System.Collections.Generic;
 using Twitch.DataContracts;
-using Twitch.Client.Shared.WebClient;
-using Twitch.Client.Shared.WebClient.Models;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
 using IxroNix;

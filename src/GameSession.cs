@@ -7,15 +7,11 @@ using System.Linq;
 using Twitch;
 using UnityEngine;
 using System.Runtime.CompilerServices;
-using ApexSerialization;
-using Twitch.Client.Presentation.Handlers;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Model.Popup;
 using Twitch.Client.Shared.Signals;
-using Twitch.Client.Shared.Signals.Analytics;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
 using Twitch.DataContracts;
-using Twitch.DataContracts.Definitions;
 using Twitch.DataContracts.GameServer;
 using Twitch.DataContracts.HomeServer;
 

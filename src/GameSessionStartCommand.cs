@@ -1,11 +1,9 @@
 using Twitch;
 using Twitch.Client.Signals;
-using Twitch.Client.Signals.ChatLog;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using UnityEngine;
-using Twitch.Client.Signals.CoreSignals;
 using Twitch.Client.Signals.PresenceBar;
 
 /// <summary>

@@ -2,7 +2,6 @@ using Twitch.Client.Shared.Signals;
 using strange.extensions.command.impl;
 using UnityEngine;
 using Twitch.Client.Shared.Model;
-using Twitch.Client.Unity.Service;
 
 /// <summary>
 /// Entry startup command; normal start scenes go to Steam login, any other scene starts an editor

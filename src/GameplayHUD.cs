@@ -1,5 +1,4 @@
 using Twitch;
-using Twitch.GUI;
 using Twitch.Shared;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;

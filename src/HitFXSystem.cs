@@ -1,6 +1,5 @@
 using System;
 using Twitch;
-using Twitch.DataContracts.Configuration;
 using UnityEngine;
 
 [AddComponentMenu( "Valvafen/Globals/Hit FX System" )]

@@ -1,4 +1,3 @@
-using Twitch.Pooling;
 using strange.extensions.signal.impl;
 
 /// <summary>

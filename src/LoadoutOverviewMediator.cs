@@ -5,7 +5,6 @@ using strange.extensions.dispatcher;
 using strange.extensions.mediation.impl;
 using Twitch;
 using Twitch.DataContracts;
-using Sirenix.Utilities;
 
 
 public partial class LoadoutOverviewMediator : Mediator

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.signal.impl;
 using Twitch;
-using ApexServices;
 using strange.extensions.context.api;
 using strange.extensions.injector.api;
 

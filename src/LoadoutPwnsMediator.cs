@@ -9,8 +9,6 @@ using System;
 using System.Linq;
 using Twitch;
 using Twitch.DataContracts;
-using Sirenix.Utilities;
-using ApexServices.Persistence;
 
 
 public partial class LoadoutPwnsMediator : Mediator

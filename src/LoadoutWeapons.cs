@@ -1,10 +1,8 @@
 using UnityEngine;
 using strange.extensions.signal.impl;
 using Twitch;
-using ApexServices;
 using strange.extensions.context.api;
 using strange.extensions.injector.api;
-using ApexServices.Persistence;
 
 /// <summary>
 /// Sets the shared prefab path from the static constructor, before the view is first loaded.

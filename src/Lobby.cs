@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using ApexServerList;
 using ExitGames.Client.Photon;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Signals;
 using Twitch.DataContracts;
-using Twitch.DataContracts.Base.OperationRequest;
 using Twitch.DataContracts.GameServer;
-using Twitch.Shared.Configuration;
 using UnityEngine;
 
 public class Lobby : GameStateBase

@@ -1,5 +1,4 @@
 using System;
-using Twitch.Client.Shared.Services.Auth;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
 using Twitch.DataContracts;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Twitch.DataContracts;
 using Twitch.DataContracts.Profile;
 using UnityEngine;
 using Twitch;
-using Twitch.DataContracts.Marketplace;
 
 public partial class ModTileAnchor : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Events;
 using strange.extensions.mediation.impl;
 using Twitch;
 using Twitch.DataContracts;

@@ -1,11 +1,7 @@
 using UnityEngine;
-using ProfileServer.Shared.Items;
-using ApexShared.Gameplay.Items;
-using ApexShared.Profile;
 using Twitch;
 using Twitch.DataContracts.HomeServer;
 using Twitch.DataContracts.Profile;
-using Twitch.Client.Model.Lobby;
 using Twitch.Client.Model.MainMenu;
 using Twitch.Client.Shared.Model;
 

@@ -1,8 +1,4 @@
-using ApexAI;
-using ApexShared;
 using ZALDATEC;
-using ZaldaTecConstants;
-using OC_UIConstants;
 using Twitch;
 using Twitch.DataContracts.GameServer;
 using static Twitch.DataContracts.GameServer.ServerToImposter;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Twitch.Audio;
 
 public partial class OutlinedUIButton : UIButton
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ApexInput1;
 
 public partial class PauseScreenMediator : GameSessionMediator  
 {

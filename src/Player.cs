@@ -1,7 +1,6 @@
 using Vector3 = UnityEngine.Vector3;
 using Twitch;
 using Twitch.Math;
-using Twitch.DataContracts.GameServer.ServerToClient;
 using UnityEngine;
 using ZALDATEC;
 

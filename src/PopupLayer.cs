@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Twitch.Client.Shared.Model.Popup;
-using Twitch.Mediators.UI;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Views;
 

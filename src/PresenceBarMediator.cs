@@ -1,6 +1,5 @@
 using UnityEngine;
 using IxroNix;
-using GameServerMessagePacking;
 
 using Server = Twitch.GameServer;
 using Messages = Twitch.GameServerMessages;

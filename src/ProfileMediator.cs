@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Twitch;
-using ApexShared.Gameplay.Items;
-using Twitch.Client.Model.Lobby;
-using ProfileServer.Shared.Items;
 using Twitch.DataContracts.HomeServer;
 using TimeSpan = System.TimeSpan;
 using Twitch.DataContracts;

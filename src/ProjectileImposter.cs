@@ -6,7 +6,6 @@ using ZALDATEC;
 using UnityEngine;
 using Twitch;
 using Twitch.DataContracts.GameServer;
-using Twitch.Glu;
 
 [AddComponentMenu("Valvafen/Server Objects/Imposters/Projectiles/Projectile Imposter")]
 public partial class ProjectileImposter : Imposter

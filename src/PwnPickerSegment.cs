@@ -1,7 +1,5 @@
 using UnityEngine;
-using KitBashCore;
 using IxroNix;
-using MPCore;
 
 public partial class PwnPickerSegment : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using CodeLib;
 using Twitch;
 using Twitch.DataContracts.GameServer;
 using Twitch.Shared;

@@ -1,10 +1,7 @@
 using UnityEngine;
-using ApexShared.Gameplay.Items;
 using Twitch;
 using Twitch.DataContracts.Profile;
 using Twitch.Client.Model.MainMenu;
-using Twitch.Client.Model.Lobby;
-using ApexShared.Profile;
 using strange.extensions.signal.impl;
 
 public partial class RepairDurabilityDialog : BasePopup

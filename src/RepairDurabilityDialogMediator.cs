@@ -1,8 +1,5 @@
 using UnityEngine;
 using strange.extensions.signal.impl;
-using ApexShared.Gameplay.Items;
-using Twitch.UI;
-using Twitch.Client.Model.Popups;
 
 public partial class RepairDurabilityDialogMediator : strange.extensions.mediation.impl.Mediator
 {

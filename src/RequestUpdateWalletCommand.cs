@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using Twitch.DataContracts.Shop;
 using Twitch.DataContracts;
 
 /// <summary>

@@ -6,7 +6,6 @@ using strange.extensions.command.impl;
 using strange.extensions.injector.api;
 using Twitch.DataContracts.Web;
 using Twitch.DataContracts.Profile;
-using Twitch.DataContracts.Shared;
 using Twitch.Client.Signals.PresenceBar;
 using Twitch.Client.Model;
 using Twitch.Client.Shared;

@@ -1,4 +1,3 @@
-using FluffyDustSpawner;
 using IxroNix;
 using Twitch;
 using Twitch.DataContracts.GameServer;

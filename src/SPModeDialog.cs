@@ -1,5 +1,4 @@
 using UnityEngine;
-using Twitch.UI;
 using IxroNix;
 
 public partial class SPModeDialog : BaseView

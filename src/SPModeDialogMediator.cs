@@ -1,4 +1,3 @@
-using Shared.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

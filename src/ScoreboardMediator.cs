@@ -1,5 +1,4 @@
 using UnityEngine;
-using AOT;
 using Twitch;
 
 public partial class ScoreboardMediator : GameSessionMediator

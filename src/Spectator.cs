@@ -1,4 +1,3 @@
-using LightShaft.Scripts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using StateMachineControllers;
 using System.Collections.Generic;
 using System.Linq;
 using Twitch.DataContracts.Profile;

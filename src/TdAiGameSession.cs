@@ -13,11 +13,7 @@ using Vector3 = UnityEngine.Vector3;
 using Object = UnityEngine.Object;
 using ZALDATEC;
 using ExitGames.Client.Photon;
-using Twitch.Client.LowLevel;
 using Twitch.Client.Shared;
-using Twitch.DataContracts.MarketPlace;
-using Twitch.Math.Interpolation;
-using Twitch.Strings;
 using UnityEngine.SocialPlatforms;
 public class TdAiGameSession : GameSession
 {

@@ -8,7 +8,6 @@ using Twitch;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
 using Twitch.Client.Shared.Signals;
 using Twitch.DataContracts;
-using Twitch.DataContracts.Common;
 using Twitch.DataContracts.GameServer;
 using Twitch.DataContracts.HomeServer;
 using Twitch.DataContracts.HomeServer.FriendsList;

@@ -1,6 +1,3 @@
-using ApexGame;
-using AppShared;
-using InControl;
 using UnityEngine;
 
 public partial class TerminatorMediator : GameSessionMediator

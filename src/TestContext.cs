@@ -1,25 +1,17 @@
-using Twitch.Core;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.api;
 using strange.extensions.command.api;
 using UnityEngine;
-using Matchmaking;
 using Twitch.Client.Signals;
 using Twitch.Client.Signals.PresenceBar;
 using Twitch.Client.Shared;
-using Twitch.Client.Shared.Audio;
 using Twitch.Client.Shared.Commands;
 using Twitch.Client.Shared.Signals;
 using Twitch.Client.Shared.Signals.LoadingOverlay;
-using Twitch.Client.Shared.UI;
-using Twitch.Client.Shared.Utilities;
 using Twitch.DataContracts;
 using Twitch.DataContracts.Web;
-using Twitch.Inventory;
-using Twitch.Shared.Configuration;
-using Twitch.Client.Shared.DataModels;
 
 
 public class TestContext : BaseContext

@@ -1,6 +1,4 @@
 using UnityEngine;
-using LongbowEngineTwitch.NGUI;
-using RSG;
 using System;
 
 public partial class UITextInput : MonoBehaviour

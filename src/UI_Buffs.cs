@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using UI_Manager;
+using static UI_Manager;
 using Twitch;
 
 public partial class UI_Buffs : Navigable

@@ -1,4 +1,3 @@
-using Valvafen.Utility;
 
 using UnityEngine;
 

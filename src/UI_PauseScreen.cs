@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using strange.extensions.signal.impl;
 using Twitch;
-using Twitch.Sdk;
 using UnityEngine;
 
 [AddComponentMenu("Valvafen/UI/GameSession/UI_PauseScreen")]

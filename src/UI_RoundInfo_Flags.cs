@@ -1,5 +1,5 @@
 using UnityEngine;
-using Twitch; using Twitch.GameClientServices; using Twitch.SessionObjects;
+using Twitch;
 
 public partial class UI_RoundInfo_Flags : MonoBehaviour {
 	static UI_RoundInfo_Flags() {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Twitch; using Twitch.GameClientServices;
+using Twitch;
 
 public partial class UI_RoundInfo_Teams : MonoBehaviour {
 	static UI_RoundInfo_Teams() {

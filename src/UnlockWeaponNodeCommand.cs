@@ -4,8 +4,6 @@ using Twitch;
 
 using Twitch.DataContracts;
 using Twitch.DataContracts.Profile;
-using Twitch.Signals.MainMenu;
-using Twitch.Signals.UI;
 
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ApexShared;
-using CodeLib;
 using Twitch;
 using Twitch.Shared;
 using UnityEngine;

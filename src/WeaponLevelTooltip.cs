@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Twitch;
-using Twitch.Extensions;
 
 public partial class WeaponLevelTooltip : TooltipBase {
 

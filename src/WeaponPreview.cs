@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Twitch;
-using Twitch.DataContracts.DeveloperServer;
 using Twitch.DataContracts.GameServer;
 using Twitch.DataContracts.Profile;
 using UnityEngine;

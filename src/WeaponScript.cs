@@ -6,7 +6,6 @@ using Apex.LoadBalancing;
 using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;
-using Twitch.DataContracts.WebServer.Profile;
 using UnityEngine;
 
 [AddComponentMenu("Valvafen/Server Objects/Weapons/Weapon Script")]

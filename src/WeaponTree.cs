@@ -1,5 +1,4 @@
 using Twitch;
-using Twitch.DataContracts.Marketplace;
 using Twitch.DataContracts.Profile;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using Twitch;
 
 using Twitch.DataContracts;
-using Twitch.Signals;
-using Twitch.Signals.MainMenu;
-using Twitch.ViewModels.MainMenu;
 
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using Twitch.DataContracts.Profile;
 using UnityEngine;
-using UReExpect;
 
 public partial class WeaponTreeDetailLevel : Navigable
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.signal.impl;
 using Twitch;
 using Twitch.DataContracts;
-using Twitch.Profile.Data;
 using Twitch.DataContracts.Profile;
 
 public class WeaponTreeHighLevel : BaseView

@@ -2,7 +2,6 @@ using Twitch;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 using Twitch.DataContracts.Profile;
-using Twitch.Client.Shared.UI;
 using System.Linq;
 using System;
 using UnityEngine;

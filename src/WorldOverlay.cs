@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using IxroNix;
 using Twitch;
 using UnityEngine;
-using AssetBundles;
 using System;
 
 public partial class WorldOverlay : UIGenericPanel

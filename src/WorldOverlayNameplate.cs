@@ -3,7 +3,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using IxroNix;
-using ObjCreationNS;
 
 public partial class WorldOverlayNameplate : WorldOverlayBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Apex.AI;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using ZALDATEC;
 
 namespace ZALDATEC.BotPlayer

@@ -2,7 +2,6 @@ using Apex;
 using Apex.AI;
 using Apex.Serialization;
 using UnityEngine;
-using AIBot;
 using ZALDATEC;
 
 namespace ZALDATEC.BotPlayer

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Apex.AI;
-using DarkTonic.MasterAudio;
 using ZALDATEC;
 
 namespace ZALDATEC.BotPlayer

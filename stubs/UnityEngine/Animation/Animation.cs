@@ -12,9 +12,7 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		internal float m_length;
-
-		public float length { get { return m_length; } }
+		public float length { get; internal set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;

@@ -9,8 +9,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		internal float m_length;
-		public float length { get { return m_length; } }
+		public float length { get; internal set; }
 	}
 
 	public class AudioBehaviour : Behaviour

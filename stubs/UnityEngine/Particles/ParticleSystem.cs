@@ -126,7 +126,7 @@ namespace UnityEngine
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren)
 		{
-			return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
+			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 		}
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_playing = true; }

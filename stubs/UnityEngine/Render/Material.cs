@@ -39,6 +39,7 @@ namespace UnityEngine
 		Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 		internal Renderer m_owner;
 
+		Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{

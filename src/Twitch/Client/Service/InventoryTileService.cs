@@ -4,7 +4,6 @@ using System;
 using Twitch;
 using Twitch.DataContracts.Profile;
 using System.Collections;
-using SkillTester;
 using UnityEngine;
 
 namespace Twitch.Client.Service

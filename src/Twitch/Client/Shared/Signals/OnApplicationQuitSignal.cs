@@ -1,4 +1,3 @@
-using Twitch.Pooling;
 using strange.extensions.signal.impl;
 
 namespace Twitch.Client.Shared.Signals

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.signal.impl;
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Model;
-using Twitch.Pooling;
 using strange.extensions.command.api;
 
 namespace Twitch.Client.Signals.PresenceBar

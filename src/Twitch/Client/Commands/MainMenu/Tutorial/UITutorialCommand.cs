@@ -3,13 +3,8 @@ using Twitch;
 using Twitch.Client.Service;
 using Twitch.DataContracts;
 using Twitch.DataContracts.HomeServer;
-using Twitch.Pubnub;
-using Twitch.Session;
 using UnityEngine;
 using strange.extensions.command.impl;
-using Twitch.Client.Models.MainMenu.Tutorial;
-using Twitch.Client.Data;
-using Twitch.Client.Signals.MainMenu.Tutorial;
 
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {

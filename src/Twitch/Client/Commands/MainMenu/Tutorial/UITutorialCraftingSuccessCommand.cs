@@ -1,7 +1,6 @@
 using Twitch;
 using strange.extensions.command.impl;
 using UnityEngine;
-using Twitch.Client.Signals.MainMenu.Tutorial;
 
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {

@@ -4,8 +4,6 @@ namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using UnityEngine;
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Tutorial dialog that introduces the weapon detail view. The base command shows the dialog

@@ -4,7 +4,6 @@ namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using UnityEngine;
     using strange.extensions.command.impl;
-    using Signals.UI;
 
     /// <summary>
     /// Tutorial dialog that explains weapon mods in the detail view. It highlights the targets

@@ -4,9 +4,6 @@ namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
     using UnityEngine;
-    using Bindings.Factory;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Points the player at the entry into the weapon tree. No OkButtonText is set here, unlike the

@@ -3,8 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Twitch.Signals.Presenters;
-    using Twitch.Signals.UI;
 
     /// <summary>
     /// Highlights the way to the lobby without body text. Only the targets registered for this step

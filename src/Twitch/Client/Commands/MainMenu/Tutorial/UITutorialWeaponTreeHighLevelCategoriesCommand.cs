@@ -4,9 +4,6 @@ namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using UnityEngine;
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Twitch.Definitions;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Dialog that explains the weapon categories on the tree overview. It highlights the targets

@@ -3,7 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
 
     /// <summary>
     /// Opening dialog of the weapon tree tutorial. No Targets are set, so it shows only text and an

@@ -3,8 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
     using System.Collections.Generic;
     using UnityEngine;
     using System.Linq;

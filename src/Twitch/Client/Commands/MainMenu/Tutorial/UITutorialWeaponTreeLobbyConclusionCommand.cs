@@ -3,7 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
 
     /// <summary>
     /// Closing dialog of the lobby part of the tutorial. The player confirms it with OK.

@@ -1,13 +1,6 @@
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using Twitch;
-    using Twitch.Signals;
-    using Twitch.Signals.UI;
-    using Twitch.Signals.Presenters;
-    using Twitch.Signals.Client;
-    using Twitch.Signals.Controller;
-    using Twitch.Model.Tutorial;
-    using Twitch.Definitions;
     using strange.extensions.command.impl;
 
     /// <summary>

@@ -3,9 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.Client;
-    using Twitch.Signals.MainMenu.WeaponTree;
 
     /// <summary>
     /// Researches arbiter node 2 on the player's behalf, then ends once the mid-level tree has

@@ -3,8 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Dialog that points at the weapon inside the mid-level tree view.

@@ -3,8 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Dialog that explains the nodes of the mid-level tree. The player confirms it with OK.

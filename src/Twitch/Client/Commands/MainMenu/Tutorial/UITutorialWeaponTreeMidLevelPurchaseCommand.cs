@@ -3,10 +3,6 @@ using Twitch;
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Twitch.Signals;
-    using Twitch.Signals.UI;
-    using Twitch.Signals.Client;
-    using Twitch.Signals.MainMenu.Tutorial;
     using UnityEngine;
 
     /// <summary>

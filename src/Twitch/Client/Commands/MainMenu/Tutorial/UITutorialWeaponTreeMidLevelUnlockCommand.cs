@@ -1,8 +1,6 @@
 namespace Twitch.Client.Commands.MainMenu.Tutorial
 {
     using strange.extensions.command.impl;
-    using Signals.UI;
-    using Signals.MainMenu.Tutorial;
 
     /// <summary>
     /// Highlights the level-2 buy button. Continuing only releases the command, because the default

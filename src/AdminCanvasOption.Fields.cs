@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public partial class AdminCanvasOption
+{
+	public int num; // also: KeyCode=2
+}

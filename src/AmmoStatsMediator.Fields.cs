@@ -1,0 +1,9 @@
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using Twitch;
+
+public partial class AmmoStatsMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+public partial class AnimEventEmitParticle
+{
+	public ParticleSystem emitter;
+	public GameObject emitterGameObject;
+}

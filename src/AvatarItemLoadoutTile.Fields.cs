@@ -1,0 +1,16 @@
+using System;
+using System.Linq;
+using Twitch;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+public partial class AvatarItemLoadoutTile
+{
+	public int avatarPartIndex;
+	public bool hasBeenViewedCallbackRegistered;
+	public bool hasBeenViewedShopCallbackRegistered;
+	public string ID;
+	public bool IsDisabled;
+	public static string PrefabPath;
+	public string slotText;
+}

@@ -1,0 +1,9 @@
+using Twitch;
+using UnityEngine;
+
+public partial class BaseLoadoutView
+{
+	public GameObject brackets;
+	public static string LoadoutBracketPrefabPath;
+	public LoadoutTile selectedTile;
+}

@@ -1,0 +1,7 @@
+using strange.extensions.mediation.impl;
+using strange.extensions.signal.impl;
+
+public partial class BasePopup
+{
+	public PopupSignal PopupSignal;
+}

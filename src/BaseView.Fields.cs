@@ -1,0 +1,7 @@
+using strange.extensions.mediation.impl;
+using UnityEngine;
+
+public partial class BaseView
+{
+	public bool isVisible;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class Billboard
+{
+	public bool LockXOrientation;
+	public bool LockYOrientation;
+	public bool LockZOrientation;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class BlurEffectManager
+{
+	public BlurEffect blurEffect;
+	public int blurEffectValue;
+}

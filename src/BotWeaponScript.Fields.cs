@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZALDATEC;
+using Photon;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+public partial class BotWeaponScript
+{
+	public ILivingEntity _aiBot;
+	public LocalBotPlayer _botPlayer;
+	public float currentRecoil; // also: int=1
+	public int decalMask;
+	public int defaultRaycastMask;
+	public GameSession gameSession;
+	public string Id;
+	public int ignoreRaycastMask;
+	public int layerMask;
+	public int weaponHitMask;
+	public int weaponTargetMask;
+}

@@ -1,0 +1,10 @@
+using IxroNix;
+using UnityEngine;
+
+public partial class BuffDisplayEntry
+{
+	public int duration;
+	public int expireAt;
+	public short id;
+	public int startedAt;
+}

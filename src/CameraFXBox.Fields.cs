@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class CameraFXBox
+{
+	public bool cameraInBox;
+	public Color FillColor;
+	public Color WireColor;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class CapturePointFencePost
+{
+	public Vector3 lastKnownPosition;
+}

@@ -1,0 +1,10 @@
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+
+public partial class CharacterBundleTester
+{
+	public int loaded;
+	public bool loadNext;
+	public GameObject[] parts;
+}

@@ -1,0 +1,25 @@
+public partial class ChatLog
+{
+	public float _relativeSizeY;
+	public ChatLog.ChatLogState _state;
+	public Twitch.DataContracts.ChatMessageChannel activeChannel;
+	public bool AlwaysOpen;
+	public UnityEngine.Vector2 cachedChatLogScale;
+	public int ChatCounter;
+	public static string ClientPrefsHeightString;
+	public static string ClientPrefsWidthString;
+	public UnityEngine.Vector3 DisplayPosition; // also: Vector2=3
+	public UIDraggablePanel DraggablePanel;
+	public bool EnabledOverride;
+	public bool forceUpdate;
+	public float HideAfterSecondsOfInactivity;
+	public float LastActivityTime;
+	public bool Locked;
+	public static float MinimumChatLogWidth; // also: int=1
+	public bool nextBackspaceBacksOut;
+	public bool RequiresFullScreenScrim;
+	public float ScrollBarLocationAdjust;
+	public strange.extensions.signal.impl.Signal<ChatLog.ChatLogState> StateChangeSignal;
+	public bool UnreadMessages;
+	public Tuple2<System.Guid, string> whisperTarget;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class ChatLogMessage
+{
+	public Component TextField;
+	public TweenAlpha TweenAlpha;
+}

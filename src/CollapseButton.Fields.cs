@@ -1,0 +1,8 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public partial class CollapseButton
+{
+	public Vector3 expandedLocalPosition;
+	public bool IsExpanded;
+}

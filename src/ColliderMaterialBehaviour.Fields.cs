@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class ColliderMaterialBehaviour
+{
+	public Collider materialCollider;
+	public ColliderMaterialTypes materialType;
+}

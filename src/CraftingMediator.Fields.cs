@@ -1,0 +1,33 @@
+using Twitch;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Twitch.DataContracts;
+using Twitch.DataContracts.HomeServer;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+public partial class CraftingMediator
+{
+	[Inject]
+	public TreeViewNode armsNode { get; set; }
+	public bool basePartWasEquipped;
+	[Inject]
+	public TreeViewNode chestNode { get; set; }
+	[Inject]
+	public CraftingMachineModel CraftingMachineModel { get; set; }
+	[Inject]
+	public TreeViewNode handsNode { get; set; }
+	[Inject]
+	public TreeViewNode headNode { get; set; }
+	[Inject]
+	public Twitch.Client.Service.InventoryTileService InventoryTileService { get; set; }
+	[Inject]
+	public TreeViewNode legsNode { get; set; }
+	[Inject]
+	public Twitch.Client.Signals.MainMenu.Crafting.ShowResultDialogSignal ShowResultDialogSignal { get; set; }
+	[Inject]
+	public Twitch.Client.Signals.MainMenu.Crafting.UITutorialCraftingSignal UITutorialCraftingSignal { get; set; }
+	[Inject]
+	public Crafting view { get; set; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class CustomDeathFeedback
+{
+	public string clipName;
+	public AudioClip feedbackAudioClip;
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using CU = CommonUtils;
+using GU = GameUtilities;
+using HSM = HomeServerManager;
+using Twitch;
+using Twitch.DataContracts;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+
+public partial class DeathScreenMediator
+{
+	[Inject]
+	public Twitch.Client.Service.InventoryTileService InventoryTileService { get; set; }
+	[Inject]
+	public LocalPlayerKilledSignal LocalPlayerKilledSignal { get; set; }
+	[Inject]
+	public ToggleUIVisibilitySignal ToggleUIVisibilitySignal { get; set; }
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class DestroyTimer
+{
+	public float destroyTime;
+	public float duration;
+	public bool manuallyDisabledButStillUsable;
+}

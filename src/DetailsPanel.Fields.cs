@@ -1,0 +1,12 @@
+using Twitch;
+using UnityEngine;
+using MonoBehaviour = UnityEngine.MonoBehaviour;
+using Debug = UnityEngine.Debug;
+using Object = UnityEngine.Object;
+using CapsuleCollider = UnityEngine.CapsuleCollider;
+using View = strange.extensions.mediation.impl.View;
+
+public partial class DetailsPanel
+{
+	public static string PrefabPath;
+}

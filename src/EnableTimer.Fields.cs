@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class EnableTimer
+{
+	public float enableAt;
+	public float EnableIn;
+}

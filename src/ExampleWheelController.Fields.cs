@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class ExampleWheelController
+{
+	public float acceleration;
+	public Rigidbody m_Rigidbody;
+	public bool motionVectorRenderer;
+}

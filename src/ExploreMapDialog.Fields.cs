@@ -1,0 +1,9 @@
+using Twitch;
+using UnityEngine;
+
+public partial class ExploreMapDialog
+{
+	public float DescriptionWidth;
+	public static string PREFAB_PATH;
+	public bool UseBots;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public partial class FPSDemoGUI
+{
+	public GameObject currentInstance; // also: Object=2
+	public int currentNomber;
+	public float dpiScale; // also: int=27
+	public GUIStyle guiStyleHeader;
+	public float sunIntensity;
+}

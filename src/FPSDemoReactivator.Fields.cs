@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class FPSDemoReactivator
+{
+	public float StartDelay;
+	public float TimeDelayToReactivate;
+}

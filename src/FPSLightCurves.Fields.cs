@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public partial class FPSLightCurves
+{
+	public bool canUpdate;
+	public float GraphTimeMultiplier;
+	public Light lightSource;
+	public float startTime;
+}

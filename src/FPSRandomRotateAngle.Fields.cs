@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class FPSRandomRotateAngle
+{
+	public bool RotateX;
+	public bool RotateY;
+	public bool RotateZ;
+}

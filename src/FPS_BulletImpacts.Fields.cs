@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class FPS_BulletImpacts
+{
+	public float flMaxHitImpactSoundDist;
+	public float flMinHitImpactSoundDist;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+
+public partial class FullAmmoColliderTrigger
+{
+	public PickupImposter imposter;
+	public float lastTrigger;
+	public bool visible;
+}

@@ -1,0 +1,8 @@
+using Twitch;
+using UnityEngine;
+
+public partial class GameModeBtnState
+{
+	public GameTypes GameMode;
+	public UnityEngine.UI.Text Text;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialHitPlayerTrigger
+{
+	public int lastHealth;
+	public Player player;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public partial class GameplayTutorialInstructionDisplay
+{
+	public float FadeDuration;
+	public float fadeEndsAt;
+	public bool fadingIn;
+	public bool inited;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class GameplayTutorialKeyComboTrigger
+{
+	public System.Collections.Generic.List<KeyId> KeyIds;
+}

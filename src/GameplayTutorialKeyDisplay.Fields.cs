@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class GameplayTutorialKeyDisplay
+{
+	public Color BackgroundPressedColor;
+	public bool disabled;
+	public KeyId Key;
+}

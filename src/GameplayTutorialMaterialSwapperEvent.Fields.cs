@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialMaterialSwapperEvent
+{
+	public Renderer RendererToAffect;
+	public bool SwapToStartingMaterials;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialMouseDisplay
+{
+	public Color BackgroundPressedColor;
+	public bool disabled;
+}

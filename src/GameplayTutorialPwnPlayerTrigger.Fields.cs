@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialPwnPlayerTrigger
+{
+	public static bool isPwning;
+	public Player player;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialRendererEnablerEvent
+{
+	public bool EnableOnTrigger;
+	public bool StartEnabled;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public partial class GameplayTutorialStep
+{
+	public List<GameplayTutorialEvent> PostStepEvents;
+	public List<GameplayTutorialEvent> PreStepEvents;
+	public bool SupressSuccessMessage;
+	public GameplayTutorialTrigger[] Triggers;
+}

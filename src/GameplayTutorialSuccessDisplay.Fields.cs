@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialSuccessDisplay
+{
+	public float hideAt;
+	public float SecondsToShow;
+}

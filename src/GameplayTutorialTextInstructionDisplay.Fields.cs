@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GameplayTutorialTextInstructionDisplay
+{
+	public Vector2 padding;
+	public string pendingText;
+}

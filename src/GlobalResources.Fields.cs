@@ -1,0 +1,10 @@
+using System;
+using Twitch.DataContracts;
+using UnityEngine;
+
+public partial class GlobalResources
+{
+	public AudioItem ConsumableUsedSound;
+	public static GameObject prefab;
+	public static GlobalResources singleton;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class GunRangeGlowline
+{
+	public int DissolveTarget;
+	public Material dissolvingMaterial;
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+public partial class HUDBase
+{
+	public GameObject hudInstance; // also: Object=2
+	public bool isActive;
+}

@@ -1,0 +1,5 @@
+public partial class HomeMediator
+{
+	[Inject]
+	public Home view { get; set; }
+}

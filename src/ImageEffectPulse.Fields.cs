@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public partial class ImageEffectPulse
+{
+	public float timePerPulse;
+}

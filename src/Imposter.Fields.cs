@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using Twitch;
+using Twitch.DataContracts;
+using Twitch.DataContracts.GameServer;
+
+public partial class Imposter
+{
+	public int currentAttachedObjectId;
+	public System.Collections.Generic.Dictionary<ParameterKey, object> CustomProperties;
+	public int lastMovementUpdateTimestamp;
+	public bool lockToMapEdge;
+	public Texture2D minimapIcon;
+	public Color minimapIconColor;
+	public float SecondsToLiveAfterRemoved;
+	public bool strategicOverlayOnly;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Twitch;
+
+public partial class InWorldFlagBaseOverlay
+{
+	public GUITexture baseIcon;
+	public Color enemyColor;
+	public CTFFlagState flagState;
+	public Color friendlyColor;
+	public Vector2 graphicBounds;
+	public bool isFriendly;
+	public bool lockToEdges;
+	public bool needsUpdating;
+}

@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+using Twitch;
+using UnityEngine;
+
+public partial class Inventory
+{
+	public int MinimumNumberOfTiles;
+	public static string PrefabPath;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UI;
+using Twitch;
+
+public partial class KillNotificationsMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

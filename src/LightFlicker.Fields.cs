@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class LightFlicker
+{
+	public bool flickerOn;
+	public float secondsTillNextFlicker;
+}

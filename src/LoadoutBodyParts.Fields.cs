@@ -1,0 +1,4 @@
+public partial class LoadoutBodyParts
+{
+	public static string PREFAB_PATH;
+}

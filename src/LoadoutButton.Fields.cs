@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class LoadoutButton
+{
+	public bool registeredViewCallback;
+	public LoadoutNavigableType Type;
+}

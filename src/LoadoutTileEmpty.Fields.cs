@@ -1,0 +1,9 @@
+using Twitch;
+using UnityEngine;
+
+public partial class LoadoutTileEmpty
+{
+	public bool First;
+	public int index;
+	public ItemTileData.ItemType type;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Twitch;
+using System;
+
+public partial class LobbyPlayerRow
+{
+	public Guid AccountId;
+	public bool Empty;
+	public bool Highlight;
+	public int ID;
+	public ulong SteamId;
+	public TwitchTeams Team;
+}

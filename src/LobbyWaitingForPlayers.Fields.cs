@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+
+public partial class LobbyWaitingForPlayers
+{
+	public int Capacity;
+	public Dictionary<int, LobbyPlayerRow> IdToRow;
+}

@@ -1,0 +1,8 @@
+using strange.extensions.mediation.impl;
+using UnityEngine;
+using Twitch;
+
+public partial class MainMenuBackground
+{
+	public UITexture background;
+}

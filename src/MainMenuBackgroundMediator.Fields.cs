@@ -1,0 +1,7 @@
+using strange.extensions.mediation.impl;
+
+public partial class MainMenuBackgroundMediator
+{
+	[Inject]
+	public MainMenuBackground view { get; set; }
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using IxroNix;
+using Cinemachine;
+using strange.extensions.mediation.impl;
+using Twitch;
+
+public partial class MainMenuSceneSetupView
+{
+	public MainMenuSceneSetupView.AnglesToDOFsDictionary anglesToDOF;
+	public MainMenuSceneSetupView.AnglesToVirtualCamerasDictionary anglesToVirtualCameras;
+	public MainMenuCamera cameraCurrentActive;
+	public CharacterPreview characterPreview;
+	public Transform characterPreviewRoot;
+	public Quaternion defaultCharacterRootRotation;
+	public Quaternion defaultWeaponRootRotation;
+	public int dofTween;
+	public float dofTweenTime;
+	public Camera mainCamera;
+	public MainMenuSceneSetupView.NavigbleToCameraDictionary navigbleToCamera;
+	public int rotationTween;
+	public float rotationVelocity;
+	public float rotationVelocityDerivative;
+	public WeaponPreview weaponPreview;
+	public Transform weaponPreviewRoot;
+}

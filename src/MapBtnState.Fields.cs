@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class MapBtnState
+{
+	public Material defaultMat;
+	public Material InactiveMat;
+}

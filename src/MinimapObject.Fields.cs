@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class MinimapObject
+{
+	public bool isAddedToMinimap;
+	public IMinimapController minimapController;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class MouseFollow
+{
+	public Vector2 PixelOffset;
+	public bool UseDragBounds;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class MouseInputReceiver
+{
+	public bool isMouseOver;
+	public float timeMouseOut;
+}

@@ -1,0 +1,7 @@
+using TMPro;
+using UnityEngine;
+
+public partial class NavBarButtonIconAligner
+{
+	public int iconOffset;
+}

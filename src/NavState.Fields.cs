@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public partial class NavState
+{
+	public Dictionary<NavigableType, Navigable> navigables;
+}

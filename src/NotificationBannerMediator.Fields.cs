@@ -1,0 +1,7 @@
+using Twitch;
+
+public partial class NotificationBannerMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal partial class OverrideSoundSettings
+{
+	public WorldAudioManager.AudioSourceType sourceType;
+}

@@ -1,0 +1,8 @@
+using strange.extensions.mediation.impl;
+using Twitch;
+using UnityEngine;
+
+public partial class OverviewAvatarPart
+{
+	public bool HoverState;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class PlayerBuffEffectBase
+{
+	public bool ApplyToLocalPlayer;
+	public BuffVisualEffects EffectCode;
+	public PlayerBuffEffectManager manager;
+}

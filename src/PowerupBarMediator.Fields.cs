@@ -1,0 +1,7 @@
+using Twitch;
+
+public partial class PowerupBarMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,10 @@
+using Twitch;
+using UnityEngine;
+
+public partial class PwnLoadoutTile
+{
+	public bool hasBeenViewedCallbackRegistered;
+	public bool hasBeenViewedShopCallbackRegistered;
+	public string ID;
+	public int index;
+}

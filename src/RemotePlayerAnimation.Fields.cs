@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class RemotePlayerAnimation
+{
+	public bool alwaysAnimate;
+	public List<AnimationState> anim;
+	public float baseCrawlSpeed;
+	public float baseCrawStrafeSpeed;
+	public float baseRunSpeed; // also: Vector3=1
+	public float baseSprintSpeed;
+	public float baseStrafeSpeed;
+	public float baseWalkSpeed;
+	public float GoRagdollAt;
+	public Transform grenadeThrowTransform;
+	public float legRealignmentDuration;
+	public float PwnDuration;
+	public float PwnStartedAt;
+	public float runWalkThreshold;
+	public float torsoTwistFreedom;
+	public Transform upperMixingTransform;
+}

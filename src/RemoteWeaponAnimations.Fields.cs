@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public partial class RemoteWeaponAnimations
+{
+	public RemoteWeaponAnimations.WeaponAnimationState aimState;
+	public RemoteWeaponAnimations.WeaponAnimationState crouchState;
+	public RemoteWeaponAnimations.WeaponAnimationState fireState;
+	public RemoteWeaponAnimations.WeaponAnimationState idleState;
+	public RemoteWeaponAnimations.WeaponAnimationState jumpState;
+	public RemoteWeaponAnimations.WeaponAnimationState reloadState;
+	public RemoteWeaponAnimations.WeaponAnimationState runState; // also: AnimationState=1
+	public RemoteWeaponAnimations.WeaponAnimationState sprintState;
+	public RemoteWeaponAnimations.WeaponAnimationState standState;
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using Twitch;
+
+public partial class RoundTimerFlagDisplay
+{
+	public Image blueFlag;
+	public bool enemyFlagIconState;
+	public CTFFlagState enemyFlagState;
+	public bool friendlyFlagIconState;
+	public CTFFlagState friendlyFlagState;
+	public Color onBlueColor;
+	public Color onRedColor;
+	public Image redFlag;
+}

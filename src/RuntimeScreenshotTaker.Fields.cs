@@ -1,0 +1,8 @@
+using UnityEngine;
+using System;
+using System.IO;
+
+public partial class RuntimeScreenshotTaker
+{
+	public int superSize;
+}

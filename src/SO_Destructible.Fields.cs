@@ -1,0 +1,11 @@
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+
+public partial class SO_Destructible
+{
+	public int CurrentStateIndex; // also: byte=4
+	public GameSession gameSession;
+	public Texture2D minimapIcon;
+	public TeamColorizer teamColorizer;
+}

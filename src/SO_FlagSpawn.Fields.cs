@@ -1,0 +1,9 @@
+using Twitch;
+using UnityEngine;
+
+public partial class SO_FlagSpawn
+{
+	public GameSession gameSession;
+	public Texture2D minimapIcon;
+	public TeamColorizer teamColorizer;
+}

@@ -1,0 +1,12 @@
+using Vector3 = UnityEngine.Vector3;
+using Twitch;
+using Twitch.Math;
+using UnityEngine;
+
+public partial class SO_KillPlane
+{
+	public int DamagePerTick;
+	public Vector3 GizmoScale; // also: float=3
+	public bool InstantKill;
+	public float SecondsPerTick;
+}

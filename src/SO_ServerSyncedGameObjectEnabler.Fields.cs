@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+public partial class SO_ServerSyncedGameObjectEnabler
+{
+	public GOEnablerSyncAction[] Actions;
+	public float lastTime;
+	public bool Recursive;
+	public bool StartEnabled;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class SelfDestruct
+{
+	public float dieTime;
+	public float lifeTime;
+}

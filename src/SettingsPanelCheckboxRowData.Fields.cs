@@ -1,0 +1,6 @@
+using System;
+
+public partial class SettingsPanelCheckboxRowData
+{
+	public UI_SettingsPanelCheckboxRow CheckboxRow;
+}

@@ -1,0 +1,4 @@
+public partial class SettingsPanelRowData
+{
+	public UI_SettingsPanelRow Row;
+}

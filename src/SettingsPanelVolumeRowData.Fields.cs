@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+public partial class SettingsPanelVolumeRowData
+{
+	public AudioItem.AudioItemType audioItemType;
+	public string PrefName;
+}

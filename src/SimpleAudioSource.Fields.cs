@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal partial class SimpleAudioSource
+{
+	public AudioClip audioClip;
+	public bool PlayOnStart;
+}

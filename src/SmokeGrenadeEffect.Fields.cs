@@ -1,0 +1,18 @@
+using System.Collections;
+using UnityEngine;
+using IxroNix;
+
+public partial class SmokeGrenadeEffect
+{
+	public float EmitTime;
+	public IxroNix.Easing.Mode GrowthEasing;
+	public float GrowthTime; // also: int=1
+	public float height;
+	public bool isPlayingEffect;
+	public float Lifetime;
+	public int Maxparticles;
+	public float ShrinkTime;
+	public float SmokeDelay;
+	public AudioClip smokeExplosioneffect;
+	public Coroutine smokeRoutine;
+}

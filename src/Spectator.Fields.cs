@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Twitch;
+using UnityEngine;
+
+public partial class Spectator
+{
+	public List<SpectatorStates> availableStates;
+	public Camera cam;
+	public int cameraMountIndex;
+	public SpectatorCameraMount[] cameraMounts;
+	public CharacterController characterController;
+	public FlagImposter[] flags;
+	public float FollowDistance;
+	public RemotePlayer followingPlayer;
+	public int geoLayerMask;
+	public Vector3 lastDirectionVector;
+	public float lastDistance;
+	public float movementSpeed; // also: object=3, Vector3=1
+	public int playerLayerMask;
+	public Vector3 positionVelocity;
+	public bool printAnimations;
+	public float rotationX;
+	public float rotationY;
+	public float smoothTime; // also: object=3
+	public SpectatorStates SpectatorState; // also: object=3
+	public bool useSmoothing; // also: object=3
+}

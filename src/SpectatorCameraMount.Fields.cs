@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public partial class SpectatorCameraMount
+{
+	public float CameraMouseSpeed;
+	public float HorizMaximumRotation;
+	public float HorizMinimumRotation;
+	public bool HorizMouseControl;
+	public float HorizPanSpeed;
+	public GameObject Mount;
+	public float startingHorizPanSpeed;
+	public float startingHorizRotation;
+	public Quaternion startingRotation;
+	public float startingVertPanSpeed;
+	public bool VertMouseControl;
+	public float VertPanSpeed;
+}

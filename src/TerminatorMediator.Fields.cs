@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class TerminatorMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using System;
+
+public partial class TextButton
+{
+	public string buttonText;
+	public bool disabled;
+	public bool isHovered;
+	public bool isPressed;
+	public GUIText myGuiText;
+	public GUITexture myGuiTexture;
+}

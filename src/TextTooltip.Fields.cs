@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class TextTooltip
+{
+	public UnityEngine.UI.Text Text;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using IxroNix;
+using Twitch;
+
+public partial class TooltipLayerMediator
+{
+	public float ScreenPadding;
+	[Inject]
+	public TooltipLayer view { get; set; }
+}

@@ -1,0 +1,15 @@
+using System.Linq;
+using System.Collections.Generic;
+using System;
+using Twitch;
+using Twitch.DataContracts.Profile;
+using System.Collections;
+using UnityEngine;
+
+namespace Twitch.Client.Service
+{
+	public partial class InventoryTileService
+	{
+		public Stack<LoadoutTileEmpty> emptyTiles;
+	}
+}

@@ -1,0 +1,11 @@
+using Twitch.Client.Shared.Views;
+using strange.extensions.mediation.impl;
+
+namespace Twitch.Client.Shared.Views
+{
+	public partial class SettingsPanelMediator
+	{
+		[Inject]
+		public Signals.RestartGameSignal RestartGameSignal { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+using Twitch;
+using Twitch.DataContracts.HomeServer;
+using Twitch.DataContracts.Profile;
+
+namespace Twitch.DataContracts.GameServer
+{
+    public class GrenadeLauncherTrigger : DataContract
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+public partial class UIManager
+{
+	public static UIManager instance;
+	public AudioListener UIAudioListener;
+	public UICamera UICamera;
+}

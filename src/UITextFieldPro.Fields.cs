@@ -1,0 +1,17 @@
+using TMPro;
+using UnityEngine;
+
+public partial class UITextFieldPro
+{
+	public BoxCollider fitCollider;
+	public bool inited;
+	public Twitch.LocStrings LocStringId; // also: int=1
+	public TextMeshPro mesh;
+	public MeshRenderer meshRenderer; // also: Renderer=3
+	public int MinimumFontSize;
+	public UIPanel parentPanel;
+	public string rawText;
+	public float ShrinkToWidth;
+	public bool UseColliderFit;
+	public float WrapToWidth;
+}

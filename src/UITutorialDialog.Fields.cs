@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Twitch;
+
+public partial class UITutorialDialog
+{
+	public List<UITutorialArrow> Arrows;
+	public List<GameObject> ClonedTargets;
+	public UITutorialDialogData data;
+	public float OkButtonMissingSize;
+	public float OkButtonShowingSize;
+	public UnityEngine.UI.Text Text;
+	public float WhitespacePadding;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_AlphaBuildWatermark
+{
+	public bool alreadyCreated;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class UI_CostDisplay
+{
+	CurrencyType coins;
+	CurrencyType credits;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_ImageButton
+{
+	public UISprite target;
+}

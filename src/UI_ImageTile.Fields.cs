@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public partial class UI_ImageTile
+{
+	public WebTexture currentWebTexture;
+	public bool hasRequestedIcon;
+	public GUITexture iconTexture;
+	public bool isDestroyed;
+	public string path;
+	public TextureFormat textureFormat;
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Twitch;
+using UnityEngine;
+
+public partial class UI_KillNotifications
+{
+	public Color FriendlyNameColor;
+	public float InGameY;
+	public int MaxNotifications;
+	public Color NeutralNameColor;
+	public int NotificationHeight;
+	public float NotInGameY;
+	public Queue<KillNotification> queue;
+	public float SecondsToShowNotifications; // also: int=3
+	public KillNotification template;
+	public Texture UnknownPickupIcon;
+	public Texture UnknownWeaponIcon;
+	public Color WeaponIconColor;
+	public Dictionary<string, Texture> WeaponIconsById;
+}

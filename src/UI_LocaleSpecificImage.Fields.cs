@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public partial class UI_LocaleSpecificImage
+{
+	public string ImageName;
+}

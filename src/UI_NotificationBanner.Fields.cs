@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using Twitch;
+using Twitch.DataContracts;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+public partial class UI_NotificationBanner
+{
+	public Texture2D BackstabTexture; // also: Texture=3
+	public Texture2D HeadshotTexture; // also: Texture=3
+	public float hideSpecialAt;
+	public Texture2D HolidayDropTexture; // also: Texture=3
+	public float HolidayDropUnwrappedIconX;
+	public Texture2D HolidayDropUnwrappedTexture;
+	public string imageSuffix;
+	public AudioItem InventoryFullSound;
+	public Texture2D InventoryFullTexture; // also: Texture=3
+	public int inventoryPartsAwarded;
+	public bool loadingImages;
+	public Texture2D NutshotTexture; // also: Texture=3
+	public List<Tuple2<MeshRenderer, Color>> rewardEffectRenderers;
+	public Queue<string> rewardIconQueue;
+	public AudioItem RewardSound;
+	public Texture2D RewardTexture;
+	public float SecondsToShowKillBanner;
+	public float SecondsToShowRewardBanner;
+	public float TutorialTopAnchorY;
+}

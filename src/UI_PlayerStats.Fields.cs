@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_PlayerStats
+{
+	public float SprintPanelWidth;
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+public partial class UI_PopupTextInputRow
+{
+	public Color DefaultValueColor;
+	public UIWidget InputBackground;
+	public GUIStyle inputStyle;
+	public PopupTextInputRowData RowData;
+	public string text;
+}

@@ -1,0 +1,16 @@
+using Twitch;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+public partial class UI_PwnPicker
+{
+	public Texture background;
+	public float circlePickerRadius;
+	public Texture hoverBorder;
+	public bool IsVisible;
+	public GUIStyle labelStyle;
+	public Texture2D loadingImage;
+	public Texture selectedBorder;
+	public string text;
+	public Texture unassignedImage;
+}

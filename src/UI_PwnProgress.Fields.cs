@@ -1,0 +1,13 @@
+using Twitch;
+using UnityEngine;
+
+public partial class UI_PwnProgress
+{
+	public GUITexture background;
+	public bool isVisible;
+	public float originalBarWidth;
+	public int originalFontSize;
+	public GUITexture progressBar;
+	public float secondsToDisplayText; // also: int=8
+	public GUIText successLabel;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class UI_RadioButton
+{
+	public bool isSelected;
+	public GUITexture radioGuiTexture;
+}

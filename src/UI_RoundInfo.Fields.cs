@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Collections;
+using System;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+
+public partial class UI_RoundInfo
+{
+	public UI_RoundInfo_CapturePointBar CaptureBar;
+	public RoundState.StateEnum currentRoundState;
+	public UI_RoundInfo_Flags Flags;
+	public bool hideTimer;
+	public bool isVisible;
+	public int lastSecondsLeft;
+	public Queue<string> preRoundQueue;
+	public float preRoundTextShownAt; // also: int=3
+	public float roundEndTime;
+	public UI_RoundInfo_Teams Teams;
+}

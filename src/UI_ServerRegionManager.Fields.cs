@@ -1,0 +1,7 @@
+using UnityEngine;
+using Twitch;
+
+public partial class UI_ServerRegionManager
+{
+	public static UI_ServerRegionManager _Instance;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class UI_SettingsPanelButtonRow
+{
+	public UnityEngine.UI.Button Button;
+	public SettingsPanelButtonRowData ButtonData;
+}

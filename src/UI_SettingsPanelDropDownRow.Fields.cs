@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_SettingsPanelDropDownRow
+{
+	public SettingsPanelDropDownRowData DropDownData;
+}

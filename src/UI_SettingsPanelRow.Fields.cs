@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public partial class UI_SettingsPanelRow
+{
+	public SettingsPanelRowData Data;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Valvafen/UI/Components/Slider/UI_Slider")]
+public class UI_Slider : MonoBehaviour
+{
+}

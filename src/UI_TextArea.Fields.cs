@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class UI_TextArea
+{
+	public string lastText;
+	public Rect TextSize;
+}

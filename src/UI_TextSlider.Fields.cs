@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public partial class UI_TextSlider
+{
+	public float fractionMax;
+	public float fractionMin;
+	public GUIText textField;
+	public GUIText titleField;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_TextToCheckBox
+{
+	public TextMesh text;
+}

@@ -1,0 +1,9 @@
+using UnityEngine.Serialization;
+
+namespace UnityEngine.PostProcessing
+{
+	public partial class VignetteModel
+	{
+		public UserLutModel.Settings Settings;
+	}
+}

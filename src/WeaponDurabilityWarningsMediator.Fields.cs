@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class WeaponDurabilityWarningsMediator
+{
+	[Inject]
+	public Navigable view { get; set; }
+}

@@ -1,0 +1,32 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Twitch;
+using Twitch.DataContracts.GameServer;
+using Twitch.DataContracts.Profile;
+using UnityEngine;
+
+public partial class WeaponPreview
+{
+	public bool AllowVerticalRotation;
+	public Bounds cachedBounds;
+	public float cameraFOV;
+	public PlayerWeaponData currentWeaponData;
+	public WeaponDefinition currentWeaponDef;
+	public Color HighlightColor;
+	public int highlightedPartIndex;
+	public float HighlightWidth;
+	public bool isOpenGl;
+	public Vector3 lastMouse;
+	public List<Material> MaterialsToDestroy;
+	public List<MeshRenderer> meshRenderers;
+	public Renderer[] modRenderers;
+	public int mouseMovedAfterPress;
+	public float mousePressedAt; // also: int=8
+	public float mouseThrowSpeed; // also: int=3
+	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
+	public GameObject weaponInstance;
+	public int weaponLayer;
+	public Object WeaponModelHolder;
+	public GameObject weaponPrefab;
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections;
+using System.Linq;
+using System.Collections.Generic;
+using Twitch.DataContracts.GameServer;
+using Twitch;
+using System;
+
+public partial class WeaponRenderPreview
+{
+	public Bounds cachedBounds;
+	public float cameraFOV;
+	public PlayerWeaponData currentWeaponData;
+	public WeaponDefinition currentWeaponDef;
+	public Color HighlightColor;
+	public int highlightedPartIndex;
+	public float HighlightWidth;
+	public bool isLoadingAsset;
+	public Dictionary<string, AssetReference> loadedAssets;
+	public List<Material> MaterialsToDestroy;
+	public List<MeshRenderer> meshRenderers;
+	public Renderer[] modRenderers;
+	public float mouseMovedAfterPress; // also: int=3
+	public float mousePressedAt;
+	public float mouseThrowSpeed;
+	public int screenHeight;
+	public int screenWidth;
+	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
+	public GameObject weaponInstance; // also: Object=2
+	public int weaponLayer;
+	public UnityEngine.Object WeaponModelHolder;
+	public GameObject weaponPrefab;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class WeaponScopeOverlay
+{
+	public Vector2 lastWindowSize;
+	public Texture scopeTexture;
+}

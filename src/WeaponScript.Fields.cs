@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Collections.Generic;
+using Apex;
+using Apex.LoadBalancing;
+using Twitch;
+using Twitch.DataContracts;
+using Twitch.DataContracts.GameServer;
+using UnityEngine;
+
+public partial class WeaponScript
+{
+	public WeaponSlots AssignedSlot;
+	public CameraAnimation cameraAnimation;
+	public Transform clip;
+	public GameObject CrosshairPrefab;
+	public float currentRecoil; // also: int=1
+	public GameSession gameSession;
+	public string Id;
+	public int layerMask;
+	public float lowAmmoSoundPct;
+	public AudioClip scopeInClip;
+	public AudioClip scopeOutClip;
+	public Texture2D ScopeTexture;
+	public IWeaponEffectTrigger[] WeaponEffectTriggers;
+}

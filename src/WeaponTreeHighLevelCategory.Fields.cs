@@ -1,0 +1,9 @@
+using Twitch;
+using Twitch.DataContracts.Profile;
+using IxroNix;
+using UnityEngine;
+
+public partial class WeaponTreeHighLevelCategory
+{
+	public bool Selected;
+}

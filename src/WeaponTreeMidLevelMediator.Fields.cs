@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections;
+using strange.extensions.mediation.impl;
+using System.Collections.Generic;
+using IxroNix;
+using Twitch.DataContracts.Profile;
+using System;
+using Twitch;
+
+public partial class WeaponTreeMidLevelMediator
+{
+	[Inject]
+	public WeaponTreeMidLevel view { get; set; }
+	public string WeaponID;
+	[Inject]
+	public Twitch.Client.Signals.MainMenu.WeaponTree.WeaponTreeMidLevelNodesUpdatedSignal WeaponTreeMidLevelNodesUpdatedSignal { get; set; }
+	public int WXP;
+}

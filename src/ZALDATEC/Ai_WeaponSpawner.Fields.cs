@@ -1,0 +1,11 @@
+using UnityEngine;
+using ZALDATEC;
+
+namespace ZALDATEC
+{
+	public partial class Ai_WeaponSpawner
+	{
+		public ItemType _itemType;
+		public SO_WeaponSpawner spawner; // also: SO_PickupSpawnerBase=3
+	}
+}
