@@ -5,4 +5,7 @@ using System;
 public partial class AdminCanvasOption
 {
 	public int num; // also: KeyCode=2
+	public Button button;
+	public Text numText;
+	public Text mainText;
 }

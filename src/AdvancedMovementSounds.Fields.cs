@@ -15,4 +15,6 @@ public partial class AdvancedMovementSounds
 	public int randomSound;
 	AdvancedMovementSoundData runSoundData;
 	AdvancedMovementSoundData walkSoundData;
+	public float MinRuntime;
+	public float MinWalkTime;
 }

@@ -17,6 +17,8 @@ public class AiGameSession : GameSession
 {
     private string DisplayName;
     private bool useBots;
+    public AiLocalPlayer AiLocalPLayer;
+    public Dictionary<int, LocalBotPlayer> BotPlayers;
     private int botDifficulty;
     private WeaponDefinition TestingWeapon;
 
@@ -112,7 +114,7 @@ public class AiGameSession : GameSession
         UnityEngine.Screen.lockCursor = false;
         if (this.LocalPlayer != null)
         {
-            Destroy(LocalPlayer.gameObject);
+            UnityEngine.Object.Destroy(LocalPlayer.gameObject);
         }
 
         LocalPlayer = null;

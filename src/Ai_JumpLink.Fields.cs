@@ -15,5 +15,6 @@ public partial class Ai_JumpLink
 	public OffMeshLink offMeshLink;
 	public Vector3 startJumpVelocity;
 	public Quaternion startRotation;
-	public float velocity;
+	public Vector3 velocity;
+	public Vector3 startVelocity;
 }

@@ -7,4 +7,5 @@ public partial class Ai_JumpPad
 {
 	public SO_JumpPad _jumpPad;
 	public AiBot bot;
+	public NavMeshLink navMeshLink;
 }

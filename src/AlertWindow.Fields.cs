@@ -13,8 +13,21 @@ public partial class AlertWindow
 	public UI_Button noButton;
 	public UI_Button okButton;
 	static List<AlertWindow.AlertWindowDescription> queuedWindows;
-	public DateTime timeWindowUnlocks;
+	public DateTime? timeWindowUnlocks;
 	public UI_Element uiElement;
 	public static AlertWindow window;
 	public UI_Button yesButton;
+	private static AlertWindow.AlertWindowDescription current;
+
+	private partial class AlertWindowDescription
+	{
+		public string Title;
+		public string Body;
+		public Texture2D Icon;
+		public string YesButton;
+		public string NoButton;
+		public int SecondsToHoldOpen;
+		public bool CloseAfterInput;
+		public Action<ButtonType> Callback;
+	}
 }

@@ -6,4 +6,9 @@ public partial class AmmoDisplay
 	public int lastAmmoMag;
 	public int lastAmmoPerMag;
 	public int lastAmmoTotal;
+	public TMPro.TextMeshProUGUI ammoCountMag;
+	public TMPro.TextMeshProUGUI ammoCountTotal;
+	public UIFillAmount ammoFillAmount;
+	public GameObject countContainer;
+	public GameObject infContainer;
 }

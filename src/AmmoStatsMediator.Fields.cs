@@ -5,5 +5,5 @@ using Twitch;
 public partial class AmmoStatsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_AmmoStats view { get; set; }
 }

@@ -6,4 +6,5 @@ public partial class AnimEvent
 	public float ignoreBelowWeight;
 	public bool isEventAlreadyFired;
 	public float timeAtLastUpdate;
+	public string animationName;
 }

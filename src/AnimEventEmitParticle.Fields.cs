@@ -5,4 +5,5 @@ public partial class AnimEventEmitParticle
 {
 	public ParticleSystem emitter;
 	public GameObject emitterGameObject;
+	public Transform spawnPosition;
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 public partial class AnimationStateManager
 {
-	public System.Collections.Generic.List<Animation> components;
+	public Animation[] components;
 	public Animation currentAnimation;
 	public AnimState currentState;
-	public System.Collections.Generic.List<AnimState> stateArray;
+	public AnimState[] stateArray;
 	public float timeStateBegan;
 }

@@ -1,5 +1,9 @@
 public class ArmorPwnLoadoutTileSm : LoadoutTile
 {
+    public static string PrefabPath;
+    public UITextField TierLabel;
+    public UITextField TierValue;
+
     static ArmorPwnLoadoutTileSm()
     {
         PrefabPath = "Prefabs/UI/Loadout/ArmorPwnLoadoutTileSm";

@@ -104,7 +104,7 @@ public partial class UI_SettingsPanel : Navigable
 	{
 		base.Start();
 		Localize();
-		NGUITools.SetEnabled(RowsPanel, enabled: false);
+		NGUITools.SetEnabled(RowsPanel, false);
 		GenerateSettings();
 	}
 
@@ -494,7 +494,7 @@ public partial class UI_SettingsPanel : Navigable
 			// callback would index past the list.
 			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESOLUTION), num, GameOptionsManager.NativeResolutions.Count - 1, resolutionCallback));
 			bool @bool = ClientPrefs.GetBool("GameSettings.FullScreen", GameOptionsManager.DefaultFullscreenSetting);
-			settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FULL_SCREEN), @bool, fullscreenCallback, enabled: true));
+			settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FULL_SCREEN), @bool, fullscreenCallback, true));
 			int int3 = ClientPrefs.GetInt("GameSettings.SSAALevel", 0);
 			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_SSAA), int3, 2, ssaaCallback));
 			int num3 = (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMin;
@@ -502,13 +502,13 @@ public partial class UI_SettingsPanel : Navigable
 			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.FOV), (int)ProfileManager.Profile.Settings.FOV - num3, num4 - num3, fovCallback));
 		}
 		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_MOUSE), string.Empty));
-		settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.INVERT_MOUSE_Y), ProfileManager.Profile.Settings.InvertMouse, invertMouseCallback, enabled: true));
+		settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.INVERT_MOUSE_Y), ProfileManager.Profile.Settings.InvertMouse, invertMouseCallback, true));
 		int num5 = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedX", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
 		int num6 = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedY", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
 		// The link box starts checked only when both saved speeds land on the same hundredth, so
 		// two speeds saved unlinked but equal also come back linked.
 		bool isChecked = num5 == num6;
-		LinkSensitivityData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LINK_SENSITIVITY), isChecked, linkMouseSensitivityCallback, enabled: false);
+		LinkSensitivityData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LINK_SENSITIVITY), isChecked, linkMouseSensitivityCallback, false);
 		settingsPaneData.Rows.Add(LinkSensitivityData);
 		// The stored speed is scaled by 100 and shifted down 5 to get the slider position, the
 		// inverse of the callbacks; a saved 1.00 becomes position 95. A saved speed under 0.05
@@ -518,12 +518,12 @@ public partial class UI_SettingsPanel : Navigable
 		settingsPaneData.Rows.Add(SensitivityXData);
 		settingsPaneData.Rows.Add(SensitivityYData);
 		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
-		ToggleZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE), ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, enabled: true);
+		ToggleZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE), ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, true);
 		settingsPaneData.Rows.Add(ToggleZoomData);
-		HoldZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_HOLD), !ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, enabled: true);
+		HoldZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_HOLD), !ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, true);
 		settingsPaneData.Rows.Add(HoldZoomData);
 		bool crouchToggle = ProfileManager.Profile.Settings.CrouchToggle;
-		ToggleCrouchData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE_CROUCH), crouchToggle, crouchToggleCallback, enabled: true);
+		ToggleCrouchData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE_CROUCH), crouchToggle, crouchToggleCallback, true);
 		settingsPaneData.Rows.Add(ToggleCrouchData);
 		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LANGUAGE), string.Empty));
 		int num7 = 0;
@@ -589,7 +589,7 @@ public partial class UI_SettingsPanel : Navigable
 		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
 		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_SFX), AudioItem.AudioItemType.Gameplay, CheckForChanges));
 		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVERS), string.Empty));
-		settingsPaneData3.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FLAVOR_VO_CHATTER), ProfileManager.Profile.Settings.FlavorVoiceoversEnabled, flavorVoiceOversCallback, enabled: true));
+		settingsPaneData3.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FLAVOR_VO_CHATTER), ProfileManager.Profile.Settings.FlavorVoiceoversEnabled, flavorVoiceOversCallback, true));
 		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVER), AudioItem.AudioItemType.VoiceOver, CheckForChanges));
 		num7 = 0;
 		// With no saved pack the current locale is the fallback, so a locale such as "pt-br" can
@@ -650,8 +650,8 @@ public partial class UI_SettingsPanel : Navigable
 				{
 					// Hiding and then showing the screen again appears meant to drop unsaved edits
 					// by rebuilding it from stored values.
-					NavigationSignal.Dispatch(NavigableType.Settings, visible: false);
-					NavigationSignal.Dispatch(NavigableType.Settings, visible: true);
+					NavigationSignal.Dispatch(NavigableType.Settings, false);
+					NavigationSignal.Dispatch(NavigableType.Settings, true);
 					CheckAndCallbackToPauseMenu();
 				}
 			};
@@ -659,7 +659,7 @@ public partial class UI_SettingsPanel : Navigable
 		}
 		else
 		{
-			NavigationSignal.Dispatch(NavigableType.Settings, visible: false);
+			NavigationSignal.Dispatch(NavigableType.Settings, false);
 			CheckAndCallbackToPauseMenu();
 		}
 	}
@@ -773,10 +773,10 @@ public partial class UI_SettingsPanel : Navigable
 		string[] array = settings.Select((SettingsPaneData p) => p.Name).ToArray();
 		// This expects exactly four panes, in the same order the buttons were added to tabButtons
 		// in Awake.
-		GeneralButton.SetText(array[0], withFontScale: true);
-		ControlsButton.SetText(array[1], withFontScale: true);
-		AudioButton.SetText(array[2], withFontScale: true);
-		AccountButton.SetText(array[3], withFontScale: true);
+		GeneralButton.SetText(array[0], true);
+		ControlsButton.SetText(array[1], true);
+		AudioButton.SetText(array[2], true);
+		AccountButton.SetText(array[3], true);
 	}
 
 	private void onTabClicked(GameObject go)
@@ -798,12 +798,12 @@ public partial class UI_SettingsPanel : Navigable
 		{
 			if (lastTabIndex > -1)
 			{
-				tabButtons[lastTabIndex].SetHightlighted(enable: false);
+				tabButtons[lastTabIndex].SetHightlighted(false);
 			}
 			lastTabIndex = tabIndex;
 			if (lastTabIndex > -1)
 			{
-				tabButtons[lastTabIndex].SetHightlighted(enable: true);
+				tabButtons[lastTabIndex].SetHightlighted(true);
 				List<SettingsPanelRowData> data = settings[lastTabIndex].Rows;
 				BuildPanel(data);
 			}
@@ -882,13 +882,13 @@ public partial class UI_SettingsPanel : Navigable
 	{
 		if (GameSession.Instance != null)
 		{
-			CancelButton.SetText(LocDataManager.GetString(Twitch.LocStrings.OPTION_CANCEL_NO), withFontScale: true);
+			CancelButton.SetText(LocDataManager.GetString(Twitch.LocStrings.OPTION_CANCEL_NO), true);
 		}
 		else
 		{
-			CancelButton.SetText("Revert", withFontScale: true);
+			CancelButton.SetText("Revert", true);
 		}
-		ApplyButton.SetText(LocDataManager.GetString(Twitch.LocStrings.APPLY_OPTIONS), withFontScale: true);
+		ApplyButton.SetText(LocDataManager.GetString(Twitch.LocStrings.APPLY_OPTIONS), true);
 	}
 
 	private void onKeyBindingCallback(KeyBind keyBind, int slot, KeyCode keyCode)
@@ -976,7 +976,7 @@ public partial class UI_SettingsPanel : Navigable
 		}
 		foreach (SettingsPanelKeyBindRowData keyBind3 in keyBinds)
 		{
-			keyBind3.Update();
+			keyBind3.Update(false);
 		}
 		CheckForChanges();
 	}
@@ -1017,7 +1017,7 @@ public partial class UI_SettingsPanel : Navigable
 			}
 			foreach (SettingsPanelKeyBindRowData keyBind in keyBinds)
 			{
-				keyBind.Update();
+				keyBind.Update(false);
 			}
 			CheckForChanges();
 		}
@@ -1039,7 +1039,7 @@ public partial class UI_SettingsPanel : Navigable
 				InputManager.ResetKeyBindings(KeyCategory.All);
 				foreach (SettingsPanelKeyBindRowData keyBind in keyBinds)
 				{
-					keyBind.Update(reset: true);
+					keyBind.Update(true);
 				}
 				CheckForChanges();
 			}

@@ -15,6 +15,7 @@ public class AugmentedPlayerSettings : AugmentedSettings
 	public readonly StatValue<float> JumpStrength;
 	public readonly StatValue<float> MaxFallSpeed;
 	public readonly StatValue<float> MoveSpeedMultiplier;
+	public readonly StatValue<float> PWNRange;
 	public readonly StatValue<float> RunSpeed;
 	public readonly StatValue<float> SecondsVisibleOnMinimapWhenFiring;
 	public readonly StatValue<float> SprintFOVChangeSeconds;
@@ -36,6 +37,7 @@ public class AugmentedPlayerSettings : AugmentedSettings
 		JumpStrength = new StatValue<float>(this, "JumpStrength");
 		MaxFallSpeed = new StatValue<float>(this, "MaxFallSpeed");
 		MoveSpeedMultiplier = new StatValue<float>(this, "MoveSpeedMultiplier");
+		PWNRange = new StatValue<float>(this, "PWNRange");
 		RunSpeed = new StatValue<float>(this, "RunSpeed");
 		SecondsVisibleOnMinimapWhenFiring = new StatValue<float>(this, "SecondsVisibleOnMinimapWhenFiring");
 		SprintFOVChangeSeconds = new StatValue<float>(this, "SprintFOVChangeSeconds");

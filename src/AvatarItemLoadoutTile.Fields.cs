@@ -13,4 +13,6 @@ public partial class AvatarItemLoadoutTile
 	public bool IsDisabled;
 	public static string PrefabPath;
 	public string slotText;
+	public UITextField TierValue;
+	public UITextField StatLabel;
 }

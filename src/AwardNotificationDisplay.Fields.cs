@@ -11,4 +11,7 @@ public partial class AwardNotificationDisplay
 	public int currentNumDisplayed;
 	public GameObjectCollection<AwardNotificationDisplayEntry> entriesCollection;
 	public float stayTime;
+	public AwardNotificationDisplayEntry defaultEntry;
+	public AwardNotificationDisplayTotals totals;
+	public Dictionary<AwardNotificationIconType, Sprite> icons = new Dictionary<AwardNotificationIconType, Sprite>();
 }

@@ -6,5 +6,5 @@ using Twitch;
 public partial class AwardNotificationsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_AwardNotifications view { get; set; }
 }

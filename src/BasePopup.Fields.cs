@@ -3,5 +3,6 @@ using strange.extensions.signal.impl;
 
 public partial class BasePopup
 {
-	public PopupSignal PopupSignal;
+	public Signal<IPopupData, bool> PopupSignal;
+	public UIAnchor Anchor;
 }

@@ -5,4 +5,5 @@ public partial class Billboard
 	public bool LockXOrientation;
 	public bool LockYOrientation;
 	public bool LockZOrientation;
+	public Vector3 PostRotation;
 }

@@ -6,11 +6,11 @@ public partial class BlurPost
 	public float blend;
 	public int blurIterations;
 	public Material blurMaterial; // also: bool=2, Object=2
-	public bool blurShader;
+	public Shader blurShader;
 	public float blurSize;
 	public BlurType blurType;
 	public Material compositeMaterial; // also: bool=2, Object=2
-	public bool compositeShader;
+	public Shader compositeShader;
 	public int downsample;
 	public bool isSupported;
 	public Camera mainCam;

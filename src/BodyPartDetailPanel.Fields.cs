@@ -14,5 +14,16 @@ public partial class BodyPartDetailPanel
 	public int AvatarPartIndex;
 	public string ID;
 	public static string PrefabPath;
-	public Texture Texture;
+	public UITexture Texture;
+	public UIButton ShopPreviewButton;
+	public GameObject ShopButtons;
+	public GameObject LoadoutButtons;
+	public UITextField Name;
+	public UITextField Tier;
+	public UITextField Level;
+	public UITextField StatName;
+	public UITextField StatValue;
+	public UIButton ShopBuyButton;
+	public UIButton EquipButton;
+	public UIButton SellButton;
 }

@@ -5,5 +5,5 @@ using UI;
 public partial class BoostersMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_PlayerBoosters view { get; set; }
 }

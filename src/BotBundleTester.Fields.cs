@@ -8,6 +8,7 @@ public partial class BotBundleTester
 {
 	public OnApplicationFocusSignal OnApplicationFocusSignal;
 	public OnApplicationQuitSignal OnApplicationQuitSignal;
+	public OnGuiSignal OnGuiSignal;
 	public OnLevelWasLoadedSignal OnLevelWasLoadedSignal;
 	public OnUpdateSignal OnUpdateSignal;
 	public bool spawned;

@@ -3,4 +3,5 @@ using UnityEngine;
 public partial class BotCrosshair
 {
 	public BotWeaponScript weapon;
+	public Texture StaticReticle;
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Twitch;
 using Twitch.DataContracts.GameServer;
 using UnityEngine;
@@ -6,8 +7,8 @@ public partial class BotPlayerAnimation
 {
 	public ZALDATEC.AiBot aiBot;
 	public bool alwaysAnimate;
-	public System.Collections.Generic.List<AnimationState> anim;
-	public System.Collections.Generic.List<RemoteWeaponAnimations.WeaponAnimationState> animStatesToRemove;
+	public Animation anim;
+	public System.Collections.Generic.List<RemoteWeaponAnimations.WeaponAnimationState> animStatesToRemove = new List<RemoteWeaponAnimations.WeaponAnimationState>();
 	public float baseCrawlSpeed;
 	public float baseCrawStrafeSpeed;
 	public float baseRunSpeed;
@@ -23,7 +24,7 @@ public partial class BotPlayerAnimation
 	public System.Collections.Generic.List<CustomDeathFeedback> feedbackScripts;
 	public float GoRagdollAt; // also: int=4
 	public Transform grenadeThrowTransform;
-	public string idleAnimName;
+	public string idleAnimName = "Lower Stand";
 	public bool isDoingCustomDeath;
 	public bool isShuffling;
 	public float legRealignmentDuration;
@@ -33,7 +34,7 @@ public partial class BotPlayerAnimation
 	public Transform neckTransform;
 	public float PwnDuration;
 	public float PwnStartedAt;
-	public System.Collections.Generic.List<RagdollBodyPart> RagdollBodyParts;
+	public System.Collections.Generic.List<RagdollBodyPart> RagdollBodyParts = new List<RagdollBodyPart>();
 	public int ragdollLayer;
 	public Vector3[] rigidBodyAngularVelocities;
 	public Vector3[] rigidBodyPositions;
@@ -46,4 +47,16 @@ public partial class BotPlayerAnimation
 	public Transform upperMixingTransform;
 	public Vector3 velocityDirection;
 	public RemoteWeaponAnimations weaponAnims;
+	public AnimationCurve actualLookAnimStraight;
+	public AnimationCurve legRealignmentSpeed;
+	private Dictionary<string, float> canFireAgainAtDictionary = new Dictionary<string, float>();
+	private List<string> StartingAnimations = new List<string>();
+	private CustomDeath[] storedCustomDeaths;
+	public AnimationState currentDeathAnimationState;
+	public AnimationState currentPwnAnimationState;
+	private float destLowerAngle;
+	private Transform leftArmTransform;
+	private Transform leftTwistTransform;
+	private Transform rightArmTransform;
+	private Transform rightTwistTransform;
 }

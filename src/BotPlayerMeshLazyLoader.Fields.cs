@@ -4,7 +4,8 @@ using Twitch;
 public partial class BotPlayerMeshLazyLoader
 {
 	public System.Collections.Generic.List<AssetReference> assetReferences;
-	public GameObject[] BodyPartInstances;
+	public GameObject[] BodyPartInstances = new GameObject[5];
+	public GameObject[] BodyPartPrefabs = new GameObject[5];
 	public RemotePlayerMeshBuildStep BuildMeshStep;
 	public bool isDestroyed;
 	public bool IsLoading;

@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 
 public partial class BotWeaponScript
 {
-	public ILivingEntity _aiBot;
+	public AiBot _aiBot;
 	public LocalBotPlayer _botPlayer;
 	public float currentRecoil; // also: int=1
 	public int decalMask;
@@ -21,4 +21,12 @@ public partial class BotWeaponScript
 	public int layerMask;
 	public int weaponHitMask;
 	public int weaponTargetMask;
+	public const float MAX_RECOIL = 12f;
+	public string ArmsAnimationTag;
+	public WeaponSlots AssignedSlot;
+	public GameObject CrosshairPrefab;
+	public AnimationCurve RecoilPathX;
+	public AnimationCurve RecoilPathY;
+	public AnimationCurve RecoilBoundsWidth;
+	public AnimationCurve RecoilBoundsHeight;
 }

@@ -7,4 +7,7 @@ public partial class BuffDisplayEntry
 	public int expireAt;
 	public short id;
 	public int startedAt;
+	public UnityEngine.UI.RawImage icon;
+	public UIGradient[] toColor;
+	public UnityEngine.UI.Image fill;
 }

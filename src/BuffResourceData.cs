@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class BuffResourceData
+public partial class BuffResourceData
 {
 	public string BuffName;
 	public int BuffId;

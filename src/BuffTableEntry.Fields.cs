@@ -8,4 +8,6 @@ using Twitch;
 public partial class BuffTableEntry
 {
 	public static string PREFAB_PATH;
+	public UITextField BuffNameLabel;
+	public UITextField BuffValueLabel;
 }

@@ -5,5 +5,5 @@ using UI;
 public partial class BuffsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_Buffs view { get; set; }
 }

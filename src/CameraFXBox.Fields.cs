@@ -5,4 +5,5 @@ public partial class CameraFXBox
 	public bool cameraInBox;
 	public Color FillColor;
 	public Color WireColor;
+	public string PostProcessSetName = "Default";
 }

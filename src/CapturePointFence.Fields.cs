@@ -27,4 +27,6 @@ public partial class CapturePointFence
 	public bool ShowApproximateBoundingSphere;
 	public bool ShowBoundingPlanes;
 	public bool ShowBoundingVolume;
+	private float lastKnownBoundingTop;
+	private float lastKnownBoundingBottom;
 }

@@ -10,4 +10,5 @@ public partial class CapturePointStatusOverlay
 	public string labelString;
 	public bool lockToEdges;
 	public bool needsUpdating;
+	public SO_CapturePoint CapturePoint;
 }

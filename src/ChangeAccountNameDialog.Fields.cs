@@ -7,8 +7,17 @@ public partial class ChangeAccountNameDialog
 	public float additionalHeight;
 	public float buttonSpacingY; // also: int=1
 	public ChangeAccountNameDialogData data;
-	public bool image;
+	public UITexture image;
 	public float startingTextOffsetY;
 	public UI_PopupTextInputRow textInput;
 	public PopupTextInputRowData textInputData;
+	public GameObject bodyBackground;
+	public UITextField bodyText;
+	public UITextField titleText;
+	public UIButton okButton;
+	public UIButton cancelButton;
+	public UIButton closeButton;
+	public GameObject scrim;
+	public float startingImageY;
+	public float startingOkButtonX;
 }

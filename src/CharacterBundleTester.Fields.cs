@@ -7,4 +7,6 @@ public partial class CharacterBundleTester
 	public int loaded;
 	public bool loadNext;
 	public GameObject[] parts;
+	public string[] paths;
+	public RemotePlayer player;
 }

@@ -20,7 +20,16 @@ public partial class CharacterPreview
 	public float mousePressedAt; // also: int=5
 	public float mouseThrowSpeed;
 	public RemotePlayer playerModel;
-	public UnityEngine.Object PlayerModelHolder;
+	public GameObject PlayerModelHolder;
 	public PwnDefinition pwnDefinition;
 	public float timeSinceWaitAnim; // also: int=6
+	private GameObject[] BodyParts = new GameObject[6];
+	private Renderer[] MeshRenderers = new Renderer[6];
+	private List<Transform[]> boneAssociations = new List<Transform[]>();
+	private Dictionary<string, Transform> playerBones = new Dictionary<string, Transform>();
+	private List<Material> MaterialsToDestroy = new List<Material>();
+	public PwnResource DefaultPwnResource;
+	public float PlayWaitAnimEvery;
+	public float PlayWaitAnimLength;
+	private AudioItem pwnSound;
 }

@@ -5,4 +5,5 @@ using UnityEngine;
 public partial class CharacterPreviewMeshLazyLoader
 {
 	public CharacterPreview preview;
+	private string[] BodyPartBundleIds = new string[5];
 }

@@ -20,7 +20,7 @@ public partial class CharacterPreviewMeshLazyLoader : MonoBehaviour
 		GameObject proxy = (GameObject) ResourceBundle.Load("Proxies/" + GetProxyName(slot));
 		// The proxy stands in for the slot until the real bundle arrives.
 		preview.SetBodyPart(slot, proxy);
-		AssetManager.LoadBundleIntoMemory(bundleName, true, callback: OnLazyLoadComplete);
+		AssetManager.LoadBundleIntoMemory(bundleName, true, 1, null, OnLazyLoadComplete);
 	}
 	
 	private void OnLazyLoadComplete(AssetReference assetReference)

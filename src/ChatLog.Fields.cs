@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public partial class ChatLog
 {
 	public float _relativeSizeY;
@@ -22,4 +24,18 @@ public partial class ChatLog
 	public strange.extensions.signal.impl.Signal<ChatLog.ChatLogState> StateChangeSignal;
 	public bool UnreadMessages;
 	public Tuple2<System.Guid, string> whisperTarget;
+	public UITextInput TextInputControl;
+	public UISlicedSprite ChatLogBackground;
+	public UITable ChatLogTable;
+	public GameObject ScrollBarTrack;
+	private Transform cachedScrollbarTransform;
+	public GameObject FullScreenScrim;
+	public GameObject TextInputScrim;
+	public GameObject CloseButton;
+	public GameObject Resizer;
+	public UIPanelAlpha RootPanelAlpha;
+	public int NumLinesOfChat;
+	public float MinimumRelativeSizeY;
+	public float MaximumRelativeSizeY;
+	public float DefaultInputWidth;
 }

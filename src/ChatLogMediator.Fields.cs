@@ -25,4 +25,18 @@ public partial class ChatLogMediator
 	public ChatLog view { get; set; }
 	[Inject]
 	public Twitch.Client.Signals.PresenceBar.WhisperTargetSignal WhisperTargetSignal { get; set; }
+	[Inject]
+	public DisplayChatLogSignal DisplayChatLogSignal { get; set; }
+	[Inject]
+	public ConfigureChatLogSignal ConfigureChatLogSignal { get; set; }
+	[Inject]
+	public IncomingMessageSignal IncomingMessageSignal { get; set; }
+	[Inject]
+	public AddMessageToChatLogSignal AddMessageToChatLogSignal { get; set; }
+	[Inject]
+	public SendCommandSignal SendCommandSignal { get; set; }
+	[Inject]
+	public SendChatMessageSignal SendChatMessageSignal { get; set; }
+	[Inject]
+	public FocusChatInputSignal FocusChatInputSignal { get; set; }
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public partial class ChatLogMessage
 {
-	public Component TextField;
+	public UITextField TextField;
+	public UIWidget Spacer;
 	public TweenAlpha TweenAlpha;
 }

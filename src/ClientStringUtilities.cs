@@ -225,7 +225,7 @@ public static class ClientStringUtilities
     /// Replaces each {KeyName} whose name matches a KeyId with its bound keys, e.g. "[Space or
     /// Mouse0]"; unknown names are left with only the braces removed.
     /// </summary>
-    public static string ReplaceKeyNames(string text, string startingCharacter = "{", string endingCharacter = "}")
+    public static string ReplaceKeyNames(this string text, string startingCharacter = "{", string endingCharacter = "}")
     {
         if (text.IndexOf(startingCharacter) > -1)
         {

@@ -5,4 +5,6 @@ public partial class CollapseButton
 {
 	public Vector3 expandedLocalPosition;
 	public bool IsExpanded;
+	public GameObject Arrows;
+	public Vector3 CollapsedLocalPosition;
 }

@@ -36,7 +36,7 @@ public class CostUtilities
 				// Any dismissal other than Ok, including Cancel, reports false.
 				data.Callback = type => { callback(type == SimpleDialogDismissedType.OK); };
 		        
-		        PopupSignal.Dispatch(data);
+		        PopupSignal.Dispatch(data, true);
 			}
 			else
 			{
@@ -71,7 +71,7 @@ public class CostUtilities
 		        data.BodyText = LocDataManager.GetString(LocStrings.TIP_DLG_ERROR_NOT_ENOUGH_COIN_DLG_MSG);
 		        data.OkButtonText = LocDataManager.GetString(LocStrings.OK);
 
-				PopupSignal.Dispatch(data);
+				PopupSignal.Dispatch(data, true);
 				callback(false);
 			}
 			else
@@ -80,7 +80,7 @@ public class CostUtilities
 				GoldConversionDialogData data = new GoldConversionDialogData(coinCost, (type) => {
 					callback(type == ConversionDialogDismissedType.Converted);
 				},item);
-				PopupSignal.Dispatch(data);
+				PopupSignal.Dispatch(data, true);
 			}
 		}
 		else if (gxpCost > ProfileManager.Profile.Currency.GXP)
@@ -94,7 +94,7 @@ public class CostUtilities
 				{
 					callback(type == ConversionDialogDismissedType.Converted);
 				});
-				PopupSignal.Dispatch(data);
+				PopupSignal.Dispatch(data, true);
 			}
 			else
 			{
@@ -102,7 +102,7 @@ public class CostUtilities
 				data.TitleText = LocDataManager.GetString(LocStrings.TIP_DLG_ERROR_NOT_ENOUGH_XP_DLG_TITLE);
 				data.BodyText = LocDataManager.GetString(LocStrings.TIP_DLG_ERROR_NOT_ENOUGH_XP_DLG_MSG);
 				data.OkButtonText = LocDataManager.GetString(LocStrings.OK);
-				PopupSignal.Dispatch(data);
+				PopupSignal.Dispatch(data, true);
 
 				callback(false);
 			}
@@ -114,7 +114,7 @@ public class CostUtilities
 			BuyGoldDialogData data = new BuyGoldDialogData();
 			data.Item = item;
 			data.Callback = (type) => { callback(type == BuyGoldDialogDismissedType.Purchased); };
-			PopupSignal.Dispatch(data);
+			PopupSignal.Dispatch(data, true);
 		}
 		else{
 			callback(true);

@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public class Crafting : Navigable
 {
+  public CraftingMachine CraftingMachine;
+  public CraftingResultDialog Dialog;
+  public Inventory Inventory;
+
   public Crafting()
   {
   }

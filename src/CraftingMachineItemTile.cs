@@ -5,6 +5,11 @@ using UnityEngine;
 
 public class CraftingMachineItemTile : LoadoutTile
 {
+    public static string PrefabPath;
+    public UITextField BottomText;
+    public UITextField TierValue;
+    public int avatarPartIndex;
+
     static CraftingMachineItemTile()
     {
         PrefabPath = "Prefabs/UI/Loadout/CraftingMachineItemTile";

@@ -30,4 +30,20 @@ public partial class CraftingMediator
 	public Twitch.Client.Signals.MainMenu.Crafting.UITutorialCraftingSignal UITutorialCraftingSignal { get; set; }
 	[Inject]
 	public Crafting view { get; set; }
+	[Inject]
+	public DispatchInventoryItemDefinitionsSignal DispatchInventoryItemDefinitionsSignal { get; set; }
+	[Inject]
+	public OnSuccessfulCraftSignal OnSuccessfulCraftSignal { get; set; }
+	[Inject]
+	public CraftBodyPartsSignal CraftBodyPartsSignal { get; set; }
+	[Inject]
+	public PopupSignal PopupSignal { get; set; }
+	[Inject]
+	public RequestInventoryItemDefinitionsSignal RequestInventoryItemDefinitionsSignal { get; set; }
+	[Inject]
+	public ShopModel ShopModel { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public EquipAvatarPartSignal EquipAvatarPartSignal { get; set; }
 }

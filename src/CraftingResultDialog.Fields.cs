@@ -18,4 +18,20 @@ public partial class CraftingResultDialog
 	public int StartingLevelValue;
 	public int targetLevelValue;
 	public int tweendLevelValue;
+	public GameObject Good;
+	public GameObject Great;
+	public GameObject Excelent;
+	public GameObject TierUp;
+	public GameObject LevelUp;
+	public GameObject TierUpParticles;
+	private GameObject resultText;
+	public UITexture PartImage;
+	public UIButton EquipButton;
+	public UIButton CloseButton;
+	public UITextField ItemNameLabel;
+	public UITextField TierLabel;
+	public UITextField StatLabel;
+	public Renderer BurstRenderer;
+	public Renderer LensFlareRenderer;
+	private float elapsedDelta;
 }

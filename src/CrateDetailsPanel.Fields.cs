@@ -8,5 +8,13 @@ public partial class CrateDetailsPanel
 {
 	public string ID;
 	public static string PrefabPath;
-	public Texture Texture;
+	public UITexture Texture;
+	public UITextField NameLabel;
+	public UITextField DescriptionLabel;
+	public UITextField LevelLabel;
+	public UITextField TierLabel;
+	public GameObject ShopButtons;
+	public UIButton ShopBuyWithCoinsButton;
+	public UIButton ShopBuyWithGoldButton;
+	public UIButton ShopPreviewButton;
 }

@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class CrateLoadoutTile : LoadoutTile
 {
+    public static string PrefabPath;
+    public UITextField TierValue;
+
     static CrateLoadoutTile()
     {
         PrefabPath = "Prefabs/UI/Loadout/CrateLoadoutTile";

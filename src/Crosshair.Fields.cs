@@ -17,4 +17,9 @@ public partial class Crosshair
 	public GameObject staticReticleGO;
 	public float targetSpread;
 	public WeaponScript weapon;
+	public Texture StaticReticle;
+	private RecoverRate activeRecoveryRate;
+
+	private enum RecoverRate
+	{ Walking, Fireing }
 }

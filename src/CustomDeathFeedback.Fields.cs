@@ -4,4 +4,5 @@ public partial class CustomDeathFeedback
 {
 	public string clipName;
 	public AudioClip feedbackAudioClip;
+	public ParticleSystem feedbackParticleSystem;
 }

@@ -7,4 +7,5 @@ using UnityEngine;
 public class CustomDeathInfoStorage : ScriptableObject
 {
     public const string fileName = "CustomDeathInfoStorage";
+    public CustomDeath[] customDeaths;
 }

@@ -8,4 +8,14 @@ public partial class CustomGameDialogMediator
 {
 	[Inject]
 	public CustomGameDialog view { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public RequestMatchmakeSignal RequestMatchmakeSignal { get; set; }
+	[Inject]
+	public ShowCustomMapDialogSignal ShowCustomMapDialog { get; set; }
+	[Inject]
+	public ShowExploreMapDialogSignal ShowExploreMapDialog { get; set; }
+	[Inject]
+	public ShowSPModeDialogSignal ShowSPModeDialog { get; set; }
 }

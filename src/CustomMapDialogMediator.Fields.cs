@@ -29,4 +29,6 @@ public partial class CustomMapDialogMediator
 	public GameTypes selectedType;
 	[Inject]
 	public CustomMapDialog view { get; set; }
+	[Inject]
+	public ShowCustomMapDialogSignal ShowCustomMapDialog { get; set; }
 }

@@ -21,4 +21,19 @@ public partial class DamageOverlay
 	public float targetIntensity;
 	public float timeEffectStarted;
 	public Vignetting vignett;
+	public float intensityFalloffDuration;
+	public float chromaticAberrationFalloffDuration;
+	public float blurFalloffDuration;
+	public float minIntensity;
+	public float maxIntensity;
+	public float minChromaticAberration;
+	public float maxChromaticAberration;
+	public float minBlur;
+	public float maxBlur;
+	public float minBlurSpread;
+	public float maxBlurSpread;
+	public float damageComboSpeed;
+	public Shader vignetteShader;
+	public Shader blurShader;
+	public Shader chromAberrationShader;
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Twitch;
-using CU = CommonUtils;
-using GU = GameUtilities;
 using Twitch.DataContracts.Profile;
 using Twitch.DataContracts.GameServer;
 using System;
@@ -16,4 +14,20 @@ public partial class DeathScreen
 	public float secondsAddedForPwn;
 	public WeaponLoadoutTile tile;
 	public bool waitingToRespawn;
+	public RemotePlayer player;
+	public UIButton RespawnButton;
+	public float RespawnButtonWidth;
+	public UIWidget WeaponTilePlaceholder;
+	public UILabel KilledByFieldLabel;
+	public UILabel TitleField;
+	public UILabel KillerField;
+	public UILabel RespawnDisabledField;
+	public UILabel RespawnDisabledSecondsField;
+	public GameObject KillerPanel;
+	public GameObject ChangeWeaponButtonArea;
+	public GameObject ChangeWeaponButtonAreaBG;
+	public WebUITexture KillerIcon;
+	public UI_HealthBar HealthBar;
+	public Loadout Loadout;
+	public UITable Weapons;
 }

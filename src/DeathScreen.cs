@@ -1,7 +1,5 @@
 using UnityEngine;
 using Twitch;
-using CU = CommonUtils;
-using GU = GameUtilities;
 using Twitch.DataContracts.Profile;
 using Twitch.DataContracts.GameServer;
 using System;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using CU = CommonUtils;
-using GU = GameUtilities;
 using HSM = HomeServerManager;
 using Twitch;
 using Twitch.DataContracts;
@@ -17,5 +15,9 @@ public partial class DeathScreenMediator
 	[Inject]
 	public ToggleUIVisibilitySignal ToggleUIVisibilitySignal { get; set; }
 	[Inject]
-	public Navigable view { get; set; }
+	public DeathScreen view { get; set; }
+	[Inject]
+	public ShowLoadoutWeaponsSignal ShowLoadoutWeaponsSignal { get; set; }
+	[Inject]
+	public WeaponTreeModel WeaponTreeModel { get; set; }
 }

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using CU = CommonUtils;
-using GU = GameUtilities;
 using HSM = HomeServerManager;
 using Twitch;
 using Twitch.DataContracts;

@@ -7,7 +7,7 @@ using UnityEngine;
 /// dissolves out and rises from below the ground again when AutoRespawns is set.
 /// </summary>
 [AddComponentMenu("Valvafen/Server Objects/Players/Dummy Remote Player")]
-public class DummyRemotePlayer : Player
+public partial class DummyRemotePlayer : Player
 {
     /// <summary>
     /// How far below its starting height the target sits while hidden; SetY clamps every height

@@ -7,5 +7,9 @@ using UI;
 public partial class EndOfRoundScreenMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public EndOfRoundScreen view { get; set; }
+	[Inject]
+	public EndOfRoundLootSignal EndOfRoundLootSignal { get; set; }
+	[Inject]
+	public Twitch.Client.Shared.Signals.GoToGameStateSignal GoToGameStateSignal { get; set; }
 }

@@ -15,4 +15,6 @@ public partial class ExploreMapDialogMediator
 	public NavigationSignal NavigationSignal { get; set; }
 	[Inject]
 	public ExploreMapDialog view { get; set; }
+	[Inject]
+	public ShowExploreMapDialogSignal ShowExploreMapDialog { get; set; }
 }

@@ -6,4 +6,6 @@ public partial class FPSLightCurves
 	public float GraphTimeMultiplier;
 	public Light lightSource;
 	public float startTime;
+	public AnimationCurve LightCurve;
+	public float GraphIntensityMultiplier;
 }

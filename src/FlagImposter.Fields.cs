@@ -9,4 +9,7 @@ public partial class FlagImposter
 	public CTFFlagState FlagState;
 	public TwitchTeams Team;
 	public TeamColorizer teamColorizer;
+	public Color enemyUIColor;
+	public Color friendlyUIColor;
+	public Texture2D capturedFlagIcon;
 }

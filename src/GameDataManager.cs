@@ -9,7 +9,7 @@ public static class GameDataManager
 
     public static void LoadGameData(Action onFinishedCallback, Action onErrorCallback)
     {
-        string gameDataFilename = ClientPrefs.GetString("QuickStart.LocDatafile");
+        string gameDataFilename = ClientPrefs.GetString("QuickStart.LocDatafile", null);
         if (!string.IsNullOrEmpty(gameDataFilename))
         {
             string gameDataFilePath = Path.GetDirectoryName(Application.dataPath);

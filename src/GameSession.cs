@@ -20,7 +20,7 @@ using Twitch.DataContracts.HomeServer;
 /// joining, and then applying server events. The state moves forward only through the callbacks
 /// below, and each callback checks the state it expects.
 /// </summary>
-public class GameSession : GameStateBase
+public partial class GameSession : GameStateBase
 {
     [Inject]
     public HomeServerManager HomeServerManager { get; set; }

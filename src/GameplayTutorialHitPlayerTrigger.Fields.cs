@@ -4,4 +4,5 @@ public partial class GameplayTutorialHitPlayerTrigger
 {
 	public int lastHealth;
 	public Player player;
+	public int CompletedAtHealth;
 }

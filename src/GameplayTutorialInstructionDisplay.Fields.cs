@@ -6,4 +6,6 @@ public partial class GameplayTutorialInstructionDisplay
 	public float fadeEndsAt;
 	public bool fadingIn;
 	public bool inited;
+	public UISprite Background;
+	private float inverseFadeDuration;
 }

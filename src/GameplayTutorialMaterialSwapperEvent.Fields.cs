@@ -4,4 +4,5 @@ public partial class GameplayTutorialMaterialSwapperEvent
 {
 	public Renderer RendererToAffect;
 	public bool SwapToStartingMaterials;
+	public Material[] MaterialsToSwap;
 }

@@ -1,3 +1,4 @@
+using Twitch;
 using UnityEngine;
 
 public partial class GameplayTutorialMouseDisplay : MonoBehaviour

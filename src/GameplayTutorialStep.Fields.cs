@@ -8,4 +8,6 @@ public partial class GameplayTutorialStep
 	public List<GameplayTutorialEvent> PreStepEvents;
 	public bool SupressSuccessMessage;
 	public GameplayTutorialTrigger[] Triggers;
+	public GameplayTutorialStep NextStep;
+	protected List<GameplayTutorialTrigger> completedTriggers = new List<GameplayTutorialTrigger>();
 }

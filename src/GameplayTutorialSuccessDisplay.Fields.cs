@@ -4,4 +4,6 @@ public partial class GameplayTutorialSuccessDisplay
 {
 	public float hideAt;
 	public float SecondsToShow;
+	public AudioItem Sound;
+	public UISprite ThumbsUp;
 }

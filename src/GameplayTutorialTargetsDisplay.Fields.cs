@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class GameplayTutorialTargetsDisplay
 {
 	public Color HitColor;
-	public System.Collections.Generic.List<UISprite> Targets;
+	public UISprite[] Targets;
 	public int targetsHit;
 	public Color unhitColor;
 }

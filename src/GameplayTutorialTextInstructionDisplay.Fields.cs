@@ -4,4 +4,5 @@ public partial class GameplayTutorialTextInstructionDisplay
 {
 	public Vector2 padding;
 	public string pendingText;
+	public UILabel BodyField;
 }

@@ -11,6 +11,11 @@ public partial class GlobalResources : MonoBehaviour
 	[Serializable]
 	public class MaterialsClass
 	{
+		public Material CharacterWithSilhouette;
+		public Material DissolveEffect;
+		public Material LoadingHiFiEffect;
+		public Material WeaponShader;
+		public Material WeaponWithSilhouette;
 	}
 	
 	[Serializable]

@@ -3,4 +3,5 @@ using UnityEngine;
 public partial class GraphicsSwitcherTool
 {
 	public GraphicsLevel CurrentLevel;
+	public GraphicsLevel RequestedLevel;
 }

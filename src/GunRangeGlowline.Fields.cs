@@ -4,4 +4,5 @@ public partial class GunRangeGlowline
 {
 	public int DissolveTarget;
 	public Material dissolvingMaterial;
+	public float CurrentDissolve;
 }

@@ -31,4 +31,16 @@ public partial class GunRangeManager
 	public float TopY;
 	public bool updateScores;
 	public bool UseDummyPlayerContainer2;
+	public GameObject DummyPlayerContainer;
+	public int[] Distances;
+	public Dictionary<int, GunRangeGlowline> glowlines = new Dictionary<int, GunRangeGlowline>();
+	public GameObject TargetSlider;
+	public Vector3 SliderEndPos;
+	public float BottomY;
+	public DummyRemotePlayer[] DummyPlayers;
+	public DummyRemotePlayer[] DummyPlayers2;
+	public string lastWeaponId;
+	public Vector3 RangeOrigin;
+	public GunRangeTargetCamera TargetCamera;
+	public Texture2D CloseButtonTexture;
 }

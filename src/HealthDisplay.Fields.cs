@@ -7,4 +7,9 @@ public partial class HealthDisplay
 	public int lastHealth;
 	public int lastMaxArmor;
 	public int lastMaxHealth;
+	public UIFillAmount healthFill;
+	public UIFillAmount armorFill;
+	public TMPro.TextMeshProUGUI healthText;
+	public TMPro.TextMeshProUGUI armorText;
+	public GameObject armorTextRoot;
 }

@@ -1,3 +1,5 @@
 public interface ITooltipTarget
 {
+	UIWidget GetTooltipTarget();
+	ITooltipData GetTooltipData();
 }

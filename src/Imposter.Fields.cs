@@ -14,4 +14,7 @@ public partial class Imposter
 	public Color minimapIconColor;
 	public float SecondsToLiveAfterRemoved;
 	public bool strategicOverlayOnly;
+	public Vector2 minimapIconOffset;
+	protected Twitch.Vector3HistorySet positionHistory = new Twitch.Vector3HistorySet(50);
+	protected Twitch.Vector3HistorySet lookAtHistory = new Twitch.Vector3HistorySet(50);
 }

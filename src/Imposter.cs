@@ -490,7 +490,7 @@ public partial class Imposter : MonoBehaviour, IMinimapController
 			// Strategic-overlay icons show only while the local player has that buff.
 			if(strategicOverlayOnly )
 			{
-				return GameSession.LocalPlayer.Buffs.HasBuff(BuffType.StrategicOverlay);
+				return GameSession.LocalPlayer.Buffs.HasBuff((short)BuffType.StrategicOverlay);
 			}
 			return true;
 		}

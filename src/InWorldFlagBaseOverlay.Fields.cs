@@ -11,4 +11,5 @@ public partial class InWorldFlagBaseOverlay
 	public bool isFriendly;
 	public bool lockToEdges;
 	public bool needsUpdating;
+	private UI_Element baseIconUIElement;
 }

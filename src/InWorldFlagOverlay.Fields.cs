@@ -12,4 +12,5 @@ public partial class InWorldFlagOverlay
 	public bool isFriendly;
 	public bool lockToEdges;
 	public bool needsUpdating;
+	private UI_Element baseIconUIElement;
 }

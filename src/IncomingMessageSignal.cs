@@ -7,6 +7,6 @@ using Twitch.DataContracts;
 /// <summary>
 /// The payload is the channel, the text and a pair of Guid and string.
 /// </summary>
-public class IncomingMessageSignal : Signal<ChatMessageChannel, string, Twitch.Tuple<Guid, string>>
+public class IncomingMessageSignal : Signal<ChatMessageChannel, string, Tuple2<Guid, string>>
 {
 }

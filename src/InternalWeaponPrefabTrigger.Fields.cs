@@ -5,4 +5,5 @@ using System.Collections.Generic;
 public partial class InternalWeaponPrefabTrigger
 {
 	public WeaponSpawnPrefabTrigger trigger;
+	public GameObject Prefab;
 }

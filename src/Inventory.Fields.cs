@@ -6,4 +6,9 @@ public partial class Inventory
 {
 	public int MinimumNumberOfTiles;
 	public static string PrefabPath;
+	public TreeView TreeView;
+	public UITable Items;
+	public UIDraggablePanel DraggablePanel;
+	public UILabel InventorySizeLabel;
+	public bool ShowInventorySize;
 }

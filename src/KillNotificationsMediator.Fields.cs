@@ -5,5 +5,5 @@ using Twitch;
 public partial class KillNotificationsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_KillNotifications view { get; set; }
 }

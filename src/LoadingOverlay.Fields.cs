@@ -6,6 +6,7 @@ using System;
 public partial class LoadingOverlay
 {
 	public float alpha; // also: int=2
+	public static Texture2D bgImage;
 	public Texture2D blackoutTexture; // also: Texture=2
 	public Action ButtonAction;
 	public GUIStyle buttonStyle;

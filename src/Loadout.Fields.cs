@@ -6,4 +6,13 @@ public partial class Loadout
 {
 	public DetailsPanel DetailsPanel;
 	public bool ReducedFunctionality;
+	public Inventory Inventory;
+	public LoadoutWeapons LoadoutWeapons;
+	public LoadoutBodyParts LoadoutBodyParts;
+	public LoadoutPwns LoadoutPwns;
+	public LoadoutOverview LoadoutOverview;
+	public LoadoutButton OverviewBtn;
+	public LoadoutButton CharacterBtn;
+	public LoadoutButton PwnsBtn;
+	public LoadoutButton WeaponsBtn;
 }

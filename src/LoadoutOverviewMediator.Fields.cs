@@ -12,4 +12,20 @@ public partial class LoadoutOverviewMediator
 	public Twitch.Client.Service.InventoryTileService InventoryTileService { get; set; }
 	[Inject]
 	public LoadoutOverview view { get; set; }
+	[Inject]
+	public AvatarPreviewDisplayWeaponSignal AvatarPreviewDisplayWeaponSignal { get; set; }
+	[Inject]
+	public AvatarPreviewHighlightPartSignal AvatarPreviewHighlightPartSignal { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public PwnIndexChangedSignal PwnIndexChangedSignal { get; set; }
+	[Inject]
+	public ShopModel ShopModel { get; set; }
+	[Inject]
+	public ShowLoadoutPwnsSignal ShowLoadoutPwnsSignal { get; set; }
+	[Inject]
+	public ShowLoadoutWeaponsSignal ShowLoadoutWeaponsSignal { get; set; }
+	[Inject]
+	public ShowLoadoutBodyPartsSignal ShowLoadoutBodyPartsSignal { get; set; }
 }

@@ -96,9 +96,9 @@ public partial class LoadoutOverviewMediator : Mediator
         // than the ability screen.
         bool isEmptyTileShop = true;
 
-        Profile.PWNLoadout pwnLoadout = ProfileManager.Profile.PWNs.Loadout;
+        Twitch.DataContracts.Profile.PWNLoadout pwnLoadout = ProfileManager.Profile.PWNs.Loadout;
 
-        for (int i = 0; i < pwnLoadout.Slots.Length; i++)
+        for (int i = 0; i < pwnLoadout.Slots.Count; i++)
         {
             string pwnID = pwnLoadout.Slots[i];
             // Copied per iteration so each click closure keeps its own slot, not the loop's final
@@ -215,7 +215,7 @@ public partial class LoadoutOverviewMediator : Mediator
             return;
         }
 
-        Profile.Weapon weapon = ProfileManager.Profile.Weapons.ByID[weaponID];
+        Twitch.DataContracts.Profile.Weapon weapon = ProfileManager.Profile.Weapons.ByID[weaponID];
         WeaponDefinition weaponDef = weapon.Definition;
 
         ItemTileData tileData = new ItemTileData(weaponDef, weapon);

@@ -10,6 +10,8 @@ using strange.extensions.injector.api;
 /// </summary>
 public class LoadoutPwns : BaseLoadoutView
 {
+    public static string PREFAB_PATH;
+
     static LoadoutPwns()
     {
         PREFAB_PATH = "Prefabs/UI/Loadout/LoadoutPwns";

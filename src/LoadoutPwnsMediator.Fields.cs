@@ -17,4 +17,26 @@ public partial class LoadoutPwnsMediator
 	public TreeViewNode[] pwnNodes;
 	[Inject]
 	public LoadoutPwns view { get; set; }
+	[Inject]
+	public AvatarPreviewDisplayWeaponSignal AvatarPreviewDisplayWeaponSignal { get; set; }
+	[Inject]
+	public AvatarPreviewPlayPwnSignal AvatarPreviewPlayPwnSignal { get; set; }
+	[Inject]
+	public DispatchInventoryItemDefinitionsSignal DispatchInventoryItemDefinitionsSignal { get; set; }
+	[Inject]
+	public DispatchLoadoutChangedSignal DispatchLoadoutChangedSignal { get; set; }
+	[Inject]
+	public HideItemDetailsSignal HideItemDetailsSignal { get; set; }
+	[Inject]
+	public ItemDetailsDismissedSignal ItemDetailsDismissedSignal { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public PwnIndexChangedSignal PwnIndexChangedSignal { get; set; }
+	[Inject]
+	public RequestInventoryItemDefinitionsSignal RequestInventoryItemDefinitionsSignal { get; set; }
+	[Inject]
+	public ShopModel ShopModel { get; set; }
+	[Inject]
+	public ShowItemDetailsSignal ShowItemDetailsSignal { get; set; }
 }

@@ -228,9 +228,9 @@ public partial class LoadoutPwnsMediator : Mediator
     {
         InventoryTileService.ReclaimTiles(view.Loadout.transform);
 
-        Profile.PWNLoadout pwnLoadout = ProfileManager.Profile.PWNs.Loadout;
+        Twitch.DataContracts.Profile.PWNLoadout pwnLoadout = ProfileManager.Profile.PWNs.Loadout;
 
-        for (int i = 0; i < pwnLoadout.Slots.Length; i++)
+        for (int i = 0; i < pwnLoadout.Slots.Count; i++)
         {
             string pwnID = pwnLoadout.Slots[i];
             int pwnIndex = i;

@@ -9,6 +9,9 @@ using strange.extensions.injector.api;
 /// </summary>
 public class LoadoutWeapons : BaseLoadoutView
 {
+    public static string PREFAB_PATH;
+    public WeaponSlots? DeafultSlot;
+
     static LoadoutWeapons()
     {
         PREFAB_PATH = "Prefabs/UI/Loadout/LoadoutWeapons";

@@ -9,4 +9,8 @@ public partial class LobbyChatArea
 	public int ChatCounter;
 	public UIDraggablePanel DraggablePanel;
 	public float maxTextWidth; // also: int=1
+	public GameObject Background;
+	public UITable ChatTable;
+	public string MyTextPrefabPath;
+	public string OtherTextPrefabPath;
 }

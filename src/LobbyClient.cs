@@ -282,7 +282,7 @@ public class LobbyClient
 
 	private void LobbyClient_Disconnected( TwitchClient.DisconnectReason reason )
 	{
-		if( reason != TwitchClient.DisconnectReason.Closed )
+		if( reason != TwitchClient.DisconnectReason.UserDisconnect )
 		{
 			Debug.LogErrorFormat( "Lobby client disconnected: {0}", reason );
 

@@ -14,11 +14,20 @@ public partial class LobbyMediator
 	public bool MatchDetailsHidden;
 	public float MatchDetailsHideX;
 	public bool resetTimer;
-	[Inject]
-	public UIButton SelectedButton { get; set; }
+	private UIButton SelectedButton;
 	public string userLastSteamName;
 	[Inject]
 	public LobbyView view { get; set; }
 	public bool WaitingForPlayers;
 	public bool waitingtoShowLobbyTeams;
+	[Inject]
+	public LobbyClient LobbyClient { get; set; }
+	[Inject]
+	public ConfigureChatLogSignal ConfigureChatLogSignal { get; set; }
+	[Inject]
+	public DisplayChatLogSignal DisplayChatLogSignal { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public ShowLoadoutWeaponsSignal ShowLoadoutWeaponsSignal { get; set; }
 }

@@ -9,5 +9,8 @@ public partial class LobbyPlayerRow
 	public bool Highlight;
 	public int ID;
 	public ulong SteamId;
-	public TwitchTeams Team;
+	public TwitchTeams? Team;
+	public UILabel PlayerName;
+	public UILabel OCR;
+	public GameObject HighlightedState;
 }

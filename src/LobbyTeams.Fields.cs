@@ -11,4 +11,6 @@ public partial class LobbyTeams
 	public List<LobbyPlayerRow> FFAPlayerRows;
 	public Dictionary<Guid, LobbyPlayerRow> IdToRow;
 	public List<LobbyPlayerRow> RedPlayerRows;
+	public GameObject Teams;
+	public GameObject FFA;
 }

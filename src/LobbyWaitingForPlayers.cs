@@ -133,7 +133,7 @@ public partial class LobbyWaitingForPlayers : MonoBehaviour
             if (row)
             {
                 var y = row.transform.localPosition.y;
-                LookingForPlayers.text = string.Format(LocDataManager.GetString(LocStrings.Lobby_LookingForPlayers), Capacity - count);
+                LookingForPlayers.text = string.Format(LocDataManager.GetString(Twitch.LocStrings.Lobby_LookingForPlayers), Capacity - count);
                 Vector3 position = LookingForPlayers.transform.localPosition;
                 position.y = y;
                 LookingForPlayers.transform.localPosition = position;

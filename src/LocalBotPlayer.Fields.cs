@@ -10,16 +10,13 @@ using ZALDATEC;
 public partial class LocalBotPlayer
 {
 	public AiBot _aiBot; // also: IEntity=3
-	public ILivingEntity _bot; // also: IAgent=3
+	public IAgent _bot;
 	public CapsuleCollider _capsuleCollider;
 	public Guid AccountId;
-	public string AccountName;
 	public BotPlayerAnimation animationComponent;
 	public float animatorSpeed;
-	public int Armor;
 	public BotAvatarLoadoutData AvatarLoadoutData;
 	public PlayerBuffEffectManager BuffEffectManager;
-	public PlayerBuffsManager Buffs;
 	public Twitch.Math.Vector3 currentDirection;
 	public Twitch.Math.Vector3 currentPosition;
 	public WeaponSlots CurrentWeaponSlot;
@@ -32,9 +29,7 @@ public partial class LocalBotPlayer
 	public Color FriendlySilhouetteColor;
 	public float FriendlySilhouetteWidth;
 	public LocalBotWeapon GrenadeWeapon;
-	public float Health; // also: int=9
 	public int HostileLayer;
-	public bool isVisible;
 	public AudioClip JumpClip;
 	public AudioItem LandSound;
 	public PlayerFlags lastFlags;
@@ -50,21 +45,27 @@ public partial class LocalBotPlayer
 	public int Ping;
 	public Vector3HistorySet PositionHistory;
 	public LocalBotWeapon PrimaryWeapon;
-	public float pwnableUntill;
-	public UnityEngine.Object pwnSound;
+	public GameObject pwnSound;
 	public int RagdollLayer;
 	public Transform RightWeaponTransform;
 	public LocalBotWeapon SecondaryWeapon;
-	public int ServerId;
 	public AugmentedPlayerSettings Settings;
 	public CachedAugmentedBotSettings Settings_Cached;
 	public float silhoutteScale;
 	public LocalBotWeapon SpecialWeapon;
-	public Transform SpineTransform;
 	public AudioItem SprintSound;
 	public TwitchTeams Team;
 	public bool ThirdPersonRagdoll;
 	public bool usingDefaultMaterials;
 	public bool WaitingToRespawn;
 	public int WeaponLayer;
+	public GameObject JumpSound;
+	public PwnResource DefaultPwnResource;
+	public Transform HeadTransform;
+	public Transform PelvisTransform;
+	public List<short> Skills = new List<short>();
+	private BotPlayerConfig _botConfiguration;
+	public LayerMask weaponHitMask;
+	public LayerMask weaponTargetMask;
+	public Transform gunCameraTransform;
 }

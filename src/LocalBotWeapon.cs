@@ -91,7 +91,7 @@ public partial class LocalBotWeapon
     {
         GatherAugments(augments);
 
-        for (var i = 0; i < localBotPlayer.Skills.Length; i++)
+        for (var i = 0; i < localBotPlayer.Skills.Count; i++)
         {
             var skillID = localBotPlayer.Skills[i];
 

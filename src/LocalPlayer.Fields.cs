@@ -9,7 +9,7 @@ using ClientPlayerToServer = Twitch.DataContracts.GameServer.ClientPlayerToServe
 
 public partial class LocalPlayer
 {
-	public static string AccountName;
+	public string AccountName;
 	public LocalPlayerAimTweening aimTweening;
 	public AssetReference armsAssetReference;
 	public AudioSource audioSource;
@@ -22,13 +22,13 @@ public partial class LocalPlayer
 	public bool FireButtonPressed;
 	public float FireTimer; // also: int=7
 	public bool ForceReequip;
-	public static Camera GunCamera;
+	public Camera GunCamera;
 	public AssetReference handsAssetReference;
 	public bool HasDied;
 	public int HealthDiminishedThreshold; // also: short=1
 	public LocalPlayerInput inputController;
 	public static LocalPlayer Instance; // also: bool=4
-	public static bool isBeingPwned;
+	public bool isBeingPwned;
 	public bool isVisible;
 	public bool IsZoomToggleActive;
 	public float lastGrenadeTossTime;
@@ -36,7 +36,7 @@ public partial class LocalPlayer
 	public int layerMask;
 	public Transform LeftWeaponTransform;
 	public bool lethalDamageInflicted;
-	public static Camera MainCamera;
+	public Camera MainCamera;
 	public AudioClip MyBodyshotSoundClip;
 	public AudioClip MyHeadshotSoundClip;
 	public AudioClip MyNutshotSoundClip;
@@ -47,7 +47,7 @@ public partial class LocalPlayer
 	public GameObject playerGameObject;
 	public List<RemotePlayer> playersBeingPwnd;
 	public int positionSyncAck;
-	public static float PwnOvertime; // also: int=6
+	public float PwnOvertime; // also: int=6
 	public bool requestCancelPwn;
 	public bool requestChangeLoadout;
 	public bool requestPwn;
@@ -57,12 +57,15 @@ public partial class LocalPlayer
 	public float secondsTillPingUpdate; // also: int=4
 	public AugmentedPlayerSettings Settings;
 	public MadGoatSSAA ssaaLevel;
-	public static TwitchTeams Team;
+	public TwitchTeams Team;
 	public ThirdPersonViewer ThirdPersonViewer;
 	public int totalBackDamageInflicted;
 	public int totalBodyDamageInflicted;
 	public int totalHeadDamageInflicted;
 	public int totalNutsDamageInflicted;
 	public bool wasSprinting;
-	public WeaponSlots WeaponSlotAfterQuickMelee;
+	public WeaponSlots? WeaponSlotAfterQuickMelee;
+	public LocalPlayerAnimation PlayerAnimation;
+	public SimpleCharacterMotor characterMotor;
+	private SimpleMouseLook mouseLook;
 }

@@ -1583,7 +1583,7 @@ public partial class LocalPlayer : MonoBehaviour
             // The death cam is skipped while pwning, so the pwn view is not replaced.
             if (PlayerState != PlayerStates.Pwning)
             {
-                ThirdPersonViewer.StartDeathCam(defaultCameraPos);
+                ThirdPersonViewer.StartDeathCam(defaultCameraPos, false);
             }
 
             PlayerState = PlayerStates.Dead;

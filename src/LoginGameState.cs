@@ -375,7 +375,7 @@ public class LoginGameState : GameStateBase
 		ClientPrefs.SetString("QuickStart.SavedPassword-" + loginEmail, string.Empty);
 
 		this.processingLogin = true;
-		CredentialsManager.DoU4iaLogin(this.loginEmail, this.loginPassword,() =>
+		CredentialsManager.DoValvafenLogin(this.loginEmail, this.loginPassword,() =>
 		{
 			// On success, processingLogin stays true. The button keeps showing the status until
 			// the state changes elsewhere.

@@ -5,4 +5,6 @@ using Twitch;
 public partial class MainMenuBackground
 {
 	public UITexture background;
+	[Inject]
+	public RotatePreviewSignal RotatePreviewSignal { get; set; }
 }

@@ -4,4 +4,6 @@ public partial class MainMenuBackgroundMediator
 {
 	[Inject]
 	public MainMenuBackground view { get; set; }
+	[Inject]
+	public SubscribeBackgroundSignal SubscribeBackgroundSignal { get; set; }
 }

@@ -12,4 +12,5 @@ public partial class MainMenuContextView
 	public Transform Top;
 	public Transform TopLeft;
 	public Transform TopRight;
+	public int? GameVariationId;
 }

@@ -8,6 +8,7 @@ public class MainMenuGameState : GameStateBase
     public const string MainMenuSceneName = "MainMenuScene";
 
     private int? gameVariationId;
+    private MainMenuContextView contextView;
 
     public MainMenuGameState()
     {

@@ -23,4 +23,19 @@ public partial class MainMenuSceneSetupView
 	public float rotationVelocityDerivative;
 	public WeaponPreview weaponPreview;
 	public Transform weaponPreviewRoot;
+	public DepthOfField dofComponent;
+
+	[Serializable]
+	public class DOFSetup
+	{
+		public float focalLength;
+		public float aperture;
+	}
+
+	// The depth-of-field effect on the main camera; only the two values the view tweens are kept.
+	public class DepthOfField : MonoBehaviour
+	{
+		public float focusPlaneZ;
+		public float m_lensRadius;
+	}
 }

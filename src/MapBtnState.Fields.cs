@@ -4,4 +4,6 @@ public partial class MapBtnState
 {
 	public Material defaultMat;
 	public Material InactiveMat;
+	public GameObject HoverObject;
+	public GameObject ClickedObject;
 }

@@ -7,4 +7,7 @@ public partial class MaterialBuffEffect
 	public List<Material> MaterialsToDestroy;
 	public Material MaterialToUse;
 	public Material[] modifiedMaterials;
+	private RemotePlayer remotePlayer;
+	private LocalPlayer localPlayer;
+	private LocalBotPlayer localBotPlayer;
 }

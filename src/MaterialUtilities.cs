@@ -7,7 +7,7 @@ public static class MaterialUtilities
 	/// Copies baseMaterial's shader and values, then overwrites only the listed properties that
 	/// both materials expose; anything not listed keeps its base value.
 	/// </summary>
-	static public Material MergeMaterial(Material baseMaterial, Material sourceMaterial)
+	static public Material MergeMaterial(this Material baseMaterial, Material sourceMaterial)
 	{
 		// The new material is owned by the caller and has to be destroyed by it, or it leaks.
 		Material resultMaterial = new Material(baseMaterial);

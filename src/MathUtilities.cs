@@ -133,7 +133,7 @@ public static class MathUtilities
 	/// <summary>
 	/// Set the Transform's local position to the given values. Not specifying a value (NaN) will cause it to keep its current value for that component.
 	/// </summary>
-	public static void SetLocalPosition (this Transform trans, float x, float y = float.NaN, float z = float.NaN)
+	public static void SetLocalPosition (this Transform trans, float x = float.NaN, float y = float.NaN, float z = float.NaN)
 	{
 		Vector3 pos = trans.localPosition;
 		// Only overwrite the position component if the value is not NaN

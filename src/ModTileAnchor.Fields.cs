@@ -6,9 +6,18 @@ using Twitch;
 
 public partial class ModTileAnchor
 {
-	public EquipModSignal EquipModSignal;
+	public strange.extensions.signal.impl.Signal<string> EquipModSignal = new strange.extensions.signal.impl.Signal<string>();
+	public strange.extensions.signal.impl.Signal<ModTileAnchor> ClickedSignal = new strange.extensions.signal.impl.Signal<ModTileAnchor>();
+	public strange.extensions.signal.impl.Signal<ModTileAnchor> HoveredSignal = new strange.extensions.signal.impl.Signal<ModTileAnchor>();
 	public ModTile EquippedMod;
 	public bool folded;
 	public WeaponModCategory ModCategory; // also: ModVo=3
-	public UnequipModSignal UnequipModSignal;
+	public strange.extensions.signal.impl.Signal<WeaponModCategory> UnequipModSignal = new strange.extensions.signal.impl.Signal<WeaponModCategory>();
+	private Action<string> onSkinPreview;
+	public UITable ModTable;
+	public float ModTileHeight;
+	public Transform ModsListMasterTransform;
+	public Transform AlphaBackground;
+	public GameObject foldRoot;
+	public PreviewModTile PreviewIcon;
 }

@@ -4,4 +4,5 @@ public partial class MouseFollow
 {
 	public Vector2 PixelOffset;
 	public bool UseDragBounds;
+	public Rect DragBounds;
 }

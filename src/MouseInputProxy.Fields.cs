@@ -7,4 +7,9 @@ public partial class MouseInputProxy
 	public float DoubleClickSpeed;
 	public float lastClickTime;
 	public GameObject TargetGameObject;
+	public string Id;
+	public event System.Action<GameObject, string> MouseEnter;
+	public event System.Action<GameObject, string> MouseExit;
+	public event System.Action<GameObject, string> MouseClick;
+	public event System.Action<GameObject, string> MouseDoubleClick;
 }

@@ -4,4 +4,5 @@ public partial class MouseInputReceiver
 {
 	public bool isMouseOver;
 	public float timeMouseOut;
+	public float MouseOutDelay;
 }

@@ -34,4 +34,23 @@ public partial class Nameplate
 	public bool wasDeadLastFrame;
 	public bool wasHostile;
 	public Color white;
+	public int startingTextSize;
+	public int PwnPrompterTextSize;
+	public Color EnemyTextColor;
+	public Color DeadEnemyTextColor;
+	public Color FriendlyTextColor;
+	public Color DeadFriendlyTextColor;
+	public Color WithinRangePwnTextColor;
+	public Color OutOfRangePwnTextColor;
+	public Texture AliveBeaconIcon;
+	public Texture DeadBeaconIcon;
+	public Texture SkullTexture;
+	public Texture FriendlyIndicator;
+	public Texture DeadFriendlyIndicator;
+	public Rect beaconIconInset;
+	public Rect pwnIconInset;
+	public Rect friendlyIndicatorInset;
+	public float FriendlyNameplateVisibleDuration;
+	public float EnemyNameplateVisibleDuration;
+	public float AlreadyPwndVisibleDuration;
 }

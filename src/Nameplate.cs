@@ -260,7 +260,7 @@ public partial class Nameplate : MonoBehaviour {
 			DisablePwnPrompter();
 		} else if (InputManager.GetButtonUp(KeyId.Pwn) == true) {
 			// Releasing the key in any state other than Normal is ignored.
-			if (LocalPlayer.Instance.PlayerState == TwitchPlayerState.Normal) {
+			if (LocalPlayer.Instance.PlayerState == PlayerStates.Alive) {
 				if (withinPWNRange)					
 				{
 					DisablePwnPrompter();

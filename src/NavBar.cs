@@ -7,6 +7,6 @@ using UnityEngine;
 /// <summary>
 /// only to setup navbar specific behavior
 /// </summary>
-public class NavBar : Navigable
+public partial class NavBar : Navigable
 {
 }

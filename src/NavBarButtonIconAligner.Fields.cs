@@ -3,5 +3,8 @@ using UnityEngine;
 
 public partial class NavBarButtonIconAligner
 {
+	public Transform bgTransform;
+	public Transform[] icons;
 	public int iconOffset;
+	public TextMeshPro text;
 }

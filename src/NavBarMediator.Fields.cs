@@ -13,4 +13,16 @@ public partial class NavBarMediator
 	public static NavBarMediator Instance;
 	[Inject]
 	public NavBar view { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public PopupSignal PopupSignal { get; set; }
+	[Inject]
+	public ProfileUpdatedSignal ProfileUpdatedSignal { get; set; }
+	[Inject]
+	public RequestUpdateWalletSignal RequestUpdateWalletSignal { get; set; }
+	[Inject]
+	public UpdateAccountNameSignal UpdateAccountNameSignal { get; set; }
+	[Inject]
+	public UpdateWalletSignal UpdateWalletSignal { get; set; }
 }

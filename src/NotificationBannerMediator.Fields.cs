@@ -3,5 +3,5 @@ using Twitch;
 public partial class NotificationBannerMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_NotificationBanner view { get; set; }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
-public class OfflineGameSession : GameSession
+public partial class OfflineGameSession : GameSession
 {
 	protected struct LevelLoadedEvent
 	{
@@ -104,7 +104,7 @@ public class OfflineGameSession : GameSession
 
 	public override void OnEnterGameState()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(base.ResourceBundle.Load(GameSessionContextView.PREFAB_PATH));
+		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(ResourceBundle.Load(GameSessionContextView.PREFAB_PATH));
 		GameObjectUtilities.AttachToParent(gameObject, UIManager.Instance.HUDContainer);
 		Settings = new GameVariationDefinition();
 		Settings.DisplayName = string.Empty;

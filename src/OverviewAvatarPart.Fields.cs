@@ -4,5 +4,6 @@ using UnityEngine;
 
 public partial class OverviewAvatarPart
 {
-	public bool HoverState;
+	public UITextField SlotLabel;
+	public GameObject HoverState;
 }

@@ -6,7 +6,14 @@ using ZALDATEC;
 
 public partial class Player
 {
+	public PlayerBuffsManager Buffs;
 	public int Health;
+	public int FullHealth;
+	public int Armor;
+	public int ServerId;
+	public string AccountName;
 	public bool isVisible;
+	public System.Collections.Generic.List<Material> MaterialsToDestroy = new System.Collections.Generic.List<Material>();
 	public float pwnableUntill;
+	public Transform SpineTransform;
 }

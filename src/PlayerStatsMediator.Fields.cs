@@ -5,5 +5,5 @@ using Twitch;
 public partial class PlayerStatsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_PlayerStats view { get; set; }
 }

@@ -6,4 +6,6 @@ public partial class PopupLayerMediator
 	public static PopupLayerMediator veryNiceInstance;
 	[Inject]
 	public PopupLayer view { get; set; }
+	[Inject]
+	public PopupSignal PopupSignal { get; set; }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 public class DestroyedState
 {
 	public int Percentage;
+	public GameObject ActivatedObject;
 }
 /// <summary>
 /// Each threshold is the lowest quality level that keeps its effect on. A threshold of 0 never

@@ -3,5 +3,5 @@ using Twitch;
 public partial class PowerupBarMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_PowerupBar view { get; set; }
 }

@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Presence bar view; its behaviour is handled in PresenceBarMediator.
 /// </summary>
-public class PresenceBar : Navigable {
+public partial class PresenceBar : Navigable {
   public PresenceBar() {}
 }

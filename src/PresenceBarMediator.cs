@@ -1,8 +1,6 @@
 using UnityEngine;
 using IxroNix;
 
-using Server = Twitch.GameServer;
-using Messages = Twitch.GameServerMessages;
 using Twitch;
 using Twitch.DataContracts;
 using IxroNix.Networking;

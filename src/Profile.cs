@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Navigation view for the player statistics page.
 /// </summary>
-public class Profile : Navigable
+public partial class Profile : Navigable
 {
 }

@@ -79,7 +79,7 @@ public static class ProfileManager
     });
   }
   
-  public static void EquipAvatarPart(int avatarPartIndex, Action<ReturnCode> callback)
+  public static void EquipAvatarPart(int avatarPartIndex, Action<ReturnCode> callback = null)
   {
     if (!ProfileManager.Profile.Avatar.PartsByIndex.ContainsKey(avatarPartIndex))
     {
@@ -361,7 +361,7 @@ public static class ProfileManager
     });
   }
 
-  public static void AttachWeaponMod(string weaponId, string weaponModId, Action<ReturnCode> callback)
+  public static void AttachWeaponMod(string weaponId, string weaponModId, Action<ReturnCode> callback = null)
   {
     if (string.IsNullOrEmpty(weaponId) || !Twitch.GlobalGameData.Data.WeaponsByID.ContainsKey(weaponId))
     {
@@ -484,7 +484,7 @@ public static class ProfileManager
     });
   }
   
-  public static void EquipPWN(string pwnId, int loadoutSlotIndex, Action<ReturnCode> callback)
+  public static void EquipPWN(string pwnId, int loadoutSlotIndex, Action<ReturnCode> callback = null)
   {
     if (string.IsNullOrEmpty(pwnId) || !Twitch.GlobalGameData.Data.PwnsByID.ContainsKey(pwnId))
     {
@@ -511,7 +511,7 @@ public static class ProfileManager
   /// <summary>
   /// No local check is made on the slot index.
   /// </summary>
-  public static void SetActivePWN(int loadoutSlotIndex, Action<ReturnCode> callback)
+  public static void SetActivePWN(int loadoutSlotIndex, Action<ReturnCode> callback = null)
   {
     var request = new SetActivePWNRequest();
     request.LoadoutSlotIndex = loadoutSlotIndex;
@@ -737,7 +737,7 @@ public static class ProfileManager
       // The local profile takes the new name before the server answers, and no callback is passed.
       // A rejected rename is never reported here, and the local copy keeps the new name anyway.
       ProfileManager.Profile.AccountName = newAccountName; // update the local copy
-      HomeServerManager.Instance.CallOpRequest(OpCode.UpdateAccountName, request);
+      HomeServerManager.Instance.CallOpRequest(OpCode.UpdateAccountName, request, null);
       }
   }
   
@@ -770,7 +770,7 @@ public static class ProfileManager
     }
     request.type = stateType;
     request.message = msg;
-    HomeServerManager.Instance.CallOpRequest(OpCode.ReportCheatEAC, request);
+    HomeServerManager.Instance.CallOpRequest(OpCode.ReportCheatEAC, request, null);
     // Service pushes the queued report out to the server now instead of waiting for the next
     // regular service call. The sleep after it blocks the calling thread for 500 ms, so anything
     // that runs after this method returns starts only after the report has had that time on the
@@ -814,7 +814,7 @@ public static class ProfileManager
     request.cheatType            = cheatType;
     request.assemblyName         = assemblyInjected;
 
-    HomeServerManager.Instance.CallOpRequest(OpCode.ReportCheat, request);
+    HomeServerManager.Instance.CallOpRequest(OpCode.ReportCheat, request, null);
   }
   
   /// <summary>

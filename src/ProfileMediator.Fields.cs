@@ -12,4 +12,9 @@ public partial class ProfileMediator
 {
 	[Inject]
 	public Profile view { get; set; }
+
+	void DisplayPlays()
+	{
+		view.Plays.text = ProfileManager.Profile.Stats.Gameplay.Plays.ToString();
+	}
 }

@@ -10,5 +10,6 @@ public partial class ProjectileImposter
 	public AudioItem BounceSound;
 	public List<Transform> GrenadeVisibilityControlledChildren;
 	public int playerId;
-	public Twitch.DataContracts.Profile.Weapon Weapon;
+	public GameObject PrefabToSpawnOnExplode;
+	public WeaponScript Weapon;
 }

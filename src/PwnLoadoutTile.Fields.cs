@@ -7,4 +7,5 @@ public partial class PwnLoadoutTile
 	public bool hasBeenViewedShopCallbackRegistered;
 	public string ID;
 	public int index;
+	public UITextField StatValue;
 }

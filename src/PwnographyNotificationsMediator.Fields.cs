@@ -5,5 +5,5 @@ using UnityEngine;
 public partial class PwnographyNotificationsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_PwnographyNotification view { get; set; }
 }

@@ -71,6 +71,7 @@ public class RawGameData
 		public float SprintFOVChangeSeconds { get; set; }
 		public bool VisibleOnMinimapToEnemies { get; set; }
 		public float SecondsVisibleOnMinimapWhenFiring { get; set; }
+		public float PWNRange { get; set; }
 		public float MainCameraFOVMin { get; set; }
 		public float MainCameraFOVMax { get; set; }
 		public float GunCameraFOV { get; set; }

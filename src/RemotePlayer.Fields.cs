@@ -9,13 +9,12 @@ using static Twitch.DataContracts.GameServer.ServerToRemotePlayer;
 public partial class RemotePlayer
 {
 	public Guid AccountId;
-	public string AccountName;
 	public RemotePlayerAnimation animationComponent;
-	public int Armor;
 	public PlayerAvatarLoadoutData AvatarLoadoutData;
 	public PlayerBuffEffectManager BuffEffectManager;
-	public PlayerBuffsManager Buffs;
+	public CapsuleCollider CapsuleColl;
 	public WeaponSlots CurrentWeaponSlot;
+	public PwnResource DefaultPwnResource;
 	public Material[] defaultMaterials;
 	public Color EnemyMinimapColor;
 	public Color EnemySilhouetteColor;
@@ -24,13 +23,12 @@ public partial class RemotePlayer
 	public Color FriendlyMinimapColor;
 	public Color FriendlySilhouetteColor;
 	public float FriendlySilhouetteWidth;
-	public int FullHealth;
 	public RemotePlayerWeapon GrenadeWeapon;
-	public float Health; // also: int=6
+	public Transform HeadTransform;
 	public int HostileLayer;
 	public bool IgnorePlayerStateUpdates;
-	public bool isVisible;
 	public AudioClip JumpClip;
+	public AudioItem JumpSound;
 	public AudioItem LandSound;
 	public int lastPositionalUpdateTimestamp;
 	public float lastTimeShotFired;
@@ -41,20 +39,18 @@ public partial class RemotePlayer
 	public Texture2D minimapBeaconTexture;
 	public Texture2D minimapTexture;
 	public AdvancedMovementSounds movementSound;
+	public Transform PelvisTransform;
 	public int Ping; // also: ushort=3
 	public Vector3HistorySet PositionHistory;
 	public RemotePlayerWeapon PrimaryWeapon;
-	public float pwnableUntill; // also: int=6
-	public UnityEngine.Object pwnSound;
+	public GameObject pwnSound;
 	public int RagdollLayer;
 	public Transform RightWeaponTransform;
 	public RemotePlayerWeapon SecondaryWeapon;
-	public int ServerId;
 	public AugmentedPlayerSettings Settings;
 	public float silhoutteScale;
-	public Skills Skills;
+	public List<short> Skills = new List<short>();
 	public RemotePlayerWeapon SpecialWeapon;
-	public Transform SpineTransform;
 	public AudioItem SprintSound;
 	public TwitchTeams Team;
 	public bool ThirdPersonRagdoll;

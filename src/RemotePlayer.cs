@@ -679,7 +679,7 @@ public partial class RemotePlayer : Player, IMinimapController
             }
 
 
-            this.animationComponent.AnimatePlayerAction(message.Flags, message.LookAt.ToUnityVector(), (currentPos - prevPos).ToUnityVector());
+            this.animationComponent.AnimatePlayerAction((PlayerFlags)message.Flags, message.LookAt.ToUnityVector(), (currentPos - prevPos).ToUnityVector());
         }
 
         var isReloading = (message.Flags & (int)PositionFlags.IsMaximizeMoveSpeed) > 0;
@@ -1341,7 +1341,7 @@ public partial class RemotePlayer : Player, IMinimapController
                 isHeadHit = true;
             }
         }
-        weapon.WeaponFx.DrawRaysAndFx(worldShotFired.HitEndpoints, true, false, false, isHeadHit);
+        weapon.WeaponFx.DrawRaysAndFx(worldShotFired.HitEndpoints.ToArray(), true, false, false, isHeadHit, null);
         // This timestamp drives the minimap visibility window after firing.
         lastTimeShotFired = Time.time;
     }

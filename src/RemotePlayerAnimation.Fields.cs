@@ -4,7 +4,10 @@ using UnityEngine;
 public partial class RemotePlayerAnimation
 {
 	public bool alwaysAnimate;
-	public List<AnimationState> anim;
+	public Animation anim;
+	public AnimationCurve actualLookAnimStraight;
+	public AnimationCurve legRealignmentSpeed;
+	private List<string> StartingAnimations = new List<string>();
 	public float baseCrawlSpeed;
 	public float baseCrawStrafeSpeed;
 	public float baseRunSpeed; // also: Vector3=1

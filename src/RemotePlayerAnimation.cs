@@ -311,7 +311,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		rightTwistTransform = neckTransform.Find("Bip01 R Clavicle/Bip01 R UpperArm/Bip01 R ForeTwist");
 	}
 
-	private AnimationState currentUpperState;
+	private RemoteWeaponAnimations.WeaponAnimationState currentUpperState;
 
 	void Update() {
 		// Off-screen characters skip the pitch and twist work. Flags are still applied through

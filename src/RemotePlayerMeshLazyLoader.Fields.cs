@@ -5,7 +5,9 @@ using UnityEngine;
 
 public partial class RemotePlayerMeshLazyLoader
 {
-	public GameObject[] BodyPartInstances;
+	public System.Collections.Generic.List<AssetReference> assetReferences = new System.Collections.Generic.List<AssetReference>();
+	public GameObject[] BodyPartInstances = new GameObject[5];
+	public GameObject[] BodyPartPrefabs = new GameObject[5];
 	public RemotePlayerMeshBuildStep BuildMeshStep;
 	public bool isDestroyed;
 	public bool IsLoading;

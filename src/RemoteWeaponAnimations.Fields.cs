@@ -11,4 +11,12 @@ public partial class RemoteWeaponAnimations
 	public RemoteWeaponAnimations.WeaponAnimationState runState; // also: AnimationState=1
 	public RemoteWeaponAnimations.WeaponAnimationState sprintState;
 	public RemoteWeaponAnimations.WeaponAnimationState standState;
+
+	public partial class WeaponAnimationState
+	{
+		public AnimationClip upperClip;
+		public AnimationClip upperAdditiveClip;
+		public AnimationClip upperLookClip;
+		public float crossFade;
+	}
 }

@@ -9,4 +9,9 @@ public partial class RepairDurabilityDialog
 	public bool awaitingTileUpdate;
 	public Weapon BrokenWeapon;
 	public Signal DataUpdatedSignal;
+	public UIButton LoadoutButton;
+	public UIButton RepairButton;
+	public Transform WeaponLoadoutTileAnchor;
+	public UIButton XButton;
+	public UITextField RepairCostLabel;
 }

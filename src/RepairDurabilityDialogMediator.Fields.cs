@@ -7,4 +7,12 @@ public partial class RepairDurabilityDialogMediator
 	public Twitch.Client.Service.InventoryTileService InventoryTileService { get; set; }
 	[Inject]
 	public RepairDurabilityDialog view { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public RepairWeaponCompletedSignal RepairWeaponCompletedSignal { get; set; }
+	[Inject]
+	public RepairWeaponSignal RepairWeaponSignal { get; set; }
+	[Inject]
+	public ShowLoadoutWeaponsSignal ShowLoadoutWeaponsSignal { get; set; }
 }

@@ -72,7 +72,7 @@ public class ResearchWeaponNodeCommand : strange.extensions.command.impl.Command
                         }
                     };
 
-                    PopupSignal.Dispatch(data);
+                    PopupSignal.Dispatch(data, true);
                 }
                 else
                 {

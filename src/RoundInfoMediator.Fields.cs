@@ -5,5 +5,5 @@ using Twitch;
 public partial class RoundInfoMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_RoundInfo view { get; set; }
 }

@@ -4,5 +4,6 @@ using System.IO;
 
 public partial class RuntimeScreenshotTaker
 {
+	public KeyCode key;
 	public int superSize;
 }

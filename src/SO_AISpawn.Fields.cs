@@ -3,5 +3,6 @@ using UnityEngine;
 
 public partial class SO_AISpawn
 {
+	public TwitchTeams Team;
 	public bool UseInAI;
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 [AddComponentMenu("Valvafen/Server Objects/Layout/Armor Spawner")]
-public class SO_ArmorSpawner : SO_PickupSpawnerBase
+public partial class SO_ArmorSpawner : SO_PickupSpawnerBase
 {
     public SO_ArmorSpawner()
     {

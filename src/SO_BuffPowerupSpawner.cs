@@ -2,7 +2,7 @@ using Twitch;
 using UnityEngine;
 
 [AddComponentMenu("Valvafen/Server Objects/Layout/Buff Powerup Spawner")]
-public class SO_BuffPowerupSpawner : SO_PickupSpawnerBase
+public partial class SO_BuffPowerupSpawner : SO_PickupSpawnerBase
 {
     public SO_BuffPowerupSpawner()
     {

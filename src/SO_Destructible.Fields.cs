@@ -5,7 +5,9 @@ using UnityEngine;
 public partial class SO_Destructible
 {
 	public int CurrentStateIndex; // also: byte=4
+	public DestroyedState[] DestroyedStates;
 	public GameSession gameSession;
 	public Texture2D minimapIcon;
+	public TwitchTeams Team;
 	public TeamColorizer teamColorizer;
 }

@@ -5,5 +5,6 @@ public partial class SO_FlagSpawn
 {
 	public GameSession gameSession;
 	public Texture2D minimapIcon;
+	public TwitchTeams Team;
 	public TeamColorizer teamColorizer;
 }

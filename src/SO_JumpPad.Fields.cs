@@ -3,5 +3,6 @@ using UnityEngine;
 
 public partial class SO_JumpPad
 {
+	public AudioItem JumpPadTriggerSound;
 	public float lastTriggerTime; // also: int=1
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 public partial class SO_KillPlane
 {
 	public int DamagePerTick;
-	public Vector3 GizmoScale; // also: float=3
+	public float GizmoScale;
 	public bool InstantKill;
 	public float SecondsPerTick;
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [AddComponentMenu("Valvafen/Server Objects/Layout/(dont use) Pickup Spawner")]
-public class SO_PickupSpawnerBase : ServerObject
+public partial class SO_PickupSpawnerBase : ServerObject
 {
 	// Public Vars
 	public float RespawnTime = 15.0f;

@@ -7,4 +7,11 @@ public partial class SO_ServerSyncedGameObjectEnabler
 	public float lastTime;
 	public bool Recursive;
 	public bool StartEnabled;
+
+	public partial class GOEnablerSyncAction
+	{
+		public string TriggerAt;
+		public float TriggerAtSeconds;
+		public bool Enable;
+	}
 }

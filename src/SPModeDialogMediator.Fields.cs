@@ -10,4 +10,10 @@ public partial class SPModeDialogMediator
 	public Twitch.Client.Shared.Signals.GoToGameStateSignal GoToGameStateSignal { get; set; }
 	[Inject]
 	public SPModeDialog view { get; set; }
+	[Inject]
+	public MainMenuCameraSignal MainMenuCameraSignal { get; set; }
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
+	[Inject]
+	public ShowSPModeDialogSignal ShowSPModeDialog { get; set; }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public partial class SPModeDialogMediator : strange.extensions.mediation.impl.Mediator
 {
-    private enum SpMode
+    public enum SpMode
     {
         ExploreMapMode,
         AnnihilatorMode,

@@ -3,6 +3,10 @@ using UnityEngine;
 
 public partial class SaleDialog
 {
-	public IPopupData data; // also: SaleDialogData=3
-	public UnityEngine.UI.Image Image;
+	public UITextField BodyField;
+	public UIButton CloseButton;
+	public SaleDialogData data;
+	public UITexture Image;
+	public GameObject Scrim;
+	public UIButton ShopButton;
 }

@@ -4,5 +4,5 @@ using Twitch;
 public partial class ScoreboardMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_InGameScoreboard view { get; set; }
 }

@@ -71,7 +71,7 @@ public class SendCommandToClientCommand : Command
         else if (command == LocDataManager.GetString(LocStrings.CommandBlock))
         {
             // The ignore is added by name with an empty id.
-            ProfileManager.AddIgnore(Guid.Empty, commandParams.Count == 0 ? string.Empty : commandParams[0]);
+            ProfileManager.AddIgnore(Guid.Empty, commandParams.Count == 0 ? string.Empty : commandParams[0], null, null);
         }
 
         else if (command == LocDataManager.GetString(LocStrings.CommandUnblock))
@@ -84,7 +84,7 @@ public class SendCommandToClientCommand : Command
             }
             else
             {
-                ProfileManager.RemoveIgnore(contact.Key);
+                ProfileManager.RemoveIgnore(contact.Key, null);
             }
         }
 

@@ -18,11 +18,14 @@ public partial class SessionUI
 	public UI_Buffs BuffsGUI;
 	public UI_CameraFlash CameraFlashGUI;
 	public UI_Countdown countdownUI;
+	public DeathScreen DeathScreen;
 	public UI_WeaponDurabilityWarnings DurabilityWarningsGUI;
+	public EndOfRoundScreen EndOfRoundScreen;
 	public GameObject GUIContainer;
 	public UI_KillNotifications KillNotificationsGUI;
 	public Minimap minimap;
 	public MinimapAlignment minimapAlignment;
+	public UI_Element minimapFixedOverlay;
 	public UI_NotificationBanner NotificationBannerGUI;
 	public UI_PauseScreen PauseScreenGUI;
 	public UI_PlayerStats PlayerStatsGUI;

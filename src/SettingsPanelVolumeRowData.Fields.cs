@@ -5,4 +5,5 @@ public partial class SettingsPanelVolumeRowData
 {
 	public AudioItem.AudioItemType audioItemType;
 	public string PrefName;
+	public Func<bool> OnChange;
 }

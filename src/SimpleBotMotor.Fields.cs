@@ -4,8 +4,10 @@ using UnityEngine;
 
 public partial class SimpleBotMotor
 {
-	public IEntity bot; // also: AiBot=3
+	public AiBot bot;
 	public CollisionFlags collisionFlags;
+	CapsuleInfo crouchingCapsule = new CapsuleInfo();
+	public float degreesOfSlope;
 	public CharacterController controller; // also: Collider=3
 	public Vector3 groundNormal;
 	public Vector3 inputMoveDirection; // also: float=4
@@ -27,6 +29,13 @@ public partial class SimpleBotMotor
 	public Vector3 slideVelocity;
 	public float SlipperySlopeDegrees;
 	public TwitchColliderData[] spectatorCameraCollision;
-	CapsuleInfo standingCapsule;
+	public float SpeedMultiplier = 1f;
+	CapsuleInfo standingCapsule = new CapsuleInfo();
 	public Vector3 velocity; // also: float=3
+
+	partial class CapsuleInfo
+	{
+		public Vector3 Center;
+		public float Height;
+	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The image name is set in the constructor so it is ready before the mediator's OnRegister reads
 /// it.
 /// </summary>
-public class Skills : Navigable
+public partial class Skills : Navigable
 {
     public Skills()
     {

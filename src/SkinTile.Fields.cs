@@ -2,6 +2,12 @@ using UnityEngine;
 
 public partial class SkinTile
 {
+	public UISprite ActiveBorder;
+	public UIWidget Bounds;
+	public UIButton BuyButton;
+	public strange.extensions.signal.impl.Signal<string> BuySkinSignal = new strange.extensions.signal.impl.Signal<string>();
+	public UITextField Cost;
 	public TextTooltipData Data; // also: ITooltipData=3
-	public UnityEngine.UI.Image Image;
+	public GameObject HoverState;
+	public UITexture Image;
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class SkinTile : MonoBehaviour, ITooltipTarget
 {
 	// local copy of the mod id
-	private string ModId;
+	public string ModId;
 	
 	/// <summary>
 	/// Updates the data of the mod tile.

@@ -10,9 +10,12 @@ public partial class SmokeGrenadeEffect
 	public float height;
 	public bool isPlayingEffect;
 	public float Lifetime;
+	public ParticleSystem mainParticleSystem;
 	public int Maxparticles;
+	public float radius;
 	public float ShrinkTime;
 	public float SmokeDelay;
 	public AudioClip smokeExplosioneffect;
+	public float smokeSize;
 	public Coroutine smokeRoutine;
 }

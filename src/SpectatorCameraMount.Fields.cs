@@ -9,10 +9,14 @@ public partial class SpectatorCameraMount
 	public bool HorizMouseControl;
 	public float HorizPanSpeed;
 	public GameObject Mount;
+	public int SortIndex;
 	public float startingHorizPanSpeed;
 	public float startingHorizRotation;
 	public Quaternion startingRotation;
 	public float startingVertPanSpeed;
+	public float startingVertRotation;
+	public float VertMaximumRotation;
+	public float VertMinimumRotation;
 	public bool VertMouseControl;
 	public float VertPanSpeed;
 }

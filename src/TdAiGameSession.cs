@@ -15,7 +15,7 @@ using ZALDATEC;
 using ExitGames.Client.Photon;
 using Twitch.Client.Shared;
 using UnityEngine.SocialPlatforms;
-public class TdAiGameSession : GameSession
+public partial class TdAiGameSession : GameSession
 {
 
     private string DisplayName;

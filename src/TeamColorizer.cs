@@ -173,22 +173,22 @@ public partial class TeamColorizer : MonoBehaviour
     #region Serializable Classes
 
     [System.Serializable]
-    public class MeshMaterialsClass
+    public partial class MeshMaterialsClass
     {
     }
 
     [System.Serializable]
-    public class ParticleColorsClass
+    public partial class ParticleColorsClass
     {
     }
 
     [System.Serializable]
-    public class TrailMaterialsClass
+    public partial class TrailMaterialsClass
     {
     }
 	
     [System.Serializable]
-    public class LightColorsClass
+    public partial class LightColorsClass
     {
     }
 

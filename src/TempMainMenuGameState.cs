@@ -299,16 +299,16 @@ using Random = UnityEngine.Random;
             
             if (GUI.Button(new Rect(headerSize.x - 160f, 5f, 150f, 20), "New Main Menu", littleButtonStyle))
             {
-                GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateMainMenuData());
+                GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateMainMenuData());
             }
 
             if (GUI.Button(new Rect(headerSize.x - 160f, 25f, 150f, 20), "Gun Range", littleButtonStyle))
             {
-                GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateGunRangeData(null));
+                GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateGunRangeData(null));
             }
             if (GUI.Button(new Rect(headerSize.x - 160f, 45f, 150f, 20), "Tutorial", littleButtonStyle))
             {
-                GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateTutorialData());
+                GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateTutorialData());
             }
 
             if (GUI.Button(new Rect(headerSize.x - 160f, 65f, 150f, 20), "Logout", littleButtonStyle))
@@ -480,7 +480,7 @@ using Random = UnityEngine.Random;
                             // password window instead.
                             if (!session.PasswordProtected)
                             {
-                                GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateGameSessionData(session.ServerIp, idToCheck));
+                                GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateGameSessionData(session.ServerIp, idToCheck));
                             }
                             else
                             {
@@ -970,7 +970,7 @@ using Random = UnityEngine.Random;
 
             if (GUI.Button(new Rect(75, 60, 50f, 25f), "Join", littleButtonStyle))
             {
-                GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateGameSessionData(serverBrowserServerIp, serverBrowserSessionId, null, false, PasswordUtilities.ToMd5SaltedHash(Password)));
+                GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateGameSessionData(serverBrowserServerIp, serverBrowserSessionId, null, false, PasswordUtilities.ToMd5SaltedHash(Password)));
             }
         }
 
@@ -1131,7 +1131,7 @@ using Random = UnityEngine.Random;
                         var response = DataContract.FromParams<CustomGameResponse>(operationResponse.Parameters);
                         // The creator joins its own session with the same hashed password used in
                         // the create request.
-                        GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateGameSessionData(response.ServerIP, response.SessionId, null, false, PasswordUtilities.ToMd5SaltedHash(Password)));
+                        GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateGameSessionData(response.ServerIP, response.SessionId, null, false, PasswordUtilities.ToMd5SaltedHash(Password)));
                     }
                 }
                     break;
@@ -1142,13 +1142,13 @@ using Random = UnityEngine.Random;
                         Debug.Log("Matchmake successful: " + response.ServerIP + " - " + response.SessionId);
                         // spectate is read when the reply arrives, so changing the toggle while
                         // matchmaking is pending affects how the match is joined.
-                        GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateGameSessionData(response.ServerIP, response.SessionId, null, spectate));
+                        GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateGameSessionData(response.ServerIP, response.SessionId, null, spectate));
                     }
                     else if (returnCode == ReturnCode.ObjectNotFound)
                     {
                         var response = DataContract.FromParams<MatchmakeResponse>(operationResponse.Parameters);
                         Debug.Log("Matchmake unsuccessful. Joining Lobby " + response.ServerIP + " - " + response.SessionId);
-                        GoToGameStateSignal.Dispatch(new Client.Shared.Model.GameStateLobbyData(response.ServerIP, response.SessionId));
+                        GoToGameStateSignal.Dispatch(new Twitch.Client.Shared.Model.GameStateLobbyData(response.ServerIP, response.SessionId));
                         // load lobby
                     }
                     else

@@ -2,5 +2,6 @@ using UnityEngine;
 
 public partial class TextTooltip
 {
-	public UnityEngine.UI.Text Text;
+	public UITextField Text;
+	public UISlicedSprite Background;
 }

@@ -19,7 +19,7 @@ public partial class ThirdPersonViewer : MonoBehaviour
 	private Vector3 m_DefaultCameraPos;
 	private int m_LayerMask;
 	private Vector3 m_StartingCameraPos;
-	private Player killer;
+	private RemotePlayer killer;
 	private bool aimAtKiller;
 	private float lastDistance = -1;
 	private string killerWeapon = "";

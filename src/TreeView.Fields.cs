@@ -4,6 +4,8 @@ using strange.extensions.signal.impl;
 
 public partial class TreeView
 {
+	public UITable CategoriesTable;
+	public bool isShop;
 	public bool AutoCollapse;
 	public int levelIndent;
 	public TreeViewNode[] Nodes;

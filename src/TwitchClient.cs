@@ -232,7 +232,7 @@ public class TwitchClient : IPhotonPeerListener
 
                 case OpCode.JoinSession:
                     Debug.Log("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=" + operationResponse.ReturnCode);
-                    if (operationResponse.ReturnCode == ReturnCode.OK)
+                    if ((ReturnCode)operationResponse.ReturnCode == ReturnCode.OK)
                     {
                         // Join responses use the compact contract, unlike the other responses
                         // here.

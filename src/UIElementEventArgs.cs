@@ -8,4 +8,6 @@ public class UIElementEventArgs
 {
     public bool Cancel = false;
     public Vector3 MousePosition;
+    public UI_Element Target;
+    public UI_Element CurrentTarget;
 }

@@ -3,11 +3,12 @@ using UnityEngine;
 
 public partial class UISpriteAnimation
 {
-	public bool mActive;
+	public bool mActive = true;
 	public float mDelta;
-	public float mFPS; // also: int=6
+	public int mFPS = 30;
 	public int mIndex;
-	public bool mLoop;
-	public string mPrefix;
+	public bool mLoop = true;
+	public string mPrefix = "";
 	public UISprite mSprite;
+	public List<string> mSpriteNames = new List<string>();
 }

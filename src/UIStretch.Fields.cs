@@ -6,8 +6,19 @@ public partial class UIStretch
 	public Rect mRect;
 	public UIRoot mRoot;
 	public Transform mTrans;
-	public Vector2 relativeSize;
+	public Vector2 initialSize;
+	public Vector2 relativeSize = Vector2.one;
+	public Vector2 relativeSizeAdjust;
 	public bool runOnlyOnce;
 	public Style style;
 	public Camera uiCamera;
+
+	private bool TryGetRectSize(out Vector2 size)
+	{
+		size = Vector2.zero;
+		if (uiCamera == null) return false;
+		size = new Vector2(uiCamera.pixelWidth, uiCamera.pixelHeight);
+		if (mRoot != null) size *= mRoot.pixelSizeAdjustment;
+		return size.x > 0f && size.y > 0f;
+	}
 }

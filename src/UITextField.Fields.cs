@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class UITextField
 {
 	public BoxCollider fitCollider;
+	public Vector3 colliderPrevSize;
+	public int startingFontSize;
 	public bool inited;
 	public Twitch.LocStrings LocStringId; // also: int=1
 	public TextMesh mesh;

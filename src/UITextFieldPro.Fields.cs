@@ -4,6 +4,8 @@ using UnityEngine;
 public partial class UITextFieldPro
 {
 	public BoxCollider fitCollider;
+	public Vector3 colliderPrevSize;
+	public float startingFontSize;
 	public bool inited;
 	public Twitch.LocStrings LocStringId; // also: int=1
 	public TextMeshPro mesh;

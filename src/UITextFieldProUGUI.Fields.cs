@@ -4,6 +4,8 @@ using TMPro;
 public partial class UITextFieldProUGUI
 {
 	public BoxCollider fitCollider;
+	public Vector3 colliderPrevSize;
+	public float startingFontSize;
 	public bool inited;
 	public Twitch.LocStrings LocStringId;
 	public TextMeshProUGUI mesh;

@@ -6,6 +6,15 @@ using System.Text;
 
 public partial class UITextList
 {
+	protected partial class Paragraph
+	{
+		public string text;
+		public string[] lines;
+	}
+
+	protected static char[] mSeparator = new char[] { '\n' };
+	protected List<Paragraph> mParagraphs = new List<Paragraph>();
+	public int maxEntries = 50;
 	public float maxHeight;
 	public float maxWidth;
 	public float mScroll; // also: int=3

@@ -10,6 +10,10 @@ public partial class UITutorialDialog
 	public UITutorialDialogData data;
 	public float OkButtonMissingSize;
 	public float OkButtonShowingSize;
-	public UnityEngine.UI.Text Text;
+	public UITextField Text;
+	public UIButton OkButton;
+	public UIAnchor DialogAnchor;
+	public UIPanel TargetsPanel;
+	public UIStretch TextCentererStretch;
 	public float WhitespacePadding;
 }

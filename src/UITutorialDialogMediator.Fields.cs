@@ -5,4 +5,8 @@ public partial class UITutorialDialogMediator
 {
 	[Inject]
 	public UITutorialDialog view { get; set; }
+	[Inject]
+	public UITutorialShowTargetSignal UITutorialShowTargetSignal { get; set; }
+	[Inject]
+	public UITutorialModel UITutorialModel { get; set; }
 }

@@ -1,5 +1,6 @@
 public enum UITutorialStep
 {
+	None,
 	CraftingCharmOne,
 	CraftingCharmTwo,
 	CraftingConclusion,

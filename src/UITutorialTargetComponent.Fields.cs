@@ -4,6 +4,8 @@ using strange.extensions.signal.impl;
 
 public partial class UITutorialTargetComponent
 {
+	[Inject]
+	public UITutorialRegisterTargetSignal TutorialRegisterTargetSignal { get; set; }
 	public UITutorialArrowDirection ArrowDirection;
 	public GameObject ArrowTarget;
 	public Twitch.LocStrings ArrowText;

@@ -18,7 +18,7 @@ public partial class UITutorialTargetComponent : View {
 
 		if (ArrowTarget != null)
 		{
-			if (TutorialStep != TutorialManager.TutorialStep.None)
+			if (TutorialStep != UITutorialStep.None)
 			{
 				UITutorialRegisterTargetVO vo = new UITutorialRegisterTargetVO(ArrowTarget, HighlightObject, TutorialStep, Container, IsStepClickTarget, ArrowDirection, ArrowWidgetContainer, ArrowText, ShowArrow);
 				TutorialRegisterTargetSignal.Dispatch(vo);

@@ -7,6 +7,12 @@ using Twitch;
 
 public partial class UI_AwardNotifications
 {
+	public AwardNotification template;
+	public UIAnchor bottomAnchor;
+	public TextMeshField totalCoinField;
+	public TextMeshField totalCoinLabel;
+	public TextMeshField totalXPField;
+	public TextMeshField totalXPLabel;
 	public float bottomSpace;
 	public int coinStart;
 	public Texture FlagIcon;

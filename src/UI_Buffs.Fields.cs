@@ -6,10 +6,20 @@ using Twitch;
 public partial class UI_Buffs
 {
 	public PlayerBuff Buff;
-	public int DEFAULT_BACKGROUND_ALPHA;
+	public float DEFAULT_BACKGROUND_ALPHA;
 	public float DEFAULT_SCALE_X;
 	public float DEFAULT_TEXT_POSITION_X;
+	public float TRANSITION_TIME = 0.5f;
 	public GameObject Pickup; // also: Object=2
+	public GameObject PowerupChild;
+	public UISlicedSprite Notification;
+	public UISprite RingFill;
+	public TextMesh BuffNameText;
+	public TextMesh BuffNameTextShadow;
+	public UI.TextMeshField BuffNameTextMeshField;
+	public UI.TextMeshField BuffNameShadowTextMeshField;
+	public TextMesh TimeText;
+	public TextMesh TimeTextShadow;
 	public float scaleX;
 	public float textPositionX; // also: int=1
 	public float UP_TIME;

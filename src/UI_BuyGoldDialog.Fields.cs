@@ -6,12 +6,27 @@ using UnityEngine;
 
 public partial class UI_BuyGoldDialog
 {
+	private partial class BuyGoldRow
+	{
+		public UI_BuyGoldDialog Dialog;
+		public GameObject gameObject;
+		public UISlicedSprite Background;
+		public UISlicedSprite Shadow;
+		public UITexture GoldImage;
+		public UITextField GoldField;
+		public UITextField BonusField;
+		public UITextField PriceField;
+		public UIButton BuyButton;
+		public PurchaseItemDefinition purchaseItem;
+	}
+
 	public float additionalHeight;
 	public UISlicedSprite bodyBackground;
 	public UISlicedSprite border;
 	public Texture2D BuyGoldHeaderImage;
 	public GameObject closeButton;
-	public IPopupData data; // also: BuyGoldDialogData=3
+	public BuyGoldDialogData data;
+	public Texture[] GoldImages;
 	public UITexture header;
 	public UITextField headerField;
 	public float headerFieldOffsetY;

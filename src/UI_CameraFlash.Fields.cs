@@ -4,6 +4,7 @@ using Twitch;
 public partial class UI_CameraFlash
 {
 	public GUITexture background;
+	public float fadeTime;
 	public bool isVisible;
 	public float secondsToDisplay; // also: int=4
 }

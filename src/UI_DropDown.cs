@@ -102,7 +102,7 @@ public partial class UI_DropDown : MonoBehaviour {
 			if (Input.GetMouseButtonDown(0)) {
 				float maxOptionHeight = Options.Length * itemHeight;
 				
-				Rect screenRect = Button.GetScreenRect();
+				Rect screenRect = Button.GetComponent<BoxCollider>().GetScreenRect();
 				screenRect.height += maxOptionHeight;
 				Vector3 mousePos = Input.mousePosition;
 				// Mouse Y counts up from the bottom of the screen. It is flipped here to match the

@@ -6,7 +6,13 @@ using System.Collections.Generic;
 
 public partial class UI_Element
 {
-	public int alpha;
+	public enum AnchorCorner { BOTTOM_LEFT, TOP_LEFT, BOTTOM_RIGHT, TOP_RIGHT, MIDDLE_CENTER, TOP_CENTER, BOTTOM_CENTER }
+
+	public const string DEFAULT_LAYER_NAME = "Default";
+	public const string IGNORE_RAYCAST_LAYER_NAME = "Ignore Raycast";
+	public AnchorCorner Anchor;
+	public bool EDITOR_startVisible;
+	public float alpha;
 	public float Alpha; // also: int=3
 	public Vector3 cachePixelPosition;
 	public Vector3 cacheScreenPosition;

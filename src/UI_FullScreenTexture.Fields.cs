@@ -5,6 +5,7 @@ public partial class UI_FullScreenTexture
 {
 	public Rect cachedPixelInsets;
 	public bool MaintainAspectRatio;
+	public Vector2 originalTextureSize;
 	public GUITexture texture;
 	public float X;
 	public float Y;

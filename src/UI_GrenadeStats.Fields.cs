@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class UI_GrenadeStats
 {
 	public GUITexture background;
-	public int defaultIconX;
+	public float defaultIconX;
 	public GUITexture grenadeIcon;
 	public GrenadeType grenadeType;
 	public bool isVisible;

@@ -33,5 +33,10 @@ public partial class UI_GunRange
 	public UIAnchor TopLeftAnchor;
 	public UIAnchor TopRightAnchor;
 	public bool unlimitedAmmo;
+	public List<TextMeshField> RecentShotFields = new List<TextMeshField>();
+	public List<UISlicedSprite> RecentShotLines = new List<UISlicedSprite>();
+	public int MaxScores;
+	public int largeTargetSize;
+	public int smallTargetSize;
 	public UISprite UnlimitedAmmoHighlight;
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 public partial class UI_ImageTile
@@ -6,6 +7,8 @@ public partial class UI_ImageTile
 	public bool hasRequestedIcon;
 	public GUITexture iconTexture;
 	public bool isDestroyed;
+	public Rect PixelInset;
+	public event Action TextureChanged;
 	public string path;
 	public TextureFormat textureFormat;
 }

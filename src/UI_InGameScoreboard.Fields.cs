@@ -6,8 +6,11 @@ using System.Collections.Generic;
 
 public partial class UI_InGameScoreboard
 {
-	public int CategoryCharMultiplier;
+	public UI_ScoreboardPane TopPane;
+	public UI_ScoreboardPane bottomPane;
+	public float CategoryCharMultiplier;
+	public float CategoryExtraPadding;
 	public List<Tuple3<ScoreboardProperty, string, float>> displayedFields;
 	public bool isVisible;
-	public int PanePadding;
+	public float PanePadding;
 }

@@ -4,6 +4,20 @@ using UnityEngine;
 
 public partial class UI_KillNotifications
 {
+	public partial class KillNotification
+	{
+		public GameObject gameObject;
+		public float HideAt;
+		public float lastAlpha;
+		public UITextField leftTextField;
+		public UITextField leftTextFieldShadow;
+		public UITextField rightTextField;
+		public UITextField rightTextFieldShadow;
+		public UITexture weaponIcon;
+	}
+
+	public GameObject TemplateGO;
+	public Color EnemyNameColor;
 	public Color FriendlyNameColor;
 	public float InGameY;
 	public int MaxNotifications;

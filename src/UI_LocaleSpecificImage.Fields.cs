@@ -5,4 +5,5 @@ using Object = UnityEngine.Object;
 public partial class UI_LocaleSpecificImage
 {
 	public string ImageName;
+	public TextureFormat ImageFormat = TextureFormat.ARGB32;
 }

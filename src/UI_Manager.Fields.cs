@@ -5,7 +5,9 @@ using UnityEngine;
 public partial class UI_Manager
 {
 	public static UI_AnimationManager AnimationManager;
-	public DateTime lastRightClickTime;
+	public DateTime? lastRightClickTime;
+	public List<UI_DragDropTarget> dragDropTargets = new List<UI_DragDropTarget>();
+	public List<GameObject> SceneSpecificChildren = new List<GameObject>();
 	public UI_Element rightClickElement;
 	public AudioClip Sound_Cancel;
 	public AudioClip Sound_CharacterSwipe;

@@ -8,6 +8,16 @@ using UnityEngine;
 
 public partial class UI_NotificationBanner
 {
+	public UITexture Banner;
+	public UITexture RewardIcon;
+	public UITexture RewardBackground;
+	public GameObject RewardEffects;
+	public Texture2D[] MultiKillTextures;
+	public Texture CoinIcon;
+	public Texture XPIcon;
+	public UIAnchor TopAnchor;
+	public float startingRewardIconX;
+	public float startingRewardEffectX;
 	public Texture2D BackstabTexture; // also: Texture=3
 	public Texture2D HeadshotTexture; // also: Texture=3
 	public float hideSpecialAt;

@@ -10,6 +10,13 @@ public partial class UI_PauseScreen
 	public float CenterButtonHeight;
 	public float DelayAfterSettingsScreen;
 	public NavigationSignal NavigationSignal;
-	public PopupSignal PopupSignal; // also: Signal<IPopupData, bool>=3
+	public Signal<IPopupData, bool> PopupSignal;
+	public event Action OnVisibiltyChanged;
+	public GameObject CenterAnchor;
+	public GameObject ResumeButton;
+	public GameObject SettingsButton;
+	public GameObject QuitButton;
+	public UITextField pauseText;
+	public UITextField subText;
 	public float timeWentVisible;
 }

@@ -8,6 +8,15 @@ using UnityEngine;
 
 public partial class UI_PlayerBoosters
 {
+	public partial class InternalBoosterDisplay
+	{
+		public GameObject gameObject;
+		public UITexture Icon;
+		public UITextField PercentageField;
+		public UITextField TimeField;
+	}
+
+	public GameObject BoosterContainer;
 	public Dictionary<BoosterCategories, UI_PlayerBoosters.InternalBoosterDisplay> boosterDisplays;
 	public GameObject BoosterTemplate;
 	public float BoosterWidth;

@@ -3,4 +3,5 @@ using UnityEngine;
 public partial class UI_PowerupBar
 {
 	public float PwnPanelWidth;
+	public UIPanel PwnBarPanel;
 }

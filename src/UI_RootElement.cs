@@ -2,7 +2,7 @@ using UnityEngine;
 
 [ExecuteInEditMode]
 [AddComponentMenu("Valvafen/UI/UI_RootElement")]
-public class UI_RootElement : UI_Element
+public partial class UI_RootElement : UI_Element
 {
 	private bool firstTick = true;
 
@@ -49,6 +49,6 @@ public class UI_RootElement : UI_Element
 		// should change in the future if anyone ever 
 		// designs an almighty UI system that heavily depends
 		// upon element container parenting
-		base.InternalUpdate(false, false);
+		base.InternalUpdate(false, false, 1f);
 	}
 }

@@ -7,6 +7,14 @@ using UnityEngine;
 
 public partial class UI_RoundInfo
 {
+	public GameObject anchor;
+	public GameObject RoundInfoGO;
+	public GameObject PreRoundInfoGO;
+	public UIPanelAlpha countdownPanel;
+	public UIPanelAlpha setupPanel;
+	public UITextField roundTimerTextField;
+	public UITextField SetupField;
+	public UITextField CountdownSecondsField;
 	public UI_RoundInfo_CapturePointBar CaptureBar;
 	public RoundState.StateEnum currentRoundState;
 	public UI_RoundInfo_Flags Flags;

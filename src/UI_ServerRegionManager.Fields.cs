@@ -4,4 +4,6 @@ using Twitch;
 public partial class UI_ServerRegionManager
 {
 	public static UI_ServerRegionManager _Instance;
+	public UIPanelAlpha mainGroup;
+	public UITextField regionText;
 }

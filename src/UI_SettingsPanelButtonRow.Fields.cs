@@ -2,6 +2,6 @@ using UnityEngine;
 
 public partial class UI_SettingsPanelButtonRow
 {
-	public UnityEngine.UI.Button Button;
+	public UIButton Button;
 	public SettingsPanelButtonRowData ButtonData;
 }

@@ -4,4 +4,5 @@ using UnityEngine;
 public partial class UI_SettingsPanelRow
 {
 	public SettingsPanelRowData Data;
+	public UITextField LabelField;
 }

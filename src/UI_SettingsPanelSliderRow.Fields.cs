@@ -3,7 +3,10 @@ using UnityEngine;
 
 public partial class UI_SettingsPanelSliderRow
 {
-	public UnityEngine.UI.Slider Slider;
+	public UISlider Slider;
+	public UITextField ValueField;
+	public Color ValueStartColor;
+	public Color ValueChangedColor;
 	public SettingsPanelSliderRowData SliderData;
 	public float ValueWidth;
 }

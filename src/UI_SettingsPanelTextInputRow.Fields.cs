@@ -3,8 +3,9 @@ using UnityEngine;
 
 public partial class UI_SettingsPanelTextInputRow
 {
-	public UnityEngine.UI.Button Button;
+	public UIButton Button;
 	public Color DefaultValueColor;
+	public Color realValueColor;
 	public UIWidget InputBackground;
 	public GUIStyle inputStyle;
 	public SettingsPanelTextInputRowData RowData;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public partial class UI_TextSlider
 {
+	public List<Option> options = new List<Option>();
 	public float fractionMax;
 	public float fractionMin;
 	public GUIText textField;

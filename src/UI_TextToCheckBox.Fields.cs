@@ -3,4 +3,5 @@ using UnityEngine;
 public partial class UI_TextToCheckBox
 {
 	public TextMesh text;
+	public UICheckbox box;
 }

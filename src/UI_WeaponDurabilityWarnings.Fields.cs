@@ -5,6 +5,17 @@ using System.Collections.Generic;
 
 public partial class UI_WeaponDurabilityWarnings
 {
+	private partial class WeaponDurabilityWarning
+	{
+		public GameObject gameObject;
+		public float FadeOutAt;
+		public UITextField PercentageField;
+		public UITexture WeaponIcon;
+		public Color Yellow;
+		public Color Red;
+		public Weapon Data;
+	}
+
 	WeaponDurabilityWarning Equipped;
 	WeaponDurabilityWarning Grenade;
 	public int ItemHeight;

@@ -9,7 +9,7 @@ public partial class UI_XpConversionDialog
 	public UIButton closeButton;
 	public float conversionRatio;
 	public UIButton convertButton;
-	public float currentOXP; // also: int=6
+	public int currentOXP;
 	public XpConversionDialogData dialogData;
 	public UITextField leftText;
 	public float priceRatio;

@@ -17,7 +17,7 @@ public static class Vector3Utilities
 		return v.X * v.X + v.Y * v.Y + v.Z * v.Z;
 	}
 
-	public static float LengthSquared(Vector3 v)
+	public static float LengthSquared(this Vector3 v)
 	{
 		return v.sqrMagnitude;
 	}

@@ -268,7 +268,7 @@ public partial class WeaponBaseOverrides : MonoBehaviour
     /// Animations for the local player's weapon and arms to play.
     /// </summary>
     [System.Serializable]
-    public class LocalAnimationSet
+    public partial class LocalAnimationSet
     {
     }
 
@@ -276,7 +276,7 @@ public partial class WeaponBaseOverrides : MonoBehaviour
     /// A set of animations for a remote player's weapon.
     /// </summary>
     [System.Serializable]
-    public class RemoteAnimationSet
+    public partial class RemoteAnimationSet
     {
     }
 
@@ -298,7 +298,7 @@ public partial class WeaponBaseOverrides : MonoBehaviour
     /// The animations to apply to a weapon set for a particular weapon type
     /// </summary>
     [System.Serializable]
-    public class LocalAnimationWeaponType
+    public partial class LocalAnimationWeaponType
     {
     }
 

@@ -3,5 +3,5 @@ using UnityEngine;
 public partial class WeaponDurabilityWarningsMediator
 {
 	[Inject]
-	public Navigable view { get; set; }
+	public UI_WeaponDurabilityWarnings view { get; set; }
 }

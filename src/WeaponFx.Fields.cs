@@ -9,8 +9,17 @@ using UnityEngine;
 
 public partial class WeaponFx
 {
+	public enum WeaponHeldIn
+	{
+		Right,
+		Left,
+	}
+
+	public WeaponHeldIn HoldInHand;
 	public bool CleanedRotations;
 	public Material currentEffect;
 	public Texture KillIcon;
 	public List<Material> MaterialsToDestroy;
+	public Dictionary<Material, Material[]> modifiedMaterials = new Dictionary<Material, Material[]>();
+	public event Action<GameObject> OnMeshRebuilt;
 }

@@ -731,7 +731,7 @@ public partial class WeaponFx : MonoBehaviour
 				foreach (short num in this.CurrentPlayerWeaponData.UnlockedNodes)
 				{
 					// Node ids index Nodes directly, so an id outside its bounds throws.
-					WeaponNodeDefinition weaponNodeDefinition = baseDefinition.Nodes[(int)num];
+					WeaponNodeDefinition weaponNodeDefinition = baseDefinition.Nodes[num];
 					if (weaponNodeDefinition != null)
 					{
 						// Matching is a case-insensitive substring test, so a bone named "fx1"

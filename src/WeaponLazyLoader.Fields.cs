@@ -11,8 +11,8 @@ public partial class WeaponLazyLoader
 	public GameObject basePrefab;
 	public bool isDestroyed;
 	public bool IsLoading;
-	public List<KeyValuePair<WeaponModCategory, string>> modBundleNames;
-	public List<KeyValuePair<WeaponModCategory, GameObject>> modPrefabs;
+	public Dictionary<WeaponModCategory, string> modBundleNames = new Dictionary<WeaponModCategory, string>();
+	public Dictionary<WeaponModCategory, GameObject> modPrefabs = new Dictionary<WeaponModCategory, GameObject>();
 	public GameObject proxyInstance; // also: Object=2
 	public WeaponFx weaponFx;
 }

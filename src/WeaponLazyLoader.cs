@@ -55,7 +55,7 @@ public partial class WeaponLazyLoader : MonoBehaviour
 	
 	void Load(string bundleId)
 	{
-		AssetManager.LoadBundleIntoMemory(bundleId, true, callback: OnLazyLoadComplete);
+		AssetManager.LoadBundleIntoMemory(bundleId, true, 1, null, OnLazyLoadComplete);
 	}
 	
 	void OnLazyLoadComplete(AssetReference assetReference)

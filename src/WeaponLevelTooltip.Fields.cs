@@ -4,5 +4,19 @@ using Twitch;
 
 public partial class WeaponLevelTooltip
 {
-	public UnityEngine.UI.Image Image;
+	public UITextField Name;
+	public UITextField Description;
+	public float DescriptionWordWrap;
+	public UITextField SpecsLabel;
+	public UITextField SpecValues;
+	public UITextField SpecBadValues;
+	public UITextField XPValue;
+	public UITextField CoinValue;
+	public UITextField LockedText;
+	public GameObject MidArea;
+	public GameObject LowerArea;
+	public GameObject XpArea;
+	public GameObject CoinArea;
+	public UISprite Border;
+	public UITexture Image;
 }

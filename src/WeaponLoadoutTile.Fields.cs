@@ -10,4 +10,5 @@ public partial class WeaponLoadoutTile
 	public bool hasBeenViewedCallbackRegistered;
 	public string ID;
 	public bool isBreakable;
+	public UITextField CategoryValue;
 }

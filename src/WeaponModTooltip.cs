@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Twitch;
 
-public class WeaponModTooltip : TooltipBase
+public partial class WeaponModTooltip : TooltipBase
 {
 	public void UpdateData(WeaponModTooltipData data)
 	{

@@ -18,7 +18,7 @@ public class WeaponNodeDefinition
 	public List<short> ChildIds { get; set; }
 	public List<string> UnlockedWeaponIds { get; set; }
 	public List<string> UnlockedModIds { get; set; }
-	public List<string> EnabledFxBones { get; set; }
+	public string EnabledFxBones { get; set; }
 	public List<Augment> Augments { get; set; }
 
 	public string CompositeId
@@ -31,7 +31,6 @@ public class WeaponNodeDefinition
 		ChildIds = new List<short>();
 		UnlockedWeaponIds = new List<string>();
 		UnlockedModIds = new List<string>();
-		EnabledFxBones = new List<string>();
 		Augments = new List<Augment>();
 	}
 }

@@ -21,12 +21,17 @@ public partial class WeaponPreview
 	public List<Material> MaterialsToDestroy;
 	public List<MeshRenderer> meshRenderers;
 	public Renderer[] modRenderers;
-	public int mouseMovedAfterPress;
+	public float mouseMovedAfterPress;
 	public float mousePressedAt; // also: int=8
 	public float mouseThrowSpeed; // also: int=3
 	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
 	public GameObject weaponInstance;
 	public int weaponLayer;
-	public Object WeaponModelHolder;
+	public GameObject WeaponModelHolder;
 	public GameObject weaponPrefab;
+	public Quaternion originalRotation;
+	public float cameraDistance;
+	public float cameraFOVMultiplier;
+	public Dictionary<WeaponModCategory, string> previewedMods = new Dictionary<WeaponModCategory, string>();
+	public Dictionary<WeaponModCategory, GameObject> weaponModPrefabs = new Dictionary<WeaponModCategory, GameObject>();
 }

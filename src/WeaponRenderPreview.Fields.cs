@@ -28,6 +28,11 @@ public partial class WeaponRenderPreview
 	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
 	public GameObject weaponInstance; // also: Object=2
 	public int weaponLayer;
-	public UnityEngine.Object WeaponModelHolder;
+	public GameObject WeaponModelHolder;
 	public GameObject weaponPrefab;
+	public Quaternion originalRotation;
+	public float cameraDistance;
+	public float cameraFOVMultiplier;
+	public Dictionary<WeaponModCategory, string> previewedMods = new Dictionary<WeaponModCategory, string>();
+	public Dictionary<WeaponModCategory, GameObject> weaponModPrefabs = new Dictionary<WeaponModCategory, GameObject>();
 }

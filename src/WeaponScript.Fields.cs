@@ -10,11 +10,19 @@ using UnityEngine;
 
 public partial class WeaponScript
 {
+	public string ArmsAnimationTag;
 	public WeaponSlots AssignedSlot;
 	public CameraAnimation cameraAnimation;
 	public Transform clip;
 	public GameObject CrosshairPrefab;
-	public float currentRecoil; // also: int=1
+	public float currentRecoil;
+	public const float MAX_RECOIL = 12f;
+	public AnimationCurve RecoilPathX;
+	public AnimationCurve RecoilPathY;
+	public AnimationCurve RecoilBoundsWidth;
+	public AnimationCurve RecoilBoundsHeight;
+	public float EDITOR_CurrentRecoil;
+	public Vector3 ClipStartPos;
 	public GameSession gameSession;
 	public string Id;
 	public int layerMask;

@@ -6,7 +6,7 @@ using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.Profile;
 
-public class WeaponTooltip : TooltipBase
+public partial class WeaponTooltip : TooltipBase
 {
     public void UpdateData(WeaponTooltipData data)
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Carries no members of its own; all behaviour comes from Navigable.
 /// </summary>
-public class WeaponTree: Navigable
+public partial class WeaponTree: Navigable
 {
 
 }

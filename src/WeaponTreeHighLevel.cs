@@ -4,7 +4,7 @@ using Twitch;
 using Twitch.DataContracts;
 using Twitch.DataContracts.Profile;
 
-public class WeaponTreeHighLevel : BaseView
+public partial class WeaponTreeHighLevel : BaseView
 {
   public Signal<string> WeaponSelectedSignal;
   public Signal<string> PremiumWeaponSelectedSignal;

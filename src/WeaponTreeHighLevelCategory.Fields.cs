@@ -6,4 +6,8 @@ using UnityEngine;
 public partial class WeaponTreeHighLevelCategory
 {
 	public bool Selected;
+	public GameObject HoverState;
+	public GameObject SelectedState;
+	public string LocalizedTreeText;
+	public WeaponSlots Slot;
 }

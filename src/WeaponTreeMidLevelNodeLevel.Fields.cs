@@ -3,7 +3,6 @@ using Twitch;
 
 public partial class WeaponTreeMidLevelNodeLevel
 {
-	public UIWidget BoundsWidget;
-	public WeaponLevelTooltipData data; // also: ITooltipData=3
-	public UnityEngine.UI.Image Image;
+	public WeaponLevelTooltipData data;
+	public WebUITexture Image;
 }

@@ -3,8 +3,6 @@ using IxroNix;
 
 public partial class WeaponTreeMidLevelNodeMod
 {
-	public UIWidget BoundsWidget;
-	public WeaponModTooltipData data; // also: ITooltipData=3
-	public UnityEngine.UI.Image Image;
-	public bool Purchased;
+	public WeaponModTooltipData data;
+	public UITexture Image;
 }

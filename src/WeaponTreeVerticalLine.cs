@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class WeaponTreeVerticalLine : WeaponTreeLine
+public partial class WeaponTreeVerticalLine : WeaponTreeLine
 {
     /// <summary>
     /// Unlocked segments take the shared outer colour and locked ones the inactive colour, so every

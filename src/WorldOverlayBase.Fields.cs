@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using MadGoat_SSAA;
 
@@ -5,5 +6,8 @@ public partial class WorldOverlayBase
 {
 	public Vector2 halfRes;
 	public RectTransform localTransform;
-	public float ssaaMod; // also: Vector3=3
+	public float ssaaMod;
+	public Func<bool> funcShouldShowDirection;
+	public Func<float> funcWorldYOffset;
+	public Transform directionArrowRoot;
 }

@@ -4,7 +4,9 @@ using UnityEngine.UI;
 
 public partial class WorldOverlayIcon
 {
-	public Func<bool> funcShouldShowDirection;
-	public Func<float> funcWorldYOffset;
+	public Func<Color> funcColor;
+	public Transform imageRoot;
+	public Image image;
+	public Image directionArrow;
 	public Transform target;
 }

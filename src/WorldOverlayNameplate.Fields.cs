@@ -17,4 +17,14 @@ public partial class WorldOverlayNameplate
 	public float pwnPromptDuration;
 	public float pwnPromptStart;
 	public float visibleUntill;
+	private const float SILHOUETTE_MAX_RANGE = 40f;
+	private const float SILHOUETTE_MAX_RANGE_FRIENDLY = 20f;
+	public Func<Color> funcColor;
+	public TextMeshProUGUI nameText;
+	public GameObject nameRoot;
+	public GameObject pwnRoot;
+	public Image pwnIcon;
+	public Image pwnFill;
+	public Image hpFill;
+	public Image hpArmorFill;
 }

@@ -662,5 +662,9 @@ namespace Twitch
 		EquipSlotHands,
 		EquipSlotHead,
 		EquipSlotLegs,
+		Lobby_LookingForPlayers,
+		ACTION_FIRE,
+		ACTION_AIM,
+		ACTION_WEAPONS,
 	}
 }

@@ -13,8 +13,8 @@ namespace Twitch
 		Headshot_Helmet = 1 << 4,
 		Melee = 1 << 5,
 		MeleeBlock = 1 << 6,
-		NutKill = 1 << 7,
-		Nutshot = 1 << 8,
+		NutKill = 1 << 8,
+		Nutshot = 1 << 7,
 		PlayerGauntlets = 1 << 9,
 		RemoteSpeed = 1 << 10,
 	}

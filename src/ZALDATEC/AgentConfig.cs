@@ -4,7 +4,7 @@ using UnityEngine;
 namespace ZALDATEC
 {
     [Serializable]
-    public class AgentConfig
+    public partial class AgentConfig
     {
         public AgentType type;
         /// <summary>

@@ -6,5 +6,9 @@ namespace ZALDATEC
 	{
 		public AiAgentPool[] _pools;
 		public static AiAgentManager instance;
+		private int nextAgentId;
+		public int agentPlayerID_startAt;
+		public string[] agentNames;
+		public AgentConfig[] _entityConfigs;
 	}
 }

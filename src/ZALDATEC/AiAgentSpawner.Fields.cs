@@ -9,5 +9,7 @@ namespace ZALDATEC
 		public AgentType agentType;
 		public bool spawnOnce;
 		public bool weAreReady;
+		public float delay;
+		public float frequency;
 	}
 }

@@ -14,8 +14,11 @@ namespace ZALDATEC
 		public AgentType _agentType;
 		public ILivingEntity _attackTarget;
 		public SimpleBotMotor _botMotor;
-		public LocalBotPlayer _botPlayer; // also: Player=3
-		public IAIContext _context; // also: BotPlayerContext=3
+		public LocalBotPlayer _botPlayer;
+		public BotPlayerContext _context;
+		public BotPlayerConfig _botConfiguration;
+		public Vector3 newBotVelocity;
+		public BotPlayerAnimation PlayerAnimation { get { return _botPlayer.AnimationComponent; } }
 		public AiGamePlay_ThreatData _currentThreat;
 		public IItem _locationTarget;
 		public Transform _movedByTransform;

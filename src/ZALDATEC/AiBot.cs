@@ -798,7 +798,7 @@ namespace ZALDATEC
                 {
                     this.BotPlayer.Buffs.ProcessApplyPlayerBuff(buff, false);
                 }
-                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, (int)buff.BuffId);
+                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, buff.BuffId);
             }
             else if (buffPowerupSpawner.BuffName == "DamageAmp")
             {
@@ -809,7 +809,7 @@ namespace ZALDATEC
                 {
                     this.BotPlayer.Buffs.ProcessApplyPlayerBuff(buff, false);
                 }
-                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, (int)buff.BuffId);
+                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, buff.BuffId);
             }
             else if (buffPowerupSpawner.BuffName == "MovementAmp")
             {
@@ -820,7 +820,7 @@ namespace ZALDATEC
                 {
                     this.BotPlayer.Buffs.ProcessApplyPlayerBuff(buff, false);
                 }
-                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, (int)buff.BuffId);
+                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, buff.BuffId);
             }
             else if (buffPowerupSpawner.BuffName == "AmmoRegen")
             {
@@ -832,7 +832,7 @@ namespace ZALDATEC
                     this.BotPlayer.Buffs.ProcessApplyPlayerBuff(buff, false);
                 }
                 ammoBuffRoutine = StartCoroutine(RefillAmmoBuff(buff));
-                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, (int)buff.BuffId);
+                SessionUIRoot.Instance.KillFeedDisplay.AddPickupFeed((int)buff.PlayerId, buff.BuffId);
             }
             // Runs for every pickup, even when BuffName matches none of the branches. In that case
             // an empty buff is removed again after its default ExpireTime.

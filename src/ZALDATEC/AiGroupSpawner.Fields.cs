@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Twitch;
 using UnityEngine;
 
@@ -8,5 +9,8 @@ namespace ZALDATEC
 		public float _lastSpawnTime;
 		public AgentType agentType;
 		public bool spawnOnce;
+		public float delay;
+		public float frequency;
+		public List<AiSpawnLocation> spawnLocations = new List<AiSpawnLocation>();
 	}
 }

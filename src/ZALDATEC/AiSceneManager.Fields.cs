@@ -45,5 +45,12 @@ namespace ZALDATEC
 		public float roundTime;
 		public TdAiGameSession tdAiSession;
 		public int walkableAreaMask;
+		public Queue<AiGamePlay_ThreatData> queue_Pool_ThreatData = new Queue<AiGamePlay_ThreatData>();
+		public LayerMask coverLayer;
+		public LayerMask rayTestStaticEnvironment;
+		public LayerMask rayTestGround;
+		public int nextSpawnPointIndex;
+		public Ai_MovingPlatform prefab_movingPlatform;
+		public Ai_JumpPad prefab_jumpPad;
 	}
 }

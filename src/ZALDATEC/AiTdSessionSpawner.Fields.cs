@@ -32,5 +32,15 @@ namespace ZALDATEC
 		public GameObject TankBot;
 		public int tankPoolId;
 		public int totalBots;
+		public TDWave[] waveList;
+		public TDSpawnData vaves;
+		private List<AiSpawnCluster> _aiSpawners = new List<AiSpawnCluster>();
+		private List<IEntity> fodderPool = new List<IEntity>();
+		private List<IEntity> fodderGunPool = new List<IEntity>();
+		private List<IEntity> tankPool = new List<IEntity>();
+		private List<IEntity> ninjaPool = new List<IEntity>();
+		private List<IEntity> mummyLauncherPool = new List<IEntity>();
+		private List<IEntity> pumpkingJackPool = new List<IEntity>();
+		private List<IEntity> SuicideZombiePool = new List<IEntity>();
 	}
 }

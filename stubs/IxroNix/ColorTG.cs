@@ -1,4 +1,4 @@
-// Stand-in for IxroNix ColorTG: colors from hex numbers and RGB replacement keeping alpha.
+// Stand-in for IxroNix ColorTG: colors from hex numbers, RGB replacement keeping alpha, alpha replacement keeping RGB.
 using UnityEngine;
 
 namespace IxroNix
@@ -11,5 +11,6 @@ namespace IxroNix
 		}
 
 		public static Color SetRGB(this Color color, Color rgb) { return new Color(rgb.r, rgb.g, rgb.b, color.a); }
+		public static Color SetAlpha(this Color color, float alpha) { return new Color(color.r, color.g, color.b, alpha); }
 	}
 }

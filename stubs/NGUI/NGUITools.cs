@@ -12,7 +12,7 @@ public static class NGUITools
 		foreach (Transform t in go.transform) SetActiveRecursively(t.gameObject, state);
 	}
 
-	public static void SetEnabled(GameObject go, bool state)
+	public static void SetEnabled(this GameObject go, bool state)
 	{
 		if (go == null) return;
 		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true)) w.enabled = state;
@@ -20,7 +20,7 @@ public static class NGUITools
 		foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true)) r.enabled = state;
 	}
 
-	public static void SetEnabled(Component c, bool state)
+	public static void SetEnabled(this Component c, bool state)
 	{
 		if (c == null) return;
 		if (c is Behaviour b) b.enabled = state;

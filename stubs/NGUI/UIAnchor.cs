@@ -8,6 +8,7 @@ public class UIAnchor : MonoBehaviour
 	public Side side = Side.Center;
 	public UIWidget widgetContainer;
 	public Vector2 relativeOffset = Vector2.zero;
+	public Vector2 relativeOffsetPixelAdjust = Vector2.zero;
 
 	void Update() { ManualUpdate(); }
 
@@ -32,7 +33,7 @@ public class UIAnchor : MonoBehaviour
 		}
 		float x = side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft ? min.x : side == Side.TopRight || side == Side.Right || side == Side.BottomRight ? max.x : (min.x + max.x) * 0.5f;
 		float y = side == Side.TopLeft || side == Side.Top || side == Side.TopRight ? max.y : side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight ? min.y : (min.y + max.y) * 0.5f;
-		Vector3 pos = new Vector3(x + relativeOffset.x * (max.x - min.x), y + relativeOffset.y * (max.y - min.y), transform.position.z);
+		Vector3 pos = new Vector3(x + relativeOffset.x * (max.x - min.x) + relativeOffsetPixelAdjust.x, y + relativeOffset.y * (max.y - min.y) + relativeOffsetPixelAdjust.y, transform.position.z);
 		if (transform.position != pos) transform.position = pos;
 	}
 }

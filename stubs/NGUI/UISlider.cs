@@ -24,6 +24,7 @@ public class UISlider : MonoBehaviour
 		if (OnValueChanged != null) OnValueChanged(this);
 	}
 
+	public void SetValue(float value) { Value = value; }
 	public void SetThumbHack(float value) { mValue = Snap(value); }
 
 	float Snap(float v)

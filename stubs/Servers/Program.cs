@@ -1,11 +1,28 @@
-// The stand-in servers (web service, home, lobby and game servers) the game talks to, on 127.0.0.1 only.
+// Stand-in servers: the program that starts them (web service and home server on 127.0.0.1) until stdin closes or Ctrl+C.
 using System;
+using System.Threading;
 
 static class Program
 {
 	static int Main(string[] args)
 	{
-		Console.Error.WriteLine("The stand-in servers are not written yet (see README).");
-		return 1;
+		try
+		{
+			StandInServers.Start(args);
+		}
+		catch (Exception e)
+		{
+			Console.Error.WriteLine("stand-in servers: " + e.Message);
+			return 1;
+		}
+		Console.WriteLine("web " + StandInServers.WebUrl);
+		Console.WriteLine("home " + StandInServers.HomeEndPoint);
+		Console.Out.Flush();
+		ManualResetEventSlim stop = new ManualResetEventSlim();
+		Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+		new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
+		stop.Wait();
+		StandInServers.Stop();
+		return 0;
 	}
 }

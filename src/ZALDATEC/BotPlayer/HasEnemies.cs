@@ -23,7 +23,7 @@ namespace ZALDATEC.BotPlayer {
 
                 if(this.threatData.isActive == true && this.threatData.entity != null) {
 
-                    if(this.threatData.threatType == AiGamePlay_ThreatType.Enemy) {
+                    if(this.threatData.threatType == ThreatType.Enemy) {
                         return this.not == true ? 0.0f : this.score;
                     }
                 }

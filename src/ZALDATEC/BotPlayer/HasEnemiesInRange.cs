@@ -26,7 +26,7 @@ namespace ZALDATEC.BotPlayer {
 
                 if(this.threatData.isActive == true && this.threatData.entity != null) {
 
-                    if(this.threatData.threatType == AiGamePlay_ThreatType.Enemy) {
+                    if(this.threatData.threatType == ThreatType.Enemy) {
                         // Uses the entity's live position rather than remembered data, so this
                         // works like a proximity sense.
                         this.sqrDist = (this.threatData.entity.position - c.bot.position).sqrMagnitude;

@@ -24,7 +24,7 @@ namespace ZALDATEC.BotPlayer {
 
                 if(this.threatData.isActive == true && this.threatData.entity != null) {
 
-                    if(this.threatData.threatType == AiGamePlay_ThreatType.Enemy) {
+                    if(this.threatData.threatType == ThreatType.Enemy) {
                         // Squared distance is compared against the optimal range squared.
                         float dist = (this.threatData.entity.position - c.bot.position).sqrMagnitude;
 

@@ -53,14 +53,14 @@ namespace ZALDATEC.BotPlayer {
                     continue;
                 }
 
-                if(this.threatData.threatType == AiGamePlay_ThreatType.Enemy) {
+                if(this.threatData.threatType == ThreatType.Enemy) {
 
                     this.livingEntity = this.threatData.entity;
                     float verticalOffset = 0.0f;
 
                     // Only Local entities are checked for crouching; other entity types always use
                     // the standing aim height.
-                    if(this.livingEntity.entityType == AiGamePlay_EntityType.Local) {
+                    if(this.livingEntity.entityType == EntityType.Player) {
                         AiLocalPlayer aiLocalPlayer = (AiLocalPlayer)livingEntity;
                         LocalPlayer localPlayer = aiLocalPlayer.GetLocalPlayer();
 

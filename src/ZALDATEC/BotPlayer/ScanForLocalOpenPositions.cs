@@ -10,7 +10,7 @@ namespace ZALDATEC.BotPlayer {
     /// moved.
     /// </summary>
     [FriendlyName("Scan for Open Positions Close to us", "Scanning positions and storing them in the context")]
-    public sealed class ScanForLocalOpenPositions : ActionBase {
+    public sealed partial class ScanForLocalOpenPositions : ActionBase {
 
         [ApexSerialization]
         [FriendlyName("Sampling Range", "How large a range points are sampled in, in a circle with the entity in the center")]

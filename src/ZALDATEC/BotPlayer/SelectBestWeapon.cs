@@ -7,7 +7,7 @@ namespace ZALDATEC.BotPlayer {
     /// Equips the weapon slot that scores highest; if there are no options, the current weapon is
     /// left as it is.
     /// </summary>
-    public sealed class SelectBestWeapon : ActionWithOptions<LocalBotWeapon_AiInfo> {
+    public sealed partial class SelectBestWeapon : ActionWithOptions<LocalBotWeapon_AiInfo> {
 
         public override void Execute(IAIContext context) {
             BotPlayerContext c = (BotPlayerContext)context;

@@ -6,7 +6,7 @@ namespace ZALDATEC.BotPlayer {
     /// <summary>
     /// Picks the highest-scoring threat. The result always replaces currentThreat, and may be null.
     /// </summary>
-    public sealed class SetBestAttackTarget : ActionWithOptions<AiGamePlay_ThreatData> {
+    public sealed partial class SetBestAttackTarget : ActionWithOptions<AiGamePlay_ThreatData> {
         private AiGamePlay_ThreatData best;
 
         public override void Execute(IAIContext context) {

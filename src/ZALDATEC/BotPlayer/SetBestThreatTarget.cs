@@ -6,7 +6,7 @@ namespace ZALDATEC.BotPlayer {
     /// <summary>
     /// Like SetBestAttackTarget, except that inactive threats are not cleared first.
     /// </summary>
-    public sealed class SetBestThreatTarget : ActionWithOptions<AiGamePlay_ThreatData> {
+    public sealed partial class SetBestThreatTarget : ActionWithOptions<AiGamePlay_ThreatData> {
         private AiGamePlay_ThreatData best;
 
         public override void Execute(IAIContext context) {

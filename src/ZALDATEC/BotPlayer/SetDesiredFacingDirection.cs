@@ -7,7 +7,7 @@ namespace ZALDATEC.BotPlayer {
     /// <summary>
     /// Decides whether the bot faces along its path or toward its current threat.
     /// </summary>
-    public sealed class SetDesiredFacingDirection : ActionBase {
+    public sealed partial class SetDesiredFacingDirection : ActionBase {
 
         [ApexSerialization]
         public bool forceFaceTarget = false;

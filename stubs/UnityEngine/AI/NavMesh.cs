@@ -40,8 +40,16 @@ namespace UnityEngine.AI
 		}
 	}
 
+	public class NavMeshLink : Behaviour
+	{
+		public Vector3 startPoint { get; set; }
+		public Vector3 endPoint { get; set; }
+	}
+
 	public class OffMeshLink : Behaviour
 	{
+		public Transform startTransform { get; set; }
+		public Transform endTransform { get; set; }
 	}
 
 	public struct OffMeshLinkData

@@ -59,7 +59,7 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { Engine.KeepOnLoad(target); }
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type) { Object[] found = Engine.FindAll(type, false).ToArray(); Object[] typed = (Object[])Array.CreateInstance(type, found.Length); found.CopyTo(typed, 0); return typed; }
 		public static Object[] FindSceneObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T), false).Cast<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type) { return Engine.FindAll(type, false).FirstOrDefault(); }

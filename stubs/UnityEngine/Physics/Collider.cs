@@ -16,6 +16,16 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody { get { return gameObject != null ? GetComponentInParent<Rigidbody>() : null; } }
 		internal virtual Bounds LocalBounds() { return new Bounds(Vector3.zero, Vector3.zero); }
 		public Bounds bounds { get { return Physics.WorldBounds(transform, LocalBounds()); } }
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			float t;
+			Vector3 n;
+			Vector3 d = ray.direction.normalized;
+			if (!Physics.RayBox(ray.origin, d, bounds, out t, out n) || t > maxDistance) return false;
+			hitInfo = new RaycastHit { m_collider = this, distance = t, point = ray.origin + d * t, normal = n };
+			return true;
+		}
 	}
 
 	public class BoxCollider : Collider

@@ -38,7 +38,7 @@ namespace UnityEngine
 		}
 
 		// Slab test of a ray against a box; a ray starting inside the box does not hit it, as in the engine.
-		static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float enter, out Vector3 normal)
+		internal static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float enter, out Vector3 normal)
 		{
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			int axis = -1;

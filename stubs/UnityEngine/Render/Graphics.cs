@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Graphics and UnityEngine.QualitySettings (engine): blits only keep the render target; quality levels are kept as state.
+// Stand-in for UnityEngine.Graphics and UnityEngine.QualitySettings (engine): blits only keep the render target; quality levels are kept as state; PrimitiveType.
 using System;
 
 namespace UnityEngine
@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		public static void Blit(Texture source, RenderTexture dest) { RenderTexture.active = dest; }
-		public static void Blit(Texture source, RenderTexture dest, Material mat) { RenderTexture.active = dest; }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { RenderTexture.active = dest; }
 	}
 

@@ -121,5 +121,8 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
 		public static void ReleaseTemporary(RenderTexture temp) { }
+		private bool m_created;
+		public bool Create() { m_created = true; return m_created; }
+		public void Release() { m_created = false; }
 	}
 }

@@ -22,6 +22,12 @@ namespace strange.extensions.mediation.impl
 			if (!registeredWithContext) bubbleToContext(true);
 		}
 
+		// Registers now (e.g. a view whose object is still inactive, so Awake has not run).
+		public void AttemptRegister()
+		{
+			if (!registeredWithContext) bubbleToContext(true);
+		}
+
 		protected virtual void OnDestroy()
 		{
 			IContext c = m_context;

@@ -10,6 +10,11 @@ namespace Twitch.Client.Service
 {
 	public partial class InventoryTileService
 	{
+		protected partial class TileStack
+		{
+			public Stack<LoadoutTile> Tiles;
+		}
+
 		public Stack<LoadoutTileEmpty> emptyTiles;
 	}
 }

@@ -144,7 +144,7 @@ namespace Twitch.Client.Service
             if(emptyTiles.Count == 0)
             {
                 // Built with no parent; the attach below places it under the caller's parent.
-                tile = GameObjectUtilities.CreatePrefab<LoadoutTileEmpty>(LoadoutTileEmpty.PrefabPath, null);
+                tile = GameObjectUtilities.CreatePrefab<LoadoutTileEmpty>(LoadoutTileEmpty.PrefabPath);
             }
             else
             {

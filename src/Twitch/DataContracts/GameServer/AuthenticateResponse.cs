@@ -7,6 +7,6 @@ namespace Twitch.DataContracts.GameServer
     public class AuthenticateResponse : DataContract
     {
         public string HostName { get; set; }
-        public string Region { get; set; }
+        public RegionIDs Region { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Twitch.DataContracts.GameServer
         public int PlayerId { get; set; }
         public Guid AccountId { get; set; }
         public string AccountName { get; set; }
-        public ulong SteamId { get; set; }
+        public string SteamId { get; set; }
         public TwitchTeams Team { get; set; }
     }
 }

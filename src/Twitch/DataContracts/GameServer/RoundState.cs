@@ -28,12 +28,12 @@ namespace Twitch.DataContracts.GameServer
             Started = Playing,
             Ending,
             RoundEnded = Ending,
-            Ended = Ending,
             Scoreboard,
-            Awarding = Scoreboard,
+            Awarding,
             ArenaChange,
             GameOver,
             Shutdown,
+            Ended,
         }
 
         public void Initialize(RoundState other)

@@ -7,7 +7,7 @@ namespace Twitch.DataContracts.HomeServer
     public class ClientLog
     {
         public string UserName { get; set; }
-        public string Level { get; set; }
+        public LogLevels Level { get; set; }
         public string Message { get; set; }
         public string StackTrace { get; set; }
         public string Notes { get; set; }

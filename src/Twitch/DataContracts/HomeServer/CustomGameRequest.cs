@@ -8,7 +8,7 @@ namespace Twitch.DataContracts.HomeServer
     public class CustomGameRequest : DataContract
     {
         public string SessionName { get; set; }
-        public string Creator { get; set; }
+        public System.Guid Creator { get; set; }
         public int GameVariationId { get; set; }
         public List<string> Maps { get; set; } = new List<string>();
         public int MinPlayers { get; set; }

@@ -12,7 +12,7 @@ namespace Twitch.DataContracts.HomeServer
 
         public class Session
         {
-            public Guid SessionId { get; set; }
+            public string SessionId { get; set; }
             public string ServerIp { get; set; }
             public string SessionName { get; set; }
             public string Map { get; set; }

@@ -6,7 +6,7 @@ namespace Twitch.DataContracts.HomeServer
 {
     public class MatchmakeRequest : DataContract
     {
-        public string GameType { get; set; }
+        public GameTypes GameType { get; set; }
         public bool GameTypeFilterEnabled { get; set; }
         public int GameVariationId { get; set; }
         public bool GameVariationFilterEnabled { get; set; }

@@ -28,5 +28,10 @@ namespace Twitch.DataContracts.Profile
         {
             return new Dictionary<string, WeaponModDefinition>(Definition.Mods);
         }
+
+        public Dictionary<string, WeaponModDefinition> GetAvailableMods(WeaponModCategory category)
+        {
+            return Definition.Mods.Where(m => m.Value.ModCategory == category).ToDictionary(m => m.Key, m => m.Value);
+        }
     }
 }

@@ -6,6 +6,8 @@ namespace Twitch.Client.Shared.Views
 	public partial class SettingsPanelMediator
 	{
 		[Inject]
+		public UI_SettingsPanel view { get; set; }
+		[Inject]
 		public Signals.RestartGameSignal RestartGameSignal { get; set; }
 	}
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class AnimEventTriggerFunction
+{
+	public GameObject triggerObject;
+	public string eventName;
+}

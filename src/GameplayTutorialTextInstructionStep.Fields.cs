@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class GameplayTutorialTextInstructionStep
+{
+	public Twitch.LocStrings LocId;
+}

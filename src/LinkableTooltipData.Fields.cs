@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public partial class LinkableTooltipData
+{
+	public virtual ITooltipData GetData()
+	{
+		return null;
+	}
+}

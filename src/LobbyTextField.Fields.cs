@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class LobbyTextField
+{
+	public UILabel TextField;
+	public UIWidget Spacer;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class OfflineGameSession
+{
+	public List<DummyRemotePlayer> players;
+}

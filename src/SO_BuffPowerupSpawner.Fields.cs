@@ -1,0 +1,7 @@
+using Twitch;
+using UnityEngine;
+
+public partial class SO_BuffPowerupSpawner
+{
+	public string BuffName;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class SO_PickupSpawnerBase
+{
+	public GameObject Imposter;
+	public float DelayTillFirstSpawn;
+}

@@ -1,0 +1,8 @@
+using Twitch;
+using UnityEngine;
+
+public partial class Skills
+{
+	public UITexture ComingSoon;
+	public string ComingSoonImageName;
+}

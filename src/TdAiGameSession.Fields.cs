@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ZALDATEC;
+
+public partial class TdAiGameSession
+{
+	public AiLocalPlayer AiLocalPLayer;
+	public Dictionary<int, LocalBotPlayer> BotPlayers;
+}

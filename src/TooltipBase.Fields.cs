@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class TooltipBase
+{
+	public UIWidget BoundsWidget;
+	public UIAnchor Anchor;
+}

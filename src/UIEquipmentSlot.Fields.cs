@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class UIEquipmentSlot
+{
+	public InvEquipment equipment;
+	public InvBaseItem.Slot slot;
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public partial class UI_DragDropTarget
+{
+	public Func<UI_DragDropTarget, UI_Draggable, bool> CheckCanReceiveDrop;
+	public event Action<UI_DragDropTarget, UI_Draggable> DragStarted;
+	public event Action<UI_DragDropTarget, UI_Draggable> DragEnded;
+	public event Action<UI_DragDropTarget, UI_Draggable> ReceivedDrop;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_RootElement
+{
+	private Vector2 screenSize;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class UI_SettingsPanelTitleRow
+{
+	public UITextField SubLabelField;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class WeaponTreeRightAngle
+{
+	public UISprite OuterV;
+	public UISprite OuterH;
+}

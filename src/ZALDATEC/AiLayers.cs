@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZALDATEC
+{
+	public static class AiLayers
+	{
+		public static LayerMask cover;
+	}
+}

@@ -1,0 +1,5 @@
+namespace ZALDATEC.BotPlayer {
+	public sealed partial class SetBestAttackTarget {
+		private AiBot bot;
+	}
+}

@@ -1,0 +1,5 @@
+namespace ZALDATEC.BotPlayer {
+	public sealed partial class SetBestThreatTarget {
+		private AiBot bot;
+	}
+}

@@ -1,0 +1,159 @@
+// Stand-in servers: settings, the accounts and their session tokens, and the start and stop of the web service and the home server.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public class ServerSettings
+{
+	public string listenAddress;   // where the servers listen: a loopback address only
+	public string publicAddress;   // the address handed out to the game (main REST URI, region and home server addresses)
+	public int webPort;            // 0 = a free port
+	public int homePort;           // the game's HomeServerClient connects to <PublicIP>:5056
+	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
+	public string profiles;        // the seed profiles file (relative to the settings file)
+	public List<RegionEntry> regions = new List<RegionEntry>();
+
+	public class RegionEntry
+	{
+		public string HostName;
+		public int ServerRegion;
+	}
+}
+
+public class Account
+{
+	public bool IsAdmin;
+	public ProfileData Profile;
+}
+
+public static class StandInServers
+{
+	static readonly object sync = new object();
+	static readonly Dictionary<ulong, Account> accountsBySteamId = new Dictionary<ulong, Account>();
+	static readonly Dictionary<string, Account> accountsByToken = new Dictionary<string, Account>();
+	static ProfileData starting;
+	static WebService web;
+	static HomeServer home;
+
+	public static ServerSettings Settings { get; private set; }
+	public static string WebUrl { get; private set; }
+	public static string HomeEndPoint { get; private set; }
+	public static int WebPort { get; private set; }
+	public static int HomePort { get; private set; }
+
+	// Arguments: --settings <file>, then --<setting name> <value> for any setting of settings.json (regions as JSON).
+	public static void Start(string[] args)
+	{
+		Stop();
+		if (args.Length % 2 != 0) throw new ArgumentException("expected --<name> <value> pairs");
+		string settingsPath = Path.Combine(AppContext.BaseDirectory, "settings.json");
+		for (int i = 0; i + 1 < args.Length; i += 2)
+			if (args[i] == "--settings") settingsPath = args[i + 1];
+		JObject json = JObject.Parse(File.ReadAllText(settingsPath));
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (!args[i].StartsWith("--")) throw new ArgumentException("expected --<name> <value>, got '" + args[i] + "'");
+			string name = args[i].Substring(2);
+			if (name == "settings") continue;
+			JToken old = json[name];
+			if (old == null) throw new ArgumentException("unknown setting '" + name + "'");
+			json[name] = old.Type == JTokenType.Integer ? new JValue(int.Parse(args[i + 1])) : old.Type == JTokenType.Array ? JToken.Parse(args[i + 1]) : new JValue(args[i + 1]);
+		}
+		ServerSettings s = json.ToObject<ServerSettings>();
+		IPAddress listen = IPAddress.Parse(s.listenAddress);
+		if (!IPAddress.IsLoopback(listen)) throw new ArgumentException("listenAddress must be a loopback address");
+		LoadProfiles(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(settingsPath)), s.profiles));
+		Settings = s;
+		home = new HomeServer(listen, s.homePort);
+		web = new WebService(listen, s.webPort);
+		HomePort = home.Port;
+		WebPort = web.Port;
+		WebUrl = "http://" + s.publicAddress + ":" + WebPort + "/";
+		HomeEndPoint = s.publicAddress + ":" + HomePort;
+	}
+
+	public static void Stop()
+	{
+		if (web != null) web.Stop();
+		if (home != null) home.Stop();
+		web = null;
+		home = null;
+	}
+
+	static void LoadProfiles(string path)
+	{
+		JObject data = JObject.Parse(File.ReadAllText(path));
+		lock (sync)
+		{
+			accountsBySteamId.Clear();
+			accountsByToken.Clear();
+			starting = data["starting"].ToObject<ProfileData>();
+			foreach (Account a in data["accounts"].ToObject<List<Account>>())
+			{
+				if (a.Profile.AccountId == Guid.Empty) a.Profile.AccountId = Guid.NewGuid();
+				accountsBySteamId[a.Profile.SteamId] = a;
+			}
+		}
+	}
+
+	// The Steam ticket (hex of the UTF-8 of "<steamid>:<user name>:<16 hex nonce>") signs in its Steam user; a new
+	// user gets an account with the starting profile. Returns null for a ticket that is not one.
+	public static Account SignIn(string ticketHex, out string token)
+	{
+		token = null;
+		string ticket;
+		try { ticket = System.Text.Encoding.UTF8.GetString(Convert.FromHexString(ticketHex)); }
+		catch (FormatException) { return null; }
+		int first = ticket.IndexOf(':'), last = ticket.LastIndexOf(':');
+		ulong steamId;
+		if (first <= 0 || last <= first + 1 || !ulong.TryParse(ticket.Substring(0, first), out steamId) || steamId == 0) return null;
+		string nonce = ticket.Substring(last + 1);
+		if (nonce.Length != 16 || !IsHex(nonce)) return null;
+		string name = ticket.Substring(first + 1, last - first - 1);
+		lock (sync)
+		{
+			Account account;
+			if (!accountsBySteamId.TryGetValue(steamId, out account))
+			{
+				ProfileData p = JToken.FromObject(starting).ToObject<ProfileData>();
+				p.AccountId = Guid.NewGuid();
+				p.AccountName = name;
+				p.SteamId = steamId;
+				account = new Account { Profile = p };
+				accountsBySteamId[steamId] = account;
+			}
+			token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+			accountsByToken[token] = account;
+			return account;
+		}
+	}
+
+	public static Account FindByToken(string token)
+	{
+		lock (sync)
+		{
+			Account a;
+			return token != null && accountsByToken.TryGetValue(token, out a) ? a : null;
+		}
+	}
+
+	// The wire form of an account's profile after an optional change, under the lock so that it is one consistent state.
+	public static object[] ProfileWire(Account account, Action<ProfileData> change = null)
+	{
+		lock (sync)
+		{
+			if (change != null) change(account.Profile);
+			return (object[])Wire.Encode(account.Profile);
+		}
+	}
+
+	static bool IsHex(string s)
+	{
+		foreach (char c in s) if (!Uri.IsHexDigit(c)) return false;
+		return true;
+	}
+}
