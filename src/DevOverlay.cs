@@ -12,8 +12,8 @@ public class DevOverlay : MonoBehaviour
 
     public Text debugText;
 
-    private static string localVersionString = TwitchClient.ApplicationState.Version.ToShortString();
-    private static string serverVersionString;
+    public static string localVersionString = TwitchClient.ApplicationState.Version.ToShortString();
+    public static string serverVersionString;
     private static string changesetVersionString;
     private static object userAccountId;
     private static string gameServerIP;

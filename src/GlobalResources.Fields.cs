@@ -27,5 +27,6 @@ public partial class GlobalResources
 		public Color AdminWarn;
 		public Color RConResponse;
 		public Color FFAChat;
+		public Color Error;
 	}
 }

@@ -238,7 +238,7 @@ public static class ProfileManager
     });
   }
   
-  public static void EquipWeapon(string weaponId, Action<ReturnCode> callback)
+  public static void EquipWeapon(string weaponId, Action<ReturnCode> callback = null)
   {
     if (string.IsNullOrEmpty(weaponId) || !Twitch.GlobalGameData.Data.WeaponsByID.ContainsKey(weaponId))
     {

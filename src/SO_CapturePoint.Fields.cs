@@ -5,6 +5,7 @@ using UnityEngine;
 public partial class SO_CapturePoint
 {
 	public CapturePointFence capturePointFence;
+	public string DisplayName;
 	public TwitchTeams controllingTeam;
 	public bool controllingTeamIsInitialized;
 	public GameSession gameSession;

@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class RoundSoundsClass
+public partial class RoundSoundsClass
 {
 }
 [Serializable]
-public class MenuSoundsClass
+public partial class MenuSoundsClass
 {
 }
 [Serializable]

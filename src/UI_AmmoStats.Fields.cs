@@ -3,8 +3,8 @@ using UnityEngine;
 
 public partial class UI_AmmoStats
 {
-	public UISprite AmmoRing;
-	public UISprite GrenadeRing;
+	public UIFilledSprite AmmoRing;
+	public UIFilledSprite GrenadeRing;
 	public UITextField MagAmmoText;
 	public UITextField AmmoLeftText;
 	public UITextField GrenadeText;

@@ -13,7 +13,7 @@ public partial class UI_Buffs
 	public GameObject Pickup; // also: Object=2
 	public GameObject PowerupChild;
 	public UISlicedSprite Notification;
-	public UISprite RingFill;
+	public UIFilledSprite RingFill;
 	public TextMesh BuffNameText;
 	public TextMesh BuffNameTextShadow;
 	public UI.TextMeshField BuffNameTextMeshField;

@@ -5,6 +5,7 @@ public partial class UI_PwnProgress
 {
 	public GUITexture background;
 	public bool isVisible;
+	public GameSession Session;
 	public Color defaultBarColor;
 	public string pwningText;
 	public string pwnSucceededText;

@@ -7,6 +7,7 @@ public partial class UI_PwnographyNotification
 	public UISlicedSprite backgroundRight;
 	public UITexture icon;
 	public UI.TextMeshField textField;
+	public TextMesh textMesh;
 	public float NotificationHeight;
 	public float SecondsToShowNotifications;
 	public float ShownAt;

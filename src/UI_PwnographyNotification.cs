@@ -46,7 +46,7 @@ public partial class UI_PwnographyNotification : Navigable
 	float lastAlpha;
 	float smallerWidth = 312;
 	
-	float backgroundAlpha = -1;
+	public float backgroundAlpha = -1;
 	/// <summary>
 	/// The background alpha scales with backgroundAlpha, and a value equal to the last one returns
 	/// early so the widgets are not touched again.

@@ -66,7 +66,7 @@ public class UnlockWeaponNodeCommand : strange.extensions.command.impl.Command
                         }
                     };
 
-                    PopupSignal.Dispatch(data);
+                    PopupSignal.Dispatch(data, true);
                 }
                 else
                 {

@@ -117,8 +117,8 @@ public class VersionCheckCommand : strange.extensions.command.impl.Command
             var devOverlay = UnityEngine.Object.FindObjectOfType<DevOverlay>();
             if (devOverlay != null)
             {
-                devOverlay.localVersionString = localDisplayString;
-                devOverlay.serverVersionString = serverDisplayString;
+                DevOverlay.localVersionString = localDisplayString;
+                DevOverlay.serverVersionString = serverDisplayString;
             }
 
             Debug.LogFormat("Client running version '{0}', server running version '{1}'", localDisplayString, serverDisplayString);

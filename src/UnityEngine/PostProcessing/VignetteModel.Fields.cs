@@ -4,6 +4,16 @@ namespace UnityEngine.PostProcessing
 {
 	public partial class VignetteModel
 	{
-		public UserLutModel.Settings Settings;
+		[System.Serializable]
+		public struct Settings
+		{
+			public static Settings defaultSettings
+			{
+				get { return new Settings(); }
+			}
+		}
+
+		[SerializeField]
+		private Settings m_Settings = Settings.defaultSettings;
 	}
 }

@@ -11,6 +11,7 @@ namespace Twitch.DataContracts.Profile
         public string Id { get; set; }
         public int XP { get; set; }
         public float Durability { get; set; }
+        public bool Owned { get; set; }
         public Dictionary<short, WeaponNode> Nodes { get; set; } = new Dictionary<short, WeaponNode>();
         public Dictionary<WeaponModCategory, string> AttachedMods { get; set; } = new Dictionary<WeaponModCategory, string>();
 

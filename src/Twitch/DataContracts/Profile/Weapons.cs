@@ -11,7 +11,7 @@ namespace Twitch.DataContracts.Profile
         public Weapon GetOwnedWeapon(string weaponId)
         {
             Weapon weapon;
-            return weaponId != null && ByID.TryGetValue(weaponId, out weapon) ? weapon : null;
+            return weaponId != null && ByID.TryGetValue(weaponId, out weapon) && weapon.Owned ? weapon : null;
         }
     }
 }

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public partial class MenuSoundsClass
+{
+	public GameObject Purchase;
+}
