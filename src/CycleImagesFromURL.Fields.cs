@@ -10,4 +10,5 @@ public partial class CycleImagesFromURL
 	public AdResizeType resizeType;
 	public List<Texture2D> textures;
 	public float timeOfNextShow;
+	public string textureToUse;
 }

@@ -12,4 +12,6 @@ public partial class EndOfRoundScreenMediator
 	public EndOfRoundLootSignal EndOfRoundLootSignal { get; set; }
 	[Inject]
 	public Twitch.Client.Shared.Signals.GoToGameStateSignal GoToGameStateSignal { get; set; }
+	[Inject]
+	public AvatarPartDrops AvatarPartDrops { get; set; }
 }

@@ -7,4 +7,9 @@ public partial class FPSDemoGUI
 	public float dpiScale; // also: int=27
 	public GUIStyle guiStyleHeader;
 	public float sunIntensity;
+	public GameObject[] Prefabs;
+	public float reactivateTime;
+	public Light Sun;
+	public GameObject Gun;
+	public Transform muzzleFlashPoint;
 }

@@ -7,4 +7,5 @@ public partial class FullAmmoColliderTrigger
 	public PickupImposter imposter;
 	public float lastTrigger;
 	public bool visible;
+	public float InvisibleFor = 1.5f;
 }

@@ -2,5 +2,7 @@ using UnityEngine;
 
 public partial class GeneralIconTextAligner
 {
-	public Vector3 iconOffset; // also: float=1
+	public float iconOffset;
+	public TMPro.TMP_Text text;
+	public Transform[] icons;
 }

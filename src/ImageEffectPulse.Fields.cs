@@ -4,4 +4,5 @@ using System.Collections;
 public partial class ImageEffectPulse
 {
 	public float timePerPulse;
+	public UISlicedSprite uiSlicedSprite;
 }

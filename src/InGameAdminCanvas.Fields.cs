@@ -10,4 +10,5 @@ using IxroNix.UtilityTG;
 public partial class InGameAdminCanvas
 {
 	public List<AdminCanvasOption> visibleOptions;
+	public AdminCanvasOption optionPrefab;
 }

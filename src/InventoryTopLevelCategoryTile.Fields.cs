@@ -6,4 +6,7 @@ public partial class InventoryTopLevelCategoryTile
 	public strange.extensions.signal.impl.Signal<Enum> FoldSignal;
 	public static string PrefabPath;
 	public strange.extensions.signal.impl.Signal<Enum> UnfoldSignal;
+	public UISprite DownArrow;
+	public UISprite RightArrow;
+	public Enum PrimaryFilter;
 }

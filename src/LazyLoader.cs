@@ -30,7 +30,7 @@ public partial class LazyLoader : MonoBehaviour
 	public void Load(string bundleId)
 	{
 		BundleId = bundleId;
-		AssetManager.LoadBundleIntoMemory(bundleId, true, callback: OnLazyLoadComplete, progressCallback: HandleLoadProgress);
+		AssetManager.LoadBundleIntoMemory(bundleId, true, 1, HandleLoadProgress, OnLazyLoadComplete);
 	}
 	
 	private void HandleLoadProgress(ProgressState bundleState, float progress)

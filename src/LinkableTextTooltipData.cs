@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class LinkableTextTooltipData : LinkableTooltipData
 {
+  public LocStrings LocString;
+
   public override ITooltipData GetData()
   {
     TextTooltipData result = null;

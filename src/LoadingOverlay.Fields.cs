@@ -44,4 +44,10 @@ public partial class LoadingOverlay
 	public static FontStyle Style;
 	public int TextYOffset;
 	public WebTexture webTexture;
+	public static Font DefaultFont;
+	public static FontStyle DefaultStyle;
+	public static Texture DefaultLoadingBarTexture;
+	public Texture2D logoBackup;
+	public GameObject test;
+	public Texture2D overlayTexture;
 }

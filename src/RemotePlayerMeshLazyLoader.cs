@@ -98,7 +98,7 @@ public partial class RemotePlayerMeshLazyLoader : MonoBehaviour
 	
 	void Load(string bundleId)
 	{
-		AssetManager.LoadBundleIntoMemory(bundleId, true, callback: OnLazyLoadComplete);
+		AssetManager.LoadBundleIntoMemory(bundleId, true, 1, null, OnLazyLoadComplete);
 	}
 	
 	private void NextMeshBuildStep()

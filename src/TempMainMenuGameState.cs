@@ -10,7 +10,7 @@ using Twitch.Client.Shared.Signals;
 using Twitch.DataContracts;
 using Twitch.DataContracts.GameServer;
 using Twitch.DataContracts.HomeServer;
-using Twitch.DataContracts.HomeServer.FriendsList;
+using static Twitch.DataContracts.HomeServer.FriendsList;
 using Twitch.DataContracts.Profile;
 using Random = UnityEngine.Random;
 

@@ -7,6 +7,4 @@ public partial class UI_FullScreenTexture
 	public bool MaintainAspectRatio;
 	public Vector2 originalTextureSize;
 	public GUITexture texture;
-	public float X;
-	public float Y;
 }

@@ -11,6 +11,5 @@ public partial class UI_InGameScoreboard
 	public float CategoryCharMultiplier;
 	public float CategoryExtraPadding;
 	public List<Tuple3<ScoreboardProperty, string, float>> displayedFields;
-	public bool isVisible;
 	public float PanePadding;
 }

@@ -19,7 +19,6 @@ public partial class UI_RoundInfo
 	public RoundState.StateEnum currentRoundState;
 	public UI_RoundInfo_Flags Flags;
 	public bool hideTimer;
-	public bool isVisible;
 	public int lastSecondsLeft;
 	public Queue<string> preRoundQueue;
 	public float preRoundTextShownAt; // also: int=3

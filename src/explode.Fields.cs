@@ -5,4 +5,7 @@ public partial class explode
 {
 	public bool bExploded;
 	public float health; // also: int=1
+	public GameController gameController;
+	public GameObject explosionEffect;
+	public Transform explosionEffectLocation;
 }

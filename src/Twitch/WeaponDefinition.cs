@@ -29,9 +29,9 @@ namespace Twitch
 			Nodes = new Dictionary<short, WeaponNodeDefinition>();
 		}
 
-		public int CostToRepair(int durabilityLost)
+		public int CostToRepair(float durabilityLost)
 		{
-			return System.Math.Max(0, durabilityLost) * RepairCostPerPoint;
+			return (int)System.Math.Ceiling(System.Math.Max(0f, durabilityLost) * RepairCostPerPoint);
 		}
 
 		public int GetMaxLevel()

@@ -1,4 +1,4 @@
-// Stand-in servers: the program that starts them (web service and home server on 127.0.0.1) until stdin closes or Ctrl+C.
+// Stand-in servers: the program that starts them (web service and home server on 127.0.0.1) until Ctrl+C or SIGTERM.
 using System;
 using System.Threading;
 
@@ -20,7 +20,7 @@ static class Program
 		Console.Out.Flush();
 		ManualResetEventSlim stop = new ManualResetEventSlim();
 		Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-		new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
 		stop.Wait();
 		StandInServers.Stop();
 		return 0;

@@ -7,6 +7,6 @@ namespace Twitch.DataContracts.HomeServer
 {
     public class FullFriendsListEvent : CompactDataContract
     {
-        public List<FriendsList.Friend> FriendsList { get; set; } = new List<FriendsList.Friend>();
+        public FriendsList FriendsList { get; set; } = new FriendsList();
     }
 }

@@ -7,7 +7,7 @@ using Twitch.Client.Shared.Model.Popup;
 using Twitch.Client.Shared.Signals;
 using Twitch.DataContracts;
 using Twitch.DataContracts.HomeServer;
-using Twitch.DataContracts.HomeServer.FriendsList;
+using static Twitch.DataContracts.HomeServer.FriendsList;
 using strange.extensions.command.impl;
 using UnityEngine;
 

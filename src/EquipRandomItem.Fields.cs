@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class EquipRandomItem
+{
+	public InvEquipment equipment;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class FPSParticleSystemScaler
+{
+	public float particlesScale;
+	public float oldScale;
+}
