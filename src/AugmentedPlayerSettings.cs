@@ -11,7 +11,10 @@ public class AugmentedPlayerSettings : AugmentedSettings
 	public readonly StatValue<float> AirControlFactor;
 	public readonly StatValue<float> CameraFOVMultiplier;
 	public readonly StatValue<float> CrouchSpeedMultiplier;
+	public readonly StatValue<float> EnemyProjectileVisibilityScalar;
 	public readonly StatValue<float> Gravity;
+	public readonly StatValue<float> HealthRegenDelay;
+	public readonly StatValue<float> HealthRegenRate;
 	public readonly StatValue<float> JumpStrength;
 	public readonly StatValue<float> MaxFallSpeed;
 	public readonly StatValue<float> MoveSpeedMultiplier;
@@ -33,7 +36,10 @@ public class AugmentedPlayerSettings : AugmentedSettings
 		AirControlFactor = new StatValue<float>(this, "AirControlFactor");
 		CameraFOVMultiplier = new StatValue<float>(this, "CameraFOVMultiplier");
 		CrouchSpeedMultiplier = new StatValue<float>(this, "CrouchSpeedMultiplier");
+		EnemyProjectileVisibilityScalar = new StatValue<float>(this, "EnemyProjectileVisibilityScalar");
 		Gravity = new StatValue<float>(this, "Gravity");
+		HealthRegenDelay = new StatValue<float>(this, "HealthRegenDelay");
+		HealthRegenRate = new StatValue<float>(this, "HealthRegenRate");
 		JumpStrength = new StatValue<float>(this, "JumpStrength");
 		MaxFallSpeed = new StatValue<float>(this, "MaxFallSpeed");
 		MoveSpeedMultiplier = new StatValue<float>(this, "MoveSpeedMultiplier");

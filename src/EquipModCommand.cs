@@ -34,7 +34,7 @@ public class EquipModCommand : strange.extensions.command.impl.Command
 
             if (weaponData != null)
             {
-                global::WeaponDefinition weaponDef = null;
+                WeaponDefinition weaponDef = null;
                 if (GlobalGameData.Data.WeaponsByID.TryGetValue(vo.WeaponId, out weaponDef))
                 {
                     WeaponTreeDetailLevelUpdateDataSignal.Dispatch(weaponData, weaponDef);

@@ -4,5 +4,5 @@ public partial class ExampleWheelController
 {
 	public float acceleration;
 	public Rigidbody m_Rigidbody;
-	public bool motionVectorRenderer;
+	public Renderer motionVectorRenderer;
 }

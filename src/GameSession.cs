@@ -177,7 +177,7 @@ public partial class GameSession : GameStateBase
         lastDisconnectData = null;
         isAuthenticated = false;
         queuedUsernameUpdateBroadcast = false;
-        SessionUIRoot.AssertInstance();
+        PrefabSingletonBehaviour<SessionUIRoot>.AssertInstance();
         SessionUIRoot.Instance.InitSession(this);
     }
 
@@ -250,7 +250,7 @@ public partial class GameSession : GameStateBase
         CurrentState = GameSessionState.ConnectingToServer;
         // An already connected client skips straight to authentication, the same step
         // TwitchClient_Connected takes.
-        if (client.State != TwitchClient.ClientState.Connected)
+        if (client.State != TwitchClient.ConnectionStates.Connected)
         {
             // The game server is reached on this fixed port.
             client.Connect(serverIP, ":5055");
@@ -422,7 +422,7 @@ public partial class GameSession : GameStateBase
                         // dropped silently if their id has not been registered yet.
                         DoInitialLevelSetup();
 
-                        SessionUIRoot.AssertInstance();
+                        PrefabSingletonBehaviour<SessionUIRoot>.AssertInstance();
 
                         CurrentState = GameSessionState.JoiningSession;
                         Debug.Log("Setting CurrentState to JoiningSession for GameSession " + mapDefinition.DisplayName);
@@ -1755,7 +1755,7 @@ public partial class GameSession : GameStateBase
                             if (!AssetManager.HasBundle(bundleName))
                             {
                                 Debug.Log("Loading bundle " + bundleName);
-                                AssetManager.LoadAssetBundle(bundleName, 1);
+                                AssetManager.LoadAssetBundle(bundleName, 1, null, null);
                             }
                         };
 

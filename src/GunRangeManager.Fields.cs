@@ -8,6 +8,7 @@ using UnityEngine;
 public partial class GunRangeManager
 {
 	public bool _isInFrontOfRange;
+	public Material BulletHoleMaterial;
 	public bool ChangingLoadout;
 	public GUIStyle closeButtonStyle;
 	public int DistanceIndex;

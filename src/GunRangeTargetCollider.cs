@@ -9,6 +9,8 @@ using UnityEngine;
 [RequireComponent(typeof(Collider))]
 public class GunRangeTargetCollider : MonoBehaviour, IShootableObject
 {
+  public Vector3 Offset;
+
   public DummyRemotePlayer player { get; private set; }
 
   private void Start()

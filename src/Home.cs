@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Home : Navigable
 {
+	public FriendsList FriendsList;
+
 	public Home()
 	{
 	}

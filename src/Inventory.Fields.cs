@@ -11,4 +11,5 @@ public partial class Inventory
 	public UIDraggablePanel DraggablePanel;
 	public UILabel InventorySizeLabel;
 	public bool ShowInventorySize;
+	public Vector3 ItemsPositionWhenExpanded;
 }

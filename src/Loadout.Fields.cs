@@ -15,4 +15,5 @@ public partial class Loadout
 	public LoadoutButton CharacterBtn;
 	public LoadoutButton PwnsBtn;
 	public LoadoutButton WeaponsBtn;
+	public GameObject ButtonBar;
 }

@@ -68,4 +68,7 @@ public partial class LocalBotPlayer
 	public LayerMask weaponHitMask;
 	public LayerMask weaponTargetMask;
 	public Transform gunCameraTransform;
+	public PlayerStates PlayerState;
+	public int FixedUpdatesSinceLastMovingPlatformUpdate { get; set; }
+	public Vector3 MovingPlatformVelocity { get; set; }
 }

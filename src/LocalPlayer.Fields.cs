@@ -68,4 +68,5 @@ public partial class LocalPlayer
 	public LocalPlayerAnimation PlayerAnimation;
 	public SimpleCharacterMotor characterMotor;
 	private SimpleMouseLook mouseLook;
+	public BlurEffect BlurEffect;
 }

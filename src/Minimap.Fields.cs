@@ -18,6 +18,7 @@ public partial class Minimap
 	public GameObject iconPrefab;
 	public float cameraY;
 	public float sameFloorThreshold;
+	public Texture2D testMapTexture;
 
 	public partial class MinimapTarget
 	{

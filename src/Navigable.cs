@@ -5,4 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Navigable : BaseView
 {
+	public NavigableType NavType;
+	public AnchorDirection AnchorDirection;
 }

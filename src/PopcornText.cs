@@ -7,7 +7,7 @@ public enum PopcornTextType
 }
 
 public partial class PopcornText : MonoBehaviour {
-	static Queue<PopcornText> queue = new Queue<PopcornText>(POOL_SIZE);
+	public static Queue<PopcornText> queue = new Queue<PopcornText>(POOL_SIZE);
 	static int count = 0;
 
 	private partial struct PopcornHit

@@ -84,6 +84,10 @@ public class RawGameData
 		public float HeadSphereYOffset { get; set; }
 		public float NutSphereRadius { get; set; }
 		public float NutSphereCrouchRadius { get; set; }
+		public float HealthRegenRate { get; set; }
+		public float HealthRegenDelay { get; set; }
+		// A multiplier: 1 leaves enemy projectiles as visible as their weapon makes them.
+		public float EnemyProjectileVisibilityScalar { get; set; } = 1f;
 	}
 
 	[Serializable]

@@ -957,7 +957,7 @@ public partial class RemotePlayer : Player, IMinimapController
         this.animationComponent.EquipWeapon(this.EquippedWeapon.WeaponAnimations);
     }
 
-    static Dictionary<string, AudioItem> cachedPwnSounds = new Dictionary<string, AudioItem>();
+    public static Dictionary<string, AudioItem> cachedPwnSounds = new Dictionary<string, AudioItem>();
     public void SetPwnLoadout(List<string> pwns)
     {
         foreach (string pwnBundle in pwns)

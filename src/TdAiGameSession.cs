@@ -14,7 +14,6 @@ using Object = UnityEngine.Object;
 using ZALDATEC;
 using ExitGames.Client.Photon;
 using Twitch.Client.Shared;
-using UnityEngine.SocialPlatforms;
 public partial class TdAiGameSession : GameSession
 {
 

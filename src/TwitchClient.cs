@@ -10,7 +10,7 @@ using UnityEngine;
 /// Wraps one PhotonPeer and turns Photon callbacks into C# events. Update must be called regularly,
 /// or no callbacks are delivered.
 /// </summary>
-public class TwitchClient : IPhotonPeerListener
+public partial class TwitchClient : IPhotonPeerListener
 {
     /// <summary>
     /// The port strings include the colon because they are appended directly to the ip.

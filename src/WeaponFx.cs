@@ -620,7 +620,7 @@ public partial class WeaponFx : MonoBehaviour
 				// when the effect is removed.
 				if (this.defaultMaterials[k].shader.name.EndsWith("/Weapon"))
 				{
-					this.defaultMaterials[k].shader = GlobalResources.GetGlobalResources().Materials.WeaponShader;
+					this.defaultMaterials[k].shader = GlobalResources.GetGlobalResources().Materials.WeaponShader.shader;
 				}
 			}
 		}

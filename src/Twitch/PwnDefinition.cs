@@ -9,5 +9,7 @@ namespace Twitch
 
 		public float Duration { get; set; }
 		public string DropLootTable { get; set; }
+		public int RewardCoins { get; set; }
+		public int RewardXP { get; set; }
 	}
 }

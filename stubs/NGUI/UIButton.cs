@@ -50,6 +50,18 @@ public class UIButton : UIButtonColor
 		}
 	}
 
+	// Scales the child label's font (its transform scale) down so its text fits maxWidth, never below minSize.
+	public int GetBestTextSize(float maxWidth, int minSize)
+	{
+		UILabel label = GetComponentInChildren<UILabel>(true);
+		if (label == null) return minSize;
+		Transform t = label.transform;
+		float size = t.localScale.y;
+		if (label.width > maxWidth) size = Mathf.Max(minSize, size * maxWidth / label.width);
+		t.localScale = new Vector3(size, size, t.localScale.z);
+		return Mathf.RoundToInt(size);
+	}
+
 	public virtual void SetWidth(float width)
 	{
 		Transform t = tweenTarget != null ? tweenTarget.transform : transform;

@@ -11,6 +11,7 @@ public class UIDraggablePanel : MonoBehaviour
 	public Vector3 scale = Vector3.one;
 	public Vector2 relativePositionOnReset = Vector2.zero;
 	public bool resetPositionNow;
+	public float scrollWheelFactor;
 	UIPanel mPanel;
 
 	public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }

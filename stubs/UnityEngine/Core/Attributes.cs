@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's script attributes (engine): markers; RequireComponent and SerializeField are honoured by the runner.
-// Also the UnityEngine.Serialization and UnityEngine.SocialPlatforms namespaces that the code imports.
+// Also the UnityEngine.Serialization namespace that the code imports.
 using System;
 
 namespace UnityEngine
@@ -65,8 +65,4 @@ namespace UnityEngine.Serialization
 	{
 		public FormerlySerializedAsAttribute(string oldName) { }
 	}
-}
-
-namespace UnityEngine.SocialPlatforms
-{
 }

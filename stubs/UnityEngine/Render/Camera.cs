@@ -18,7 +18,8 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return TargetWidth(); } }
 		public int pixelHeight { get { return TargetHeight(); } }
-		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
+		float? mAspect;
+		public float aspect { get { return mAspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); } set { mAspect = value; } }
 		int TargetWidth() { return targetTexture != null ? targetTexture.width : Screen.width; }
 		int TargetHeight() { return targetTexture != null ? targetTexture.height : Screen.height; }
 

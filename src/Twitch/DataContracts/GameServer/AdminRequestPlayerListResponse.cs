@@ -8,7 +8,7 @@ namespace Twitch.DataContracts.GameServer
 {
     public class AdminRequestPlayerListResponse : CompactDataContract
     {
-        public List<PlayerData> players { get; set; } = new List<PlayerData>();
+        public PlayerData[] players { get; set; } = new PlayerData[0];
 
         public class PlayerData
         {

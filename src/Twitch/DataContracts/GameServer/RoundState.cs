@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Twitch;
 using Twitch.DataContracts.HomeServer;
 using Twitch.DataContracts.Profile;
@@ -34,6 +35,11 @@ namespace Twitch.DataContracts.GameServer
             GameOver,
             Shutdown,
             Ended,
+        }
+
+        public void Initialize(Dictionary<byte, object> parameters)
+        {
+            Initialize(FromParams<RoundState>(parameters));
         }
 
         public void Initialize(RoundState other)

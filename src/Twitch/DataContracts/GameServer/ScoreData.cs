@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using Twitch;
 using Twitch.DataContracts.HomeServer;
 using Twitch.DataContracts.Profile;
 
 namespace Twitch.DataContracts.GameServer
 {
-    public class ScoreData
+    public class ScoreData : DataContract
     {
         public int PlayerId { get; set; }
         public Guid AccountId { get; set; }
@@ -16,6 +17,11 @@ namespace Twitch.DataContracts.GameServer
         public int Assists { get; set; }
         public int PWNs { get; set; }
         public int Captures { get; set; }
+
+        public void Initialize(Dictionary<byte, object> parameters)
+        {
+            Initialize(FromParams<ScoreData>(parameters));
+        }
 
         public void Initialize(ScoreData other)
         {

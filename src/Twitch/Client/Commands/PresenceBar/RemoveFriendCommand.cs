@@ -23,7 +23,7 @@ namespace Twitch.Client.Commands.PresenceBar
 		    }
             else
 		    {
-		        ProfileManager.RemoveFriend(friend.Value.Id);
+		        ProfileManager.RemoveFriend(friend.Value.Id, null);
 		    }
 		}
 	}
