@@ -1,4 +1,4 @@
-// The start (stand-in for the engine's player executable): does what the engine does with the first scene, a
+// The start (stand-in for the engine's player executable): does what the engine does with the first scene, its
 // GameObject holding RootContextView, then runs frames and reads one command a line on standard input between them.
 using System;
 using System.Collections.Concurrent;
@@ -22,7 +22,13 @@ static class Program
 		}
 		Engine.Boot();
 		Engine.StartScene(scene);
-		new GameObject("RootContextView").AddComponent(root);
+		// The first scene's objects, with the fields and children the scene gave them: the startup error overlay
+		// (ahead, so it has started before the root context's startup can fail) and the root context view.
+		var overlay = Resources.Load<GameObject>("StartupErrorOverlay");
+		if (overlay != null) UnityEngine.Object.Instantiate(overlay).name = "StartupErrorOverlay";
+		var prefab = Resources.Load<GameObject>("RootContextView");
+		if (prefab != null) UnityEngine.Object.Instantiate(prefab).name = "RootContextView";
+		else new GameObject("RootContextView").AddComponent(root);
 
 		var commands = new BlockingCollection<string>();
 		new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) commands.Add(line); commands.CompleteAdding(); }) { IsBackground = true }.Start();

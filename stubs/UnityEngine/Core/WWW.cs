@@ -42,7 +42,7 @@ namespace UnityEngine
 				if (Uri.TryCreate(m_url, UriKind.Absolute, out uri) && uri.IsFile || !m_url.Contains("://"))
 				{
 					string path = uri != null && uri.IsFile ? uri.LocalPath : m_url;
-					if (!File.Exists(path) && File.Exists(path + ".bundle.json")) path += ".bundle.json";
+					if (!File.Exists(path)) path = AssetBundle.BundleFile(path) ?? path;
 					if (!File.Exists(path)) { m_error = "Couldn't open file " + path; return; }
 					m_bytes = File.ReadAllBytes(path);
 					m_headers["STATUS"] = "HTTP/1.1 200 OK";
