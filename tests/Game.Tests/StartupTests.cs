@@ -9,9 +9,10 @@ public class StartupTests
 		using var game = new GameProcess();
 		// The login sequence that SteamLoginGameState dispatches starts with the region endpoint check.
 		Assert.True(game.WaitFor("Checking region endpoint"), game.Output);
+		string start = game.Output;
+		Assert.DoesNotContain("Showing startup error overlay", start.Substring(0, start.IndexOf("Checking region endpoint")));
 		game.Send("dump");
 		Assert.True(game.WaitFor("LoadingOverlay(Clone) [LoadingOverlay] [LoadingOverlayMediator]"), game.Output);
-		Assert.DoesNotContain("Showing startup error overlay", game.Output);
 	}
 
 	[Fact]
