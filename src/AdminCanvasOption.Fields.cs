@@ -4,7 +4,7 @@ using System;
 
 public partial class AdminCanvasOption
 {
-	public int num; // also: KeyCode=2
+	public int num;
 	public Button button;
 	public Text numText;
 	public Text mainText;

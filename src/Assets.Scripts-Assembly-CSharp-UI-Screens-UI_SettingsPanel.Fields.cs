@@ -21,4 +21,17 @@ public partial class UI_SettingsPanel
 	public UITable SettingsRowLabel;
 	public GameObject RowsPanel;
 	public UIDraggablePanel RowsDraggablePanel;
+	public UIButtonState AccountButton;
+	public UIButtonState AudioButton;
+	public UI_SettingsPanelRow ButtonRowTemplate;
+	public UI_SettingsPanelRow CheckboxRowTemplate;
+	public UIButtonState ControlsButton;
+	public UI_SettingsPanelRow DropDownRowTemplate;
+	public UIButtonState GeneralButton;
+	public UI_SettingsPanelRow KeyBindRowTemplate;
+	public float rowHeight;
+	public UI_SettingsPanelRow SliderRowTemplate;
+	public UI_SettingsPanelRow SubTitleRowTemplate;
+	public UI_SettingsPanelRow TextInputRowTemplate;
+	public UI_SettingsPanelRow TitleRowTemplate;
 }

@@ -17,12 +17,12 @@ public partial class BotPlayerAnimation
 	public float baseWalkSpeed;
 	public RemoteWeaponAnimations.WeaponAnimationState currentUpperState;
 	public AnimationState currRunAnim;
-	public PlayerFlags currStateFlags; // also: int=3
+	public PlayerFlags currStateFlags;
 	public float currUpperAngle;
 	public string currWeaponId;
 	public int dynamicLayer;
 	public System.Collections.Generic.List<CustomDeathFeedback> feedbackScripts;
-	public float GoRagdollAt; // also: int=4
+	public float GoRagdollAt;
 	public Transform grenadeThrowTransform;
 	public string idleAnimName = "Lower Stand";
 	public bool isDoingCustomDeath;

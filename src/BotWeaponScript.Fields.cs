@@ -12,7 +12,7 @@ public partial class BotWeaponScript
 {
 	public AiBot _aiBot;
 	public LocalBotPlayer _botPlayer;
-	public float currentRecoil; // also: int=1
+	public float currentRecoil;
 	public int decalMask;
 	public int defaultRaycastMask;
 	public GameSession gameSession;

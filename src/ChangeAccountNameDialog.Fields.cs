@@ -5,7 +5,7 @@ using strange.extensions.signal.impl;
 public partial class ChangeAccountNameDialog
 {
 	public float additionalHeight;
-	public float buttonSpacingY; // also: int=1
+	public float buttonSpacingY;
 	public ChangeAccountNameDialogData data;
 	public UITexture image;
 	public float startingTextOffsetY;

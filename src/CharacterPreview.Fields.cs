@@ -16,13 +16,13 @@ public partial class CharacterPreview
 	public bool isOpenGl;
 	public bool IsWeaponView;
 	public Vector3 lastMouse;
-	public float mouseMovedAfterPress; // also: int=3
-	public float mousePressedAt; // also: int=5
+	public float mouseMovedAfterPress;
+	public float mousePressedAt;
 	public float mouseThrowSpeed;
 	public RemotePlayer playerModel;
 	public GameObject PlayerModelHolder;
 	public PwnDefinition pwnDefinition;
-	public float timeSinceWaitAnim; // also: int=6
+	public float timeSinceWaitAnim;
 	private GameObject[] BodyParts = new GameObject[6];
 	private Renderer[] MeshRenderers = new Renderer[6];
 	private List<Transform[]> boneAssociations = new List<Transform[]>();

@@ -10,14 +10,14 @@ public partial class ChatLog
 	public int ChatCounter;
 	public static string ClientPrefsHeightString;
 	public static string ClientPrefsWidthString;
-	public UnityEngine.Vector3 DisplayPosition; // also: Vector2=3
+	public UnityEngine.Vector3 DisplayPosition;
 	public UIDraggablePanel DraggablePanel;
 	public bool EnabledOverride;
 	public bool forceUpdate;
 	public float HideAfterSecondsOfInactivity;
 	public float LastActivityTime;
 	public bool Locked;
-	public static float MinimumChatLogWidth; // also: int=1
+	public static float MinimumChatLogWidth;
 	public bool nextBackspaceBacksOut;
 	public bool RequiresFullScreenScrim;
 	public float ScrollBarLocationAdjust;

@@ -11,7 +11,7 @@ public partial class CraftingMachine
 	public GameObject BurnItemParticle;
 	public UIPanel ComponentPanel;
 	public Color CraftButtonDisabledTextColor;
-	public float elapsedTime; // also: int=7
+	public float elapsedTime;
 	public GameObject FizzleParticle;
 	public bool isFuseTweening;
 	public GameObject NoChangeParticle;

@@ -9,7 +9,7 @@ using UnityEngine;
 public partial class CraftingResultDialog
 {
 	public AvatarPart AvatarPartResult;
-	public float elapsedTime; // also: int=6
+	public float elapsedTime;
 	public Dictionary<string, UITexture> fancyText;
 	public string imageSuffix;
 	public int maxPartLevel;

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public partial class FPSDemoGUI
 {
-	public GameObject currentInstance; // also: Object=2
+	public GameObject currentInstance;
 	public int currentNomber;
-	public float dpiScale; // also: int=27
+	public float dpiScale;
 	public GUIStyle guiStyleHeader;
 	public float sunIntensity;
 	public GameObject[] Prefabs;

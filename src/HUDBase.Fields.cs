@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class HUDBase
 {
-	public GameObject hudInstance; // also: Object=2
+	public GameObject hudInstance;
 	public bool isActive;
 	public GameObject hudAsset;
 

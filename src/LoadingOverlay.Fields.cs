@@ -5,13 +5,13 @@ using System;
 
 public partial class LoadingOverlay
 {
-	public float alpha; // also: int=2
+	public float alpha;
 	public static Texture2D bgImage;
-	public Texture2D blackoutTexture; // also: Texture=2
+	public Texture2D blackoutTexture;
 	public Action ButtonAction;
 	public GUIStyle buttonStyle;
 	public string ButtonText;
-	public float buttonWidth; // also: int=1
+	public float buttonWidth;
 	public float changeLoadingHintAt;
 	public string debugText;
 	public bool fadingIn;
@@ -22,20 +22,20 @@ public partial class LoadingOverlay
 	public string headerText;
 	public GUIStyle headerTextStyle;
 	public float HeaderYOffset;
-	public Texture2D image; // also: Texture=2
+	public Texture2D image;
 	public static LoadingOverlay Instance;
 	public GUIStyle largeShadowStyle;
 	public string largeText;
 	public GUIStyle largeTextStyle;
 	public float loadingBarHeight;
 	public static Texture LoadingBarTexture;
-	public float loadingBarWidth; // also: int=2
+	public float loadingBarWidth;
 	public string loadingHint;
 	public GUIStyle loadingHintStyle;
-	public Texture2D logo; // also: Texture=2
+	public Texture2D logo;
 	public Signal OverlayFadeInCompleteSignal;
 	public GUIStyle overlayStyle;
-	public float percentage; // also: int=3
+	public float percentage;
 	public float prevAlpha;
 	public bool shouldDraw;
 	public GUIStyle smallShadowStyle;

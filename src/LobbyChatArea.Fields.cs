@@ -5,10 +5,10 @@ using UnityEngine;
 
 public partial class LobbyChatArea
 {
-	public float bgWidth; // also: int=1
+	public float bgWidth;
 	public int ChatCounter;
 	public UIDraggablePanel DraggablePanel;
-	public float maxTextWidth; // also: int=1
+	public float maxTextWidth;
 	public GameObject Background;
 	public UITable ChatTable;
 	public string MyTextPrefabPath;

@@ -9,7 +9,7 @@ using ZALDATEC;
 
 public partial class LocalBotPlayer
 {
-	public AiBot _aiBot; // also: IEntity=3
+	public AiBot _aiBot;
 	public IAgent _bot;
 	public CapsuleCollider _capsuleCollider;
 	public Guid AccountId;

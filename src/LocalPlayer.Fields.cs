@@ -20,14 +20,14 @@ public partial class LocalPlayer
 	public Vector3 defaultCameraPos;
 	public Material[] defaultMaterials;
 	public bool FireButtonPressed;
-	public float FireTimer; // also: int=7
+	public float FireTimer;
 	public bool ForceReequip;
 	public Camera GunCamera;
 	public AssetReference handsAssetReference;
 	public bool HasDied;
-	public int HealthDiminishedThreshold; // also: short=1
+	public int HealthDiminishedThreshold;
 	public LocalPlayerInput inputController;
-	public static LocalPlayer Instance; // also: bool=4
+	public static LocalPlayer Instance;
 	public bool isBeingPwned;
 	public bool isVisible;
 	public bool IsZoomToggleActive;
@@ -47,14 +47,14 @@ public partial class LocalPlayer
 	public GameObject playerGameObject;
 	public List<RemotePlayer> playersBeingPwnd;
 	public int positionSyncAck;
-	public float PwnOvertime; // also: int=6
+	public float PwnOvertime;
 	public bool requestCancelPwn;
 	public bool requestChangeLoadout;
 	public bool requestPwn;
 	public bool requestRespawn;
 	public Transform RightWeaponTransform;
 	public static bool RunMemoryCleanupOnRespawn;
-	public float secondsTillPingUpdate; // also: int=4
+	public float secondsTillPingUpdate;
 	public AugmentedPlayerSettings Settings;
 	public MadGoatSSAA ssaaLevel;
 	public TwitchTeams Team;

@@ -3,7 +3,7 @@ using System;
 
 public partial class LocalPlayerAimTweening
 {
-	public float currentLerp; // also: int=1
+	public float currentLerp;
 	public float currentLerpSeconds;
 	public Vector2 CurrentOffset;
 	public int RecoilMaxDistance;

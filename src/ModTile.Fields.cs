@@ -3,9 +3,9 @@ using UnityEngine;
 public partial class ModTile
 {
 	public bool hasMod;
-	public string Id; // also: ModVo=3
+	public string Id;
 	public UITexture Image;
-	public WeaponModTooltipData TooltipData; // also: ITooltipData=3
+	public WeaponModTooltipData TooltipData;
 	public string UnequipPath;
 	public GameObject ActiveBackground;
 	public GameObject InactiveBackground;

@@ -11,7 +11,7 @@ public partial class ModTileAnchor
 	public strange.extensions.signal.impl.Signal<ModTileAnchor> HoveredSignal = new strange.extensions.signal.impl.Signal<ModTileAnchor>();
 	public ModTile EquippedMod;
 	public bool folded;
-	public WeaponModCategory ModCategory; // also: ModVo=3
+	public WeaponModCategory ModCategory;
 	public strange.extensions.signal.impl.Signal<WeaponModCategory> UnequipModSignal = new strange.extensions.signal.impl.Signal<WeaponModCategory>();
 	private Action<string> onSkinPreview;
 	public UITable ModTable;

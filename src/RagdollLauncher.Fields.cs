@@ -21,7 +21,7 @@ public partial class RagdollLauncher
 	public GameObject playerHolder;
 	public List<RemotePlayer> playerPool;
 	private const float radToDeg = Mathf.Rad2Deg;
-	public float secondUntilLaunch; // also: int=1
+	public float secondUntilLaunch;
 	public GameObject turret;
 	public float turretStartingAngle;
 	public int VerticalSpeed;

@@ -40,7 +40,7 @@ public partial class RemotePlayer
 	public Texture2D minimapTexture;
 	public AdvancedMovementSounds movementSound;
 	public Transform PelvisTransform;
-	public int Ping; // also: ushort=3
+	public int Ping;
 	public Vector3HistorySet PositionHistory;
 	public RemotePlayerWeapon PrimaryWeapon;
 	public GameObject pwnSound;

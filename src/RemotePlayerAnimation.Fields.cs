@@ -10,7 +10,7 @@ public partial class RemotePlayerAnimation
 	private List<string> StartingAnimations = new List<string>();
 	public float baseCrawlSpeed;
 	public float baseCrawStrafeSpeed;
-	public float baseRunSpeed; // also: Vector3=1
+	public float baseRunSpeed;
 	public float baseSprintSpeed;
 	public float baseStrafeSpeed;
 	public float baseWalkSpeed;

@@ -8,7 +8,7 @@ public partial class RemoteWeaponAnimations
 	public RemoteWeaponAnimations.WeaponAnimationState idleState;
 	public RemoteWeaponAnimations.WeaponAnimationState jumpState;
 	public RemoteWeaponAnimations.WeaponAnimationState reloadState;
-	public RemoteWeaponAnimations.WeaponAnimationState runState; // also: AnimationState=1
+	public RemoteWeaponAnimations.WeaponAnimationState runState;
 	public RemoteWeaponAnimations.WeaponAnimationState sprintState;
 	public RemoteWeaponAnimations.WeaponAnimationState standState;
 

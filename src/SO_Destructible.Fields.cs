@@ -4,7 +4,7 @@ using UnityEngine;
 
 public partial class SO_Destructible
 {
-	public int CurrentStateIndex; // also: byte=4
+	public int CurrentStateIndex;
 	public DestroyedState[] DestroyedStates;
 	public GameSession gameSession;
 	public Texture2D minimapIcon;

@@ -4,5 +4,5 @@ using UnityEngine;
 public partial class SO_JumpPad
 {
 	public AudioItem JumpPadTriggerSound;
-	public float lastTriggerTime; // also: int=1
+	public float lastTriggerTime;
 }

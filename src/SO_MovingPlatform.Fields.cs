@@ -14,7 +14,7 @@ public partial class SO_MovingPlatform
 	public Animation LinkedAnimation;
 	public Action onPlatformArrived;
 	public Action onPlatformResetStart;
-	public float stateT; // also: Vector3=1
+	public float stateT;
 	public float timeTillTrigger;
 	public AudioItem travelToAAudioItem;
 	public AudioItem TravelToASound;

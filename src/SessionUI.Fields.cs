@@ -37,6 +37,6 @@ public partial class SessionUI
 	public WeaponScopeOverlay ScopeOverlay;
 	public UI_InGameScoreboard ScoreboardGUI;
 	public UI_Terminator TerminatorGUI;
-	public GameObject uiElementHUDRoot; // also: Object=2
+	public GameObject uiElementHUDRoot;
 	public UI_Watermark WatermarkGUI;
 }

@@ -8,9 +8,9 @@ public partial class SimpleBotMotor
 	public CollisionFlags collisionFlags;
 	CapsuleInfo crouchingCapsule = new CapsuleInfo();
 	public float degreesOfSlope;
-	public CharacterController controller; // also: Collider=3
+	public CharacterController controller;
 	public Vector3 groundNormal;
-	public Vector3 inputMoveDirection; // also: float=4
+	public Vector3 inputMoveDirection;
 	public bool isAirborn;
 	public bool isCrouchedByCollision;
 	public bool isCrouching;
@@ -19,7 +19,7 @@ public partial class SimpleBotMotor
 	public bool isSliding;
 	public bool isSprinting;
 	public float jumpVelocity;
-	public Vector3 lastGroundNormal; // also: float=1
+	public Vector3 lastGroundNormal;
 	public float lastTimeOnGround;
 	public Vector3 lastVelocity;
 	public int layerMask;
@@ -31,7 +31,7 @@ public partial class SimpleBotMotor
 	public TwitchColliderData[] spectatorCameraCollision;
 	public float SpeedMultiplier = 1f;
 	CapsuleInfo standingCapsule = new CapsuleInfo();
-	public Vector3 velocity; // also: float=3
+	public Vector3 velocity;
 
 	partial class CapsuleInfo
 	{

@@ -7,7 +7,7 @@ public partial class SkinTile
 	public UIButton BuyButton;
 	public strange.extensions.signal.impl.Signal<string> BuySkinSignal = new strange.extensions.signal.impl.Signal<string>();
 	public UITextField Cost;
-	public TextTooltipData Data; // also: ITooltipData=3
+	public TextTooltipData Data;
 	public GameObject HoverState;
 	public UITexture Image;
 }

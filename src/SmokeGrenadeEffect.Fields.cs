@@ -6,7 +6,7 @@ public partial class SmokeGrenadeEffect
 {
 	public float EmitTime;
 	public IxroNix.Easing.Mode GrowthEasing;
-	public float GrowthTime; // also: int=1
+	public float GrowthTime;
 	public float height;
 	public bool isPlayingEffect;
 	public float Lifetime;

@@ -22,14 +22,14 @@ public partial class Spectator
 	public float lastDistance;
 	public float maximum;
 	public float minimum;
-	public float movementSpeed; // also: object=3, Vector3=1
+	public float movementSpeed;
 	public int playerLayerMask;
 	public Vector3 positionVelocity;
 	public bool printAnimations;
 	public Vector3 rotationVelocity;
 	public float rotationX;
 	public float rotationY;
-	public float smoothTime; // also: object=3
-	public SpectatorStates SpectatorState; // also: object=3
-	public bool useSmoothing; // also: object=3
+	public float smoothTime;
+	public SpectatorStates SpectatorState;
+	public bool useSmoothing;
 }

@@ -21,7 +21,7 @@ public partial class ThirdPersonViewer
 	public Vector3 pwnCameraEaseFrom;
 	public float pwnCameraHorizontalAngle;
 	public float pwnCameraLerpSpeed;
-	public float pwnCameraTweenLerp; // also: int=4
+	public float pwnCameraTweenLerp;
 	public float pwnCameraVerticalAngle;
 	public float specialCameraPositionLerpSpeed;
 }

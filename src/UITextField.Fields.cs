@@ -6,9 +6,9 @@ public partial class UITextField
 	public Vector3 colliderPrevSize;
 	public int startingFontSize;
 	public bool inited;
-	public Twitch.LocStrings LocStringId; // also: int=1
+	public Twitch.LocStrings LocStringId;
 	public TextMesh mesh;
-	public MeshRenderer meshRenderer; // also: Renderer=3
+	public MeshRenderer meshRenderer;
 	public int MinimumFontSize;
 	public UIPanel parentPanel;
 	public string rawText;

@@ -7,9 +7,9 @@ public partial class UITextFieldPro
 	public Vector3 colliderPrevSize;
 	public float startingFontSize;
 	public bool inited;
-	public Twitch.LocStrings LocStringId; // also: int=1
+	public Twitch.LocStrings LocStringId;
 	public TextMeshPro mesh;
-	public MeshRenderer meshRenderer; // also: Renderer=3
+	public MeshRenderer meshRenderer;
 	public int MinimumFontSize;
 	public UIPanel parentPanel;
 	public string rawText;

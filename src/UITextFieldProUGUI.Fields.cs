@@ -9,11 +9,11 @@ public partial class UITextFieldProUGUI
 	public bool inited;
 	public Twitch.LocStrings LocStringId;
 	public TextMeshProUGUI mesh;
-	public MeshRenderer meshRenderer; // also: Renderer=3
+	public MeshRenderer meshRenderer;
 	public int MinimumFontSize;
 	public UIPanel parentPanel;
 	public string rawText;
-	public float ShrinkToWidth; // also: int=1
+	public float ShrinkToWidth;
 	public bool UseColliderFit;
-	public float WrapToWidth; // also: int=1
+	public float WrapToWidth;
 }

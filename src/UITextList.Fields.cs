@@ -17,7 +17,7 @@ public partial class UITextList
 	public int maxEntries = 50;
 	public float maxHeight;
 	public float maxWidth;
-	public float mScroll; // also: int=3
+	public float mScroll;
 	public bool mSelected;
 	public int mTotalLines;
 	public Style style;

@@ -10,7 +10,7 @@ public partial class UI_Buffs
 	public float DEFAULT_SCALE_X;
 	public float DEFAULT_TEXT_POSITION_X;
 	public float TRANSITION_TIME = 0.5f;
-	public GameObject Pickup; // also: Object=2
+	public GameObject Pickup;
 	public GameObject PowerupChild;
 	public UISlicedSprite Notification;
 	public UIFilledSprite RingFill;
@@ -21,6 +21,6 @@ public partial class UI_Buffs
 	public TextMesh TimeText;
 	public TextMesh TimeTextShadow;
 	public float scaleX;
-	public float textPositionX; // also: int=1
+	public float textPositionX;
 	public float UP_TIME;
 }

@@ -6,5 +6,5 @@ public partial class UI_CameraFlash
 	public GUITexture background;
 	public float fadeTime;
 	public bool isVisible;
-	public float secondsToDisplay; // also: int=4
+	public float secondsToDisplay;
 }

@@ -13,7 +13,7 @@ public partial class UI_Element
 	public AnchorCorner Anchor;
 	public bool EDITOR_startVisible;
 	public float alpha;
-	public float Alpha; // also: int=3
+	public float Alpha;
 	public Vector3 cachePixelPosition;
 	public Vector3 cacheScreenPosition;
 	public List<UI_Element> children;
@@ -27,7 +27,7 @@ public partial class UI_Element
 	public bool IsInteractive;
 	public bool isMousedOvered;
 	public bool isVisible;
-	public float lastClickTime; // also: int=4
+	public float lastClickTime;
 	public int startingLayer;
 	public float X;
 	public float Y;

@@ -25,7 +25,7 @@ public partial class UI_KillNotifications
 	public int NotificationHeight;
 	public float NotInGameY;
 	public Queue<KillNotification> queue;
-	public float SecondsToShowNotifications; // also: int=3
+	public float SecondsToShowNotifications;
 	public KillNotification template;
 	public Texture UnknownPickupIcon;
 	public Texture UnknownWeaponIcon;

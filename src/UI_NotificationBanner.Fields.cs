@@ -18,18 +18,18 @@ public partial class UI_NotificationBanner
 	public UIAnchor TopAnchor;
 	public float startingRewardIconX;
 	public float startingRewardEffectX;
-	public Texture2D BackstabTexture; // also: Texture=3
-	public Texture2D HeadshotTexture; // also: Texture=3
+	public Texture2D BackstabTexture;
+	public Texture2D HeadshotTexture;
 	public float hideSpecialAt;
-	public Texture2D HolidayDropTexture; // also: Texture=3
+	public Texture2D HolidayDropTexture;
 	public float HolidayDropUnwrappedIconX;
 	public Texture2D HolidayDropUnwrappedTexture;
 	public string imageSuffix;
 	public AudioItem InventoryFullSound;
-	public Texture2D InventoryFullTexture; // also: Texture=3
+	public Texture2D InventoryFullTexture;
 	public int inventoryPartsAwarded;
 	public bool loadingImages;
-	public Texture2D NutshotTexture; // also: Texture=3
+	public Texture2D NutshotTexture;
 	public List<Tuple2<MeshRenderer, Color>> rewardEffectRenderers;
 	public Queue<string> rewardIconQueue;
 	public AudioItem RewardSound;

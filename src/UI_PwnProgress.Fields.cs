@@ -15,6 +15,6 @@ public partial class UI_PwnProgress
 	public float originalBarWidth;
 	public int originalFontSize;
 	public GUITexture progressBar;
-	public float secondsToDisplayText; // also: int=8
+	public float secondsToDisplayText;
 	public GUIText successLabel;
 }

@@ -21,7 +21,7 @@ public partial class UI_RoundInfo
 	public bool hideTimer;
 	public int lastSecondsLeft;
 	public Queue<string> preRoundQueue;
-	public float preRoundTextShownAt; // also: int=3
+	public float preRoundTextShownAt;
 	public float roundEndTime;
 	public UI_RoundInfo_Teams Teams;
 }

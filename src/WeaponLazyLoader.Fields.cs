@@ -13,6 +13,6 @@ public partial class WeaponLazyLoader
 	public bool IsLoading;
 	public Dictionary<WeaponModCategory, string> modBundleNames = new Dictionary<WeaponModCategory, string>();
 	public Dictionary<WeaponModCategory, GameObject> modPrefabs = new Dictionary<WeaponModCategory, GameObject>();
-	public GameObject proxyInstance; // also: Object=2
+	public GameObject proxyInstance;
 	public WeaponFx weaponFx;
 }

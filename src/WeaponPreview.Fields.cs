@@ -22,8 +22,8 @@ public partial class WeaponPreview
 	public List<MeshRenderer> meshRenderers;
 	public Renderer[] modRenderers;
 	public float mouseMovedAfterPress;
-	public float mousePressedAt; // also: int=8
-	public float mouseThrowSpeed; // also: int=3
+	public float mousePressedAt;
+	public float mouseThrowSpeed;
 	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
 	public GameObject weaponInstance;
 	public int weaponLayer;

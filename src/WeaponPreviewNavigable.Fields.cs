@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class WeaponPreviewNavigable
 {
-	public RenderTexture outputTexture; // also: Object=2
+	public RenderTexture outputTexture;
 	public UITexture subscriber;
 	public WeaponPreview WeaponPreview;
 	private Vector3 lastScale;

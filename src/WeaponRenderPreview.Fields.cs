@@ -20,13 +20,13 @@ public partial class WeaponRenderPreview
 	public List<Material> MaterialsToDestroy;
 	public List<MeshRenderer> meshRenderers;
 	public Renderer[] modRenderers;
-	public float mouseMovedAfterPress; // also: int=3
+	public float mouseMovedAfterPress;
 	public float mousePressedAt;
 	public float mouseThrowSpeed;
 	public int screenHeight;
 	public int screenWidth;
 	public List<SkinnedMeshRenderer> skinnedMeshRenderers;
-	public GameObject weaponInstance; // also: Object=2
+	public GameObject weaponInstance;
 	public int weaponLayer;
 	public GameObject WeaponModelHolder;
 	public GameObject weaponPrefab;

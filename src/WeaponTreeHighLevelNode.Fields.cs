@@ -26,5 +26,5 @@ public partial class WeaponTreeHighLevelNode
 	public UIButtonSound HoverSound;
 	public strange.extensions.signal.impl.Signal<string, short> ResearchButtonClickedSignal = new strange.extensions.signal.impl.Signal<string, short>();
 	public strange.extensions.signal.impl.Signal<string> BuyButtonClickedSignal = new strange.extensions.signal.impl.Signal<string>();
-	public WeaponTooltipData TooltipData; // also: ITooltipData=3
+	public WeaponTooltipData TooltipData;
 }

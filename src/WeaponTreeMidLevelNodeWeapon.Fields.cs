@@ -2,6 +2,6 @@ using UnityEngine;
 
 public partial class WeaponTreeMidLevelNodeWeapon
 {
-	public WeaponTooltipData Data; // also: ITooltipData=3
+	public WeaponTooltipData Data;
 	public string WeaponId;
 }

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public partial class explode
 {
 	public bool bExploded;
-	public float health; // also: int=1
+	public float health;
 	public GameController gameController;
 	public GameObject explosionEffect;
 	public Transform explosionEffectLocation;

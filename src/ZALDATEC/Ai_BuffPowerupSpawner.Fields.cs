@@ -7,6 +7,6 @@ namespace ZALDATEC
 	{
 		public ItemType _itemType;
 		public GameObject imposterGameObject;
-		public SO_BuffPowerupSpawner spawner; // also: SO_PickupSpawnerBase=3
+		public SO_BuffPowerupSpawner spawner;
 	}
 }

@@ -6,6 +6,6 @@ namespace ZALDATEC
 	public partial class Ai_WeaponSpawner
 	{
 		public ItemType _itemType;
-		public SO_WeaponSpawner spawner; // also: SO_PickupSpawnerBase=3
+		public SO_WeaponSpawner spawner;
 	}
 }

@@ -325,13 +325,4 @@ namespace Steamworks
 
 		public static uint GetServerRealTime() { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 	}
-
-	// The stand-in's purchase path: Steam asks the user to authorize an order; the answer is always unpaid.
-	public static class SteamMicroTxn
-	{
-		public static void RequestAuthorization(ulong orderId)
-		{
-			CallbackDispatcher.Post(new MicroTxnAuthorizationResponse_t { m_unAppID = SteamClientState.AppId.m_AppId, m_ulOrderID = orderId, m_bAuthorized = 0 });
-		}
-	}
 }

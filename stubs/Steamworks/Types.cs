@@ -185,13 +185,6 @@ namespace Steamworks
 		public EResult m_eResult;
 	}
 
-	public struct MicroTxnAuthorizationResponse_t
-	{
-		public uint m_unAppID;
-		public ulong m_ulOrderID;
-		public byte m_bAuthorized;
-	}
-
 	public struct GameOverlayActivated_t
 	{
 		public byte m_bActive;
