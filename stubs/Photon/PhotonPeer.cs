@@ -66,7 +66,12 @@ namespace ExitGames.Client.Photon
 				catch (Exception e)
 				{
 					c.Dispose();
-					Enqueue(gen, () => Report(e is System.Security.SecurityException || e is UnauthorizedAccessException ? StatusCode.SecurityExceptionOnConnect : StatusCode.ExceptionOnConnect, "Connect failed: " + e.Message), true);
+					// As Photon does: the failed connect is reported, then the peer's disconnect.
+					Enqueue(gen, () =>
+					{
+						Report(e is System.Security.SecurityException || e is UnauthorizedAccessException ? StatusCode.SecurityExceptionOnConnect : StatusCode.ExceptionOnConnect, "Connect failed: " + e.Message);
+						listener.OnStatusChanged(StatusCode.Disconnect);
+					}, true);
 					return;
 				}
 				lock (sync)

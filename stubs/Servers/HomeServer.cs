@@ -10,7 +10,7 @@ using ExitGames.Client.Photon;
 public class HomeServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, DisconnectReasonCode, ReturnCode).
-	const byte OpAFKCheck = 1, OpAuthenticationRequest = 5, OpGetProfile = 22;
+	const byte OpAFKCheck = 1, OpAuthenticationRequest = 5, OpGetProfile = 22, OpUpdateAccountName = 47;
 	const byte EventFullProfile = 1, EventPreDisconnect = 3;
 	const byte ReasonDisconnectedByServer = 1;
 	const short ReturnOK = 0;
@@ -90,6 +90,12 @@ public class HomeServer
 			case OpGetProfile:
 				// GetProfileResponse (CompactDataContract): parameter 0 = { Profile }.
 				peer.SendResponse(OpGetProfile, ReturnOK, new Dictionary<byte, object> { { 0, new object[] { StandInServers.ProfileWire(account) } } });
+				break;
+			case OpUpdateAccountName:
+				// UpdateAccountNameRequest (DataContract): parameter 0 = newAccountName.
+				string name = request[0] as string;
+				if (!string.IsNullOrWhiteSpace(name)) StandInServers.ProfileWire(account, p => p.AccountName = name);
+				peer.SendResponse(OpUpdateAccountName, ReturnOK, new Dictionary<byte, object>());
 				break;
 			case OpAFKCheck:
 				peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>());

@@ -36,6 +36,7 @@ public class ProfileData
 		public string Id { get; set; }
 		public int XP { get; set; }
 		public float Durability { get; set; }
+		public bool Owned { get; set; }
 		public Dictionary<short, WeaponNodeData> Nodes { get; set; } = new Dictionary<short, WeaponNodeData>();
 		public Dictionary<int, string> AttachedMods { get; set; } = new Dictionary<int, string>();
 	}

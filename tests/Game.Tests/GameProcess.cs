@@ -16,7 +16,7 @@ sealed class GameProcess : IDisposable
 	readonly StringBuilder output = new StringBuilder();
 	readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-	public GameProcess(Dictionary<string, object> prefs = null, params string[] args)
+	public GameProcess(Dictionary<string, object> prefs = null, Dictionary<string, string> environment = null, params string[] args)
 	{
 		Directory.CreateDirectory(folder);
 		if (prefs != null)
@@ -32,6 +32,7 @@ sealed class GameProcess : IDisposable
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
 		foreach (string arg in args) start.ArgumentList.Add(arg);
 		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = folder;
+		if (environment != null) foreach (var pair in environment) start.Environment[pair.Key] = pair.Value;
 		process = new Process { StartInfo = start };
 		process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
 		process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
@@ -53,6 +54,18 @@ sealed class GameProcess : IDisposable
 			if (Output.Contains(text)) return true;
 			if (process.HasExited) { Thread.Sleep(200); return Output.Contains(text); }
 			Thread.Sleep(50);
+		}
+		return false;
+	}
+
+	/// <summary>Looks at the screen (`dump`) once a second until it shows the text; false after the time runs out.</summary>
+	public bool DumpUntil(string text, int seconds = 60)
+	{
+		var watch = Stopwatch.StartNew();
+		while (watch.Elapsed.TotalSeconds < seconds && !process.HasExited)
+		{
+			Send("dump");
+			if (WaitFor(text, 1)) return true;
 		}
 		return false;
 	}

@@ -9,7 +9,7 @@ namespace Twitch.Client.Shared.Views
 	{
 		public GUIStyle alertLabelGUIStyle;
 		public LinkedList<AlertMessage> alertMessages;
-		public float alertYShift; // also: int=7
+		public float alertYShift;
 		[Inject]
 		public Signals.ShowAlertMessageSignal ShowAlertMessageSignal { get; set; }
 	}
