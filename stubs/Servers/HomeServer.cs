@@ -7,13 +7,21 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using ExitGames.Client.Photon;
 
-public class HomeServer
+public partial class HomeServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, DisconnectReasonCode, ReturnCode).
 	const byte OpAFKCheck = 1, OpAuthenticationRequest = 5, OpGetProfile = 22, OpUpdateAccountName = 47;
 	const byte EventFullProfile = 1, EventPreDisconnect = 3;
 	const byte ReasonDisconnectedByServer = 1;
 	const short ReturnOK = 0;
+
+	// The operations after sign-in, by code: each answers from the account's profile and the game data.
+	static readonly Dictionary<byte, Action<ServerPeer, Account, OperationRequest>> Handlers = new Dictionary<byte, Action<ServerPeer, Account, OperationRequest>>
+	{
+		{ OpGetProfile, GetProfile },
+		{ OpUpdateAccountName, UpdateAccountName },
+		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
+	};
 
 	readonly TcpListener listener;
 	readonly List<ServerPeer> peers = new List<ServerPeer>();
@@ -85,24 +93,22 @@ public class HomeServer
 			peer.Disconnect(StatusCode.DisconnectByServerLogic);
 			return;
 		}
-		switch (request.OperationCode)
-		{
-			case OpGetProfile:
-				// GetProfileResponse (CompactDataContract): parameter 0 = { Profile }.
-				peer.SendResponse(OpGetProfile, ReturnOK, new Dictionary<byte, object> { { 0, new object[] { StandInServers.ProfileWire(account) } } });
-				break;
-			case OpUpdateAccountName:
-				// UpdateAccountNameRequest (DataContract): parameter 0 = newAccountName.
-				string name = request[0] as string;
-				if (!string.IsNullOrWhiteSpace(name)) StandInServers.ProfileWire(account, p => p.AccountName = name);
-				peer.SendResponse(OpUpdateAccountName, ReturnOK, new Dictionary<byte, object>());
-				break;
-			case OpAFKCheck:
-				peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>());
-				break;
-			default:
-				Console.WriteLine("[home] op " + request.OperationCode + " not handled by the stand-in");
-				break;
-		}
+		Action<ServerPeer, Account, OperationRequest> handler;
+		if (Handlers.TryGetValue(request.OperationCode, out handler)) handler(peer, account, request);
+		else Console.WriteLine("[home] op " + request.OperationCode + " not handled by the stand-in");
+	}
+
+	static void GetProfile(ServerPeer peer, Account account, OperationRequest request)
+	{
+		// GetProfileResponse (CompactDataContract): parameter 0 = { Profile }.
+		peer.SendResponse(OpGetProfile, ReturnOK, new Dictionary<byte, object> { { 0, new object[] { StandInServers.ProfileWire(account) } } });
+	}
+
+	static void UpdateAccountName(ServerPeer peer, Account account, OperationRequest request)
+	{
+		// UpdateAccountNameRequest (DataContract): parameter 0 = newAccountName.
+		string name = request[0] as string;
+		if (!string.IsNullOrWhiteSpace(name)) StandInServers.ProfileWire(account, p => p.AccountName = name);
+		peer.SendResponse(OpUpdateAccountName, ReturnOK, new Dictionary<byte, object>());
 	}
 }
