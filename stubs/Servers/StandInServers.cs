@@ -15,6 +15,7 @@ public class ServerSettings
 	public int homePort;           // the game's HomeServerClient connects to <PublicIP>:5056
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
+	public string gameData;        // the game's data file (prices, items), relative to the settings file
 	public List<RegionEntry> regions = new List<RegionEntry>();
 
 	public class RegionEntry
@@ -44,6 +45,8 @@ public static class StandInServers
 	public static string HomeEndPoint { get; private set; }
 	public static int WebPort { get; private set; }
 	public static int HomePort { get; private set; }
+	// The game's data (src/Resources/ManifestFiles/gameData.json): what the answers take prices and items from.
+	public static JObject GameData { get; private set; }
 
 	// Arguments: --settings <file>, then --<setting name> <value> for any setting of settings.json (regions as JSON).
 	public static void Start(string[] args)
@@ -66,7 +69,9 @@ public static class StandInServers
 		ServerSettings s = json.ToObject<ServerSettings>();
 		IPAddress listen = IPAddress.Parse(s.listenAddress);
 		if (!IPAddress.IsLoopback(listen)) throw new ArgumentException("listenAddress must be a loopback address");
-		LoadProfiles(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(settingsPath)), s.profiles));
+		string folder = Path.GetDirectoryName(Path.GetFullPath(settingsPath));
+		LoadProfiles(Path.Combine(folder, s.profiles));
+		GameData = JObject.Parse(File.ReadAllText(Path.Combine(folder, s.gameData)));
 		Settings = s;
 		home = new HomeServer(listen, s.homePort);
 		web = new WebService(listen, s.webPort);
