@@ -9,8 +9,6 @@ public partial class AvatarItemLoadoutTile
 	public int avatarPartIndex;
 	public bool hasBeenViewedCallbackRegistered;
 	public bool hasBeenViewedShopCallbackRegistered;
-	public string ID;
-	public bool IsDisabled;
 	public static string PrefabPath;
 	public string slotText;
 	public UITextField TierValue;

@@ -9,21 +9,16 @@ using UnityEngine;
 
 public partial class CraftingMediator
 {
-	[Inject]
-	public TreeViewNode armsNode { get; set; }
+	public TreeViewNode armsNode;
 	public bool basePartWasEquipped;
-	[Inject]
-	public TreeViewNode chestNode { get; set; }
+	public TreeViewNode chestNode;
 	[Inject]
 	public CraftingMachineModel CraftingMachineModel { get; set; }
-	[Inject]
-	public TreeViewNode handsNode { get; set; }
-	[Inject]
-	public TreeViewNode headNode { get; set; }
+	public TreeViewNode handsNode;
+	public TreeViewNode headNode;
 	[Inject]
 	public Twitch.Client.Service.InventoryTileService InventoryTileService { get; set; }
-	[Inject]
-	public TreeViewNode legsNode { get; set; }
+	public TreeViewNode legsNode;
 	[Inject]
 	public Twitch.Client.Signals.MainMenu.Crafting.ShowResultDialogSignal ShowResultDialogSignal { get; set; }
 	[Inject]

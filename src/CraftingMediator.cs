@@ -249,6 +249,8 @@ public partial class CraftingMediator : strange.extensions.mediation.impl.Mediat
         // The quality tag is added after the slot is read, so the request becomes [MassProduced,
         // slot, colour]. Because of this the list is never empty when the count is checked.
         tags.AddFirst(GameItemTagCodes.EquipQualityMassProduced);
+        // The inventory command picks its source by the first tag, so the body parts tag leads.
+        tags.AddFirst(GameItemTagCodes.BodyParts);
         if(tags.Count > 0) {
             RequestInventoryItemDefinitionsSignal.Dispatch(tags.ToArray());
         }

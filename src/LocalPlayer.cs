@@ -185,6 +185,7 @@ public partial class LocalPlayer : MonoBehaviour
     {
         Instance = this;
         playerGameObject = gameObject;
+        Buffs = new PlayerBuffsManager(this);
         // Settings pulls its augments through CollectPlayerAugments and evaluates conditions
         // through EvaluateGameStateCondition.
         Settings = new AugmentedPlayerSettings(this.CollectPlayerAugments, this.EvaluateGameStateCondition);

@@ -58,7 +58,7 @@ public enum NavigableType
 	Terminator,
 	[NavigablePath("Tooltip")]
 	Tooltip,
-	[NavigablePath("WeaponTree/WeaponTreeHighLevel")]
+	[NavigablePath("WeaponTree/WeaponTree")]
 	WeaponTree,
 	ALL,
 }

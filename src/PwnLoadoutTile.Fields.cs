@@ -5,7 +5,6 @@ public partial class PwnLoadoutTile
 {
 	public bool hasBeenViewedCallbackRegistered;
 	public bool hasBeenViewedShopCallbackRegistered;
-	public string ID;
 	public int index;
 	public UITextField StatValue;
 }

@@ -1,6 +1,5 @@
 public enum SimpleDialogDismissedType
 {
-	ACCEPT,
 	Cancel,
 	Close,
 	OK,

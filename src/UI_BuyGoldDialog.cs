@@ -199,7 +199,7 @@ public partial class UI_BuyGoldDialog : BasePopup
 
 	private void onDialogClosed(SimpleDialogDismissedType type)
 	{
-		if (type == SimpleDialogDismissedType.ACCEPT)
+		if (type == SimpleDialogDismissedType.OK)
 		{
 			Purchase();
 		}

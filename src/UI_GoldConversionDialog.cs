@@ -63,7 +63,7 @@ public partial class UI_GoldConversionDialog : BasePopup
 
     private void onDialogClosed(SimpleDialogDismissedType type)
     {
-        if (type == SimpleDialogDismissedType.ACCEPT)
+        if (type == SimpleDialogDismissedType.OK)
         {
             SimpleDialogData sdd = new SimpleDialogData();
             sdd.TitleText = LocDataManager.GetString(LocStrings.ProcessingTransactionPopupTitle);

@@ -115,7 +115,7 @@ public partial class UI_XpConversionDialog : BasePopup
 
     private void onDialogClosed(SimpleDialogDismissedType type)
     {
-        if (type == SimpleDialogDismissedType.ACCEPT)
+        if (type == SimpleDialogDismissedType.OK)
         {
             SimpleDialogData sdd = new SimpleDialogData();
             sdd.TitleText = LocDataManager.GetString(LocStrings.ProcessingTransactionPopupTitle);

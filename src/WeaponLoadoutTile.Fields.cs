@@ -8,7 +8,6 @@ public partial class WeaponLoadoutTile
 {
 	public Color green;
 	public bool hasBeenViewedCallbackRegistered;
-	public string ID;
 	public bool isBreakable;
 	public UITextField CategoryValue;
 }

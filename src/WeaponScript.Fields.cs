@@ -30,5 +30,5 @@ public partial class WeaponScript
 	public AudioClip scopeInClip;
 	public AudioClip scopeOutClip;
 	public Texture2D ScopeTexture;
-	public IWeaponEffectTrigger[] WeaponEffectTriggers;
+	public IWeaponEffectTrigger[] WeaponEffectTriggers = new IWeaponEffectTrigger[0];
 }

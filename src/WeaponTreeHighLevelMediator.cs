@@ -117,7 +117,7 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 
 		foreach( WeaponTreeWeaponNodeVO vo in trees ) {
 			switch( vo.WeaponCategory ) {
-				case "AssaultRifle":
+				case "AR":
 					counters[0]++;
 					row = 0;
 					BuildNodeView(vo, ref row, counters[0]);
@@ -353,7 +353,7 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 	/// </summary>
 	private int GetYLocationByWeaponSlot(string slot) {
 		switch( slot ) {
-			case "AssaultRifle":
+			case "AR":
 				return 0;
 			case "SniperRifle":
 				return 1;

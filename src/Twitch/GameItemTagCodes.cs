@@ -24,14 +24,11 @@ namespace Twitch
 		EquipSlotHands,
 		EquipSlotHead,
 		EquipSlotLegs,
-		GIT_AVATAR_PART,
 		GIT_AVATAR_PART_ARMS,
 		GIT_AVATAR_PART_CHEST,
 		GIT_AVATAR_PART_HANDS,
 		GIT_AVATAR_PART_HEAD,
 		GIT_AVATAR_PART_LEGS,
-		GIT_TYPE_WEAPON,
-		GIT_WEAPON,
 		GIT_WEAPON_MELEE_WEAPONS,
 		GIT_WEAPON_PRIMARY_WEAPONS,
 		GIT_WEAPON_SECONDARY_WEAPONS,
@@ -40,7 +37,6 @@ namespace Twitch
 		GrenadeWeapons,
 		Hands,
 		Head,
-		InventoryWeapons,
 		ItemTypeAvatar,
 		ItemTypeCrate,
 		ItemTypePWN,
@@ -98,5 +94,11 @@ namespace Twitch
 		WeaponSword,
 		WeaponTwoHanded,
 		Weapons,
+		// The shop's category tags name the item family that RequestGameItemDefinitionsCommand switches on.
+		GIT_AVATAR_PART = ItemTypeAvatar,
+		GIT_TYPE_WEAPON = ItemTypeWeapon,
+		GIT_WEAPON = ItemTypeWeapon,
+		// The loadout's weapon tree roots at InventoryWeapons; RequestInventoryItemDefinitionsCommand switches on Weapons.
+		InventoryWeapons = Weapons,
 	}
 }

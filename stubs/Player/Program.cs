@@ -55,6 +55,8 @@ static class Program
 		string[] parts = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0) return 0;
 		string arg = parts.Length > 1 ? parts[1] : null;
+		// A path runs to the end of the line (NGUI rows are named like "002. Blue"); only `type` has text after it.
+		if (parts.Length > 2 && parts[0] != "type") arg += " " + parts[2];
 		switch (parts[0])
 		{
 		case "wait":

@@ -20,6 +20,20 @@ public partial class HomeServer
 	{
 		{ OpGetProfile, GetProfile },
 		{ OpUpdateAccountName, UpdateAccountName },
+		{ OpMatchmake, Matchmake },
+		{ OpBuyAvatarPart, BuyAvatarPart },
+		{ OpBuyWeapon, BuyWeapon },
+		{ OpBuyPWN, BuyPWN },
+		{ OpBuyCrate, BuyCrate },
+		{ OpSaveSettings, SaveSettings },
+		{ OpChat, Chat },
+		{ OpAddFriend, AddFriend },
+		{ OpSendCommand, SendCommand },
+		{ OpCraftAvatar, CraftAvatar },
+		{ OpResearchWeaponNode, ResearchWeaponNode },
+		{ OpUnlockWeaponNode, UnlockWeaponNode },
+		{ OpEquipWeapon, EquipWeapon },
+		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 
@@ -86,6 +100,7 @@ public partial class HomeServer
 			object[] profile = StandInServers.ProfileWire(account, p => p.Stats.Connection.TotalLogins++);
 			peer.SendEvent(EventFullProfile, new Dictionary<byte, object> { { 0, new object[] { profile, account.IsAdmin } } });
 			peer.SendResponse(OpAuthenticationRequest, ReturnOK, new Dictionary<byte, object>());
+			SendFriendsList(peer, account);
 			return;
 		}
 		if (account == null)

@@ -13,6 +13,11 @@ public class ServerSettings
 	public string publicAddress;   // the address handed out to the game (main REST URI, region and home server addresses)
 	public int webPort;            // 0 = a free port
 	public int homePort;           // the game's HomeServerClient connects to <PublicIP>:5056
+	public int lobbyPort;          // the game's LobbyClient connects to <lobby address>:5054
+	public int gamePort;           // and its game client to <game address>:5055
+	public int lobbyFillers;       // stand-in filler players in each new lobby
+	public float lobbyCountdown;   // seconds from the lobby's start to the hand-over to the game server
+	public float roundSeconds;     // length of a round on the game server
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
 	public string gameData;        // the game's data file (prices, items), relative to the settings file
@@ -29,6 +34,7 @@ public class Account
 {
 	public bool IsAdmin;
 	public ProfileData Profile;
+	public List<Guid> Friends = new List<Guid>();   // the home server's friends list: the friends' AccountIds
 }
 
 public static class StandInServers
@@ -39,6 +45,8 @@ public static class StandInServers
 	static ProfileData starting;
 	static WebService web;
 	static HomeServer home;
+	static LobbyServer lobby;
+	static GameServer game;
 
 	public static ServerSettings Settings { get; private set; }
 	public static string WebUrl { get; private set; }
@@ -74,6 +82,9 @@ public static class StandInServers
 		GameData = JObject.Parse(File.ReadAllText(Path.Combine(folder, s.gameData)));
 		Settings = s;
 		home = new HomeServer(listen, s.homePort);
+		Sessions.Clear();
+		lobby = new LobbyServer(listen, s.lobbyPort);
+		game = new GameServer(listen, s.gamePort);
 		web = new WebService(listen, s.webPort);
 		HomePort = home.Port;
 		WebPort = web.Port;
@@ -85,8 +96,12 @@ public static class StandInServers
 	{
 		if (web != null) web.Stop();
 		if (home != null) home.Stop();
+		if (lobby != null) lobby.Stop();
+		if (game != null) game.Stop();
 		web = null;
 		home = null;
+		lobby = null;
+		game = null;
 	}
 
 	static void LoadProfiles(string path)
@@ -134,6 +149,16 @@ public static class StandInServers
 			token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 			accountsByToken[token] = account;
 			return account;
+		}
+	}
+
+	// The account whose profile matches, under the lock (null when none does).
+	public static Account FindAccount(Func<ProfileData, bool> match)
+	{
+		lock (sync)
+		{
+			foreach (Account a in accountsBySteamId.Values) if (match(a.Profile)) return a;
+			return null;
 		}
 	}
 

@@ -61,6 +61,14 @@ namespace UnityEngine
 				RunInvokes();
 				ResumeCoroutines(s_frameWait);
 				foreach (MonoBehaviour mb in Running()) Send(mb, "LateUpdate");
+				// OnGUI once for each key pressed (KeyDown) or released (KeyUp) this frame, then for the repaint.
+				foreach (Event e in Input.s_keyEvents)
+				{
+					if (e.keyCode >= KeyCode.Mouse0 && e.keyCode <= KeyCode.Mouse6) continue;
+					Event.current = e;
+					foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
+				}
+				Event.current = null;
 				foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
 				ResumeCoroutines(s_eofWait);
 				EndOfFrame();
@@ -646,6 +654,9 @@ namespace UnityEngine
 			foreach (GameObject go in RootObjects()) if (!go.m_keep) DestroyNow(go);
 			s_objects.RemoveAll(g => g.m_destroyed);
 			int index = SceneManagement.SceneManager.SetActive(name);
+			// A level's own objects, where one is written: Resources/Scenes/<name>.prefab.json (its root's children become the scene's roots).
+			GameObject level = Resources.Load<GameObject>("Scenes/" + name);
+			if (level != null) foreach (Transform t in level.m_transform.m_children.ToArray()) ((GameObject)Instantiate(t.m_gameObject, null, true, null, null)).m_name = t.m_gameObject.m_name;
 			foreach (MonoBehaviour mb in AllBehaviours(false)) Send(mb, "OnLevelWasLoaded", index);
 		}
 

@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		static HashSet<KeyCode> s_pending = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_held = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
 		static string s_pendingText = "", s_text = "";
+		static HashSet<KeyCode> s_released = new HashSet<KeyCode>();
+		internal static List<Event> s_keyEvents = new List<Event>();   // this frame's key presses and releases, as OnGUI's key events
 		internal static Vector3 s_mousePosition;
 		internal static Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
@@ -21,6 +23,10 @@ namespace UnityEngine
 				s_up = s_held;
 				s_held = new HashSet<KeyCode>(s_pending);
 				s_down = new HashSet<KeyCode>(s_pending);
+				s_keyEvents = new List<Event>();
+				foreach (KeyCode k in s_released) s_keyEvents.Add(new Event(EventType.KeyUp) { keyCode = k });
+				foreach (KeyCode k in s_pending) s_keyEvents.Add(new Event(EventType.KeyDown) { keyCode = k });
+				s_released = new HashSet<KeyCode>(s_pending);
 				s_pending.Clear();
 				s_text = s_pendingText;
 				s_pendingText = "";

@@ -22,12 +22,13 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !Alive(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		internal static bool Alive(Object o) { return (object)o != null && !o.m_destroyed; }
+		// A component made with `new` instead of AddComponent has no GameObject and counts as null, as in the engine.
+		internal static bool Alive(Object o) { return (object)o != null && !o.m_destroyed && !(o is Component c && c.m_gameObject == null); }
 		public static implicit operator bool(Object o) { return Alive(o); }
 		public static bool operator ==(Object a, Object b)
 		{
-			if ((object)a == null || a.m_destroyed) return (object)b == null || b.m_destroyed;
-			if ((object)b == null || b.m_destroyed) return false;
+			if (!Alive(a)) return !Alive(b);
+			if (!Alive(b)) return false;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -60,7 +61,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target) { Engine.KeepOnLoad(target); }
 
 		public static Object[] FindObjectsOfType(Type type) { Object[] found = Engine.FindAll(type, false).ToArray(); Object[] typed = (Object[])Array.CreateInstance(type, found.Length); found.CopyTo(typed, 0); return typed; }
-		public static Object[] FindSceneObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T), false).Cast<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type) { return Engine.FindAll(type, false).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)Engine.FindAll(typeof(T), false).FirstOrDefault(); }

@@ -16,8 +16,8 @@ namespace Twitch.DataContracts.GameServer
         public int FullHealth { get; set; }
         public int Armor { get; set; }
         public WeaponSlots CurrentWeaponSlot { get; set; }
-        public PlayerWeaponLoadoutData WeaponLoadout { get; set; }
-        public PlayerWeaponAmmoData WeaponAmmo { get; set; }
+        public PlayerWeaponLoadoutData WeaponLoadout { get; set; } = new PlayerWeaponLoadoutData();
+        public PlayerWeaponAmmoData WeaponAmmo { get; set; } = new PlayerWeaponAmmoData();
         public List<ApplyPlayerBuff> AppliedBuffs { get; set; } = new List<ApplyPlayerBuff>();
     }
 }

@@ -19,7 +19,7 @@ namespace Twitch.DataContracts.Profile
                 case WeaponSlots.Secondary: return SecondaryWeaponID;
                 case WeaponSlots.Melee: return MeleeWeaponID;
                 case WeaponSlots.Grenade: return GrenadeWeaponID;
-                default: return null;
+                default: return string.Empty;
             }
         }
     }

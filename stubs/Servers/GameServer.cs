@@ -1,0 +1,184 @@
+// Stand-in server: a plain game server (Photon) for the sessions that lobbies hand over. It reserves and describes the
+// session, lets the player join, creates the player, relays what a player sends to the others, runs the round timer
+// and ends the round. No game simulation.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using ExitGames.Client.Photon;
+using Newtonsoft.Json.Linq;
+
+public class GameServer : PhotonServer
+{
+	const byte OpReserveSession = 17;
+	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82;
+	// RoundState.StateEnum: Playing, Ending and Shutdown.
+	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
+	static readonly string[] GameTypeNames = { "NONE", "DM", "TDM", "CTF", "CaptureControl" };
+
+	public struct WireVector3 { public float X, Y, Z; }
+
+	public GameServer(IPAddress address, int port) : base(address, port)
+	{
+		// The game's wire form of Twitch.Math.Vector3 (custom type 'V': X, Y, Z as little-endian floats).
+		ServerPeer.CustomTypes.TryRegister(typeof(WireVector3), (byte)'V', o =>
+		{
+			WireVector3 v = (WireVector3)o;
+			return BitConverter.GetBytes(v.X).Concat(BitConverter.GetBytes(v.Y)).Concat(BitConverter.GetBytes(v.Z)).ToArray();
+		}, b => new WireVector3 { X = BitConverter.ToSingle(b, 0), Y = BitConverter.ToSingle(b, 4), Z = BitConverter.ToSingle(b, 8) });
+	}
+
+	class Seat
+	{
+		public Session Game;
+		public SessionPlayer Player;
+	}
+
+	protected override void OnRequest(ServerPeer peer, OperationRequest request)
+	{
+		Account account = peer.UserData is Seat ? ((Seat)peer.UserData).Player.Account : peer.UserData as Account;
+		Console.WriteLine("[game] op " + request.OperationCode + (account == null ? "" : " from " + account.Profile.AccountName));
+		if (request.OperationCode == GameEvents.OpAuthenticate)
+		{
+			Authenticate(peer, request);
+			return;
+		}
+		if (account == null)
+		{
+			peer.Disconnect(StatusCode.DisconnectByServerLogic);
+			return;
+		}
+		Seat seat = peer.UserData as Seat;
+		switch (request.OperationCode)
+		{
+			case OpReserveSession:
+				// ReserveSessionRequest (0 = SessionId, 1 = Mode, 2 = NumSeconds ...): the session must exist and have room.
+				Session reserved = Sessions.Game((Guid)request[0]);
+				peer.SendResponse(request.OperationCode, (short)(reserved != null && reserved.Players.Count < reserved.Capacity ? 0 : 3), new Dictionary<byte, object>());
+				break;
+			case GameEvents.OpSessionInfo: Info(peer, request); break;
+			case GameEvents.OpJoinSession: Join(peer, account, request); break;
+			case GameEvents.OpCreatePlayer: CreatePlayer(peer, seat); break;
+			case GameEvents.OpSendCommand:
+				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
+				break;
+			default:
+				// What a player sends in play (actions, state, chat ...) goes on to the others of its session unchanged.
+				if (seat != null) lock (Sessions.Sync) seat.Game.Broadcast(request.OperationCode, request.Parameters, seat.Player);
+				break;
+		}
+	}
+
+	// SessionInfoRequest (0 = SessionId) -> SessionInfoResponse (0 = GameType, 1 = VariationId, 2 = SessionType, 3 = TwitchScene,
+	// 4 = NumPlayers, 5 = MaxPlayers, 6 = NumSpectators, 7 = MaxSpectators, 8 = NumConnections, 9 = AllowConsumables, 10 = ForceRespawn).
+	static void Info(ServerPeer peer, OperationRequest request)
+	{
+		Session game = Sessions.Game((Guid)request[0]);
+		if (game == null)
+		{
+			peer.SendResponse(request.OperationCode, 3, new Dictionary<byte, object>(), "No such session");
+			return;
+		}
+		JToken variation = Variation(game);
+		int players;
+		lock (Sessions.Sync) players = game.Players.Count(p => p.Peer != null);
+		peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object>
+		{
+			{ 0, Array.IndexOf(GameTypeNames, game.GameType) }, { 1, game.Variation }, { 2, (byte)0 }, { 3, game.Map },
+			{ 4, players }, { 5, game.Capacity }, { 6, 0 }, { 7, 0 }, { 8, players },
+			{ 9, (bool?)variation["AllowConsumables"] ?? true }, { 10, (bool?)variation["ForceRespawn"] ?? false },
+		});
+	}
+
+	static JToken Variation(Session game)
+	{
+		return StandInServers.GameData["GameVariations"].First(v => (int)v["ID"] == game.Variation);
+	}
+
+	// JoinSessionRequest (0 = SessionId, 1 = Mode) -> JoinSessionResponse (compact: Code, SessionId, TwitchScene), then the
+	// members (PeerJoinedSession: 0 = AccountId, 1 = AccountName, 2 = PlayerIsCreated) and the round's state (RoundState,
+	// compact: NewState, SecondsRemaining, StateDuration). The first join starts the round.
+	static void Join(ServerPeer peer, Account account, OperationRequest request)
+	{
+		Session game = Sessions.Game((Guid)request[0]);
+		if (game == null)
+		{
+			peer.SendResponse(request.OperationCode, 3, new Dictionary<byte, object>(), "No such session");
+			return;
+		}
+		bool start;
+		lock (Sessions.Sync)
+		{
+			SessionPlayer me = game.Players.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
+			if (me == null)
+			{
+				me = new SessionPlayer { Id = game.NextPlayerId++, AccountId = account.Profile.AccountId, Name = account.Profile.AccountName, SteamId = account.Profile.SteamId, Account = account };
+				game.Players.Add(me);
+			}
+			me.Peer = peer;
+			peer.UserData = new Seat { Game = game, Player = me };
+			peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, new object[] { (byte)0, game.Id, game.Map } } });
+			foreach (SessionPlayer p in game.Players)
+				peer.SendEvent(EventPeerJoinedSession, new Dictionary<byte, object> { { 0, p.AccountId }, { 1, p.Name }, { 2, p != me && p.Peer != null } });
+			game.Broadcast(EventPeerJoinedSession, new Dictionary<byte, object> { { 0, me.AccountId }, { 1, me.Name }, { 2, false } }, me);
+			start = !game.Started;
+			game.Started = true;
+			if (start) game.RoundEnds = DateTime.UtcNow.AddSeconds(StandInServers.Settings.roundSeconds);
+			peer.SendEvent(EventRoundState, RoundState(StatePlaying, game));
+		}
+		if (start) _ = Task.Run(() => RunRound(game));
+	}
+
+	static Dictionary<byte, object> RoundState(byte state, Session game)
+	{
+		float left = Math.Max(0f, (float)(game.RoundEnds - DateTime.UtcNow).TotalSeconds);
+		return new Dictionary<byte, object> { { 0, new object[] { state, left, state == StatePlaying ? StandInServers.Settings.roundSeconds : 0f } } };
+	}
+
+	// CreatePlayerResponse (compact: PlayerId, Team, Position, LookAt, Health, FullHealth, Armor, CurrentWeaponSlot,
+	// WeaponLoadout, WeaponAmmo, AppliedBuffs): the player's own loadout from its profile, at the map's origin.
+	static void CreatePlayer(ServerPeer peer, Seat seat)
+	{
+		if (seat == null)
+		{
+			peer.SendResponse(GameEvents.OpCreatePlayer, 3, new Dictionary<byte, object>(), "Not in a session");
+			return;
+		}
+		ProfileData profile = seat.Player.Account.Profile;
+		object[] loadout = new object[] { Weapon(profile.Weapons.Loadout.PrimaryWeaponID), Weapon(profile.Weapons.Loadout.SecondaryWeaponID),
+			Weapon(profile.Weapons.Loadout.MeleeWeaponID), Weapon(profile.Weapons.Loadout.GrenadeWeaponID), null };
+		object[] player = new object[] { seat.Player.Id, seat.Player.Team, new WireVector3(), new WireVector3 { Z = 1 }, 100, 100, 0, (byte)0,
+			loadout, new object[] { 30, 12, 0, 2, 0 }, new object[0] };
+		peer.SendResponse(GameEvents.OpCreatePlayer, 0, new Dictionary<byte, object> { { 0, player } });
+	}
+
+	// PlayerWeaponData: WeaponID, Mods, UnlockedNodes.
+	static object[] Weapon(string id)
+	{
+		return string.IsNullOrEmpty(id) ? null : new object[] { id, new object[0], new object[0] };
+	}
+
+	// The round timer: when it runs out every member is told that the round ends (RoundState Ending, then Shutdown).
+	static async Task RunRound(Session game)
+	{
+		await Task.Delay(TimeSpan.FromSeconds(StandInServers.Settings.roundSeconds));
+		lock (Sessions.Sync)
+		{
+			Console.WriteLine("[game] round of " + game.Id + " ends");
+			game.Broadcast(EventRoundState, RoundState(StateEnding, game));
+			game.Broadcast(EventRoundState, RoundState(StateShutdown, game));
+		}
+	}
+
+	protected override void OnClosed(ServerPeer peer)
+	{
+		Seat seat = peer.UserData as Seat;
+		if (seat == null) return;
+		lock (Sessions.Sync)
+		{
+			seat.Game.Players.Remove(seat.Player);
+			seat.Game.Broadcast(EventPeerLeftSession, new Dictionary<byte, object> { { 0, seat.Player.AccountId } });
+		}
+	}
+}

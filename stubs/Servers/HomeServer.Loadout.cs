@@ -1,0 +1,90 @@
+// Stand-in server: the home server's loadout operations. An equip checks that the account owns the item, finds its slot
+// in the game data and puts it there; the changed part of the profile goes to the client as a ProfileChange event before
+// the answer. (Event code, change-set positions and refusal codes: HomeServer.Shop.cs.)
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using Newtonsoft.Json.Linq;
+
+public partial class HomeServer
+{
+	// The game's codes (Twitch.DataContracts.HomeServer.OpCode).
+	const byte OpEquipAvatarPart = 18, OpEquipWeapon = 21;
+
+	// EquipWeaponRequest (DataContract): 0 = WeaponID.
+	static void EquipWeapon(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		Equip(peer, account, OpEquipWeapon, ProfileWeapons, p =>
+		{
+			ProfileData.WeaponData owned;
+			if (id == null || !p.Weapons.ByID.TryGetValue(id, out owned) || !owned.Owned) return "The weapon is not owned: " + id;
+			JObject def = Definition("Weapons", id);
+			if (def == null) return "No such weapon: " + id;
+			ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
+			switch ((string)def["Slot"])
+			{
+			case "Primary": l.PrimaryWeaponID = id; break;
+			case "Secondary": l.SecondaryWeaponID = id; break;
+			case "Melee": l.MeleeWeaponID = id; break;
+			case "Grenade": l.GrenadeWeaponID = id; break;
+			default: return "The weapon has no loadout slot: " + id;
+			}
+			return null;
+		}, p => p.Weapons);
+	}
+
+	// EquipAvatarPartRequest (DataContract): 0 = AvatarPartIndex.
+	static void EquipAvatarPart(ServerPeer peer, Account account, OperationRequest request)
+	{
+		int index = request[0] is int i ? i : -1;
+		Equip(peer, account, OpEquipAvatarPart, ProfileAvatar, p =>
+		{
+			ProfileData.AvatarPartData part;
+			if (!p.Avatar.PartsByIndex.TryGetValue(index, out part)) return "No avatar part at index " + index;
+			JObject def = Definition("AvatarParts", part.Id);
+			if (def == null) return "No such avatar part: " + part.Id;
+			ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
+			switch ((string)def["BodySlot"])
+			{
+			case "Head": l.HeadSlotIndex = index; break;
+			case "Chest": l.ChestSlotIndex = index; break;
+			case "Arms": l.ArmSlotIndex = index; break;
+			case "Hands": l.HandSlotIndex = index; break;
+			case "Legs": l.LegSlotIndex = index; break;
+			default: return "The avatar part has no loadout slot: " + part.Id;
+			}
+			return null;
+		}, p => p.Avatar);
+	}
+
+	static JObject Definition(string table, string id)
+	{
+		return StandInServers.GameData[table] is JArray items ? items.OfType<JObject>().FirstOrDefault(d => (string)d["Id"] == id) : null;
+	}
+
+	// One equip under the profile's lock: change returns null, or why the item cannot be equipped.
+	static void Equip(ServerPeer peer, Account account, byte op, int part, Func<ProfileData, string> change, Func<ProfileData, object> changedPart)
+	{
+		string refusal = null;
+		object[] changes = null;
+		StandInServers.ProfileWire(account, p =>
+		{
+			refusal = change(p);
+			if (refusal != null) return;
+			// ProfileChangeEvent's change set: a PlayerProfile holding only the part that changed.
+			changes = new object[ProfileMembers];
+			changes[part] = Wire.Encode(changedPart(p));
+		});
+		Console.WriteLine("[home] equip by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
+		if (refusal != null)
+		{
+			peer.SendResponse(op, ReturnRefused, new Dictionary<byte, object>(), refusal);
+			return;
+		}
+		// ProfileChangeEvent (CompactDataContract): parameter 0 = { ProfileChangeSet }.
+		peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
+		peer.SendResponse(op, ReturnOK, new Dictionary<byte, object>());
+	}
+}

@@ -1,0 +1,144 @@
+// Stand-in server: the home server's shop operations. A purchase takes the item's price (coins, gold, GXP) from the game
+// data, checks it against the wallet, takes it and adds the item to the profile; the changed parts of the profile go to
+// the client as a ProfileChange event before the answer.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using Newtonsoft.Json.Linq;
+
+public partial class HomeServer
+{
+	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, Twitch.DataContracts.ReturnCode).
+	const byte OpBuyAvatarPart = 6, OpBuyCrate = 8, OpBuyPWN = 9, OpBuyWeapon = 11;
+	const byte EventProfileChange = 2;
+	const short ReturnObjectNotFound = 3, ReturnRefused = -1;
+
+	// PlayerProfile's members in declaration order: where each changed part goes in a change set.
+	const int ProfileWeapons = 3, ProfileAvatar = 4, ProfileCurrency = 5, ProfilePWNs = 8, ProfileMembers = 14;
+
+	// BuyAvatarPartRequest (DataContract): 0 = AvatarPartID, 1 = EquipNow.
+	static void BuyAvatarPart(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		bool equip = request[1] is bool b && b;
+		Buy(peer, account, OpBuyAvatarPart, "AvatarParts", id, ProfileAvatar, (p, def) =>
+		{
+			if (p.Avatar.PartsByIndex.Count >= p.Avatar.MaxParts) return "The inventory is full";
+			int index = p.Avatar.PartsByIndex.Count == 0 ? 0 : p.Avatar.PartsByIndex.Keys.Max() + 1;
+			int level = (int?)def["InitialLevel"] ?? 1, maxLevel = Math.Max(1, (int?)def["MaxLevel"] ?? 1);
+			int defense = Math.Max(1, (int)Math.Ceiling(((float?)def["DefenseStatMax"] ?? 1f) * level / maxLevel));
+			p.Avatar.PartsByIndex[index] = new ProfileData.AvatarPartData { Id = id, Index = index, Level = level, DefenseValue = defense };
+			if (equip)
+			{
+				ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
+				switch ((string)def["BodySlot"])
+				{
+				case "Head": l.HeadSlotIndex = index; break;
+				case "Chest": l.ChestSlotIndex = index; break;
+				case "Arms": l.ArmSlotIndex = index; break;
+				case "Hands": l.HandSlotIndex = index; break;
+				case "Legs": l.LegSlotIndex = index; break;
+				}
+			}
+			return null;
+		}, p => p.Avatar);
+	}
+
+	// BuyWeaponRequest (DataContract): 0 = WeaponID, 1 = EquipNow.
+	static void BuyWeapon(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		bool equip = request[1] is bool b && b;
+		Buy(peer, account, OpBuyWeapon, "Weapons", id, ProfileWeapons, (p, def) =>
+		{
+			ProfileData.WeaponData owned;
+			if (p.Weapons.ByID.TryGetValue(id, out owned) && owned.Owned) return "The weapon is owned already";
+			p.Weapons.ByID[id] = new ProfileData.WeaponData { Id = id, Durability = (float?)def["MaxDurability"] ?? 100f, Owned = true };
+			if (equip)
+			{
+				ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
+				switch ((string)def["Slot"])
+				{
+				case "Primary": l.PrimaryWeaponID = id; break;
+				case "Secondary": l.SecondaryWeaponID = id; break;
+				case "Melee": l.MeleeWeaponID = id; break;
+				case "Grenade": l.GrenadeWeaponID = id; break;
+				}
+			}
+			return null;
+		}, p => p.Weapons);
+	}
+
+	// BuyPWNRequest (DataContract): 0 = PWNID.
+	static void BuyPWN(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		Buy(peer, account, OpBuyPWN, "Pwns", id, ProfilePWNs, (p, def) =>
+		{
+			if (p.PWNs.ByID.ContainsKey(id)) return "The PWN is owned already";
+			p.PWNs.ByID[id] = new ProfileData.PWNItem { Id = id };
+			return null;
+		}, p => p.PWNs);
+	}
+
+	// BuyCrateRequest (DataContract): 0 = CrateID. The crate's coins and avatar parts go to the profile (a coin pack is how
+	// gold becomes coins). BuyCrateResponse (CompactDataContract): parameter 0 = { Loot }, sent empty.
+	static void BuyCrate(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		Buy(peer, account, OpBuyCrate, "Crates", id, ProfileAvatar, (p, def) =>
+		{
+			List<string> parts = ((JArray)def["Items"] ?? new JArray()).Select(i => (string)i)
+				.Where(i => ((JArray)StandInServers.GameData["AvatarParts"]).Any(a => (string)a["Id"] == i)).ToList();
+			if (p.Avatar.PartsByIndex.Count + parts.Count > p.Avatar.MaxParts) return "The inventory is full";
+			foreach (string part in parts)
+			{
+				int index = p.Avatar.PartsByIndex.Count == 0 ? 0 : p.Avatar.PartsByIndex.Keys.Max() + 1;
+				p.Avatar.PartsByIndex[index] = new ProfileData.AvatarPartData { Id = part, Index = index, Level = 1, DefenseValue = 1 };
+			}
+			p.Currency.Coins += (int?)def["Coins"] ?? 0;
+			return null;
+		}, p => p.Avatar, new Dictionary<byte, object> { { 0, new object[] { new object[0] } } });
+	}
+
+	// One purchase: the item from the game data, its price against the wallet, then the price taken and the item added
+	// (grant returns null, or why the item cannot be had). Everything happens under the profile's lock.
+	static void Buy(ServerPeer peer, Account account, byte op, string table, string id, int part, Func<ProfileData, JObject, string> grant, Func<ProfileData, object> changedPart, Dictionary<byte, object> answer = null)
+	{
+		JObject def = StandInServers.GameData[table] is JArray items ? items.OfType<JObject>().FirstOrDefault(i => (string)i["Id"] == id) : null;
+		if (def == null)
+		{
+			peer.SendResponse(op, ReturnObjectNotFound, new Dictionary<byte, object>(), "No such item: " + id);
+			return;
+		}
+		int coins = (int?)def["CoinCost"] ?? 0, credits = (int?)def["CreditCost"] ?? 0, gxp = (int?)def["GXPCost"] ?? 0;
+		string refusal = null;
+		object[] changes = null;
+		StandInServers.ProfileWire(account, p =>
+		{
+			ProfileData.CurrencyData wallet = p.Currency;
+			if (coins > wallet.Coins) refusal = "Not enough coins";
+			else if (credits > wallet.Credits) refusal = "Not enough gold";
+			else if (gxp > wallet.GXP) refusal = "Not enough GXP";
+			else refusal = grant(p, def);
+			if (refusal != null) return;
+			wallet.Coins -= coins;
+			wallet.Credits -= credits;
+			wallet.GXP -= gxp;
+			// ProfileChangeEvent's change set: a PlayerProfile holding only the parts that changed.
+			changes = new object[ProfileMembers];
+			changes[ProfileCurrency] = Wire.Encode(wallet);
+			changes[part] = Wire.Encode(changedPart(p));
+		});
+		Console.WriteLine("[home] buy " + id + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
+		if (refusal != null)
+		{
+			peer.SendResponse(op, ReturnRefused, new Dictionary<byte, object>(), refusal);
+			return;
+		}
+		// ProfileChangeEvent (CompactDataContract): parameter 0 = { ProfileChangeSet }.
+		peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
+		peer.SendResponse(op, ReturnOK, answer ?? new Dictionary<byte, object>());
+	}
+}
