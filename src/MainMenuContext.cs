@@ -81,6 +81,7 @@ public class MainMenuContext : BaseContext
 		injectionBinder.Bind<WeaponTreeDetailLevelUpdateDataSignal>().ToSingleton();
 		injectionBinder.Bind<ModEquippedSignal>().ToSingleton();
 		injectionBinder.Bind<WeaponPreviewSignal>().ToSingleton();
+		injectionBinder.Bind<WeaponPreviewSubscribeSignal>().ToSingleton();
 		injectionBinder.Bind<WeaponPreviewHighlightPartSignal>().ToSingleton();
 		injectionBinder.Bind<WeaponNodeResearchedSignal>().ToSingleton();
 		injectionBinder.Bind<OnSuccessfulCraftSignal>().ToSingleton();

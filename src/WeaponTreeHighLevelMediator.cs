@@ -142,12 +142,12 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 					row = 0;
 					BuildNodeView(vo, ref row, counters[4]);
 					break;
-				case "Melee":
+				case "MELEE":
 					counters[5]++;
 					row = 0;
 					BuildNodeView(vo, ref row, counters[5]);
 					break;
-				case "Grenade":
+				case "GRENADES":
 					counters[6]++;
 					row = 0;
 					BuildNodeView(vo, ref row, counters[6]);
@@ -170,7 +170,7 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 	/// </summary>
 	private WeaponTreeHighLevelNode BuildNodeView(WeaponTreeWeaponNodeVO vo, ref int row, int newTier) {
 		float x = 0;
-		if( vo.WeaponCategory == "Grenade" || vo.WeaponCategory == "Melee" ) {
+		if( vo.WeaponCategory == "GRENADES" || vo.WeaponCategory == "MELEE" ) {
 			x = GetXLocationByTier(vo.tier);
 		} else {
 			row = GetYLocationByWeaponSlot(vo.WeaponCategory);
@@ -214,7 +214,7 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 				line.SetPosition(x + elementCenter.x, row * -(elementSize.y + MARGIN) - elementCenter.y);
 				line.UpdateColor(vo.Children[i].researchable);
 			}
-			if( vo.WeaponCategory == "Grenade" || vo.WeaponCategory == "Melee" ) {
+			if( vo.WeaponCategory == "GRENADES" || vo.WeaponCategory == "MELEE" ) {
 				BuildNodeView(vo.Children[i], ref row, 0);
 			}
 		}
@@ -365,9 +365,9 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 				return 2;
 			case "Heavy":
 				return 3;
-			case "Melee":
+			case "MELEE":
 				return 0;
-			case "Grenade":
+			case "GRENADES":
 				return 0;
 			default:
 				return 0;

@@ -65,7 +65,6 @@ namespace Twitch
 		PrimaryWeapons,
 		PropagatorClass,
 		Purchasable,
-		Pwn,
 		PwnKitDefense,
 		PwnKitOffense,
 		PwnKitSupport,
@@ -100,5 +99,7 @@ namespace Twitch
 		GIT_WEAPON = ItemTypeWeapon,
 		// The loadout's weapon tree roots at InventoryWeapons; RequestInventoryItemDefinitionsCommand switches on Weapons.
 		InventoryWeapons = Weapons,
+		// The loadout's PWN tree roots at Pwn; RequestInventoryItemDefinitionsCommand switches on Pwns.
+		Pwn = Pwns,
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in server: the home server's loadout operations. An equip checks that the account owns the item, finds its slot
-// in the game data and puts it there; the changed part of the profile goes to the client as a ProfileChange event before
+// in the game data (a PWN: the slot asked for) and puts it there; the changed part of the profile goes to the client as a ProfileChange event before
 // the answer. (Event code, change-set positions and refusal codes: HomeServer.Shop.cs.)
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 public partial class HomeServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode).
-	const byte OpEquipAvatarPart = 18, OpEquipWeapon = 21;
+	const byte OpEquipAvatarPart = 18, OpEquipPWN = 19, OpEquipWeapon = 21;
 
 	// EquipWeaponRequest (DataContract): 0 = WeaponID.
 	static void EquipWeapon(ServerPeer peer, Account account, OperationRequest request)
@@ -57,6 +57,23 @@ public partial class HomeServer
 			}
 			return null;
 		}, p => p.Avatar);
+	}
+
+	// EquipPWNRequest (DataContract): 0 = PWNID, 1 = LoadoutSlotIndex. The profile holds a fixed number of slots ("" = empty).
+	static void EquipPWN(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		int slot = request[1] is int i ? i : -1;
+		Equip(peer, account, OpEquipPWN, ProfilePWNs, p =>
+		{
+			if (id == null || !p.PWNs.ByID.ContainsKey(id)) return "The PWN is not owned: " + id;
+			List<string> slots = p.PWNs.Loadout.Slots;
+			if (slot < 0 || slot >= slots.Count) return "No PWN slot " + slot;
+			int old = slots.IndexOf(id);
+			if (old >= 0) slots[old] = "";
+			slots[slot] = id;
+			return null;
+		}, p => p.PWNs);
 	}
 
 	static JObject Definition(string table, string id)

@@ -34,6 +34,7 @@ public partial class HomeServer
 		{ OpUnlockWeaponNode, UnlockWeaponNode },
 		{ OpEquipWeapon, EquipWeapon },
 		{ OpEquipAvatarPart, EquipAvatarPart },
+		{ OpEquipPWN, EquipPWN },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 

@@ -38,6 +38,38 @@ public class CraftingWeaponTreeTests
 		}
 	}
 
+	[Fact]
+	public void TheWeaponTreeResearchesANodeForTheWeaponsXPAndUnlocksItForItsCoins()
+	{
+		StandInServers.Start(new[] { "--webPort", "0" });
+		try
+		{
+			using var game = new GameProcess(TutorialDone, Veteran, "-server", StandInServers.WebUrl);
+			Seen(game, "dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12500\"\\]");
+			game.Send("click NavBar(Clone)/Buttons/WeaponTree");
+			Seen(game, "dump WeaponTreeHighLevel(Clone)/Tiles", "^\\s*Assault Rifle \\[WeaponTreeHighLevelNode\\]");
+			// The rifle's tree: its node 1 is unlocked, so the scope below it (node 2) can be researched for 1000 of the rifle's 1200 XP.
+			game.Send("click Tiles/Assault Rifle");
+			Seen(game, "dump WeaponTreeMidLevel(Clone)/Wallet", "WXP \\[TextMesh \"1200\"\\]");
+			Seen(game, "dump Nodes/WeaponTreeMidLevelNodeMod(Clone)/BuyButton", "Cost \\[TextMesh \"1000\"\\]");
+			game.Send("click Nodes/WeaponTreeMidLevelNodeMod(Clone)/BuyButton");
+			Seen(game, "dump SimpleDialog(Clone)/Body", "\"Research Scope\\?\"");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			// Researched: the rifle's XP paid for it and the scope now asks for its 300 coins.
+			Seen(game, "dump WeaponTreeMidLevel(Clone)/Wallet", "WXP \\[TextMesh \"200\"\\]");
+			Seen(game, "dump Nodes/WeaponTreeMidLevelNodeMod(Clone)/BuyButton", "Cost \\[TextMesh \"300\"\\]");
+			game.Send("click Nodes/WeaponTreeMidLevelNodeMod(Clone)/BuyButton");
+			Seen(game, "dump SimpleDialog(Clone)/Body", "\"Unlock Scope\\?\"");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			Seen(game, "dump WeaponTreeMidLevel(Clone)/Wallet", "Coins \\[TextMesh \"12200\"\\]");
+			Seen(game, "dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12200\"\\]");
+		}
+		finally
+		{
+			StandInServers.Stop();
+		}
+	}
+
 	// Sends the command once a second until what it prints matches; fails after a minute.
 	static Match Seen(GameProcess game, string command, string pattern)
 	{

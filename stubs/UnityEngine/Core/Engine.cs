@@ -654,9 +654,6 @@ namespace UnityEngine
 			foreach (GameObject go in RootObjects()) if (!go.m_keep) DestroyNow(go);
 			s_objects.RemoveAll(g => g.m_destroyed);
 			int index = SceneManagement.SceneManager.SetActive(name);
-			// A level's own objects, where one is written: Resources/Scenes/<name>.prefab.json (its root's children become the scene's roots).
-			GameObject level = Resources.Load<GameObject>("Scenes/" + name);
-			if (level != null) foreach (Transform t in level.m_transform.m_children.ToArray()) ((GameObject)Instantiate(t.m_gameObject, null, true, null, null)).m_name = t.m_gameObject.m_name;
 			foreach (MonoBehaviour mb in AllBehaviours(false)) Send(mb, "OnLevelWasLoaded", index);
 		}
 
