@@ -5,7 +5,7 @@ using strange.extensions.mediation.impl;
 public partial class GameSessionMediator
 {
 	[Inject]
-	public HideGameSessionUISignal HideGameSessionUISignal { get; set; }
+	public ToggleUIVisibilitySignal HideGameSessionUISignal { get; set; }
 	[Inject]
 	public GameSessionStartedSignal GameSessionStartedSignal { get; set; }
 }

@@ -10,9 +10,10 @@ public class PwnPickerPanel : UIGenericFadePanel
 {
 	[SerializeField] private TextMeshProUGUI[] slotLabels = new TextMeshProUGUI[0];
 
-	// Names each slot after the loadout's pwn; empty slots stay blank.
+	// Names each slot after the loadout's pwn; empty slots stay blank (all of them before the login).
 	public void Init()
 	{
+		if (ProfileManager.Profile == null) return;
 		var slots = ProfileManager.Profile.PWNs.Loadout.Slots;
 		for (int i = 0; i < slotLabels.Length; i++)
 		{

@@ -9,7 +9,8 @@ public partial class UI_PauseScreen
 	public Dictionary<GameObject, Action<GameObject>> buttons;
 	public float CenterButtonHeight;
 	public float DelayAfterSettingsScreen;
-	public NavigationSignal NavigationSignal;
+	[Inject]
+	public NavigationSignal NavigationSignal { get; set; }
 	public Signal<IPopupData, bool> PopupSignal;
 	public event Action OnVisibiltyChanged;
 	public GameObject CenterAnchor;

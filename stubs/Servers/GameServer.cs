@@ -1,6 +1,6 @@
 // Stand-in server: a plain game server (Photon) for the sessions that lobbies hand over. It reserves and describes the
 // session, lets the player join, creates the player, relays what a player sends to the others, runs the round timer
-// and ends the round. No game simulation.
+// and ends the round (the scores, the round award, RoundState Ending then Shutdown). No game simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,7 @@ using Newtonsoft.Json.Linq;
 public class GameServer : PhotonServer
 {
 	const byte OpReserveSession = 17;
-	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82;
+	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82, EventRoundAwardData = 105, EventSessionScoreUpdate = 115;
 	// RoundState.StateEnum: Playing, Ending and Shutdown.
 	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
 	static readonly string[] GameTypeNames = { "NONE", "DM", "TDM", "CTF", "CaptureControl" };
@@ -126,6 +126,7 @@ public class GameServer : PhotonServer
 			game.Started = true;
 			if (start) game.RoundEnds = DateTime.UtcNow.AddSeconds(StandInServers.Settings.roundSeconds);
 			peer.SendEvent(EventRoundState, RoundState(StatePlaying, game));
+			SendScores(game, peer);
 		}
 		if (start) _ = Task.Run(() => RunRound(game));
 	}
@@ -151,6 +152,26 @@ public class GameServer : PhotonServer
 		object[] player = new object[] { seat.Player.Id, seat.Player.Team, new WireVector3(), new WireVector3 { Z = 1 }, 100, 100, 0, (byte)0,
 			loadout, new object[] { 30, 12, 0, 2, 0 }, new object[0] };
 		peer.SendResponse(GameEvents.OpCreatePlayer, 0, new Dictionary<byte, object> { { 0, player } });
+		lock (Sessions.Sync) SendScores(seat.Game, null);
+	}
+
+	// SessionScoreUpdate (ScoreData: 0 = PlayerId, 1 = AccountId, 2 = Team, 3 = Score, 4 = Kills, 5 = Deaths, 6 = Assists,
+	// 7 = PWNs, 8 = Captures) of every connected player, to one peer or to all. Nothing is simulated, so nobody scores: all 0.
+	static void SendScores(Session game, ServerPeer to)
+	{
+		foreach (SessionPlayer p in game.Players.Where(p => p.Peer != null))
+		{
+			var score = new Dictionary<byte, object> { { 0, p.Id }, { 1, p.AccountId }, { 2, p.Team }, { 3, 0 }, { 4, 0 }, { 5, 0 }, { 6, 0 }, { 7, 0 }, { 8, 0 } };
+			if (to != null) to.SendEvent(EventSessionScoreUpdate, score);
+			else game.Broadcast(EventSessionScoreUpdate, score);
+		}
+	}
+
+	// RoundAwardData (LootPackage, compact: Coins, Credits, GXP, OXP, AvatarParts, WeaponXPs, Boosters, PWNs, Weapons): the
+	// rewards of the awards earned; with no simulation none is earned, so it is empty.
+	static Dictionary<byte, object> RoundAward()
+	{
+		return new Dictionary<byte, object> { { 0, new object[] { 0, 0, 0, 0, new object[0], new object[0], new object[0], new object[0], new object[0] } } };
 	}
 
 	// PlayerWeaponData: WeaponID, Mods, UnlockedNodes.
@@ -166,6 +187,8 @@ public class GameServer : PhotonServer
 		lock (Sessions.Sync)
 		{
 			Console.WriteLine("[game] round of " + game.Id + " ends");
+			SendScores(game, null);
+			foreach (SessionPlayer p in game.Players.Where(p => p.Peer != null)) p.Peer.SendEvent(EventRoundAwardData, RoundAward());
 			game.Broadcast(EventRoundState, RoundState(StateEnding, game));
 			game.Broadcast(EventRoundState, RoundState(StateShutdown, game));
 		}

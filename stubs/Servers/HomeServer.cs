@@ -30,6 +30,8 @@ public partial class HomeServer
 		{ OpAddFriend, AddFriend },
 		{ OpSendCommand, SendCommand },
 		{ OpCraftAvatar, CraftAvatar },
+		{ OpCraftAvatarTutorial, CraftAvatarTutorial },
+		{ OpSetProfileFlag, SetProfileFlag },
 		{ OpResearchWeaponNode, ResearchWeaponNode },
 		{ OpUnlockWeaponNode, UnlockWeaponNode },
 		{ OpEquipWeapon, EquipWeapon },

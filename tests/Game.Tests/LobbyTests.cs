@@ -48,6 +48,16 @@ public class LobbyTests
 			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing Duration: 3"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Shutdown"), game.Output);
+			// The end-of-round screen shows the result; its arrow turns to the scoreboard, its quit button goes to the main menu.
+			Assert.True(game.DumpUntil("RoundState [UILabel \"VICTORY\"]"), game.Output);
+			game.Send("click EndOfRoundScreen(Clone)/MainArrowRight");
+			Assert.True(game.DumpUntil("Scoreboard(Clone) [UI_InGameScoreboard]"), game.Output);
+			game.Send("dump Scoreboard(Clone)/Panes/TopPane/Row1");
+			Assert.True(game.WaitFor("PlayerNameText [TextMesh \"Veteran\"]"), game.Output);
+			int mark = game.Output.Length;
+			game.Send("click EndOfRoundScreen(Clone)/QuitButton");
+			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
+			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
 		}
 		finally
 		{

@@ -25,4 +25,27 @@ public class OfflineTests
 			StandInServers.Stop();
 		}
 	}
+
+	[Fact]
+	public void SinglePlayerAgainstBotsFromTheModeSelectionStartsTheAiSession()
+	{
+		StandInServers.Start(new[] { "--webPort", "0" });
+		try
+		{
+			using var game = new GameProcess(TutorialDone, Veteran, "-server", StandInServers.WebUrl);
+			Assert.True(game.DumpUntil("Name [TextMesh \"Veteran\"]"), game.Output);
+			game.Send("click NavBar(Clone)/Buttons/Play");
+			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
+			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
+			game.Send("click SPModeDialog(Clone)/Modes/Annihilator");
+			game.Send("click SPModeDialog(Clone)/Maps/Slums");
+			game.Send("click SPModeDialog(Clone)/Play");
+			Assert.True(game.WaitFor("AiGameSession: Loading Level DM-Slums"), game.Output);
+		}
+		finally
+		{
+			StandInServers.Stop();
+		}
+	}
 }

@@ -6,11 +6,11 @@ namespace Twitch.DataContracts.GameServer
 {
     public class PlayerAvatarLoadoutData
     {
-        public AvatarPartData Head { get; set; }
-        public AvatarPartData Chest { get; set; }
-        public AvatarPartData Arm { get; set; }
-        public AvatarPartData Hand { get; set; }
-        public AvatarPartData Leg { get; set; }
+        public AvatarPartData Head { get; set; } = new AvatarPartData();
+        public AvatarPartData Chest { get; set; } = new AvatarPartData();
+        public AvatarPartData Arm { get; set; } = new AvatarPartData();
+        public AvatarPartData Hand { get; set; } = new AvatarPartData();
+        public AvatarPartData Leg { get; set; } = new AvatarPartData();
         public bool TeamSkin { get; set; }
 
         public AvatarPartData GetPartInSlot(BodyPartSlots slot)

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+public class SettingsChatFriendsTests
+{
+	// The seeded account of stubs/Servers/profiles.json (tutorials done), with its Steam friend Rookie online.
+	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" }, { "STEAM_FRIENDS", "76561190000000003:Rookie" } };
+	static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
+
+	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
+
+	static void OnTheMainMenu(Action<GameProcess> job, params string[] serverArgs)
+	{
+		StandInServers.Start(new[] { "--webPort", "0" }.Concat(serverArgs).ToArray());
+		try
+		{
+			using var game = new GameProcess(TutorialDone, Veteran, "-server", StandInServers.WebUrl);
+			Assert.True(game.DumpUntil("Name [TextMesh \"Veteran\"]"), game.Output);
+			job(game);
+		}
+		finally
+		{
+			StandInServers.Stop();
+		}
+	}
+
+	[Fact]
+	public void SettingsPanelAppliesInvertMouseAndTheHomeServerKeepsIt()
+	{
+		OnTheMainMenu(game =>
+		{
+			Assert.False(Account("Veteran").Profile.Settings.InvertMouse);
+			game.Send("click Buttons/Settings");
+			Assert.True(game.DumpUntil("Row-Invert Mouse Y [UI_SettingsPanelCheckboxRow]"), game.Output);
+			game.Send("click Row-Invert Mouse Y/Checkbox");
+			game.Send("click Settings(Clone)/ApplyButton");
+			Assert.True(game.WaitFor("OpResponse[SaveSettings] - OK"), game.Output);
+			Assert.True(Account("Veteran").Profile.Settings.InvertMouse);
+			game.Send("dump Row-Invert Mouse Y");
+			Assert.True(game.WaitFor("Value [TextMesh \"On\"]"), game.Output);
+		});
+	}
+
+	// The lobby (PLAY, then a mode) shows the session chat; a slash command typed there goes to the home server, whose
+	// answer comes back as a chat event into the same chat.
+	[Fact]
+	public void AFriendIsAddedByNameFromTheLobbyChat()
+	{
+		OnTheMainMenu(game =>
+		{
+			game.Send("click NavBar(Clone)/Buttons/Play");
+			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+			game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+			Assert.True(game.DumpUntil("ChatType [Text \"All\"]"), game.Output);
+			game.Send("type Chat/ChatObjects/Input /friend Recruit");
+			game.Send("key Return");
+			Assert.True(game.DumpUntil("[Text \": Recruit is now on your friends list\"]"), game.Output);
+			Assert.Contains("Event[Chat]", game.Output);
+			Assert.Contains(Account("Recruit").Profile.AccountId, Account("Veteran").Friends);
+		}, "--lobbyCountdown", "60");
+	}
+
+	[Fact]
+	public void FriendsListArrivesAndShowsTheOnlineFriend()
+	{
+		OnTheMainMenu(game =>
+		{
+			Assert.True(game.DumpUntil("Name [UILabel \"Rookie \"]"), game.Output);
+			Assert.Contains("Event[FriendsListFull]", game.Output);
+		});
+	}
+}
