@@ -15,11 +15,10 @@ public class GameServer : PhotonServer
 	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82, EventRoundAwardData = 105, EventSessionScoreUpdate = 115;
 	// RoundState.StateEnum: Playing, Ending and Shutdown.
 	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
-	static readonly string[] GameTypeNames = { "NONE", "DM", "TDM", "CTF", "CaptureControl" };
 
 	public struct WireVector3 { public float X, Y, Z; }
 
-	public GameServer(IPAddress address, int port) : base(address, port)
+	public GameServer(IPAddress address, int port) : base(address, port, "game", GameEvents.OpAuthenticate)
 	{
 		// The game's wire form of Twitch.Math.Vector3 (custom type 'V': X, Y, Z as little-endian floats).
 		ServerPeer.CustomTypes.TryRegister(typeof(WireVector3), (byte)'V', o =>
@@ -35,20 +34,13 @@ public class GameServer : PhotonServer
 		public SessionPlayer Player;
 	}
 
-	protected override void OnRequest(ServerPeer peer, OperationRequest request)
+	protected override Account AccountOf(ServerPeer peer)
 	{
-		Account account = peer.UserData is Seat ? ((Seat)peer.UserData).Player.Account : peer.UserData as Account;
-		Console.WriteLine("[game] op " + request.OperationCode + (account == null ? "" : " from " + account.Profile.AccountName));
-		if (request.OperationCode == GameEvents.OpAuthenticate)
-		{
-			Authenticate(peer, request);
-			return;
-		}
-		if (account == null)
-		{
-			peer.Disconnect(StatusCode.DisconnectByServerLogic);
-			return;
-		}
+		return peer.UserData is Seat ? ((Seat)peer.UserData).Player.Account : peer.UserData as Account;
+	}
+
+	protected override void OnRequest(ServerPeer peer, Account account, OperationRequest request)
+	{
 		Seat seat = peer.UserData as Seat;
 		switch (request.OperationCode)
 		{
@@ -85,7 +77,7 @@ public class GameServer : PhotonServer
 		lock (Sessions.Sync) players = game.Players.Count(p => p.Peer != null);
 		peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object>
 		{
-			{ 0, Array.IndexOf(GameTypeNames, game.GameType) }, { 1, game.Variation }, { 2, (byte)0 }, { 3, game.Map },
+			{ 0, Array.IndexOf(Sessions.GameTypeNames, game.GameType) }, { 1, game.Variation }, { 2, (byte)0 }, { 3, game.Map },
 			{ 4, players }, { 5, game.Capacity }, { 6, 0 }, { 7, 0 }, { 8, players },
 			{ 9, (bool?)variation["AllowConsumables"] ?? true }, { 10, (bool?)variation["ForceRespawn"] ?? false },
 		});
@@ -110,13 +102,7 @@ public class GameServer : PhotonServer
 		bool start;
 		lock (Sessions.Sync)
 		{
-			SessionPlayer me = game.Players.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
-			if (me == null)
-			{
-				me = new SessionPlayer { Id = game.NextPlayerId++, AccountId = account.Profile.AccountId, Name = account.Profile.AccountName, SteamId = account.Profile.SteamId, Account = account };
-				game.Players.Add(me);
-			}
-			me.Peer = peer;
+			SessionPlayer me = game.Member(account, peer);
 			peer.UserData = new Seat { Game = game, Player = me };
 			peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, new object[] { (byte)0, game.Id, game.Map } } });
 			foreach (SessionPlayer p in game.Players)

@@ -23,15 +23,34 @@ public partial class HomeServer
 	// CraftAvatarResponse (DataContract): 0 = Result, 1 = ResultItemIndex.
 	static void CraftAvatar(ServerPeer peer, Account account, OperationRequest request)
 	{
+		Craft(peer, account, request, false);
+	}
+
+	// One craft (the crafting tutorial's when tutorial is set: its own op, no lucky charms, free, only while the account's
+	// NeedsCraftingTutorial flag is set, and neither the parts' CanUseInCrafting nor the base part's maximum level checked).
+	static void Craft(ServerPeer peer, Account account, OperationRequest request, bool tutorial)
+	{
+		byte op = tutorial ? OpCraftAvatarTutorial : OpCraftAvatar;
 		int baseIndex = Convert.ToInt32(request[0]), sacrificeIndex = Convert.ToInt32(request[1]);
-		int charms = Math.Max(0, Convert.ToInt32(request[2] ?? 0));
-		JObject crafting = (JObject)StandInServers.GameData["GameSettings"]["Crafting"];
-		int coinPerTier = (int?)crafting["CoinCostPerTier"] ?? 0, creditPerTier = (int?)crafting["LuckyCharmCreditCostPerTier"] ?? 0;
+		int charms = 0, coinPerTier = 0, creditPerTier = 0;
+		if (!tutorial)
+		{
+			charms = Math.Max(0, Convert.ToInt32(request[2] ?? 0));
+			JObject crafting = (JObject)StandInServers.GameData["GameSettings"]["Crafting"];
+			coinPerTier = (int?)crafting["CoinCostPerTier"] ?? 0;
+			creditPerTier = (int?)crafting["LuckyCharmCreditCostPerTier"] ?? 0;
+		}
 		string refusal = null;
 		byte result = CraftSuccess;
 		object[] changes = null;
 		StandInServers.ProfileWire(account, p =>
 		{
+			string needs;
+			if (tutorial && (!p.Tracking.Flags.TryGetValue("NeedsCraftingTutorial", out needs) || !string.Equals(needs, "True", StringComparison.OrdinalIgnoreCase)))
+			{
+				refusal = "The crafting tutorial is done";
+				return;
+			}
 			ProfileData.AvatarPartData basePart, sacrifice;
 			if (baseIndex == sacrificeIndex || !p.Avatar.PartsByIndex.TryGetValue(baseIndex, out basePart) || !p.Avatar.PartsByIndex.TryGetValue(sacrificeIndex, out sacrifice))
 			{
@@ -39,25 +58,28 @@ public partial class HomeServer
 				return;
 			}
 			JObject baseDef = AvatarPartDef(basePart.Id), sacrificeDef = AvatarPartDef(sacrifice.Id);
-			if (baseDef == null || sacrificeDef == null || !((bool?)baseDef["CanUseInCrafting"] ?? false) || !((bool?)sacrificeDef["CanUseInCrafting"] ?? false)
+			if (baseDef == null || sacrificeDef == null || !tutorial && (!((bool?)baseDef["CanUseInCrafting"] ?? false) || !((bool?)sacrificeDef["CanUseInCrafting"] ?? false))
 				|| (string)baseDef["BodySlot"] != (string)sacrificeDef["BodySlot"])
 			{
 				result = CraftIncompatible;
 				return;
 			}
 			int maxLevel = Math.Max(1, (int?)baseDef["MaxLevel"] ?? 1);
-			if (basePart.Level >= maxLevel)
+			if (!tutorial)
 			{
-				result = CraftFoulPlay;
-				return;
+				if (basePart.Level >= maxLevel)
+				{
+					result = CraftFoulPlay;
+					return;
+				}
+				// The client's own price (CraftingCalculator): the base part's tier and half the sacrifice's, and gold per charm.
+				int baseTier = Math.Max(1, (int?)baseDef["Tier"] ?? 1), sacrificeTier = Math.Max(1, (int?)sacrificeDef["Tier"] ?? 1);
+				int coins = coinPerTier * baseTier + coinPerTier * sacrificeTier / 2, credits = creditPerTier * baseTier * charms;
+				if (coins > p.Currency.Coins) { refusal = "Not enough coins"; return; }
+				if (credits > p.Currency.Credits) { refusal = "Not enough gold"; return; }
+				p.Currency.Coins -= coins;
+				p.Currency.Credits -= credits;
 			}
-			// The client's own price (CraftingCalculator): the base part's tier and half the sacrifice's, and gold per charm.
-			int baseTier = Math.Max(1, (int?)baseDef["Tier"] ?? 1), sacrificeTier = Math.Max(1, (int?)sacrificeDef["Tier"] ?? 1);
-			int coins = coinPerTier * baseTier + coinPerTier * sacrificeTier / 2, credits = creditPerTier * baseTier * charms;
-			if (coins > p.Currency.Coins) { refusal = "Not enough coins"; return; }
-			if (credits > p.Currency.Credits) { refusal = "Not enough gold"; return; }
-			p.Currency.Coins -= coins;
-			p.Currency.Credits -= credits;
 			// The sacrifice is used up; the base part gains a level, and one more per lucky charm, up to its maximum.
 			p.Avatar.PartsByIndex.Remove(sacrificeIndex);
 			basePart.Level = Math.Min(maxLevel, basePart.Level + 1 + charms);
@@ -68,19 +90,10 @@ public partial class HomeServer
 			if (l.ArmSlotIndex == sacrificeIndex) l.ArmSlotIndex = baseIndex;
 			if (l.HandSlotIndex == sacrificeIndex) l.HandSlotIndex = baseIndex;
 			if (l.LegSlotIndex == sacrificeIndex) l.LegSlotIndex = baseIndex;
-			changes = new object[ProfileMembers];
-			changes[ProfileCurrency] = Wire.Encode(p.Currency);
-			changes[ProfileAvatar] = Wire.Encode(p.Avatar);
+			changes = tutorial ? ChangeSet(p, ProfileAvatar) : ChangeSet(p, ProfileCurrency, ProfileAvatar);
 		});
-		Console.WriteLine("[home] craft " + baseIndex + "+" + sacrificeIndex + " by " + account.Profile.AccountName + ": " + (refusal ?? "result " + result));
-		if (refusal != null)
-		{
-			peer.SendResponse(OpCraftAvatar, ReturnRefused, new Dictionary<byte, object>(), refusal);
-			return;
-		}
-		// ProfileChangeEvent (CompactDataContract): parameter 0 = { ProfileChangeSet }.
-		if (changes != null) peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
-		peer.SendResponse(OpCraftAvatar, ReturnOK, new Dictionary<byte, object> { { 0, result }, { 1, baseIndex } });
+		Console.WriteLine("[home] " + (tutorial ? "tutorial craft " : "craft ") + baseIndex + "+" + sacrificeIndex + " by " + account.Profile.AccountName + ": " + (refusal ?? "result " + result));
+		SendProfileChange(peer, op, refusal, changes, new Dictionary<byte, object> { { 0, result }, { 1, baseIndex } });
 	}
 
 	// ResearchWeaponNodeRequest (DataContract): 0 = WeaponID, 1 = NodeID. The node's WXP cost comes from the weapon's XP,
@@ -143,17 +156,9 @@ public partial class HomeServer
 			if (parents.Count > 0 && !parents.Any(i => weapon.Nodes.TryGetValue(i, out parent) && parent.Unlocked)) { refusal = "The node's parent is locked"; return; }
 			refusal = change(p, weapon, new KeyValuePair<short, JObject>(nodeId, nodeDef));
 			if (refusal != null) return;
-			changes = new object[ProfileMembers];
-			changes[ProfileCurrency] = Wire.Encode(p.Currency);
-			changes[ProfileWeapons] = Wire.Encode(p.Weapons);
+			changes = ChangeSet(p, ProfileCurrency, ProfileWeapons);
 		});
 		Console.WriteLine("[home] weapon node " + weaponId + " " + nodeId + " (op " + op + ") by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
-		if (refusal != null)
-		{
-			peer.SendResponse(op, ReturnRefused, new Dictionary<byte, object>(), refusal);
-			return;
-		}
-		peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
-		peer.SendResponse(op, ReturnOK, new Dictionary<byte, object>());
+		SendProfileChange(peer, op, refusal, changes);
 	}
 }

@@ -22,17 +22,8 @@ public partial class HomeServer
 			if (id == null || !p.Weapons.ByID.TryGetValue(id, out owned) || !owned.Owned) return "The weapon is not owned: " + id;
 			JObject def = Definition("Weapons", id);
 			if (def == null) return "No such weapon: " + id;
-			ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
-			switch ((string)def["Slot"])
-			{
-			case "Primary": l.PrimaryWeaponID = id; break;
-			case "Secondary": l.SecondaryWeaponID = id; break;
-			case "Melee": l.MeleeWeaponID = id; break;
-			case "Grenade": l.GrenadeWeaponID = id; break;
-			default: return "The weapon has no loadout slot: " + id;
-			}
-			return null;
-		}, p => p.Weapons);
+			return WeaponToSlot(p, def, id) ? null : "The weapon has no loadout slot: " + id;
+		});
 	}
 
 	// EquipAvatarPartRequest (DataContract): 0 = AvatarPartIndex.
@@ -45,18 +36,8 @@ public partial class HomeServer
 			if (!p.Avatar.PartsByIndex.TryGetValue(index, out part)) return "No avatar part at index " + index;
 			JObject def = Definition("AvatarParts", part.Id);
 			if (def == null) return "No such avatar part: " + part.Id;
-			ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
-			switch ((string)def["BodySlot"])
-			{
-			case "Head": l.HeadSlotIndex = index; break;
-			case "Chest": l.ChestSlotIndex = index; break;
-			case "Arms": l.ArmSlotIndex = index; break;
-			case "Hands": l.HandSlotIndex = index; break;
-			case "Legs": l.LegSlotIndex = index; break;
-			default: return "The avatar part has no loadout slot: " + part.Id;
-			}
-			return null;
-		}, p => p.Avatar);
+			return AvatarPartToSlot(p, def, index) ? null : "The avatar part has no loadout slot: " + part.Id;
+		});
 	}
 
 	// EquipPWNRequest (DataContract): 0 = PWNID, 1 = LoadoutSlotIndex. The profile holds a fixed number of slots ("" = empty).
@@ -73,7 +54,36 @@ public partial class HomeServer
 			if (old >= 0) slots[old] = "";
 			slots[slot] = id;
 			return null;
-		}, p => p.PWNs);
+		});
+	}
+
+	// The weapon goes to its definition's loadout slot; false when it has none.
+	static bool WeaponToSlot(ProfileData p, JObject def, string id)
+	{
+		ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
+		switch ((string)def["Slot"])
+		{
+		case "Primary": l.PrimaryWeaponID = id; return true;
+		case "Secondary": l.SecondaryWeaponID = id; return true;
+		case "Melee": l.MeleeWeaponID = id; return true;
+		case "Grenade": l.GrenadeWeaponID = id; return true;
+		default: return false;
+		}
+	}
+
+	// The avatar part at index goes to its definition's body slot; false when it has none.
+	static bool AvatarPartToSlot(ProfileData p, JObject def, int index)
+	{
+		ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
+		switch ((string)def["BodySlot"])
+		{
+		case "Head": l.HeadSlotIndex = index; return true;
+		case "Chest": l.ChestSlotIndex = index; return true;
+		case "Arms": l.ArmSlotIndex = index; return true;
+		case "Hands": l.HandSlotIndex = index; return true;
+		case "Legs": l.LegSlotIndex = index; return true;
+		default: return false;
+		}
 	}
 
 	static JObject Definition(string table, string id)
@@ -82,7 +92,7 @@ public partial class HomeServer
 	}
 
 	// One equip under the profile's lock: change returns null, or why the item cannot be equipped.
-	static void Equip(ServerPeer peer, Account account, byte op, int part, Func<ProfileData, string> change, Func<ProfileData, object> changedPart)
+	static void Equip(ServerPeer peer, Account account, byte op, int part, Func<ProfileData, string> change)
 	{
 		string refusal = null;
 		object[] changes = null;
@@ -90,18 +100,9 @@ public partial class HomeServer
 		{
 			refusal = change(p);
 			if (refusal != null) return;
-			// ProfileChangeEvent's change set: a PlayerProfile holding only the part that changed.
-			changes = new object[ProfileMembers];
-			changes[part] = Wire.Encode(changedPart(p));
+			changes = ChangeSet(p, part);
 		});
 		Console.WriteLine("[home] equip by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
-		if (refusal != null)
-		{
-			peer.SendResponse(op, ReturnRefused, new Dictionary<byte, object>(), refusal);
-			return;
-		}
-		// ProfileChangeEvent (CompactDataContract): parameter 0 = { ProfileChangeSet }.
-		peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
-		peer.SendResponse(op, ReturnOK, new Dictionary<byte, object>());
+		SendProfileChange(peer, op, refusal, changes);
 	}
 }

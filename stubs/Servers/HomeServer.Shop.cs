@@ -15,7 +15,7 @@ public partial class HomeServer
 	const short ReturnObjectNotFound = 3, ReturnRefused = -1;
 
 	// PlayerProfile's members in declaration order: where each changed part goes in a change set.
-	const int ProfileWeapons = 3, ProfileAvatar = 4, ProfileCurrency = 5, ProfilePWNs = 8, ProfileMembers = 14;
+	const int ProfileWeapons = 3, ProfileAvatar = 4, ProfileCurrency = 5, ProfilePWNs = 8, ProfileTracking = 12, ProfileMembers = 14;
 
 	// BuyAvatarPartRequest (DataContract): 0 = AvatarPartID, 1 = EquipNow.
 	static void BuyAvatarPart(ServerPeer peer, Account account, OperationRequest request)
@@ -29,20 +29,9 @@ public partial class HomeServer
 			int level = (int?)def["InitialLevel"] ?? 1, maxLevel = Math.Max(1, (int?)def["MaxLevel"] ?? 1);
 			int defense = Math.Max(1, (int)Math.Ceiling(((float?)def["DefenseStatMax"] ?? 1f) * level / maxLevel));
 			p.Avatar.PartsByIndex[index] = new ProfileData.AvatarPartData { Id = id, Index = index, Level = level, DefenseValue = defense };
-			if (equip)
-			{
-				ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
-				switch ((string)def["BodySlot"])
-				{
-				case "Head": l.HeadSlotIndex = index; break;
-				case "Chest": l.ChestSlotIndex = index; break;
-				case "Arms": l.ArmSlotIndex = index; break;
-				case "Hands": l.HandSlotIndex = index; break;
-				case "Legs": l.LegSlotIndex = index; break;
-				}
-			}
+			if (equip) AvatarPartToSlot(p, def, index);
 			return null;
-		}, p => p.Avatar);
+		});
 	}
 
 	// BuyWeaponRequest (DataContract): 0 = WeaponID, 1 = EquipNow.
@@ -55,19 +44,9 @@ public partial class HomeServer
 			ProfileData.WeaponData owned;
 			if (p.Weapons.ByID.TryGetValue(id, out owned) && owned.Owned) return "The weapon is owned already";
 			p.Weapons.ByID[id] = new ProfileData.WeaponData { Id = id, Durability = (float?)def["MaxDurability"] ?? 100f, Owned = true };
-			if (equip)
-			{
-				ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
-				switch ((string)def["Slot"])
-				{
-				case "Primary": l.PrimaryWeaponID = id; break;
-				case "Secondary": l.SecondaryWeaponID = id; break;
-				case "Melee": l.MeleeWeaponID = id; break;
-				case "Grenade": l.GrenadeWeaponID = id; break;
-				}
-			}
+			if (equip) WeaponToSlot(p, def, id);
 			return null;
-		}, p => p.Weapons);
+		});
 	}
 
 	// BuyPWNRequest (DataContract): 0 = PWNID.
@@ -79,7 +58,7 @@ public partial class HomeServer
 			if (p.PWNs.ByID.ContainsKey(id)) return "The PWN is owned already";
 			p.PWNs.ByID[id] = new ProfileData.PWNItem { Id = id };
 			return null;
-		}, p => p.PWNs);
+		});
 	}
 
 	// BuyCrateRequest (DataContract): 0 = CrateID. The crate's coins and avatar parts go to the profile (a coin pack is how
@@ -99,12 +78,12 @@ public partial class HomeServer
 			}
 			p.Currency.Coins += (int?)def["Coins"] ?? 0;
 			return null;
-		}, p => p.Avatar, new Dictionary<byte, object> { { 0, new object[] { new object[0] } } });
+		}, new Dictionary<byte, object> { { 0, new object[] { new object[0] } } });
 	}
 
 	// One purchase: the item from the game data, its price against the wallet, then the price taken and the item added
 	// (grant returns null, or why the item cannot be had). Everything happens under the profile's lock.
-	static void Buy(ServerPeer peer, Account account, byte op, string table, string id, int part, Func<ProfileData, JObject, string> grant, Func<ProfileData, object> changedPart, Dictionary<byte, object> answer = null)
+	static void Buy(ServerPeer peer, Account account, byte op, string table, string id, int part, Func<ProfileData, JObject, string> grant, Dictionary<byte, object> answer = null)
 	{
 		JObject def = StandInServers.GameData[table] is JArray items ? items.OfType<JObject>().FirstOrDefault(i => (string)i["Id"] == id) : null;
 		if (def == null)
@@ -126,19 +105,32 @@ public partial class HomeServer
 			wallet.Coins -= coins;
 			wallet.Credits -= credits;
 			wallet.GXP -= gxp;
-			// ProfileChangeEvent's change set: a PlayerProfile holding only the parts that changed.
-			changes = new object[ProfileMembers];
-			changes[ProfileCurrency] = Wire.Encode(wallet);
-			changes[part] = Wire.Encode(changedPart(p));
+			changes = ChangeSet(p, ProfileCurrency, part);
 		});
 		Console.WriteLine("[home] buy " + id + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
+		SendProfileChange(peer, op, refusal, changes, answer);
+	}
+
+	// ProfileChangeEvent's change set: a PlayerProfile holding only the parts that changed (at their members' positions).
+	static object[] ChangeSet(ProfileData p, params int[] parts)
+	{
+		object[] changes = new object[ProfileMembers];
+		foreach (int part in parts)
+			changes[part] = Wire.Encode(part == ProfileWeapons ? p.Weapons : part == ProfileAvatar ? p.Avatar : part == ProfileCurrency ? p.Currency
+				: part == ProfilePWNs ? p.PWNs : (object)p.Tracking);
+		return changes;
+	}
+
+	// The end of an operation that changes the profile: the refusal, or the ProfileChange event (CompactDataContract:
+	// parameter 0 = { ProfileChangeSet }) when something changed and then the answer.
+	static void SendProfileChange(ServerPeer peer, byte op, string refusal, object[] changes, Dictionary<byte, object> answer = null)
+	{
 		if (refusal != null)
 		{
 			peer.SendResponse(op, ReturnRefused, new Dictionary<byte, object>(), refusal);
 			return;
 		}
-		// ProfileChangeEvent (CompactDataContract): parameter 0 = { ProfileChangeSet }.
-		peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
+		if (changes != null) peer.SendEvent(EventProfileChange, new Dictionary<byte, object> { { 0, new object[] { changes } } });
 		peer.SendResponse(op, ReturnOK, answer ?? new Dictionary<byte, object>());
 	}
 }

@@ -1,13 +1,11 @@
-// Stand-in server: the home server that the game reaches through Photon (ServerPeer per connection, loopback only):
+// Stand-in server: the home server that the game reaches through Photon (the shared PhotonServer listener, loopback only):
 // authentication with the web service's session token, then the player's profile.
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using ExitGames.Client.Photon;
 
-public partial class HomeServer
+public partial class HomeServer : PhotonServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, DisconnectReasonCode, ReturnCode).
 	const byte OpAFKCheck = 1, OpAuthenticationRequest = 5, OpGetProfile = 22, OpUpdateAccountName = 47;
@@ -40,77 +38,31 @@ public partial class HomeServer
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 
-	readonly TcpListener listener;
-	readonly List<ServerPeer> peers = new List<ServerPeer>();
+	public HomeServer(IPAddress address, int port) : base(address, port, "home", OpAuthenticationRequest) { }
 
-	public int Port { get; private set; }
-
-	static HomeServer()
+	// AuthenticationRequest (DataContract): parameter 0 = Token.
+	protected override void Authenticate(ServerPeer peer, OperationRequest request)
 	{
-		ServerPeer.CustomTypes.TryRegister(typeof(Guid), (byte)'G', o => ((Guid)o).ToByteArray(), b => new Guid(b));
-	}
-
-	public HomeServer(IPAddress address, int port)
-	{
-		listener = new TcpListener(address, port);
-		listener.Start();
-		Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		Task.Run(AcceptLoop);
-	}
-
-	public void Stop()
-	{
-		listener.Stop();
-		lock (peers) foreach (ServerPeer p in peers.ToArray()) p.Dispose();
-	}
-
-	async Task AcceptLoop()
-	{
-		while (true)
-		{
-			TcpClient client;
-			try { client = await listener.AcceptTcpClientAsync(); }
-			catch (Exception) { return; }
-			ServerPeer peer = new ServerPeer(client);
-			lock (peers) peers.Add(peer);
-			_ = Task.Run(() =>
-			{
-				peer.Run(OnRequest);
-				lock (peers) peers.Remove(peer);
-			});
-		}
-	}
-
-	static void OnRequest(ServerPeer peer, OperationRequest request)
-	{
-		Account account = peer.UserData as Account;
-		Console.WriteLine("[home] op " + request.OperationCode + (account == null ? "" : " from " + account.Profile.AccountName));
-		if (request.OperationCode == OpAuthenticationRequest)
-		{
-			// AuthenticationRequest (DataContract): parameter 0 = Token.
-			account = StandInServers.FindByToken(request[0] as string);
-			if (account == null)
-			{
-				// The client takes any answer to this operation as signed in, so a refused token gets no answer: the reason
-				// (PreDisconnectEvent: 0 = Reason, 1 = ExtraInfo) and then the disconnect.
-				peer.SendEvent(EventPreDisconnect, new Dictionary<byte, object> { { 0, ReasonDisconnectedByServer }, { 1, "Invalid session token" } });
-				peer.Disconnect(StatusCode.DisconnectByServerLogic);
-				return;
-			}
-			peer.UserData = account;
-			// FullProfileEvent (CompactDataContract): parameter 0 = { Profile, IsAdmin }; sent before the answer so that
-			// the profile is there when the client's sign-in callback runs.
-			object[] profile = StandInServers.ProfileWire(account, p => p.Stats.Connection.TotalLogins++);
-			peer.SendEvent(EventFullProfile, new Dictionary<byte, object> { { 0, new object[] { profile, account.IsAdmin } } });
-			peer.SendResponse(OpAuthenticationRequest, ReturnOK, new Dictionary<byte, object>());
-			SendFriendsList(peer, account);
-			return;
-		}
+		Account account = StandInServers.FindByToken(request[0] as string);
 		if (account == null)
 		{
+			// The client takes any answer to this operation as signed in, so a refused token gets no answer: the reason
+			// (PreDisconnectEvent: 0 = Reason, 1 = ExtraInfo) and then the disconnect.
+			peer.SendEvent(EventPreDisconnect, new Dictionary<byte, object> { { 0, ReasonDisconnectedByServer }, { 1, "Invalid session token" } });
 			peer.Disconnect(StatusCode.DisconnectByServerLogic);
 			return;
 		}
+		peer.UserData = account;
+		// FullProfileEvent (CompactDataContract): parameter 0 = { Profile, IsAdmin }; sent before the answer so that
+		// the profile is there when the client's sign-in callback runs.
+		object[] profile = StandInServers.ProfileWire(account, p => p.Stats.Connection.TotalLogins++);
+		peer.SendEvent(EventFullProfile, new Dictionary<byte, object> { { 0, new object[] { profile, account.IsAdmin } } });
+		peer.SendResponse(OpAuthenticationRequest, ReturnOK, new Dictionary<byte, object>());
+		SendFriendsList(peer, account);
+	}
+
+	protected override void OnRequest(ServerPeer peer, Account account, OperationRequest request)
+	{
 		Action<ServerPeer, Account, OperationRequest> handler;
 		if (Handlers.TryGetValue(request.OperationCode, out handler)) handler(peer, account, request);
 		else Console.WriteLine("[home] op " + request.OperationCode + " not handled by the stand-in");

@@ -9,22 +9,10 @@ using ExitGames.Client.Photon;
 
 public class LobbyServer : PhotonServer
 {
-	public LobbyServer(IPAddress address, int port) : base(address, port) { }
+	public LobbyServer(IPAddress address, int port) : base(address, port, "lobby", GameEvents.OpAuthenticate) { }
 
-	protected override void OnRequest(ServerPeer peer, OperationRequest request)
+	protected override void OnRequest(ServerPeer peer, Account account, OperationRequest request)
 	{
-		Account account = peer.UserData as Account;
-		Console.WriteLine("[lobby] op " + request.OperationCode + (account == null ? "" : " from " + account.Profile.AccountName));
-		if (request.OperationCode == GameEvents.OpAuthenticate)
-		{
-			Authenticate(peer, request);
-			return;
-		}
-		if (account == null)
-		{
-			peer.Disconnect(StatusCode.DisconnectByServerLogic);
-			return;
-		}
 		switch (request.OperationCode)
 		{
 			case GameEvents.OpJoinSession: Join(peer, account, request); break;
@@ -51,13 +39,7 @@ public class LobbyServer : PhotonServer
 		bool start;
 		lock (Sessions.Sync)
 		{
-			SessionPlayer me = lobby.Players.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
-			if (me == null)
-			{
-				me = new SessionPlayer { Id = lobby.NextPlayerId++, AccountId = account.Profile.AccountId, Name = account.Profile.AccountName, SteamId = account.Profile.SteamId, Account = account };
-				lobby.Players.Add(me);
-			}
-			me.Peer = peer;
+			SessionPlayer me = lobby.Member(account, peer);
 			peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, (byte)0 }, { 1, lobby.Id } });
 			foreach (SessionPlayer p in lobby.Players) peer.SendEvent(GameEvents.LobbyJoin, JoinEvent(p));
 			lobby.Broadcast(GameEvents.LobbyJoin, JoinEvent(me), me);

@@ -1,5 +1,5 @@
 // Stand-in servers: the lobbies and game sessions that matchmaking hands out (home server), the lobby server runs and the
-// game server plays, and the Photon listener that the lobby and game servers share.
+// game server plays, and the Photon listener that the home, lobby and game servers share.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +32,19 @@ public class Session
 	public int NextPlayerId = 1;
 	public readonly List<SessionPlayer> Players = new List<SessionPlayer>();
 
+	// The account's member of this session (added when it is new), now on this connection.
+	public SessionPlayer Member(Account account, ServerPeer peer)
+	{
+		SessionPlayer me = Players.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
+		if (me == null)
+		{
+			me = new SessionPlayer { Id = NextPlayerId++, AccountId = account.Profile.AccountId, Name = account.Profile.AccountName, SteamId = account.Profile.SteamId, Account = account };
+			Players.Add(me);
+		}
+		me.Peer = peer;
+		return me;
+	}
+
 	public void Broadcast(byte eventCode, Dictionary<byte, object> parameters, SessionPlayer except = null)
 	{
 		foreach (SessionPlayer p in Players)
@@ -45,7 +58,7 @@ public static class Sessions
 	static readonly Dictionary<Guid, Session> lobbies = new Dictionary<Guid, Session>();
 	static readonly Dictionary<Guid, Session> games = new Dictionary<Guid, Session>();
 	// The game's GameTypes names by number (Twitch.GameTypes), as the matchmaking request sends them.
-	static readonly string[] GameTypeNames = { "NONE", "DM", "TDM", "CTF", "CaptureControl" };
+	public static readonly string[] GameTypeNames = { "NONE", "DM", "TDM", "CTF", "CaptureControl" };
 
 	public static void Clear()
 	{
@@ -117,16 +130,21 @@ public static class Sessions
 	}
 }
 
-// A Photon server on one loopback port: a ServerPeer per connection, its requests handed to OnRequest and its end to OnClosed.
+// A Photon server on one loopback port: a ServerPeer per connection, its requests handed on (the sign-in operation to
+// Authenticate, the others to OnRequest once signed in) and its end to OnClosed.
 public abstract class PhotonServer
 {
 	readonly TcpListener listener;
 	readonly List<ServerPeer> peers = new List<ServerPeer>();
+	readonly string name;
+	readonly byte authenticateOp;
 
 	public int Port { get; private set; }
 
-	protected PhotonServer(IPAddress address, int port)
+	protected PhotonServer(IPAddress address, int port, string name, byte authenticateOp)
 	{
+		this.name = name;
+		this.authenticateOp = authenticateOp;
 		Sessions.RegisterTypes();
 		listener = new TcpListener(address, port);
 		listener.Start();
@@ -160,29 +178,43 @@ public abstract class PhotonServer
 
 	void Guarded(ServerPeer peer, OperationRequest request)
 	{
-		try { OnRequest(peer, request); }
+		try { Dispatch(peer, request); }
 		catch (Exception e) { Console.WriteLine("[" + GetType().Name + "] op " + request.OperationCode + " failed: " + e); }
 	}
 
-	protected abstract void OnRequest(ServerPeer peer, OperationRequest request);
+	// Every request is logged; one that is not the sign-in needs a signed-in account, else the connection is dropped.
+	void Dispatch(ServerPeer peer, OperationRequest request)
+	{
+		Account account = AccountOf(peer);
+		Console.WriteLine("[" + name + "] op " + request.OperationCode + (account == null ? "" : " from " + account.Profile.AccountName));
+		if (request.OperationCode == authenticateOp) Authenticate(peer, request);
+		else if (account == null) peer.Disconnect(StatusCode.DisconnectByServerLogic);
+		else OnRequest(peer, account, request);
+	}
+
+	protected virtual Account AccountOf(ServerPeer peer)
+	{
+		return peer.UserData as Account;
+	}
+
+	protected abstract void OnRequest(ServerPeer peer, Account account, OperationRequest request);
 
 	protected virtual void OnClosed(ServerPeer peer) { }
 
 	// Authenticate (AuthenticateRequest: 0 = AccountID, 1 = Token, 2 = HomeServerIP) with the web service's session token;
 	// answers AuthenticateResponse (0 = HostName, 1 = Region). A refused token is dropped with the reason.
-	protected static bool Authenticate(ServerPeer peer, OperationRequest request)
+	protected virtual void Authenticate(ServerPeer peer, OperationRequest request)
 	{
 		Account account = StandInServers.FindByToken(request[1] as string);
 		if (account == null)
 		{
 			peer.SendEvent(GameEvents.ClientHostPreDisconnect, new Dictionary<byte, object> { { 0, (byte)1 }, { 1, "Invalid session token" } });
 			peer.Disconnect(StatusCode.DisconnectByServerLogic);
-			return false;
+			return;
 		}
 		peer.UserData = account;
 		ServerSettings.RegionEntry region = StandInServers.Settings.regions.FirstOrDefault();
 		peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, region == null ? "local" : region.HostName }, { 1, region == null ? 0 : region.ServerRegion } });
-		return true;
 	}
 }
 

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
+using Xunit;
 
 /// <summary>
 /// The program as a user starts it: the Player in its own process, with its own preferences folder, commands on its
@@ -15,6 +18,35 @@ sealed class GameProcess : IDisposable
 	readonly Process process;
 	readonly StringBuilder output = new StringBuilder();
 	readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	// The seeded account of stubs/Servers/profiles.json, whose tutorials are done.
+	public static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" } };
+	public static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
+
+	/// <summary>Starts the stand-in servers (any free web port, then the extra settings), runs the body and stops them after.</summary>
+	public static void WithServers(Action body, params string[] serverArgs)
+	{
+		StandInServers.Start(new[] { "--webPort", "0" }.Concat(serverArgs).ToArray());
+		try { body(); }
+		finally { StandInServers.Stop(); }
+	}
+
+	/// <summary>The Player against the running stand-in servers as the Steam account, its gameplay tutorial done.</summary>
+	public static GameProcess Online(Dictionary<string, string> account)
+	{
+		return new GameProcess(TutorialDone, account, "-server", StandInServers.WebUrl);
+	}
+
+	/// <summary>Servers and Player as the account; once the nav bar shows the account's name, runs the body; stops all after.</summary>
+	public static void OnTheMainMenu(Dictionary<string, string> account, Action<GameProcess> body, params string[] serverArgs)
+	{
+		WithServers(() =>
+		{
+			using var game = Online(account);
+			Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
+			body(game);
+		}, serverArgs);
+	}
 
 	public GameProcess(Dictionary<string, object> prefs = null, Dictionary<string, string> environment = null, params string[] args)
 	{
@@ -68,6 +100,21 @@ sealed class GameProcess : IDisposable
 			if (WaitFor(text, 1)) return true;
 		}
 		return false;
+	}
+
+	/// <summary>Sends the command once a second until what it prints matches; fails after a minute.</summary>
+	public Match Seen(string command, string pattern)
+	{
+		for (int i = 0; i < 60; i++)
+		{
+			int from = Output.Length;
+			Send(command);
+			Thread.Sleep(1000);
+			Match m = Regex.Match(Output.Substring(from), pattern, RegexOptions.Multiline);
+			if (m.Success) return m;
+		}
+		Assert.Fail("never saw /" + pattern + "/ after '" + command + "':\n" + Output);
+		return null;
 	}
 
 	public void Dispose()

@@ -1,49 +1,36 @@
-using System.Collections.Generic;
 using Xunit;
 
 public class LobbyTests
 {
-	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" } };
-	static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
-
 	// From the main menu: PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
-	static GameProcess PlayOnline()
+	static void PlayOnline(GameProcess game)
 	{
-		var game = new GameProcess(TutorialDone, Veteran, "-server", StandInServers.WebUrl);
-		Assert.True(game.DumpUntil("Name [TextMesh \"Veteran\"]"), game.Output);
 		game.Send("click NavBar(Clone)/Buttons/Play");
 		Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
 		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
-		return game;
 	}
 
 	[Fact]
 	public void QuickMatchJoinsALobbyThatShowsThePlayersAndCountsDown()
 	{
-		StandInServers.Start(new[] { "--webPort", "0", "--lobbyCountdown", "30" });
-		try
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			using var game = PlayOnline();
+			PlayOnline(game);
 			Assert.True(game.WaitFor("Lobby: Received LobbyInfoResponse. Player Count = 2 ChosenMap: Warehouse 1"), game.Output);
 			Assert.True(game.DumpUntil("TopRightText2 [UILabel \"0:2"), game.Output);
 			game.Send("dump Lobby(Clone)/WaitingForPlayers");
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Filler1\"]"), game.Output);
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Veteran\"]"), game.Output);
 			Assert.Contains("SubtitleText [UILabel \"Deathmatch\"]", game.Output);
-		}
-		finally
-		{
-			StandInServers.Stop();
-		}
+		}, "--lobbyCountdown", "30");
 	}
 
 	[Fact]
 	public void TheLobbyHandsOverToTheGameServerWhichRunsTheRound()
 	{
-		StandInServers.Start(new[] { "--webPort", "0", "--lobbyCountdown", "2", "--roundSeconds", "3" });
-		try
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			using var game = PlayOnline();
+			PlayOnline(game);
 			Assert.True(game.WaitFor("GameSession: Session Info [Map=Warehouse][GameType=DeathMatch]"), game.Output);
 			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing Duration: 3"), game.Output);
@@ -58,10 +45,6 @@ public class LobbyTests
 			game.Send("click EndOfRoundScreen(Clone)/QuitButton");
 			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
-		}
-		finally
-		{
-			StandInServers.Stop();
-		}
+		}, "--lobbyCountdown", "2", "--roundSeconds", "3");
 	}
 }

@@ -1,35 +1,17 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Xunit;
 
 public class SettingsChatFriendsTests
 {
 	// The seeded account of stubs/Servers/profiles.json (tutorials done), with its Steam friend Rookie online.
 	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" }, { "STEAM_FRIENDS", "76561190000000003:Rookie" } };
-	static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
 
 	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
-
-	static void OnTheMainMenu(Action<GameProcess> job, params string[] serverArgs)
-	{
-		StandInServers.Start(new[] { "--webPort", "0" }.Concat(serverArgs).ToArray());
-		try
-		{
-			using var game = new GameProcess(TutorialDone, Veteran, "-server", StandInServers.WebUrl);
-			Assert.True(game.DumpUntil("Name [TextMesh \"Veteran\"]"), game.Output);
-			job(game);
-		}
-		finally
-		{
-			StandInServers.Stop();
-		}
-	}
 
 	[Fact]
 	public void SettingsPanelAppliesInvertMouseAndTheHomeServerKeepsIt()
 	{
-		OnTheMainMenu(game =>
+		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
 			Assert.False(Account("Veteran").Profile.Settings.InvertMouse);
 			game.Send("click Buttons/Settings");
@@ -48,7 +30,7 @@ public class SettingsChatFriendsTests
 	[Fact]
 	public void AFriendIsAddedByNameFromTheLobbyChat()
 	{
-		OnTheMainMenu(game =>
+		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
 			game.Send("click NavBar(Clone)/Buttons/Play");
 			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
@@ -65,7 +47,7 @@ public class SettingsChatFriendsTests
 	[Fact]
 	public void FriendsListArrivesAndShowsTheOnlineFriend()
 	{
-		OnTheMainMenu(game =>
+		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
 			Assert.True(game.DumpUntil("Name [UILabel \"Rookie \"]"), game.Output);
 			Assert.Contains("Event[FriendsListFull]", game.Output);

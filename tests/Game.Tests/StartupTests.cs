@@ -12,7 +12,7 @@ public class StartupTests
 		string start = game.Output;
 		Assert.DoesNotContain("Showing startup error overlay", start.Substring(0, start.IndexOf("Checking region endpoint")));
 		game.Send("dump");
-		Assert.True(game.WaitFor("LoadingOverlay(Clone) [LoadingOverlay] [LoadingOverlayMediator]"), game.Output);
+		Assert.True(game.WaitFor("[LoadingOverlay] [LoadingOverlayMediator]"), game.Output);
 	}
 
 	[Fact]
