@@ -1,4 +1,0 @@
-public enum AiGamePlay_EntityType
-{
-	Local,
-}

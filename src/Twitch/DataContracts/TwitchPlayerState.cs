@@ -1,7 +1,0 @@
-namespace Twitch.DataContracts
-{
-    public enum TwitchPlayerState : byte
-    {
-        Normal,
-    }
-}
