@@ -2,6 +2,7 @@
 // GameObject holding RootContextView, then runs frames and reads one command a line on standard input between them.
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -55,7 +56,8 @@ static class Program
 		string[] parts = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0) return 0;
 		string arg = parts.Length > 1 ? parts[1] : null;
-		// A path runs to the end of the line (NGUI rows are named like "002. Blue"); only `type` has text after it.
+		// A path runs to the end of the line (NGUI rows are named like "002. Blue"), as does an immediate-mode control's
+		// text; only `type` has text after it.
 		if (parts.Length > 2 && parts[0] != "type") arg += " " + parts[2];
 		switch (parts[0])
 		{
@@ -66,13 +68,16 @@ static class Program
 			else Console.WriteLine("no key " + arg);
 			return 1;
 		case "dump":
-			Console.Write(Engine.Dump(arg == null ? null : Engine.Find(arg, true)));
+			// Everything, then the immediate-mode controls drawn in the last frame; or the objects under a path.
+			Console.Write(Engine.Dump(arg == null ? null : Engine.Find(arg, true))
+				+ (arg == null && GUI.Drawn.Count > 0 ? "OnGUI\n  " + string.Join("\n  ", GUI.Drawn) + "\n" : ""));
 			return 0;
 		case "quit":
 			Engine.Quit();
 			return 0;
 		case "click":
 		case "type":
+			if (arg != null && arg.StartsWith(Gui)) return Immediate(parts[0], arg.Substring(Gui.Length), parts.Length > 2 ? parts[2] : "");
 			GameObject go = Engine.Find(arg, false);
 			if (go == null) { Console.WriteLine("no object " + arg); return 0; }
 			if (parts[0] == "type") SetText(go, parts.Length > 2 ? parts[2] : "");
@@ -81,6 +86,22 @@ static class Program
 		}
 		Console.WriteLine("unknown command " + parts[0]);
 		return 0;
+	}
+
+	// An immediate-mode control of the last frame's OnGUI: a button or toggle by its text, a text field by its order
+	// on the screen (1 = the first drawn); the press or the text reaches the control in the next frame.
+	const string Gui = "gui:";
+
+	static int Immediate(string command, string control, string text)
+	{
+		if (command == "click")
+		{
+			if (GUI.Drawn.Any(c => c.StartsWith("Button \"" + control + "\"") || c.StartsWith("Toggle \"" + control + "\""))) GUI.Press(control);
+			else Console.WriteLine("no button or toggle " + Gui + control);
+		}
+		else if (int.TryParse(control, out int n) && GUI.Drawn.Any(c => c.Contains("Field #" + n + " "))) GUI.Type(n, text);
+		else Console.WriteLine("no text field " + Gui + control);
+		return 1;
 	}
 
 	// A mouse click on a widget: NGUI's OnClick message, and uGUI's pointer click (a Button's onClick).

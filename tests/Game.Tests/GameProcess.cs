@@ -37,13 +37,15 @@ sealed class GameProcess : IDisposable
 		return new GameProcess(TutorialDone, account, "-server", StandInServers.WebUrl);
 	}
 
-	/// <summary>Servers and Player as the account; once the nav bar shows the account's name, runs the body; stops all after.</summary>
+	/// <summary>Servers and Player as the account; once the nav bar shows the account's name and the loading overlay is gone, runs the body; stops all after.</summary>
 	public static void OnTheMainMenu(Dictionary<string, string> account, Action<GameProcess> body, params string[] serverArgs)
 	{
 		WithServers(() =>
 		{
 			using var game = Online(account);
 			Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
+			// The loading overlay (drawn with OnGUI) keeps the menu from taking clicks until it has faded out.
+			game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
 			body(game);
 		}, serverArgs);
 	}

@@ -61,20 +61,28 @@ namespace UnityEngine
 				RunInvokes();
 				ResumeCoroutines(s_frameWait);
 				foreach (MonoBehaviour mb in Running()) Send(mb, "LateUpdate");
-				// OnGUI once for each key pressed (KeyDown) or released (KeyUp) this frame, then for the repaint.
+				// OnGUI once for each key pressed (KeyDown) or released (KeyUp) this frame, for the mouse-up of an
+				// immediate-mode control pressed by the Player, then for the repaint.
 				foreach (Event e in Input.s_keyEvents)
 				{
 					if (e.keyCode >= KeyCode.Mouse0 && e.keyCode <= KeyCode.Mouse6) continue;
-					Event.current = e;
-					foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
+					GUIPass(e);
 				}
-				Event.current = null;
-				foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
+				if (GUI.PressPending) GUIPass(new Event(EventType.MouseUp));
+				GUIPass(null);
+				GUI.EndFrame();
 				ResumeCoroutines(s_eofWait);
 				EndOfFrame();
 			}
 			finally { s_inFrame = false; }
 			if (Application.s_quitRequested) Quit();
+		}
+
+		static void GUIPass(Event e)
+		{
+			Event.current = e;
+			GUI.BeginPass();
+			foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
 		}
 
 		// Back to an empty world (for running the program again in the same process): destroys every object, even kept ones.

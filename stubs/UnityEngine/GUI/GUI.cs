@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GUI (engine): immediate-mode controls draw nothing; the state the code sets is kept
-// (color, depth, enabled, matrix, skin, control names and focus), buttons are never clicked (the Player clicks
-// widgets, not IMGUI), and value controls hand back the value they were given.
+// (color, depth, enabled, matrix, skin, control names and focus). Each OnGUI pass notes the controls it draws, which the
+// Player lists (`dump`) and uses: a button or toggle pressed by its text answers in the next frame's mouse-up pass, and
+// text typed into the n-th text field of the screen is what that field hands back in the next frame.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,10 @@ namespace UnityEngine
 		static string s_NextControlName;
 		static string s_FocusedControl = "";
 		static readonly Stack<Rect> s_Groups = new Stack<Rect>();
+		static List<string> s_Drawn = new List<string>();
+		static int s_Fields;
+		static string s_Press, s_Typed;
+		static int s_TypedField;
 
 		public static Color color = Color.white;
 		public static Color backgroundColor = Color.white;
@@ -35,30 +40,77 @@ namespace UnityEngine
 			if (s_NextControlName != null) { GUIUtility.NameControl(s_NextControlName); s_NextControlName = null; }
 		}
 
-		public static void Label(Rect position, string text) { Control(); }
-		public static void Label(Rect position, string text, GUIStyle style) { Control(); }
-		public static void Label(Rect position, GUIContent content) { Control(); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Control(); }
+		// The Player's side: the controls of the last pass, and a press or typing for the next frame.
+		public static IList<string> Drawn { get { return s_Drawn; } }
+		public static void Press(string text) { s_Press = text; }
+		public static void Type(int field, string text) { s_TypedField = field; s_Typed = text; }
+		internal static bool PressPending { get { return s_Press != null; } }
+		internal static void BeginPass() { s_Drawn = new List<string>(); s_Fields = 0; }
+		internal static void EndFrame() { s_Press = null; s_Typed = null; }
+
+		static void Draw(string kind, string text, string state = "")
+		{
+			Control();
+			if (!string.IsNullOrEmpty(text) || kind != "Label" && kind != "Box") s_Drawn.Add(kind + " \"" + (text ?? "").Replace("\n", "\\n") + "\"" + state);
+		}
+
+		static bool Pressed(string text)
+		{
+			Draw("Button", text);
+			if (s_Press == null || s_Press != text || Event.current.type != EventType.MouseUp) return false;
+			s_Press = null;
+			return true;
+		}
+
+		static bool Toggled(bool value, string text)
+		{
+			Draw("Toggle", text, value ? " on" : " off");
+			if (s_Press == null || s_Press != text || Event.current.type != EventType.MouseUp) return value;
+			s_Press = null;
+			changed = true;
+			return !value;
+		}
+
+		static string Field(string text, int maxLength, char mask)
+		{
+			string name = s_NextControlName;
+			int n = ++s_Fields;
+			if (s_Typed != null && s_TypedField == n)
+			{
+				text = s_Typed;
+				s_Typed = null;
+				changed = true;
+				if (name != null) FocusControl(name);
+			}
+			text = Limit(text, maxLength);
+			Draw((mask == '\0' ? "TextField #" : "PasswordField #") + n, mask == '\0' ? text : new string(mask, text.Length));
+			return text;
+		}
+
+		public static void Label(Rect position, string text) { Draw("Label", text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Draw("Label", text); }
+		public static void Label(Rect position, GUIContent content) { Draw("Label", content?.text); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { Draw("Label", content?.text); }
 		public static void Label(Rect position, Texture image) { Control(); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Control(); }
 
-		public static void Box(Rect position, string text) { Control(); }
-		public static void Box(Rect position, string text, GUIStyle style) { Control(); }
-		public static void Box(Rect position, GUIContent content) { Control(); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Control(); }
+		public static void Box(Rect position, string text) { Draw("Box", text); }
+		public static void Box(Rect position, string text, GUIStyle style) { Draw("Box", text); }
+		public static void Box(Rect position, GUIContent content) { Draw("Box", content?.text); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { Draw("Box", content?.text); }
 		public static void Box(Rect position, Texture image) { Control(); }
 
-		public static bool Button(Rect position, string text) { Control(); return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { Control(); return false; }
-		public static bool Button(Rect position, GUIContent content) { Control(); return false; }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { Control(); return false; }
+		public static bool Button(Rect position, string text) { return Pressed(text); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(text); }
+		public static bool Button(Rect position, GUIContent content) { return Pressed(content?.text); }
+		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Pressed(content?.text); }
 		public static bool Button(Rect position, Texture image) { Control(); return false; }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { Control(); return false; }
 
-		public static bool Toggle(Rect position, bool value, string text) { Control(); return value; }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { Control(); return value; }
-		public static bool Toggle(Rect position, bool value, GUIContent content) { Control(); return value; }
-		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { Control(); return value; }
+		public static bool Toggle(Rect position, bool value, string text) { return Toggled(value, text); }
+		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggled(value, text); }
+		public static bool Toggle(Rect position, bool value, GUIContent content) { return Toggled(value, content?.text); }
+		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return Toggled(value, content?.text); }
 		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { Control(); return value; }
 
 		static string Limit(string text, int maxLength)
@@ -66,14 +118,14 @@ namespace UnityEngine
 			if (text == null) text = "";
 			return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text;
 		}
-		public static string TextField(Rect position, string text) { Control(); return Limit(text, -1); }
-		public static string TextField(Rect position, string text, int maxLength) { Control(); return Limit(text, maxLength); }
-		public static string TextField(Rect position, string text, GUIStyle style) { Control(); return Limit(text, -1); }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { Control(); return Limit(text, maxLength); }
-		public static string PasswordField(Rect position, string password, char maskChar) { Control(); return Limit(password, -1); }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { Control(); return Limit(password, -1); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { Control(); return Limit(password, maxLength); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { Control(); return Limit(password, maxLength); }
+		public static string TextField(Rect position, string text) { return Field(text, -1, '\0'); }
+		public static string TextField(Rect position, string text, int maxLength) { return Field(text, maxLength, '\0'); }
+		public static string TextField(Rect position, string text, GUIStyle style) { return Field(text, -1, '\0'); }
+		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Field(text, maxLength, '\0'); }
+		public static string PasswordField(Rect position, string password, char maskChar) { return Field(password, -1, maskChar); }
+		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return Field(password, -1, maskChar); }
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return Field(password, maxLength, maskChar); }
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { return Field(password, maxLength, maskChar); }
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
