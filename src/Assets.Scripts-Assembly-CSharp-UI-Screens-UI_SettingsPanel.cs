@@ -357,9 +357,8 @@ public partial class UI_SettingsPanel : Navigable
 	private void onChangeAccountNameClicked(string name)
 	{
 		ProfileManager.UpdateAccountName(name);
-		// This fixed index assumes the fourth pane has a text-input row at position 2. The pane
-		// built in GenerateSettings holds only a title row, so the cast or the index depends on
-		// rows being added elsewhere.
+		// The fourth pane, About, holds the name's text-input row at index 2 (built in
+		// GenerateSettings); its placeholder becomes the new name.
 		SettingsPanelTextInputRowData settingsPanelTextInputRowData = (SettingsPanelTextInputRowData)settings[3].Rows[2];
 		settingsPanelTextInputRowData.DefaultTextValue = name;
 		UpdateAccountNameSignal.Dispatch();
@@ -612,6 +611,9 @@ public partial class UI_SettingsPanel : Navigable
 		// The version shows as the display version plus the changeset text, or a placeholder when
 		// the resource is missing.
 		settingsPaneData4.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_VERSION), $"{GlobalGameData.Data.GameSettings.WebplayerVersionDisplay}.{text2}"));
+		settingsPaneData4.Rows.Add(new SettingsPanelButtonRowData("Account", "Log Out", onLogoutClicked));
+		settingsPaneData4.Rows.Add(new SettingsPanelTextInputRowData(ProfileManager.Profile.AccountName, 20, "Change Player Name", onChangeAccountNameClicked) { Label = "Player Name" });
+		settingsPaneData4.Rows.Add(new SettingsPanelTextInputRowData("Enter a code", 32, "Redeem Code", onRedeemCodeClicked) { Label = "Code" });
 		// SelectTab(-1) clears the current tab so that the deferred selection of tab 0 one frame
 		// later always rebuilds the panel.
 		BuildTabs();

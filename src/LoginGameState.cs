@@ -440,6 +440,7 @@ public class LoginGameState : GameStateBase
 	{
 		loginStatus = LocDataManager.GetString(Twitch.LocStrings.LoginConnecting);
 		Debug.Log("LoginCompleted");
+		ConnectToHomeServer();
 	}
 
 	#region Callbacks

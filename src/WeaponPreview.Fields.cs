@@ -18,7 +18,7 @@ public partial class WeaponPreview
 	public float HighlightWidth;
 	public bool isOpenGl;
 	public Vector3 lastMouse;
-	public List<Material> MaterialsToDestroy;
+	public List<Material> MaterialsToDestroy = new List<Material>();
 	public List<MeshRenderer> meshRenderers;
 	public Renderer[] modRenderers;
 	public float mouseMovedAfterPress;

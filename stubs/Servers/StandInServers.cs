@@ -33,6 +33,8 @@ public class ServerSettings
 public class Account
 {
 	public bool IsAdmin;
+	public string Email;          // the e-mail login's address, and the hash the game sends for its password
+	public string PasswordHash;
 	public ProfileData Profile;
 	public List<Guid> Friends = new List<Guid>();   // the home server's friends list: the friends' AccountIds
 }
@@ -146,10 +148,32 @@ public static class StandInServers
 				account = new Account { Profile = p };
 				accountsBySteamId[steamId] = account;
 			}
-			token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-			accountsByToken[token] = account;
+			token = NewToken(account);
 			return account;
 		}
+	}
+
+	// The e-mail login: the account with that address and password hash, with a new session token (null when none).
+	public static Account SignIn(string email, string passwordHash, out string token)
+	{
+		token = null;
+		lock (sync)
+		{
+			foreach (Account a in accountsBySteamId.Values)
+				if (a.Email != null && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase) && a.PasswordHash == passwordHash)
+				{
+					token = NewToken(a);
+					return a;
+				}
+			return null;
+		}
+	}
+
+	static string NewToken(Account account)
+	{
+		string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+		accountsByToken[token] = account;
+		return token;
 	}
 
 	// The account whose profile matches, under the lock (null when none does).

@@ -71,8 +71,9 @@ public class WebService
 	}
 
 	// The paths the game builds: <initial>abc, <main>version/, <main>servers, <main>auth/st/<ticket hex>,
-	// <main>system/<token>[?region=<n>]&v=2 (the game appends "&v=2" even when it added no "?"); and the client's error
-	// reports, POST <main>SystemLog.svc/reportclientlog (ClientLog JSON), which are printed.
+	// <main>system/<token>[?region=<n>]&v=2 (the game appends "&v=2" even when it added no "?"), the login screen's
+	// POST <main>Account.svc/login/valvafen ({ Email, Password }: the password's hash) and <main>Account.svc/<token>; and
+	// the client's error reports, POST <main>SystemLog.svc/reportclientlog (ClientLog JSON), which are printed.
 	static string Answer(string method, string target, string posted, out int status)
 	{
 		string path = Uri.UnescapeDataString(target.TrimStart('/'));
@@ -83,22 +84,34 @@ public class WebService
 			Console.WriteLine("[web] client log: " + posted);
 			return "";
 		}
+		string token = null;
+		if (method == "POST" && path == "Account.svc/login/valvafen")
+		{
+			var credentials = JsonConvert.DeserializeAnonymousType(posted, new { Email = "", Password = "" });
+			Account account = credentials == null ? null : StandInServers.SignIn(credentials.Email, credentials.Password, out token);
+			return account == null ? Error(403, out status) : SignedIn(account, token, 0);
+		}
 		if (method != "GET") return Error(405, out status);
 		if (path == "abc") return StandInServers.WebUrl;
 		if (path == "version" || path == "version/") return s.version;
 		if (path == "servers") return JsonConvert.SerializeObject(new { servers = s.regions.Select(r => Region(r)).ToList() });
 		if (path.StartsWith("auth/st/"))
 		{
-			string token;
 			Account account = StandInServers.SignIn(path.Substring("auth/st/".Length), out token);
 			if (account == null) return Error(403, out status);
-			return JsonConvert.SerializeObject(new { Id = account.Profile.AccountId, AccountName = account.Profile.AccountName, Token = token, IsAdmin = account.IsAdmin, LoginMethod = 1 });
+			return SignedIn(account, token, 1);
+		}
+		if (path.StartsWith("Account.svc/"))
+		{
+			token = path.Substring("Account.svc/".Length);
+			Account account = StandInServers.FindByToken(token);
+			return account == null ? Error(403, out status) : SignedIn(account, token, 0);
 		}
 		if (path.StartsWith("system/"))
 		{
 			string rest = path.Substring("system/".Length);
 			int cut = rest.IndexOfAny(new[] { '?', '&' });
-			string token = cut < 0 ? rest : rest.Substring(0, cut);
+			token = cut < 0 ? rest : rest.Substring(0, cut);
 			if (StandInServers.FindByToken(token) == null) return Error(403, out status);
 			int region = 0;
 			foreach (string pair in (cut < 0 ? "" : rest.Substring(cut + 1)).Split('&', '?'))
@@ -108,6 +121,12 @@ public class WebService
 			return JsonConvert.SerializeObject(Region(chosen));
 		}
 		return Error(404, out status);
+	}
+
+	// The signed-in account (TwitchAccount) with its session token; LoginMethod 0 = Twitch, 1 = Steam.
+	static string SignedIn(Account account, string token, int loginMethod)
+	{
+		return JsonConvert.SerializeObject(new { Id = account.Profile.AccountId, AccountName = account.Profile.AccountName, Token = token, IsAdmin = account.IsAdmin, LoginMethod = loginMethod });
 	}
 
 	static object Region(ServerSettings.RegionEntry r)

@@ -39,4 +39,25 @@ public class SettingsLoginTests
 			Assert.Empty(Veteran().Profile.Settings.KeyBindingSettings);
 		});
 	}
+
+	// About's Log Out leads to the login screen (immediate-mode GUI): the web service refuses a wrong password, and the
+	// right one, entered with Return in the password field, connects to the home server and back to the main menu.
+	[Fact]
+	public void LogoutThenTheLoginScreensEmailLoginReturnsToTheMainMenu()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Account [UI_SettingsPanelButtonRow]");
+			game.Send("click Row-Account/Button");
+			game.Seen("dump", "^  PasswordField #2 \"\"");
+			game.Send("type gui:1 veteran@example.com");
+			game.Send("type gui:2 wrong");
+			game.Send("click gui:Log In");
+			game.Seen("dump", "^  Label \"Account login failed.\"");
+			game.Send("type gui:2 veteran-pass");
+			game.Send("key Return");
+			Assert.True(game.WaitFor("LoginCompleted"), game.Output);
+			game.Seen("dump NavBar(Clone)", "Name \\[TextMesh \"Veteran\"\\]");
+		});
+	}
 }
