@@ -37,6 +37,7 @@ public class Account
 	public string PasswordHash;
 	public ProfileData Profile;
 	public List<Guid> Friends = new List<Guid>();   // the home server's friends list: the friends' AccountIds
+	public List<string> RedeemedCodes = new List<string>();
 }
 
 public static class StandInServers
@@ -45,6 +46,7 @@ public static class StandInServers
 	static readonly Dictionary<ulong, Account> accountsBySteamId = new Dictionary<ulong, Account>();
 	static readonly Dictionary<string, Account> accountsByToken = new Dictionary<string, Account>();
 	static ProfileData starting;
+	static Dictionary<string, ProfileData.CurrencyData> redeemCodes;
 	static WebService web;
 	static HomeServer home;
 	static LobbyServer lobby;
@@ -114,6 +116,7 @@ public static class StandInServers
 			accountsBySteamId.Clear();
 			accountsByToken.Clear();
 			starting = data["starting"].ToObject<ProfileData>();
+			redeemCodes = new Dictionary<string, ProfileData.CurrencyData>(data["redeemCodes"].ToObject<Dictionary<string, ProfileData.CurrencyData>>(), StringComparer.OrdinalIgnoreCase);
 			foreach (Account a in data["accounts"].ToObject<List<Account>>())
 			{
 				if (a.Profile.AccountId == Guid.Empty) a.Profile.AccountId = Guid.NewGuid();
@@ -184,6 +187,13 @@ public static class StandInServers
 			foreach (Account a in accountsBySteamId.Values) if (match(a.Profile)) return a;
 			return null;
 		}
+	}
+
+	// The reward of a code listed in the data (null for any other).
+	public static ProfileData.CurrencyData RedeemCode(string code)
+	{
+		ProfileData.CurrencyData reward;
+		return code != null && redeemCodes.TryGetValue(code, out reward) ? reward : null;
 	}
 
 	public static Account FindByToken(string token)

@@ -60,4 +60,24 @@ public class SettingsLoginTests
 			game.Seen("dump NavBar(Clone)", "Name \\[TextMesh \"Veteran\"\\]");
 		});
 	}
+
+	// About's redeem code row: a code the home server lists adds its reward to the wallet; any other is refused.
+	[Fact]
+	public void ARedeemCodeFromTheHomeServersListPaysAndAWrongOneIsRefused()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Code [UI_SettingsPanelTextInputRow");
+			game.Send("click Row-Code/InputBackground");
+			game.Send("type gui:1 welcome1000");
+			game.Send("click Row-Code/Button");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"REDEEM_CODE_SUCCESS_DIALOG_TITLE\"\\]");
+			game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"13500\"\\]");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			game.Send("type gui:1 welcome1001");
+			game.Send("click Row-Code/Button");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"REDEEM_CODE_FAILURE_DIALOG_TITLE\"\\]");
+			Assert.Equal(13500, Veteran().Profile.Currency.Coins);
+		});
+	}
 }
