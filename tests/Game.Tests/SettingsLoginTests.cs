@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 public class SettingsLoginTests
@@ -78,6 +79,22 @@ public class SettingsLoginTests
 			game.Send("click Row-Code/Button");
 			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"REDEEM_CODE_FAILURE_DIALOG_TITLE\"\\]");
 			Assert.Equal(13500, Veteran().Profile.Currency.Coins);
+		});
+	}
+
+	// About's player name row (the pane's third row, which the handler updates): the new name goes to the home server.
+	[Fact]
+	public void ThePlayerNameRowRenamesTheAccount()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Player Name [UI_SettingsPanelTextInputRow");
+			game.Send("click Row-Player Name/InputBackground");
+			game.Send("type gui:1 Old Hand");
+			game.Send("click Row-Player Name/Button");
+			for (int i = 0; i < 100 && StandInServers.FindAccount(p => p.AccountName == "Old Hand") == null; i++) Thread.Sleep(100);
+			Assert.NotNull(StandInServers.FindAccount(p => p.AccountName == "Old Hand"));
+			Assert.DoesNotContain("InvalidCastException", game.Output);
 		});
 	}
 }
