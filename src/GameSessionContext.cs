@@ -47,6 +47,7 @@ public class GameSessionContext : BaseContext {
 		mediationBinder.Bind<LoadoutWeapons>().To<LoadoutWeaponsMediator>();
 		mediationBinder.Bind<UI_PauseScreen>().To<PauseScreenMediator>();
 		mediationBinder.Bind<UI_InGameScoreboard>().To<ScoreboardMediator>();
+		mediationBinder.Bind<UI_SettingsPanel>().To<Twitch.Client.Shared.Views.SettingsPanelMediator>();
 	}
 	
 	public override void OnRemove()

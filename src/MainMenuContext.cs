@@ -192,6 +192,7 @@ public class MainMenuContext : BaseContext
 		mediationBinder.Bind<Profile>().To<ProfileMediator>();
 		mediationBinder.Bind<Skills>().To<SkillsMediator>();
 		mediationBinder.Bind<UI_PlayerBoosters>().To<NavBarBoostersMediator>();
+		mediationBinder.Bind<UI_SettingsPanel>().To<Twitch.Client.Shared.Views.SettingsPanelMediator>();
 	}
 	
 	override public void OnRemove()
