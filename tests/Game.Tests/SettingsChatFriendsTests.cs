@@ -25,6 +25,19 @@ public class SettingsChatFriendsTests
 		});
 	}
 
+	// Each row is named for its label, which the English text gives (without it the row read "Row-AUDIO_MASTER").
+	[Fact]
+	public void SettingsAudioTabShowsItsRowsInEnglish()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			game.Send("click Buttons/Settings");
+			Assert.True(game.DumpUntil("Settings(Clone) [UI_SettingsPanel]"), game.Output);
+			game.Send("click Settings(Clone)/Tabs/Audio");
+			Assert.True(game.DumpUntil("Row-Master [UI_SettingsPanelSliderRow]"), game.Output);
+		});
+	}
+
 	// The lobby (PLAY, then a mode) shows the session chat; a slash command typed there goes to the home server, whose
 	// answer comes back as a chat event into the same chat.
 	[Fact]
