@@ -32,7 +32,7 @@ public class SettingsLoginTests
 			Assert.Equal(((int)KeyId.Jump, 0, (int)UnityEngine.KeyCode.J), (bind.Id, bind.Slot, bind.KeyCode));
 
 			int saved = game.Output.Split("OpResponse[SaveSettings] - OK").Length;
-			game.Send("click Row-OPTION_RESET_CONTROLS_LABEL/Button");
+			game.Send("click Row-Restore the default key bindings/Button");
 			Assert.True(game.DumpUntil("OkButton [UIButton]"), game.Output);
 			game.Send("click SimpleDialog(Clone)/OkButton");
 			game.Seen("dump Row-Jump/Button1", "Label \\[TextMesh \"Space\"\\]");
@@ -72,12 +72,12 @@ public class SettingsLoginTests
 			game.Send("click Row-Code/InputBackground");
 			game.Send("type gui:1 welcome1000");
 			game.Send("click Row-Code/Button");
-			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"REDEEM_CODE_SUCCESS_DIALOG_TITLE\"\\]");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"Code redeemed\"\\]");
 			game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"13500\"\\]");
 			game.Send("click SimpleDialog(Clone)/OkButton");
 			game.Send("type gui:1 welcome1001");
 			game.Send("click Row-Code/Button");
-			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"REDEEM_CODE_FAILURE_DIALOG_TITLE\"\\]");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"Code not redeemed\"\\]");
 			Assert.Equal(13500, Veteran().Profile.Currency.Coins);
 		});
 	}
