@@ -18,6 +18,7 @@ public class EditorGameSession : GameSession
 	private string weaponId = "weap-";
 	private bool infiniteAmmo;
     private bool WeAreInAiMode = false;
+    private bool started;
 
 	public EditorGameSession()
 	{
@@ -249,6 +250,14 @@ public class EditorGameSession : GameSession
         // update never lasts past this frame, so the debug keys below always stay active.
         this.GameplayState = GameplayStates.Playing;
 
+        // The session counts as started on its first update after loading, when the session UI's context (made in
+        // its Start) is there to hear it, as the other sessions start after their level load.
+        if (Initialized && !started)
+        {
+            started = true;
+            GameSessionStartedSignal.Dispatch(GameType);
+        }
+
         base.OnUpdate();
 
         this.GameplayState = GameplayStates.Playing;
@@ -395,8 +404,7 @@ public class EditorGameSession : GameSession
 
     private void SetupPlayer()
     {
-        // Only the primary weapon is equipped. The others are only stored in their slots. The
-        // grenade call has no effect because SetWeapon returns early for the grenade slot.
+        // Only the primary weapon is equipped. The others are only stored in their slots.
         this.SetWeapon(GlobalGameData.Data.WeaponsByID[GlobalGameData.Data.GameSettings.DefaultProfileWeaponLoadoutPrimaryWeaponID], true);
         this.SetWeapon(GlobalGameData.Data.WeaponsByID[GlobalGameData.Data.GameSettings.DefaultProfileWeaponLoadoutSecondaryWeaponID], false);
         this.SetWeapon(GlobalGameData.Data.WeaponsByID[GlobalGameData.Data.GameSettings.DefaultProfileWeaponLoadoutMeleeWeaponID], false);
@@ -414,12 +422,6 @@ public class EditorGameSession : GameSession
 
     private void SetWeapon(WeaponDefinition weaponDefinition, bool equip)
     {
-        // Grenade-slot weapons are never given weapon data through this path.
-        if (weaponDefinition.Slot == WeaponSlots.GrenadeSlot)
-        {
-            return;
-        }
-
         PlayerWeaponData weaponData = new PlayerWeaponData();
         weaponData.WeaponID = weaponDefinition.Id;
 		

@@ -30,4 +30,19 @@ public class OfflineTests
 			Assert.True(game.WaitFor("AiGameSession: Loading Level DM-Slums"), game.Output);
 		});
 	}
+
+	[Fact]
+	public void TheEditorSessionOnALevelHasTheDefaultLoadoutThrowsAGrenadeAndOpensItsPauseScreen()
+	{
+		// Any scene but the start's begins the editor session, signed in as the default account.
+		using var game = new GameProcess(null, null, "--scene", "Graveyard");
+		Assert.True(game.DumpUntil("weap-grenade [WeaponScript]"), game.Output);
+		game.Send("key E");
+		game.Seen("dump FragGrenade(Clone)", "^FragGrenade\\(Clone\\) \\[ProjectileImposter\\] \\[OfflineSessionGrenade\\]");
+		game.Send("key Escape");
+		game.Seen("dump PauseScreen(Clone)/Center", "PauseText \\[TextMesh \"Paused\"\\][\\s\\S]*ResumeButton \\[UIButton\\] \\[BoxCollider\\] \\[UIEventListener\\]");
+		game.Send("wait 20");
+		game.Send("click PauseScreen(Clone)/Center/ResumeButton");
+		game.Seen("dump PauseScreen(Clone)", "^PauseScreen\\(Clone\\) \\(inactive\\)");
+	}
 }

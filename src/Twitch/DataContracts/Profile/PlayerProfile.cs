@@ -147,9 +147,41 @@ namespace Twitch.DataContracts.Profile
             public Dictionary<BoosterCategories, Booster> ByCategory { get; set; } = new Dictionary<BoosterCategories, Booster>();
         }
 
+        // A profile with every part, holding the loadouts, weapons and avatar parts that the game settings name as defaults.
         public static PlayerProfile CreateDefaultProfile(Guid accountId, string accountName, ulong steamId)
         {
-            return new PlayerProfile { AccountId = accountId, AccountName = accountName, SteamId = steamId };
+            RawGameData.GameSettingsData defaults = GlobalGameData.Data.GameSettings;
+            PlayerProfile profile = new PlayerProfile
+            {
+                AccountId = accountId, AccountName = accountName, SteamId = steamId,
+                Weapons = new Weapons(), Avatar = new Avatar { Loadout = new AvatarLoadout() }, Currency = new Currency(),
+                Settings = new Settings { FOV = defaults.Player.MainCameraFOVMin }, Stats = new StatsData(), PWNs = new PWNData(),
+                Skills = new SkillsData(), Contacts = new ContactsData(), Rank = new RankData(), Tracking = new TrackingData(), Boosters = new BoostersData(),
+            };
+            WeaponLoadout weapons = profile.Weapons.Loadout;
+            weapons.PrimaryWeaponID = defaults.DefaultProfileWeaponLoadoutPrimaryWeaponID;
+            weapons.SecondaryWeaponID = defaults.DefaultProfileWeaponLoadoutSecondaryWeaponID;
+            weapons.MeleeWeaponID = defaults.DefaultProfileWeaponLoadoutMeleeWeaponID;
+            weapons.GrenadeWeaponID = defaults.DefaultProfileWeaponLoadoutGrenadeWeaponID;
+            foreach (string id in new[] { weapons.PrimaryWeaponID, weapons.SecondaryWeaponID, weapons.MeleeWeaponID, weapons.GrenadeWeaponID })
+            {
+                profile.Weapons.ByID[id] = new Weapon { Id = id, Owned = true, Durability = GlobalGameData.Data.GetWeaponByID(id).MaxDurability };
+            }
+            AvatarLoadout avatar = profile.Avatar.Loadout;
+            for (int i = 0; i < defaults.DefaultProfileAvatarParts.Count; i++)
+            {
+                AvatarPart part = new AvatarPart { Id = defaults.DefaultProfileAvatarParts[i].Trim(), Index = i, Level = 1 };
+                profile.Avatar.PartsByIndex[i] = part;
+                switch (part.Definition.BodySlot)
+                {
+                    case BodyPartSlots.Head: avatar.HeadSlotIndex = i; break;
+                    case BodyPartSlots.Chest: avatar.ChestSlotIndex = i; break;
+                    case BodyPartSlots.Arms: avatar.ArmSlotIndex = i; break;
+                    case BodyPartSlots.Hands: avatar.HandSlotIndex = i; break;
+                    case BodyPartSlots.Legs: avatar.LegSlotIndex = i; break;
+                }
+            }
+            return profile;
         }
 
         // Copies every part this (partial) profile carries onto the given profile.
