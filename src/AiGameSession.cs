@@ -246,7 +246,7 @@ public class AiGameSession : GameSession
                 PrefabSingletonBehaviour<SessionUIRoot>.Instance.OnRoundCountdown(roundState);
                 ScoreboardData.Reset();
                 break;
-            case RoundState.StateEnum.ArenaChange:
+            case RoundState.StateEnum.Ending:
                 if (GameplayState != GameplayStates.Playing)
                 {
                     Quitting = true;

@@ -266,7 +266,7 @@ public partial class TdAiGameSession : GameSession
             case RoundState.StateEnum.RoundSetup:
                 PrefabSingletonBehaviour<SessionUIRoot>.Instance.OnRoundSetup(roundState);
                 break;
-            case RoundState.StateEnum.PreRoundWaiting:
+            case RoundState.StateEnum.Countdown:
                 PrefabSingletonBehaviour<SessionUIRoot>.Instance.OnRoundCountdown(roundState);
                 ScoreboardData.Reset();
                 break;

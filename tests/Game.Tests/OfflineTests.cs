@@ -1,3 +1,6 @@
+using Twitch.Client.Shared.Model;
+using Twitch.Client.Shared.Signals;
+using Twitch.DataContracts.GameServer;
 using Xunit;
 
 public class OfflineTests
@@ -44,5 +47,26 @@ public class OfflineTests
 		game.Send("wait 20");
 		game.Send("click PauseScreen(Clone)/Center/ResumeButton");
 		game.Seen("dump PauseScreen(Clone)", "^PauseScreen\\(Clone\\) \\(inactive\\)");
+	}
+
+	// The round states that the bots' scene manager (AISceneManager) publishes: a countdown, then after the round two
+	// Ending states, the round's end and the buffer after it, which leaves for the main menu. Its scene is not written.
+	[Fact]
+	public void TheBotRoundsSecondEndingStateLeavesForTheMainMenu()
+	{
+		var session = new AiGameSession { GoToGameStateSignal = new GoToGameStateSignal(), GameplayState = GameplayStates.EndOfRound };
+		IGameStateData next = null;
+		session.GoToGameStateSignal.AddListener(data => next = data);
+		session.AiSetGameRoundState(new RoundState { NewState = RoundState.StateEnum.Ending, StateDuration = 20f, SecondsRemaining = 20f });
+		Assert.True(session.Quitting);
+		Assert.IsType<GameStateMainMenuData>(next);
+	}
+
+	[Fact]
+	public void TheTowerDefenseSessionTakesTheCountdownStateAndClearsTheScores()
+	{
+		var session = new TdAiGameSession { ScoreboardData = new ScoreboardData { TeamAScore = 3 } };
+		session.AiSetGameRoundState(new RoundState { NewState = RoundState.StateEnum.Countdown, StateDuration = 20f, SecondsRemaining = 20f });
+		Assert.Equal(0, session.ScoreboardData.TeamAScore);
 	}
 }
