@@ -35,6 +35,7 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipWeapon, EquipWeapon },
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
+		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 
