@@ -1,6 +1,9 @@
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Signals;
+using System.Reflection;
 using Twitch.DataContracts.GameServer;
+using UnityEngine;
+using ZALDATEC;
 using Xunit;
 
 public class OfflineTests
@@ -68,5 +71,23 @@ public class OfflineTests
 		var session = new TdAiGameSession { ScoreboardData = new ScoreboardData { TeamAScore = 3 } };
 		session.AiSetGameRoundState(new RoundState { NewState = RoundState.StateEnum.Countdown, StateDuration = 20f, SecondsRemaining = 20f });
 		Assert.Equal(0, session.ScoreboardData.TeamAScore);
+	}
+
+	// The tower-defense spawner is a scene object (the session stops before it): its wave data and end zone, read as it reads them.
+	[Fact]
+	public void TheTowerDefenseSpawnerReadsTheWavesOfEachTowerDefenseMapAndPlacesTheEndZone()
+	{
+		var spawner = new GameObject("TDSpawner").AddComponent<AiTdSessionSpawner>();
+		MethodInfo readSpawnerData = typeof(AiTdSessionSpawner).GetMethod("ReadSpawnerData", BindingFlags.NonPublic | BindingFlags.Instance);
+		foreach (string map in new[] { "Graveyard", "DirtyRiver" })
+		{
+			readSpawnerData.Invoke(spawner, new object[] { map + "TD" });
+			spawner.waveList = spawner.RawData.Waves;
+			Assert.NotEmpty(spawner.waveList);
+			for (int wave = 0; wave < spawner.GetMaxWaves; wave++) Assert.True(spawner.GetTotalBots(wave) > 0, map + " wave " + wave);
+		}
+		spawner.playerSpawnPoint = new GameObject("PlayerSpawn").AddComponent<SO_PlayerSpawn>();
+		spawner.AddTdEndZone();
+		Assert.True(UnityEngine.Object.FindObjectOfType<Ai_TdEndZone>().HP > 0);
 	}
 }
