@@ -1,5 +1,6 @@
 using Twitch.Client.Shared.Model;
 using Twitch.Client.Shared.Signals;
+using System.Collections.Generic;
 using System.Reflection;
 using Twitch.DataContracts.GameServer;
 using UnityEngine;
@@ -89,5 +90,19 @@ public class OfflineTests
 		spawner.playerSpawnPoint = new GameObject("PlayerSpawn").AddComponent<SO_PlayerSpawn>();
 		spawner.AddTdEndZone();
 		Assert.True(UnityEngine.Object.FindObjectOfType<Ai_TdEndZone>().HP > 0);
+	}
+
+	// The gun range's manager is a scene object (the session stops before it): its view, as the manager loads it.
+	[Fact]
+	public void TheGunRangeViewFindsItsPanelsAndShowsTheRecentShots()
+	{
+		var view = ((GameObject)UnityEngine.Object.Instantiate(ResourceBundle.Load("Prefabs/UI/GameSession/GunRangeUI"))).GetComponent<UI_GunRange>();
+		Assert.Equal(4, view.MaxScores);
+		// Before its first toggle the target is small: half the rows show.
+		view.SetScores(new List<string> { "Head 50", "Body 25", "Legs 20" }, false);
+		Assert.Equal("Body 25", view.RecentShotFields[1].Text);
+		Assert.False(view.RecentShotFields[2].enabled);
+		view.UnlimitedAmmo = true;
+		Assert.True(view.UnlimitedAmmoHighlight.enabled);
 	}
 }
