@@ -39,6 +39,22 @@ public class OfflineTests
 	}
 
 	[Fact]
+	public void TowerDefenseFromTheModeSelectionStartsTheTowerDefenseSession()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.Send("click NavBar(Clone)/Buttons/Play");
+			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
+			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
+			game.Send("click SPModeDialog(Clone)/Modes/TD");
+			game.Send("click SPModeDialog(Clone)/Maps/Graveyard");
+			game.Send("click SPModeDialog(Clone)/Play");
+			Assert.True(game.WaitFor("TdAiGameSession: Loading Level Graveyard"), game.Output);
+		});
+	}
+
+	[Fact]
 	public void TheEditorSessionOnALevelHasTheDefaultLoadoutThrowsAGrenadeAndOpensItsPauseScreen()
 	{
 		// Any scene but the start's begins the editor session, signed in as the default account.
