@@ -36,6 +36,7 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
 		{ OpUseRedeemCode, UseRedeemCode },
+		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 
