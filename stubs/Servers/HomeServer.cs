@@ -19,6 +19,7 @@ public partial class HomeServer : PhotonServer
 		{ OpGetProfile, GetProfile },
 		{ OpUpdateAccountName, UpdateAccountName },
 		{ OpMatchmake, Matchmake },
+		{ OpHostGame, HostGame },
 		{ OpBuyAvatarPart, BuyAvatarPart },
 		{ OpBuyWeapon, BuyWeapon },
 		{ OpBuyPWN, BuyPWN },

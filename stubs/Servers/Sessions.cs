@@ -111,7 +111,8 @@ public static class Sessions
 		lock (Sync) { Session s; return games.TryGetValue(id, out s) ? s : null; }
 	}
 
-	// The game session that a started lobby hands its players over to: same variation and map, the players to come.
+	// The game session that a started lobby (or a hosted custom game's description) hands its players over to: same
+	// variation and map, the players to come.
 	public static Session CreateGame(Session lobby)
 	{
 		lock (Sync)

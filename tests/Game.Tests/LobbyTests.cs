@@ -2,11 +2,21 @@ using Xunit;
 
 public class LobbyTests
 {
-	// From the main menu: PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
+	// From the main menu: PLAY opens the mode selection (clicked again while the menu, still settling, lets it pass).
+	static void ModeSelection(GameProcess game)
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			game.Send("click NavBar(Clone)/Buttons/Play");
+			if (game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]", 10)) return;
+		}
+		Assert.Fail(game.Output);
+	}
+
+	// PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
 	static void PlayOnline(GameProcess game)
 	{
-		game.Send("click NavBar(Clone)/Buttons/Play");
-		Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+		ModeSelection(game);
 		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
 	}
 
@@ -46,5 +56,20 @@ public class LobbyTests
 			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
 		}, "--lobbyCountdown", "2", "--roundSeconds", "3");
+	}
+
+	[Fact]
+	public void ACustomGameIsHostedOnTheChosenMapAndJoined()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			ModeSelection(game);
+			game.Send("click GameModeSelection(Clone)/Panel/Custom");
+			Assert.True(game.DumpUntil("CustomMapDialog(Clone) [CustomMapDialog]"), game.Output);
+			game.Send("click CustomMapDialog(Clone)/Maps/Courtyard");
+			game.Send("click CustomMapDialog(Clone)/Play");
+			Assert.True(game.WaitFor("GameSession: Session Info [Map=courtyard][GameType=DeathMatch][DisplayName=Custom Deathmatch]"), game.Output);
+			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
+		});
 	}
 }
