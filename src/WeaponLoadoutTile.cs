@@ -78,6 +78,7 @@ using UnityEngine;
             WeaponDefinition weaponDef = itemDef as WeaponDefinition;
             if (weaponDef != null)
             {
+                ID = itemDef.Id;
                 // Activates the tile first, which resets it and re-enables it before the new data
                 // is applied.
                 this.Activate();

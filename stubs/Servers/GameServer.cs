@@ -1,6 +1,8 @@
 // Stand-in server: a plain game server (Photon) for the sessions that lobbies hand over. It reserves and describes the
-// session, lets the player join, creates the player, relays what a player sends to the others, runs the round timer
-// and ends the round (the scores, the round award, RoundState Ending then Shutdown). No game simulation.
+// session, lets the player join, creates the player and shows it the session's filler players, relays what a player
+// sends to the others, has a filler kill the player once (after the settings' killSeconds) and respawns it on request,
+// runs the round timer and ends the round (the scores, the round award, RoundState Ending then Shutdown). No game
+// simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +14,10 @@ using Newtonsoft.Json.Linq;
 public class GameServer : PhotonServer
 {
 	const byte OpReserveSession = 17;
-	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82, EventRoundAwardData = 105, EventSessionScoreUpdate = 115;
+	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82, EventRoundAwardData = 105, EventSessionScoreUpdate = 115,
+		EventCreateRemotePlayer = 28, EventPlayerKilled = 86, EventUpdatePlayerActions = 128;
+	// ServerToLocalPlayer.ActionCodes Killed and Respawn; ClientPlayerToServer.ActionCodes Respawn.
+	const byte ActionKilled = 5, ActionRespawned = 6, ClientActionRespawn = 3;
 	// RoundState.StateEnum: Playing, Ending and Shutdown.
 	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
 
@@ -32,6 +37,7 @@ public class GameServer : PhotonServer
 	{
 		public Session Game;
 		public SessionPlayer Player;
+		public bool Dead;
 	}
 
 	protected override Account AccountOf(ServerPeer peer)
@@ -55,6 +61,9 @@ public class GameServer : PhotonServer
 			case GameEvents.OpSendCommand:
 				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
 				break;
+			case GameEvents.OpSendClientPlayerActions:
+				Respawn(peer, seat, request);
+				goto default;
 			default:
 				// What a player sends in play (actions, state, chat ...) goes on to the others of its session unchanged.
 				if (seat != null) lock (Sessions.Sync) seat.Game.Broadcast(request.OperationCode, request.Parameters, seat.Player);
@@ -138,7 +147,63 @@ public class GameServer : PhotonServer
 		object[] player = new object[] { seat.Player.Id, seat.Player.Team, new WireVector3(), new WireVector3 { Z = 1 }, 100, 100, 0, (byte)0,
 			loadout, new object[] { 30, 12, 0, 2, 0 }, new object[0] };
 		peer.SendResponse(GameEvents.OpCreatePlayer, 0, new Dictionary<byte, object> { { 0, player } });
-		lock (Sessions.Sync) SendScores(seat.Game, null);
+		SessionPlayer killer;
+		lock (Sessions.Sync)
+		{
+			SendScores(seat.Game, null);
+			foreach (SessionPlayer filler in seat.Game.Players.Where(p => p.Account == null)) peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(filler));
+			killer = seat.Game.Players.FirstOrDefault(p => p.Account == null);
+		}
+		if (killer != null && StandInServers.Settings.killSeconds > 0) _ = Task.Run(() => KillOnce(peer, seat, killer));
+	}
+
+	// CreateRemotePlayer (compact: PlayerId, AccountId, Name, Team, Position, LookAt, Timestamp, Health, Armor, WaitingToRespawn,
+	// CurrentWeaponSlot, WeaponLoadout, AvatarLoadout, PwnLoadout, Skills, AppliedBuffs) of a filler: a few steps from the
+	// origin facing it, with the game data's first weapon of each slot and first avatar part of each body slot.
+	static Dictionary<byte, object> RemotePlayer(SessionPlayer filler)
+	{
+		object[] weapons = new object[] { Weapon(FirstWeapon("Primary")), Weapon(FirstWeapon("Secondary")), Weapon(FirstWeapon("Melee")), Weapon(FirstWeapon("Grenade")), null };
+		object[] avatar = new[] { "Head", "Chest", "Arms", "Hands", "Legs" }.Select(slot => (object)new object[]
+			{ (string)StandInServers.GameData["AvatarParts"].FirstOrDefault(a => (string)a["BodySlot"] == slot)?["Id"], 1 }).Append(false).ToArray();
+		object[] remote = new object[] { filler.Id, filler.AccountId, filler.Name, filler.Team, new WireVector3 { X = 5, Z = 5 }, new WireVector3 { X = -1, Z = -1 },
+			0, 100, 0, false, (byte)1, weapons, avatar, new object[0], new object[] { new object[0] }, new object[0] };
+		return new Dictionary<byte, object> { { 0, remote } };
+	}
+
+	static string FirstWeapon(string slot)
+	{
+		return (string)StandInServers.GameData["Weapons"].FirstOrDefault(w => (string)w["Slot"] == slot)?["Id"];
+	}
+
+	// After the settings' killSeconds, while the round runs, the filler kills the player: the player is told (UpdatePlayerActions,
+	// compact: Actions, with Killed: KillerID, KillingWeaponID, DamageFlags, SecondsUntilRespawn) and every member sees it
+	// (PlayerKilled: 0 = DeadPlayerId, 1 = KillerPlayerId, 2 = KillerAccountId, 3 = KillingWeaponId, 4 = DamageFlags).
+	static async Task KillOnce(ServerPeer peer, Seat seat, SessionPlayer killer)
+	{
+		await Task.Delay(TimeSpan.FromSeconds(StandInServers.Settings.killSeconds));
+		lock (Sessions.Sync)
+		{
+			if (seat.Player.Peer != peer || DateTime.UtcNow >= seat.Game.RoundEnds) return;
+			string weapon = FirstWeapon("Primary");
+			seat.Dead = true;
+			Console.WriteLine("[game] " + killer.Name + " kills " + seat.Player.Name);
+			peer.SendEvent(EventUpdatePlayerActions, new Dictionary<byte, object> { { 0, new object[] { new object[] { new object[] { ActionKilled, killer.Id, weapon, 0, 0f } } } } });
+			seat.Game.Broadcast(EventPlayerKilled, new Dictionary<byte, object> { { 0, seat.Player.Id }, { 1, killer.Id }, { 2, killer.AccountId }, { 3, weapon }, { 4, 0 } });
+		}
+	}
+
+	// SendClientPlayerActions (compact: Timestamp, Actions): a dead player's Respawn action brings it back (the Respawn action).
+	static void Respawn(ServerPeer peer, Seat seat, OperationRequest request)
+	{
+		object[] actions = seat == null ? null : (request[0] as object[])?[1] as object[];
+		if (actions == null || !actions.OfType<object[]>().Any(a => a.Length > 0 && Convert.ToByte(a[0]) == ClientActionRespawn)) return;
+		lock (Sessions.Sync)
+		{
+			if (!seat.Dead) return;
+			seat.Dead = false;
+			Console.WriteLine("[game] " + seat.Player.Name + " respawns");
+			peer.SendEvent(EventUpdatePlayerActions, new Dictionary<byte, object> { { 0, new object[] { new object[] { new object[] { ActionRespawned } } } } });
+		}
 	}
 
 	// SessionScoreUpdate (ScoreData: 0 = PlayerId, 1 = AccountId, 2 = Team, 3 = Score, 4 = Kills, 5 = Deaths, 6 = Assists,

@@ -18,6 +18,7 @@ public class ServerSettings
 	public int lobbyFillers;       // stand-in filler players in each new lobby
 	public float lobbyCountdown;   // seconds from the lobby's start to the hand-over to the game server
 	public float roundSeconds;     // length of a round on the game server
+	public float killSeconds;      // seconds from a player's creation on the game server to a filler's kill of it; 0 = none
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
 	public string gameData;        // the game's data file (prices, items), relative to the settings file

@@ -72,4 +72,28 @@ public class LobbyTests
 			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
 		});
 	}
+
+	[Fact]
+	public void TheLobbysFillerIsARemotePlayerOfTheRound()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			PlayOnline(game);
+			// Registered, the remote player has its nameplate in the HUD's world overlay.
+			game.Seen("dump SessionUIRoot(Clone)/HUD/WorldOverlay", @"Nameplate.*\n\s*Name.*\n\s*Text.*""Filler1""");
+		}, "--lobbyCountdown", "1", "--killSeconds", "0");
+	}
+
+	[Fact]
+	public void AFillerKillsThePlayerWhoSeesTheDeathScreenAndRespawns()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			PlayOnline(game);
+			Assert.True(game.DumpUntil("KillerField [UILabel \"Filler1\"]"), game.Output);
+			Assert.Contains("Victim [TextMeshProUGUI \"Veteran\"]", game.Output);
+			game.Send("click DeathScreen(Clone)/RespawnButton");
+			Assert.True(game.DumpUntil("Label (inactive) [UILabel \"RESPAWNING\"]"), game.Output);
+		}, "--lobbyCountdown", "1", "--killSeconds", "1");
+	}
 }
