@@ -31,6 +31,8 @@ public class Session
 	public DateTime RoundEnds;
 	public int NextPlayerId = 1;
 	public readonly List<SessionPlayer> Players = new List<SessionPlayer>();
+	public List<string> MapCandidates;   // the lobby's open map vote, null when none is open
+	public readonly Dictionary<int, string> MapVotes = new Dictionary<int, string>();   // member id -> voted map
 
 	// The account's member of this session (added when it is new), now on this connection.
 	public SessionPlayer Member(Account account, ServerPeer peer)
@@ -225,5 +227,5 @@ public static class GameEvents
 	public const byte OpAuthenticate = 1, OpJoinSession = 2, OpSessionInfo = 3, OpLobbyMapVote = 7, OpAccountNameChanged = 9, OpSendChat = 10,
 		OpSendCommand = 11, OpSendClientPlayerActions = 13, OpSendClientPlayerState = 14, OpCreatePlayer = 16;
 	public const byte ChangeSession = 14, ClientHostPreDisconnect = 20, LobbyExit = 65, LobbyExitToGame = 66, LobbyJoin = 67,
-		LobbyMapPollEnded = 68, ReceiveChat = 97;
+		LobbyMapPollEnded = 68, LobbyMapPollStarted = 69, LobbyMapVote = 70, LobbyTeamAssignment = 71, ReceiveChat = 97;
 }

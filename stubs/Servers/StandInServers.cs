@@ -17,6 +17,7 @@ public class ServerSettings
 	public int gamePort;           // and its game client to <game address>:5055
 	public int lobbyFillers;       // stand-in filler players in each new lobby
 	public float lobbyCountdown;   // seconds from the lobby's start to the hand-over to the game server
+	public float mapVoteSeconds;   // seconds the lobby's map vote stays open before the countdown; 0 = no vote
 	public float roundSeconds;     // length of a round on the game server
 	public float killSeconds;      // seconds from a player's creation on the game server to a filler's kill of it; 0 = none
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion

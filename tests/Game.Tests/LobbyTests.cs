@@ -32,7 +32,7 @@ public class LobbyTests
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Filler1\"]"), game.Output);
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Veteran\"]"), game.Output);
 			Assert.Contains("SubtitleText [UILabel \"Deathmatch\"]", game.Output);
-		}, "--lobbyCountdown", "30");
+		}, "--lobbyCountdown", "30", "--mapVoteSeconds", "0");
 	}
 
 	[Fact]
@@ -55,7 +55,7 @@ public class LobbyTests
 			game.Send("click EndOfRoundScreen(Clone)/QuitButton");
 			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
-		}, "--lobbyCountdown", "2", "--roundSeconds", "3");
+		}, "--lobbyCountdown", "2", "--mapVoteSeconds", "0", "--roundSeconds", "3");
 	}
 
 	[Fact]
@@ -81,7 +81,7 @@ public class LobbyTests
 			PlayOnline(game);
 			// Registered, the remote player has its nameplate in the HUD's world overlay.
 			game.Seen("dump SessionUIRoot(Clone)/HUD/WorldOverlay", @"Nameplate.*\n\s*Name.*\n\s*Text.*""Filler1""");
-		}, "--lobbyCountdown", "1", "--killSeconds", "0");
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "0");
 	}
 
 	[Fact]
@@ -94,6 +94,22 @@ public class LobbyTests
 			Assert.Contains("Victim [TextMeshProUGUI \"Veteran\"]", game.Output);
 			game.Send("click DeathScreen(Clone)/RespawnButton");
 			Assert.True(game.DumpUntil("Label (inactive) [UILabel \"RESPAWNING\"]"), game.Output);
-		}, "--lobbyCountdown", "1", "--killSeconds", "1");
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "1");
+	}
+
+	[Fact]
+	public void ATeamLobbyPutsThePlayersInTeamsAndItsMapVotePicksTheMap()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			ModeSelection(game);
+			game.Send("click GameModeSelection(Clone)/Panel/TeamDeathmatch");
+			game.Seen("dump Lobby(Clone)/MapVote/ActiveVote/Tile1", @"MapName \[UILabel ""Rooftops""\]");
+			game.Send("click Lobby(Clone)/MapVote/ActiveVote/Tile1");
+			game.Seen("dump Lobby(Clone)/MapVote/ActiveVote/Tile1", @"VoteCount.*""1""\]");
+			game.Seen("dump Lobby(Clone)/LobbyTeams/Teams/Red", @"PlayerName.*""Filler1""\]");
+			game.Seen("dump Lobby(Clone)/LobbyTeams/Teams/Blue", @"PlayerName.*""Veteran""\]");
+			Assert.True(game.WaitFor("GameSession: Session Info [Map=Rooftops][GameType=TEAM_DEATH_MATCH]"), game.Output);
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "5", "--killSeconds", "0");
 	}
 }
