@@ -1564,10 +1564,11 @@ public partial class GameSession : GameStateBase
                                 ScoreboardData.Reset();
                                 break;
                             case RoundState.StateEnum.Shutdown:
-                                // A Shutdown that arrives before this client reached end of round,
-                                // for example while still joining or playing, sends the player
-                                // back to the main menu. Otherwise the round end is shown. This
-                                // relies on the declared order of GameplayStates.
+                                // A Shutdown that arrives while this client is still joining (no
+                                // player in a round yet) sends the player back to the main menu, to
+                                // matchmake again in the same variation. Otherwise, playing, dead,
+                                // spectating or already at the round's end, the round end is shown.
+                                // This relies on the declared order of GameplayStates.
                                 if (GameplayState < GameplayStates.EndOfRound)
                                 {
                                     Quitting = true;

@@ -1,11 +1,11 @@
 public enum GameplayStates
 {
 	None,
-	EndOfRound,
-	PlayerCreationRequested,
-	Playing,
 	PreRound,
-	Spectating,
-	WaitingToRespawn,
+	PlayerCreationRequested,
 	WillCreatePlayerNextRound,
+	EndOfRound,
+	Playing,
+	WaitingToRespawn,
+	Spectating,
 }
