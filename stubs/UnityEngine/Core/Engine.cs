@@ -264,9 +264,29 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); c = (Component)RuntimeHelpers.GetUninitializedObject(type); }
 			c.m_gameObject = go;
+			if (c is MonoBehaviour) FillSerialized(c);
 			go.m_components.Add(c);
 			if (c is MonoBehaviour mb && !go.m_isAsset && go.activeInHierarchy) Activate(mb);
 			return c;
+		}
+
+		// As Unity's serializer does, a MonoBehaviour's serialized field of a list, an array or a [Serializable] class that
+		// its constructor left null gets an empty instance.
+		static void FillSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != null && Array.IndexOf(s_coreTypes, t) < 0; t = t.BaseType)
+			{
+				if (t.Assembly == typeof(Object).Assembly) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null) continue;
+					if (!((f.IsPublic && !f.IsInitOnly) || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType, 0)) continue;
+					object empty;
+					if (f.FieldType.IsArray) empty = Array.CreateInstance(f.FieldType.GetElementType(), 0);
+					else try { empty = Activator.CreateInstance(f.FieldType, true); } catch (Exception) { continue; }
+					f.SetValue(c, empty);
+				}
+			}
 		}
 
 		internal static void ReplaceTransform(GameObject go, Transform nt)
