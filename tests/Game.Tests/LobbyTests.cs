@@ -2,11 +2,21 @@ using Xunit;
 
 public class LobbyTests
 {
-	// From the main menu: PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
+	// From the main menu: PLAY opens the mode selection (clicked again while the menu, still settling, lets it pass).
+	static void ModeSelection(GameProcess game)
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			game.Send("click NavBar(Clone)/Buttons/Play");
+			if (game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]", 10)) return;
+		}
+		Assert.Fail(game.Output);
+	}
+
+	// PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
 	static void PlayOnline(GameProcess game)
 	{
-		game.Send("click NavBar(Clone)/Buttons/Play");
-		Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+		ModeSelection(game);
 		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
 	}
 
@@ -22,7 +32,7 @@ public class LobbyTests
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Filler1\"]"), game.Output);
 			Assert.True(game.WaitFor("PlayerName [UILabel \"Veteran\"]"), game.Output);
 			Assert.Contains("SubtitleText [UILabel \"Deathmatch\"]", game.Output);
-		}, "--lobbyCountdown", "30");
+		}, "--lobbyCountdown", "30", "--mapVoteSeconds", "0");
 	}
 
 	[Fact]
@@ -45,6 +55,61 @@ public class LobbyTests
 			game.Send("click EndOfRoundScreen(Clone)/QuitButton");
 			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
-		}, "--lobbyCountdown", "2", "--roundSeconds", "3");
+		}, "--lobbyCountdown", "2", "--mapVoteSeconds", "0", "--roundSeconds", "3");
+	}
+
+	[Fact]
+	public void ACustomGameIsHostedOnTheChosenMapAndJoined()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			ModeSelection(game);
+			game.Send("click GameModeSelection(Clone)/Panel/Custom");
+			Assert.True(game.DumpUntil("CustomMapDialog(Clone) [CustomMapDialog]"), game.Output);
+			game.Send("click CustomMapDialog(Clone)/Maps/Courtyard");
+			game.Send("click CustomMapDialog(Clone)/Play");
+			Assert.True(game.WaitFor("GameSession: Session Info [Map=courtyard][GameType=DeathMatch][DisplayName=Custom Deathmatch]"), game.Output);
+			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
+		});
+	}
+
+	[Fact]
+	public void TheLobbysFillerIsARemotePlayerOfTheRound()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			PlayOnline(game);
+			// Registered, the remote player has its nameplate in the HUD's world overlay.
+			game.Seen("dump SessionUIRoot(Clone)/HUD/WorldOverlay", @"Nameplate.*\n\s*Name.*\n\s*Text.*""Filler1""");
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "0");
+	}
+
+	[Fact]
+	public void AFillerKillsThePlayerWhoSeesTheDeathScreenAndRespawns()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			PlayOnline(game);
+			Assert.True(game.DumpUntil("KillerField [UILabel \"Filler1\"]"), game.Output);
+			Assert.Contains("Victim [TextMeshProUGUI \"Veteran\"]", game.Output);
+			game.Send("click DeathScreen(Clone)/RespawnButton");
+			Assert.True(game.DumpUntil("Label (inactive) [UILabel \"RESPAWNING\"]"), game.Output);
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "1");
+	}
+
+	[Fact]
+	public void ATeamLobbyPutsThePlayersInTeamsAndItsMapVotePicksTheMap()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			ModeSelection(game);
+			game.Send("click GameModeSelection(Clone)/Panel/TeamDeathmatch");
+			game.Seen("dump Lobby(Clone)/MapVote/ActiveVote/Tile1", @"MapName \[UILabel ""Rooftops""\]");
+			game.Send("click Lobby(Clone)/MapVote/ActiveVote/Tile1");
+			game.Seen("dump Lobby(Clone)/MapVote/ActiveVote/Tile1", @"VoteCount.*""1""\]");
+			game.Seen("dump Lobby(Clone)/LobbyTeams/Teams/Red", @"PlayerName.*""Filler1""\]");
+			game.Seen("dump Lobby(Clone)/LobbyTeams/Teams/Blue", @"PlayerName.*""Veteran""\]");
+			Assert.True(game.WaitFor("GameSession: Session Info [Map=Rooftops][GameType=TEAM_DEATH_MATCH]"), game.Output);
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "5", "--killSeconds", "0");
 	}
 }
