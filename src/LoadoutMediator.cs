@@ -103,7 +103,7 @@ public partial class LoadoutMediator : Mediator
 				view.LoadoutWeapons.Inventory = view.Inventory;
 				view.LoadoutWeapons.DetailsPanel = view.DetailsPanel;
 				view.LoadoutWeapons.ReducedFunctionality = view.ReducedFunctionality;
-				NGUITools.SetEnabled(view.Inventory, true);
+				NGUITools.SetEnabled(view.Inventory.gameObject, true);
 				view.WeaponsBtn.isEnabled = false;
 				currentBtn = view.WeaponsBtn;
 				break;
@@ -111,7 +111,7 @@ public partial class LoadoutMediator : Mediator
 				view.LoadoutBodyParts = GameObjectUtilities.CreatePrefab<LoadoutBodyParts>(LoadoutBodyParts.PREFAB_PATH, view.transform);
 				view.LoadoutBodyParts.Inventory = view.Inventory;
 				view.LoadoutBodyParts.DetailsPanel = view.DetailsPanel;
-				NGUITools.SetEnabled(view.Inventory, true);
+				NGUITools.SetEnabled(view.Inventory.gameObject, true);
 				view.CharacterBtn.isEnabled = false;
 				currentBtn = view.CharacterBtn;
 				// The inventory size display is shown only for body parts. It is reset to hidden
@@ -122,14 +122,14 @@ public partial class LoadoutMediator : Mediator
 				view.LoadoutPwns = GameObjectUtilities.CreatePrefab<LoadoutPwns>(LoadoutPwns.PREFAB_PATH, view.transform);
 				view.LoadoutPwns.Inventory = view.Inventory;
 				view.LoadoutPwns.DetailsPanel = view.DetailsPanel;
-				NGUITools.SetEnabled(view.Inventory, true);
+				NGUITools.SetEnabled(view.Inventory.gameObject, true);
 				view.PwnsBtn.isEnabled = false;
 				currentBtn = view.PwnsBtn;
 				break;
 			case LoadoutNavigableType.Overview:
 				// The overview has no inventory and no item details, so both are hidden.
 				// currentBtn is left unchanged on this path.
-				NGUITools.SetEnabled(view.Inventory, false);
+				NGUITools.SetEnabled(view.Inventory.gameObject, false);
 				view.LoadoutOverview = GameObjectUtilities.CreatePrefab<LoadoutOverview>(LoadoutOverview.PREFAB_PATH, view.transform);
 				view.OverviewBtn.isEnabled = false;
 				HideItemDetailsSignal.Dispatch();

@@ -19,7 +19,7 @@ public partial class WeaponFx
 	public bool CleanedRotations;
 	public Material currentEffect;
 	public Texture KillIcon;
-	public List<Material> MaterialsToDestroy;
+	public List<Material> MaterialsToDestroy = new List<Material>();
 	public Dictionary<Material, Material[]> modifiedMaterials = new Dictionary<Material, Material[]>();
 	public event Action<GameObject> OnMeshRebuilt;
 }

@@ -32,6 +32,23 @@ public class LoadoutTests
 		});
 	}
 
+	[Fact]
+	public void EquippingABodyPartPreviewsItAndPutsItInItsSlot()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.Send("click NavBar(Clone)/Buttons/Loadout");
+			game.Send("click Loadout(Clone)/ButtonBar/Character");
+			// The character view opens on the head slot and shows how full the inventory is.
+			game.Seen("dump Inventory(Clone)/SizeLabel", "SizeLabel \\[UILabel \"\\(7/50\\)\"\\]");
+			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Bandana\"\\]\\n\\s*DisabledReason \\[UILabel \"\"\\]");
+			game.Send("click Items/ArmorLoadoutTile(Clone)");
+			game.Seen("dump BodyPartDetails(Clone)", "Name \\[TextMesh \"Bandana\"\\]");
+			game.Send("click BodyPartDetails(Clone)/LoadoutButtons/EquipButton");
+			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Bandana\"\\]\\n\\s*DisabledReason \\[UILabel \"EQUIPPED\"\\]");
+		});
+	}
+
 	static string[] Names(string dump)
 	{
 		var names = new List<string>();
