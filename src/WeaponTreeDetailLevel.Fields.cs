@@ -27,6 +27,7 @@ public partial class WeaponTreeDetailLevel
 	public UITextField WeaponNameOpen;
 	public UITextField WeaponCategoryOpen;
 	public UITextField BackText;
+	public UIButton RepairButton;
 	public UITextField RepairText;
 	public UITextField RepairCost;
 	public UITextField LevelTextOpen;

@@ -43,4 +43,9 @@ public partial class WeaponTreeDetailLevelMediator
 	[Inject]
 	public WeaponTreeModel WeaponTreeModel { get; set; }
 	private const float SkinsTileWidth = 100f;
+	private const string SkinTilePath = "Prefabs/UI/WeaponTree/SkinTile";
+	[Inject]
+	public PopupSignal PopupSignal { get; set; }
+	[Inject]
+	public RepairWeaponCompletedSignal RepairWeaponCompletedSignal { get; set; }
 }

@@ -57,6 +57,8 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
     }
 
     UIEventListener.Get(view.ClearPreviewButton).onClick += HandleClearPreviewClicked;
+    UIEventListener.Get(view.RepairButton.gameObject).onClick += HandleRepairClicked;
+    RepairWeaponCompletedSignal.AddListener(OnRepairCompleted);
 
     SubscribeBackgroundSignal.Dispatch(view.Background);
   }
@@ -83,6 +85,7 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
   {
     WeaponPreviewSubscribeSignal.Dispatch(null);
     WeaponTreeDetailLevelUpdateDataSignal.RemoveListener(UpdateData);
+    RepairWeaponCompletedSignal.RemoveListener(OnRepairCompleted);
   }
 
   /// <summary>
@@ -233,6 +236,7 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
 
   private void HandleRepairClicked(GameObject repairButton)
   {
+    PopupSignal.Dispatch(new Twitch.Client.Model.MainMenu.RepairDurabilityDialogData(ProfileManager.Profile.Weapons.GetOwnedWeapon(WeaponId)), true);
   }
 
   /// <summary>
@@ -380,6 +384,24 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
       view.ModAnchorStock.UpdateData(weapon, weaponDef);
       view.ModAnchorSkin.UpdateData(weapon, weaponDef);
 
+      // The default look first (choosing it takes the skin off), then a tile for each skin of the definition.
+      GameObjectUtilities.DestroyAllChildren(view.SkinsGrid.gameObject, true);
+      SkinTile defaultSkin = GameObjectUtilities.CreatePrefab<SkinTile>(SkinTilePath, view.SkinsGrid);
+      defaultSkin.SetDefault(weaponDef.TileImage);
+      UIEventListener.Get(defaultSkin.gameObject).onClick += OnUnequip;
+      UIEventListener.Get(defaultSkin.gameObject).onHover += OnSkinHover;
+      string attachedSkin;
+      weapon.AttachedMods.TryGetValue(WeaponModCategory.Skin, out attachedSkin);
+      var ownedSkins = weapon.GetAvailableMods(WeaponModCategory.Skin);
+      foreach (WeaponModDefinition skin in weaponDef.Mods.Values.Where(m => m.ModCategory == WeaponModCategory.Skin))
+      {
+        SkinTile skinTile = GameObjectUtilities.CreatePrefab<SkinTile>(SkinTilePath, view.SkinsGrid);
+        skinTile.UpdateData(skin.Id, skin.TileImage, ownedSkins.ContainsKey(skin.Id), skin.Id == attachedSkin, skin.CoinCost, skin.Name);
+        skinTile.BuySkinSignal.AddListener(OnSkinBuyButton);
+        UIEventListener.Get(skinTile.gameObject).onClick += OnSkinEquip;
+        UIEventListener.Get(skinTile.gameObject).onHover += OnSkinHover;
+      }
+
       weaponLevel = weapon.GetWeaponLevel();
 
       // Knives always show the numeric level, never the max caption.
@@ -400,6 +422,8 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
       NGUITools.SetActive(view.ModAnchorSkin.gameObject, false);
 
     }
+
+    NGUITools.SetActive(view.RepairButton.gameObject, repairVisible);
 
     // Ends every update with the preview button hidden and the equip state recomputed.
     view.LevelTextOpen.text = view.LevelTextClosed.text = levelText;

@@ -29,9 +29,9 @@ namespace Twitch
 			Nodes = new Dictionary<short, WeaponNodeDefinition>();
 		}
 
-		public int CostToRepair(float durabilityLost)
+		public int CostToRepair(float durability)
 		{
-			return (int)System.Math.Ceiling(System.Math.Max(0f, durabilityLost) * RepairCostPerPoint);
+			return (int)System.Math.Ceiling(System.Math.Max(0f, MaxDurability - durability) * RepairCostPerPoint);
 		}
 
 		public int GetMaxLevel()

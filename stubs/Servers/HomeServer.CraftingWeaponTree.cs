@@ -12,6 +12,10 @@ public partial class HomeServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode) and Twitch.CraftAvatarResult's values.
 	const byte OpCraftAvatar = 16, OpResearchWeaponNode = 35, OpUnlockWeaponNode = 46;
+	const byte OpAttachWeaponMod = 4, OpRepairWeapon = 32, OpUnattachWeaponMod = 45;
+
+	// The game's WeaponModCategory, in order: a mod's category travels as its position.
+	static readonly string[] ModCategories = { "NONE", "Barrel", "Body", "Clip", "Grip", "Magazine", "PERIPHERAL", "SKILL", "Skin", "SPECIAL", "Scope", "Stock", "Tip" };
 	const byte CraftSuccess = 0, CraftFoulPlay = 8, CraftIncompatible = 9;
 
 	static JObject AvatarPartDef(string id)
@@ -159,6 +163,75 @@ public partial class HomeServer
 			changes = ChangeSet(p, ProfileCurrency, ProfileWeapons);
 		});
 		Console.WriteLine("[home] weapon node " + weaponId + " " + nodeId + " (op " + op + ") by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
+		SendProfileChange(peer, op, refusal, changes);
+	}
+
+	static int ModCategory(JObject mod)
+	{
+		return Array.IndexOf(ModCategories, (string)mod["ModCategory"]);
+	}
+
+	// AttachWeaponModRequest (DataContract): 0 = WeaponID, 1 = WeaponModID. A mod of the weapon's definition goes to its
+	// category's place when the weapon may have it: attached or purchased already, unlocked by a node that is unlocked, or,
+	// when no node unlocks it, free.
+	static void AttachWeaponMod(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string weaponId = request[0] as string, modId = request[1] as string;
+		JObject weaponDef = Definition("Weapons", weaponId);
+		JObject mod = weaponDef == null ? null : weaponDef["Mods"]?[modId ?? ""] as JObject;
+		WeaponOperation(peer, account, OpAttachWeaponMod, "attach " + modId, weaponId, weapon =>
+		{
+			if (mod == null) return "No such mod: " + modId;
+			List<short> nodes = weaponDef["Nodes"] is JObject n ? n.Properties().Where(p => p.Value["UnlockedModIds"] is JArray m && m.Any(i => (string)i == modId)).Select(p => short.Parse(p.Name)).ToList() : new List<short>();
+			ProfileData.WeaponNodeData node;
+			bool available = weapon.AttachedMods.ContainsValue(modId) || weapon.PurchasedMods.Contains(modId)
+				|| (nodes.Count > 0 ? nodes.Any(i => weapon.Nodes.TryGetValue(i, out node) && node.Unlocked)
+					: ((int?)mod["CoinCost"] ?? 0) == 0 && ((int?)mod["CreditCost"] ?? 0) == 0 && ((int?)mod["GXPCost"] ?? 0) == 0);
+			if (!available) return "The mod is locked: " + modId;
+			weapon.AttachedMods[ModCategory(mod)] = modId;
+			return null;
+		});
+	}
+
+	// UnattachWeaponModRequest (DataContract): 0 = WeaponID, 1 = ModCategory.
+	static void UnattachWeaponMod(ServerPeer peer, Account account, OperationRequest request)
+	{
+		int category = Convert.ToInt32(request[1]);
+		WeaponOperation(peer, account, OpUnattachWeaponMod, "unattach " + category, request[0] as string, weapon =>
+			weapon.AttachedMods.Remove(category) ? null : "No mod attached in category " + category);
+	}
+
+	// RepairWeaponRequest (DataContract): 0 = WeaponID. The durability lost costs RepairCostPerPoint coins a point
+	// (rounded up, as the client's CostToRepair) and is restored.
+	static void RepairWeapon(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		JObject def = Definition("Weapons", id);
+		float max = (float?)def?["MaxDurability"] ?? 0f;
+		int perPoint = (int?)def?["RepairCostPerPoint"] ?? 0;
+		WeaponOperation(peer, account, OpRepairWeapon, "repair", id, weapon =>
+		{
+			ProfileData.CurrencyData wallet = account.Profile.Currency;
+			int coins = (int)Math.Ceiling(Math.Max(0f, max - weapon.Durability) * perPoint);
+			if (coins > wallet.Coins) return "Not enough coins";
+			wallet.Coins -= coins;
+			weapon.Durability = max;
+			return null;
+		});
+	}
+
+	// One change to an owned weapon under the profile's lock (change returns null, or why it cannot be made).
+	static void WeaponOperation(ServerPeer peer, Account account, byte op, string what, string weaponId, Func<ProfileData.WeaponData, string> change)
+	{
+		string refusal = null;
+		object[] changes = null;
+		StandInServers.ProfileWire(account, p =>
+		{
+			ProfileData.WeaponData weapon;
+			refusal = weaponId != null && p.Weapons.ByID.TryGetValue(weaponId, out weapon) && weapon.Owned ? change(weapon) : "The weapon is not owned: " + weaponId;
+			if (refusal == null) changes = ChangeSet(p, ProfileCurrency, ProfileWeapons);
+		});
+		Console.WriteLine("[home] " + what + " on " + weaponId + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
 		SendProfileChange(peer, op, refusal, changes);
 	}
 }

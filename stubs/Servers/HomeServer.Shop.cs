@@ -10,7 +10,8 @@ using Newtonsoft.Json.Linq;
 public partial class HomeServer
 {
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, Twitch.DataContracts.ReturnCode).
-	const byte OpBuyAvatarPart = 6, OpBuyCrate = 8, OpBuyPWN = 9, OpBuyWeapon = 11;
+	const byte OpBuyAvatarPart = 6, OpBuyCrate = 8, OpBuyPWN = 9, OpBuyWeapon = 11, OpBuyWeaponMod = 12, OpConvertOXPToGXP = 15;
+	const byte OpSellAvatarPart = 38, OpSellWeapon = 39;
 	const byte EventProfileChange = 2;
 	const short ReturnObjectNotFound = 3, ReturnRefused = -1;
 
@@ -81,6 +82,91 @@ public partial class HomeServer
 		}, new Dictionary<byte, object> { { 0, new object[] { new object[0] } } });
 	}
 
+	// BuyWeaponModRequest (DataContract): 0 = WeaponID, 1 = WeaponModID, 2 = EquipNow. The mod's price is taken and it is
+	// kept among the weapon's purchased mods (attached at once when EquipNow).
+	static void BuyWeaponMod(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string weaponId = request[0] as string, modId = request[1] as string;
+		bool equip = request[2] is bool b && b;
+		JObject weaponDef = Definition("Weapons", weaponId);
+		JObject def = weaponDef == null ? null : weaponDef["Mods"]?[modId ?? ""] as JObject;
+		if (def == null)
+		{
+			peer.SendResponse(OpBuyWeaponMod, ReturnObjectNotFound, new Dictionary<byte, object>(), "No such mod: " + weaponId + " " + modId);
+			return;
+		}
+		Charge(peer, account, OpBuyWeaponMod, "mod " + modId, (int?)def["CoinCost"] ?? 0, (int?)def["CreditCost"] ?? 0, (int?)def["GXPCost"] ?? 0, ProfileWeapons, p =>
+		{
+			ProfileData.WeaponData weapon;
+			if (!p.Weapons.ByID.TryGetValue(weaponId, out weapon) || !weapon.Owned) return "The weapon is not owned";
+			if (weapon.PurchasedMods.Contains(modId)) return "The mod is owned already";
+			weapon.PurchasedMods.Add(modId);
+			if (equip) weapon.AttachedMods[ModCategory(def)] = modId;
+			return null;
+		});
+	}
+
+	// ConvertOXPToGXPRequest (DataContract): 0 = OXPToConvert. One OXP gives one GXP for GameSettings'
+	// OXPToGXPConversionCreditCost gold each, rounded up (the client's own price).
+	static void ConvertOXPToGXP(ServerPeer peer, Account account, OperationRequest request)
+	{
+		int oxp = request[0] is int i ? i : 0;
+		double perOXP = (double?)StandInServers.GameData["GameSettings"]["OXPToGXPConversionCreditCost"] ?? 0;
+		int credits = (int)Math.Ceiling(oxp * perOXP);
+		Charge(peer, account, OpConvertOXPToGXP, "conversion of " + oxp + " OXP", 0, credits, 0, ProfileCurrency, p =>
+		{
+			if (oxp <= 0 || oxp > p.Currency.OXP) return "Not enough OXP";
+			p.Currency.OXP -= oxp;
+			p.Currency.GXP += oxp;
+			return null;
+		});
+	}
+
+	// SellAvatarPartRequest (DataContract): 0 = avatarPartID. A part of that id that is neither equipped nor one of
+	// GameSettings' default parts leaves the inventory for 30% of its coin price (the client's quote, truncated).
+	static void SellAvatarPart(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		JObject def = Definition("AvatarParts", id);
+		if (def == null)
+		{
+			peer.SendResponse(OpSellAvatarPart, ReturnObjectNotFound, new Dictionary<byte, object>(), "No such avatar part: " + id);
+			return;
+		}
+		Charge(peer, account, OpSellAvatarPart, "sale of " + id, -(int)(((int?)def["CoinCost"] ?? 0) * 0.3f), 0, 0, ProfileAvatar, p =>
+		{
+			if (((JArray)StandInServers.GameData["GameSettings"]["DefaultProfileAvatarParts"] ?? new JArray()).Any(d => ((string)d).Trim() == id)) return "A default part cannot be sold";
+			ProfileData.AvatarLoadoutData l = p.Avatar.Loadout;
+			int[] equipped = { l.HeadSlotIndex, l.ChestSlotIndex, l.ArmSlotIndex, l.HandSlotIndex, l.LegSlotIndex };
+			ProfileData.AvatarPartData part = p.Avatar.PartsByIndex.Values.LastOrDefault(a => a.Id == id && !equipped.Contains(a.Index));
+			if (part == null) return "No unequipped part " + id;
+			p.Avatar.PartsByIndex.Remove(part.Index);
+			return null;
+		});
+	}
+
+	// SellWeaponRequest (DataContract): 0 = WeaponID. A weapon out of the loadout is no longer owned, for 30% of its
+	// coin price (the avatar parts' rule).
+	static void SellWeapon(ServerPeer peer, Account account, OperationRequest request)
+	{
+		string id = request[0] as string;
+		JObject def = Definition("Weapons", id);
+		if (def == null)
+		{
+			peer.SendResponse(OpSellWeapon, ReturnObjectNotFound, new Dictionary<byte, object>(), "No such weapon: " + id);
+			return;
+		}
+		Charge(peer, account, OpSellWeapon, "sale of " + id, -(int)(((int?)def["CoinCost"] ?? 0) * 0.3f), 0, 0, ProfileWeapons, p =>
+		{
+			ProfileData.WeaponData weapon;
+			if (!p.Weapons.ByID.TryGetValue(id, out weapon) || !weapon.Owned) return "The weapon is not owned";
+			ProfileData.WeaponLoadoutData l = p.Weapons.Loadout;
+			if (new[] { l.PrimaryWeaponID, l.SecondaryWeaponID, l.MeleeWeaponID, l.GrenadeWeaponID }.Contains(id)) return "The weapon is equipped";
+			weapon.Owned = false;
+			return null;
+		});
+	}
+
 	// One purchase: the item from the game data, its price against the wallet, then the price taken and the item added
 	// (grant returns null, or why the item cannot be had). Everything happens under the profile's lock.
 	static void Buy(ServerPeer peer, Account account, byte op, string table, string id, int part, Func<ProfileData, JObject, string> grant, Dictionary<byte, object> answer = null)
@@ -91,7 +177,13 @@ public partial class HomeServer
 			peer.SendResponse(op, ReturnObjectNotFound, new Dictionary<byte, object>(), "No such item: " + id);
 			return;
 		}
-		int coins = (int?)def["CoinCost"] ?? 0, credits = (int?)def["CreditCost"] ?? 0, gxp = (int?)def["GXPCost"] ?? 0;
+		Charge(peer, account, op, "buy " + id, (int?)def["CoinCost"] ?? 0, (int?)def["CreditCost"] ?? 0, (int?)def["GXPCost"] ?? 0, part, p => grant(p, def), answer);
+	}
+
+	// The price (negative: a payment to the player) checked against the wallet, then taken and the change made (change
+	// returns null, or why it cannot be made), under the profile's lock.
+	static void Charge(ServerPeer peer, Account account, byte op, string what, int coins, int credits, int gxp, int part, Func<ProfileData, string> change, Dictionary<byte, object> answer = null)
+	{
 		string refusal = null;
 		object[] changes = null;
 		StandInServers.ProfileWire(account, p =>
@@ -100,14 +192,14 @@ public partial class HomeServer
 			if (coins > wallet.Coins) refusal = "Not enough coins";
 			else if (credits > wallet.Credits) refusal = "Not enough gold";
 			else if (gxp > wallet.GXP) refusal = "Not enough GXP";
-			else refusal = grant(p, def);
+			else refusal = change(p);
 			if (refusal != null) return;
 			wallet.Coins -= coins;
 			wallet.Credits -= credits;
 			wallet.GXP -= gxp;
 			changes = ChangeSet(p, ProfileCurrency, part);
 		});
-		Console.WriteLine("[home] buy " + id + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
+		Console.WriteLine("[home] " + what + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
 		SendProfileChange(peer, op, refusal, changes, answer);
 	}
 

@@ -35,6 +35,13 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipWeapon, EquipWeapon },
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
+		{ OpConvertOXPToGXP, ConvertOXPToGXP },
+		{ OpSellAvatarPart, SellAvatarPart },
+		{ OpSellWeapon, SellWeapon },
+		{ OpBuyWeaponMod, BuyWeaponMod },
+		{ OpAttachWeaponMod, AttachWeaponMod },
+		{ OpUnattachWeaponMod, UnattachWeaponMod },
+		{ OpRepairWeapon, RepairWeapon },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 

@@ -39,6 +39,7 @@ public class ProfileData
 		public bool Owned { get; set; }
 		public Dictionary<short, WeaponNodeData> Nodes { get; set; } = new Dictionary<short, WeaponNodeData>();
 		public Dictionary<int, string> AttachedMods { get; set; } = new Dictionary<int, string>();
+		public List<string> PurchasedMods { get; set; } = new List<string>();
 	}
 
 	public class WeaponNodeData

@@ -3,7 +3,7 @@ using Xunit;
 
 public class ShopTests
 {
-	// The dump of the shop's item grid: its line and the indented lines under it.
+	// The dump of an item grid (the shop's, the loadout's): its line and the indented lines under it.
 	const string ShopItems = "^Items [^\\n]*\\n(?:[ \\t]+[^\\n]*\\n)*";
 
 	[Fact]
@@ -26,6 +26,27 @@ public class ShopTests
 			Assert.NotNull(game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"" + (coins - price) + "\"\\]"));
 			// An owned item leaves the shop's list.
 			Assert.DoesNotContain("ItemName [UILabel \"" + name + "\"]", game.Seen("dump Shop(Clone)/Inventory/ItemsPanel/Items", ShopItems).Value);
+		});
+	}
+
+	[Fact]
+	public void SellingAnAvatarPartPaysAThirdOfItsPriceAndTakesItFromTheInventory()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12500\"\\]");
+			game.Send("click NavBar(Clone)/Buttons/Loadout");
+			game.Seen("dump Loadout(Clone)/ButtonBar", "Character \\[");
+			game.Send("click Loadout(Clone)/ButtonBar/Character");
+			// The bandana (150 coins) is the head slot's first part; it is not equipped, so it can be sold for 45.
+			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Bandana\"\\]");
+			game.Send("click Items/ArmorLoadoutTile(Clone)");
+			game.Seen("dump BodyPartDetails(Clone)", "Name \\[TextMesh \"Bandana\"\\]");
+			game.Send("click BodyPartDetails(Clone)/LoadoutButtons/SellButton");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12545\"\\]");
+			game.Seen("dump Inventory(Clone)/SizeLabel", "\"\\(6/50\\)\"");
+			Assert.DoesNotContain("\"Bandana\"", game.Seen("dump Inventory(Clone)/ItemsPanel/Items", ShopItems).Value);
 		});
 	}
 }
