@@ -37,7 +37,9 @@ public class LoadoutTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
+			game.Seen("dump NavBar(Clone)/Name", "Veteran");
 			game.Send("click NavBar(Clone)/Buttons/Loadout");
+			game.Seen("dump Loadout(Clone)/ButtonBar", "Character \\[");
 			game.Send("click Loadout(Clone)/ButtonBar/Character");
 			// The character view opens on the head slot and shows how full the inventory is.
 			game.Seen("dump Inventory(Clone)/SizeLabel", "SizeLabel \\[UILabel \"\\(7/50\\)\"\\]");
@@ -46,6 +48,24 @@ public class LoadoutTests
 			game.Seen("dump BodyPartDetails(Clone)", "Name \\[TextMesh \"Bandana\"\\]");
 			game.Send("click BodyPartDetails(Clone)/LoadoutButtons/EquipButton");
 			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Bandana\"\\]\\n\\s*DisabledReason \\[UILabel \"EQUIPPED\"\\]");
+		});
+	}
+
+	[Fact]
+	public void EquippingAnOwnedPwnPutsItInTheChosenSlot()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.Seen("dump NavBar(Clone)/Name", "Veteran");
+			game.Send("click NavBar(Clone)/Buttons/Loadout");
+			game.Seen("dump Loadout(Clone)/ButtonBar", "Pwns \\[");
+			game.Send("click Loadout(Clone)/ButtonBar/Pwns");
+			// The Veteran owns the Victory Dance; the brackets mark the first empty slot, where the equip puts it.
+			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Victory Dance\"\\]");
+			game.Send("click Items/PwnLoadoutTile(Clone)");
+			game.Seen("dump PwnDetails(Clone)", "Name \\[TextMesh \"Victory Dance\"\\]");
+			game.Send("click PwnDetails(Clone)/LoadoutButtons/EquipButton");
+			game.Seen("dump LoadoutPwns(Clone)/Loadout", "^\\s*0 \\[PwnLoadoutTile\\][^\\n]*\\n[\\s\\S]*?ItemName \\[UILabel \"Victory Dance\"\\]");
 		});
 	}
 
