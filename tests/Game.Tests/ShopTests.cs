@@ -49,4 +49,35 @@ public class ShopTests
 			Assert.DoesNotContain("\"Bandana\"", game.Seen("dump Inventory(Clone)/ItemsPanel/Items", ShopItems).Value);
 		});
 	}
+
+	[Fact]
+	public void AnItemDearerThanTheGoldHeldOffersGoldWhosePurchaseStaysUnpaid()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.Seen("dump NavBar(Clone)/Wallet", "Gold \\[TextMesh \"340\"\\]");
+			game.Send("click NavBar(Clone)/Buttons/Shop");
+			game.Seen("dump Shop(Clone)/Inventory/Categories", "003\\. Chest");
+			game.Send("click Table/003. Chest");
+			// The armored vest (600 coins) comes first; once bought, the Golden Vest (500 gold) does.
+			game.Seen("dump Shop(Clone)/Inventory/ItemsPanel/Items", "\"Armored Vest\"");
+			game.Send("click Items/ArmorLoadoutTile(Clone)");
+			game.Seen("dump BodyPartDetails(Clone)", "Name \\[TextMesh \"Armored Vest\"\\]");
+			game.Send("click BodyPartDetails(Clone)/ShopButtons/BuyButton");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			game.Seen("dump Shop(Clone)/Inventory/ItemsPanel/Items", "^Items [^\\n]*\\n(?![\\s\\S]*Armored Vest)[\\s\\S]*\"Golden Vest\"");
+			game.Send("click Items/ArmorLoadoutTile(Clone)");
+			game.Seen("dump BodyPartDetails(Clone)", "Name \\[TextMesh \"Golden Vest\"\\]");
+			game.Send("click BodyPartDetails(Clone)/ShopButtons/BuyButton");
+			game.Seen("dump BuyGoldDialog(Clone)", "Row 550 Gold");
+			game.Send("click Row 550 Gold/BuyButton");
+			// The purchase is the host page's (nothing pays here); the vest's confirmation follows and the home server
+			// refuses it for want of gold.
+			Assert.True(game.WaitFor("ExternalCall: ShowPurchasePanel"), game.Output);
+			game.Seen("dump SimpleDialog(Clone)/Body", "\"Buy Golden Vest\\?\"");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			Assert.True(game.WaitFor("OpResponse[BuyAvatarPart] - -1"), game.Output);
+			game.Seen("dump NavBar(Clone)/Wallet", "Gold \\[TextMesh \"340\"\\]");
+		});
+	}
 }
