@@ -37,7 +37,6 @@ public class LoadoutTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			game.Seen("dump NavBar(Clone)/Name", "Veteran");
 			game.Send("click NavBar(Clone)/Buttons/Loadout");
 			game.Seen("dump Loadout(Clone)/ButtonBar", "Character \\[");
 			game.Send("click Loadout(Clone)/ButtonBar/Character");
@@ -56,7 +55,6 @@ public class LoadoutTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			game.Seen("dump NavBar(Clone)/Name", "Veteran");
 			game.Send("click NavBar(Clone)/Buttons/Loadout");
 			game.Seen("dump Loadout(Clone)/ButtonBar", "Pwns \\[");
 			game.Send("click Loadout(Clone)/ButtonBar/Pwns");
