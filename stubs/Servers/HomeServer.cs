@@ -38,6 +38,13 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipPWN, EquipPWN },
 		{ OpUseRedeemCode, UseRedeemCode },
 		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
+		{ OpConvertOXPToGXP, ConvertOXPToGXP },
+		{ OpSellAvatarPart, SellAvatarPart },
+		{ OpSellWeapon, SellWeapon },
+		{ OpBuyWeaponMod, BuyWeaponMod },
+		{ OpAttachWeaponMod, AttachWeaponMod },
+		{ OpUnattachWeaponMod, UnattachWeaponMod },
+		{ OpRepairWeapon, RepairWeapon },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 
