@@ -52,6 +52,7 @@ public class GameServer : PhotonServer
 			case GameEvents.OpSessionInfo: Info(peer, request); break;
 			case GameEvents.OpJoinSession: Join(peer, account, request); break;
 			case GameEvents.OpCreatePlayer: CreatePlayer(peer, seat); break;
+			case GameEvents.OpSendChat: if (seat != null) SessionChat.Relay(seat.Game, seat.Player, request); break;
 			case GameEvents.OpSendCommand:
 				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
 				break;

@@ -11,7 +11,7 @@ public partial class HomeServer
 	// The game's codes (Twitch.DataContracts.HomeServer.OpCode / EventCode, ChatMessageChannel, ReturnCode).
 	const byte OpAddFriend = 2, OpChat = 13, OpSaveSettings = 37, OpSendCommand = 40;
 	const byte EventChat = 4, EventFriendsListFull = 8;
-	const byte ChannelSystem = 31;
+	const byte ChannelSystem = 27;
 
 	// SaveSettingsRequest (DataContract): 0 = Settings { FOV, InvertMouse, ZoomToggle, CrouchToggle,
 	// FlavorVoiceoversEnabled, KeyBindingSettings [{ Id, Slot, KeyCode }] }.

@@ -44,6 +44,8 @@ sealed class GameProcess : IDisposable
 		{
 			using var game = Online(account);
 			Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
+			// The loading overlay fades out over the menu's first frames and takes no clicks until it is gone.
+			game.Send("wait 60");
 			body(game);
 		}, serverArgs);
 	}

@@ -25,17 +25,56 @@ public class SettingsChatFriendsTests
 		});
 	}
 
-	// The lobby (PLAY, then a mode) shows the session chat; a slash command typed there goes to the home server, whose
-	// answer comes back as a chat event into the same chat.
+	// The lobby (PLAY, then a mode) shows the session chat; its input closes when the match's countdown starts and opens
+	// again on the Match Details tab.
+	static void OpenLobbyChat(GameProcess game)
+	{
+		game.Send("click NavBar(Clone)/Buttons/Play");
+		Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
+		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+		Assert.True(game.WaitFor("Lobby: Received LobbyInfoResponse"), game.Output);
+		game.Send("click Lobby(Clone)/Tabs/WeaponLoadout");
+		game.Send("click Lobby(Clone)/Tabs/MatchDetails");
+		Assert.True(game.DumpUntil("ChatType [Text \"All\"]"), game.Output);
+	}
+
+	// A line typed in the lobby's chat goes to the lobby server, which sends it to everyone in the lobby; it shows from that echo.
 	[Fact]
-	public void AFriendIsAddedByNameFromTheLobbyChat()
+	public void ALobbyChatLineShowsFromTheLobbyServersEcho()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			OpenLobbyChat(game);
+			game.Send("type Chat/ChatObjects/Input hello lobby");
+			game.Send("key Return");
+			Assert.True(game.DumpUntil("[Text \"Veteran: hello lobby\"]"), game.Output);
+		}, "--lobbyCountdown", "60");
+	}
+
+	// In a round the chat key (T) opens the chat; a line goes to the game server, which sends it to everyone in the session.
+	[Fact]
+	public void ARoundChatLineShowsFromTheGameServersEcho()
 	{
 		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
 			game.Send("click NavBar(Clone)/Buttons/Play");
 			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
 			game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
-			Assert.True(game.DumpUntil("ChatType [Text \"All\"]"), game.Output);
+			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing"), game.Output);
+			game.Seen("key T\ndump Chat/ChatObjects/Input", "^\\s*ChatType \\[Text \"All\"\\]");
+			game.Send("type Chat/ChatObjects/Input gg");
+			game.Send("key Return");
+			Assert.True(game.DumpUntil("[Text \"Veteran: gg\"]"), game.Output);
+		}, "--lobbyCountdown", "1", "--roundSeconds", "60");
+	}
+
+	// A slash command typed in the lobby's chat goes to the home server, whose answer comes back as a chat event into the same chat.
+	[Fact]
+	public void AFriendIsAddedByNameFromTheLobbyChat()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			OpenLobbyChat(game);
 			game.Send("type Chat/ChatObjects/Input /friend Recruit");
 			game.Send("key Return");
 			Assert.True(game.DumpUntil("[Text \": Recruit is now on your friends list\"]"), game.Output);

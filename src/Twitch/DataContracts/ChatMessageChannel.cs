@@ -13,7 +13,6 @@ namespace Twitch.DataContracts
         ChangeTeamNotification,
         Clan,
         Command,
-        Global,
         Guild,
         GuildChallengeChatChannel,
         GuildChallengeGuildFounderMessageReceived,
@@ -21,7 +20,6 @@ namespace Twitch.DataContracts
         HOME,
         InputTipMessageItalics,
         Lobby,
-        Match,
         Party,
         PartyBroadcastInfo,
         PersonalWhisper,
@@ -29,8 +27,6 @@ namespace Twitch.DataContracts
         RCon,
         RConQuery,
         RconResponse,
-        Room,
-        Say,
         ServerAlert,
         ServerMessage,
         System,
@@ -43,6 +39,11 @@ namespace Twitch.DataContracts
         Warnings,
         Web,
         Whisper,
-        Yell,
+        // The channels the chat opens under are the ones its senders send: in a round Global/Team, in a lobby Room/Match.
+        Yell = Team,
+        Global = All,
+        Say = All,
+        Room = Lobby,
+        Match = Lobby,
     }
 }
