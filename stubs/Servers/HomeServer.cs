@@ -53,6 +53,7 @@ public partial class HomeServer : PhotonServer
 			return;
 		}
 		peer.UserData = account;
+		lock (Online) Online[account] = peer;
 		// FullProfileEvent (CompactDataContract): parameter 0 = { Profile, IsAdmin }; sent before the answer so that
 		// the profile is there when the client's sign-in callback runs.
 		object[] profile = StandInServers.ProfileWire(account, p => p.Stats.Connection.TotalLogins++);

@@ -17,11 +17,11 @@ public class LobbyServer : PhotonServer
 		{
 			case GameEvents.OpJoinSession: Join(peer, account, request); break;
 			case GameEvents.OpSessionInfo: Info(peer, request); break;
-			case GameEvents.OpSendChat: SessionChat.InLobby(peer, request); break;
 			case GameEvents.OpSendCommand:
 				// SendCommandRequest (0 = Id, 1 = Command): the stand-in knows no lobby commands.
 				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
 				break;
+			case GameEvents.OpSendChat: SessionChat.InLobby(peer, request); break;
 			default: Console.WriteLine("[lobby] op " + request.OperationCode + " not handled by the stand-in"); break;
 		}
 	}
