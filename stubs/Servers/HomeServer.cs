@@ -27,6 +27,8 @@ public partial class HomeServer : PhotonServer
 		{ OpChat, Chat },
 		{ OpAddFriend, AddFriend },
 		{ OpSendCommand, SendCommand },
+		{ OpJoinFriend, JoinFriend },
+		{ OpSpectateFriend, SpectateFriend },
 		{ OpCraftAvatar, CraftAvatar },
 		{ OpCraftAvatarTutorial, CraftAvatarTutorial },
 		{ OpSetProfileFlag, SetProfileFlag },

@@ -9,7 +9,8 @@ namespace Steamworks
 	// The stand-in client's state. Settings (environment variables, read by SteamAPI.Init):
 	//   STEAM_USER_ID   the user's 64-bit Steam id (default 76561190000000001)
 	//   STEAM_USER_NAME the user's persona name (default "Player")
-	//   STEAM_FRIENDS   "id:name;id:name" immediate friends, all online (default none)
+	//   STEAM_FRIENDS   "id:name;id:name" immediate friends, all online (default none); "id:name:status:connect" is a friend
+	//                   playing this game with that rich presence ("status" text, "connect" string)
 	//   STEAM_LANGUAGE  SteamApps.GetCurrentGameLanguage() (default "english")
 	// An auth session ticket is the UTF-8 of "<steamid>:<user name>:<nonce>" (nonce: 16 random hex digits).
 	internal static class SteamClientState
@@ -18,6 +19,7 @@ namespace Steamworks
 		{
 			public CSteamID Id;
 			public string Name;
+			public readonly Dictionary<string, string> RichPresence = new Dictionary<string, string>();
 		}
 
 		public static bool Initialized;
@@ -49,10 +51,16 @@ namespace Steamworks
 			{
 				foreach (string entry in friends.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					int colon = entry.IndexOf(':');
+					string[] parts = entry.Split(new[] { ':' }, 4);
 					ulong fid;
-					if (colon > 0 && ulong.TryParse(entry.Substring(0, colon).Trim(), out fid))
-						Friends.Add(new Friend { Id = new CSteamID(fid), Name = entry.Substring(colon + 1) });
+					if (parts.Length < 2 || !ulong.TryParse(parts[0].Trim(), out fid)) continue;
+					Friend friend = new Friend { Id = new CSteamID(fid), Name = parts[1] };
+					if (parts.Length == 4)
+					{
+						friend.RichPresence["status"] = parts[2];
+						friend.RichPresence["connect"] = parts[3];
+					}
+					Friends.Add(friend);
 				}
 			}
 		}
@@ -157,7 +165,8 @@ namespace Steamworks
 		public static bool GetFriendGamePlayed(CSteamID steamIDFriend, out FriendGameInfo_t pFriendGameInfo)
 		{
 			pFriendGameInfo = new FriendGameInfo_t();
-			if (steamIDFriend != SteamClientState.UserId || !SteamClientState.Initialized) return false;
+			SteamClientState.Friend f = SteamClientState.FindFriend(steamIDFriend);
+			if ((steamIDFriend != SteamClientState.UserId && (f == null || f.RichPresence.Count == 0)) || !SteamClientState.Initialized) return false;
 			pFriendGameInfo.m_gameID = new CGameID(SteamClientState.AppId);
 			return true;
 		}
@@ -166,6 +175,8 @@ namespace Steamworks
 		{
 			string v;
 			if (steamIDFriend == SteamClientState.UserId && pchKey != null && SteamClientState.RichPresence.TryGetValue(pchKey, out v)) return v;
+			SteamClientState.Friend f = SteamClientState.FindFriend(steamIDFriend);
+			if (f != null && pchKey != null && f.RichPresence.TryGetValue(pchKey, out v)) return v;
 			return string.Empty;
 		}
 

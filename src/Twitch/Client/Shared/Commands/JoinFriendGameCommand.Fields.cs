@@ -15,6 +15,28 @@ namespace Twitch.Client.Shared.Commands
 {
 	public partial class JoinFriendGameCommand
 	{
-		public Action<ReturnCode, OperationResponse> HandleJoinFriendResponse;
+		/// <summary>
+		/// OK goes to the friend's game session; any other answer shows why in HOME chat and an error popup. Every
+		/// answer allows joining again and ends with Release.
+		/// </summary>
+		private void HandleJoinFriendResponse(ReturnCode retCode, OperationResponse opResponse)
+		{
+			if (retCode == ReturnCode.OK)
+			{
+				GoToGameStateSignal.Dispatch(new GameStateGameSessionData(FriendData.serverIp, FriendData.serverSessionId));
+			}
+			else
+			{
+				IncomingMessageSignal.Dispatch(ChatMessageChannel.HOME, LocDataManager.GetString(LocStrings.UnableToJoinFriendsGameNoLongerExists), null);
+				PopupSignal.Dispatch(new ErrorDialogData
+				{
+					TitleText = LocDataManager.GetString(LocStrings.ErrorDialogTitle),
+					BodyText = LocDataManager.GetString(LocStrings.UnableToJoinFriendsGameNoLongerExists),
+					OkButtonText = LocDataManager.GetString(LocStrings.PopupOkay)
+				}, true);
+			}
+			CanJoinFriend = true;
+			Release();
+		}
 	}
 }
