@@ -19,6 +19,7 @@ public partial class HomeServer : PhotonServer
 		{ OpGetProfile, GetProfile },
 		{ OpUpdateAccountName, UpdateAccountName },
 		{ OpMatchmake, Matchmake },
+		{ OpHostGame, HostGame },
 		{ OpBuyAvatarPart, BuyAvatarPart },
 		{ OpBuyWeapon, BuyWeapon },
 		{ OpBuyPWN, BuyPWN },
@@ -37,6 +38,8 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipWeapon, EquipWeapon },
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
+		{ OpUseRedeemCode, UseRedeemCode },
+		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpAFKCheck, (peer, account, request) => peer.SendResponse(OpAFKCheck, ReturnOK, new Dictionary<byte, object>()) },
 	};
 

@@ -17,7 +17,9 @@ public class ServerSettings
 	public int gamePort;           // and its game client to <game address>:5055
 	public int lobbyFillers;       // stand-in filler players in each new lobby
 	public float lobbyCountdown;   // seconds from the lobby's start to the hand-over to the game server
+	public float mapVoteSeconds;   // seconds the lobby's map vote stays open before the countdown; 0 = no vote
 	public float roundSeconds;     // length of a round on the game server
+	public float killSeconds;      // seconds from a player's creation on the game server to a filler's kill of it; 0 = none
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
 	public string gameData;        // the game's data file (prices, items), relative to the settings file
@@ -33,8 +35,11 @@ public class ServerSettings
 public class Account
 {
 	public bool IsAdmin;
+	public string Email;          // the e-mail login's address, and the hash the game sends for its password
+	public string PasswordHash;
 	public ProfileData Profile;
 	public List<Guid> Friends = new List<Guid>();   // the home server's friends list: the friends' AccountIds
+	public List<string> RedeemedCodes = new List<string>();
 }
 
 public static class StandInServers
@@ -43,6 +48,7 @@ public static class StandInServers
 	static readonly Dictionary<ulong, Account> accountsBySteamId = new Dictionary<ulong, Account>();
 	static readonly Dictionary<string, Account> accountsByToken = new Dictionary<string, Account>();
 	static ProfileData starting;
+	static Dictionary<string, ProfileData.CurrencyData> redeemCodes;
 	static WebService web;
 	static HomeServer home;
 	static LobbyServer lobby;
@@ -112,6 +118,7 @@ public static class StandInServers
 			accountsBySteamId.Clear();
 			accountsByToken.Clear();
 			starting = data["starting"].ToObject<ProfileData>();
+			redeemCodes = new Dictionary<string, ProfileData.CurrencyData>(data["redeemCodes"].ToObject<Dictionary<string, ProfileData.CurrencyData>>(), StringComparer.OrdinalIgnoreCase);
 			foreach (Account a in data["accounts"].ToObject<List<Account>>())
 			{
 				if (a.Profile.AccountId == Guid.Empty) a.Profile.AccountId = Guid.NewGuid();
@@ -146,10 +153,32 @@ public static class StandInServers
 				account = new Account { Profile = p };
 				accountsBySteamId[steamId] = account;
 			}
-			token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-			accountsByToken[token] = account;
+			token = NewToken(account);
 			return account;
 		}
+	}
+
+	// The e-mail login: the account with that address and password hash, with a new session token (null when none).
+	public static Account SignIn(string email, string passwordHash, out string token)
+	{
+		token = null;
+		lock (sync)
+		{
+			foreach (Account a in accountsBySteamId.Values)
+				if (a.Email != null && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase) && a.PasswordHash == passwordHash)
+				{
+					token = NewToken(a);
+					return a;
+				}
+			return null;
+		}
+	}
+
+	static string NewToken(Account account)
+	{
+		string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+		accountsByToken[token] = account;
+		return token;
 	}
 
 	// The account whose profile matches, under the lock (null when none does).
@@ -160,6 +189,13 @@ public static class StandInServers
 			foreach (Account a in accountsBySteamId.Values) if (match(a.Profile)) return a;
 			return null;
 		}
+	}
+
+	// The reward of a code listed in the data (null for any other).
+	public static ProfileData.CurrencyData RedeemCode(string code)
+	{
+		ProfileData.CurrencyData reward;
+		return code != null && redeemCodes.TryGetValue(code, out reward) ? reward : null;
 	}
 
 	public static Account FindByToken(string token)

@@ -25,6 +25,19 @@ public class SettingsChatFriendsTests
 		});
 	}
 
+	// Each row is named for its label, which the English text gives (without it the row read "Row-AUDIO_MASTER").
+	[Fact]
+	public void SettingsAudioTabShowsItsRowsInEnglish()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			game.Send("click Buttons/Settings");
+			Assert.True(game.DumpUntil("Settings(Clone) [UI_SettingsPanel]"), game.Output);
+			game.Send("click Settings(Clone)/Tabs/Audio");
+			Assert.True(game.DumpUntil("Row-Master [UI_SettingsPanelSliderRow]"), game.Output);
+		});
+	}
+
 	// The lobby (PLAY, then a mode) shows the session chat; its input closes when the match's countdown starts and opens
 	// again on the Match Details tab.
 	static void OpenLobbyChat(GameProcess game)

@@ -61,20 +61,28 @@ namespace UnityEngine
 				RunInvokes();
 				ResumeCoroutines(s_frameWait);
 				foreach (MonoBehaviour mb in Running()) Send(mb, "LateUpdate");
-				// OnGUI once for each key pressed (KeyDown) or released (KeyUp) this frame, then for the repaint.
+				// OnGUI once for each key pressed (KeyDown) or released (KeyUp) this frame, for the mouse-up of an
+				// immediate-mode control pressed by the Player, then for the repaint.
 				foreach (Event e in Input.s_keyEvents)
 				{
 					if (e.keyCode >= KeyCode.Mouse0 && e.keyCode <= KeyCode.Mouse6) continue;
-					Event.current = e;
-					foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
+					GUIPass(e);
 				}
-				Event.current = null;
-				foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
+				if (GUI.PressPending) GUIPass(new Event(EventType.MouseUp));
+				GUIPass(null);
+				GUI.EndFrame();
 				ResumeCoroutines(s_eofWait);
 				EndOfFrame();
 			}
 			finally { s_inFrame = false; }
 			if (Application.s_quitRequested) Quit();
+		}
+
+		static void GUIPass(Event e)
+		{
+			Event.current = e;
+			GUI.BeginPass();
+			foreach (MonoBehaviour mb in Running()) Send(mb, "OnGUI");
 		}
 
 		// Back to an empty world (for running the program again in the same process): destroys every object, even kept ones.
@@ -264,9 +272,29 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); c = (Component)RuntimeHelpers.GetUninitializedObject(type); }
 			c.m_gameObject = go;
+			if (c is MonoBehaviour) FillSerialized(c);
 			go.m_components.Add(c);
 			if (c is MonoBehaviour mb && !go.m_isAsset && go.activeInHierarchy) Activate(mb);
 			return c;
+		}
+
+		// As Unity's serializer does, a MonoBehaviour's serialized field of a list, an array or a [Serializable] class that
+		// its constructor left null gets an empty instance.
+		static void FillSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != null && Array.IndexOf(s_coreTypes, t) < 0; t = t.BaseType)
+			{
+				if (t.Assembly == typeof(Object).Assembly) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null) continue;
+					if (!((f.IsPublic && !f.IsInitOnly) || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType, 0)) continue;
+					object empty;
+					if (f.FieldType.IsArray) empty = Array.CreateInstance(f.FieldType.GetElementType(), 0);
+					else try { empty = Activator.CreateInstance(f.FieldType, true); } catch (Exception) { continue; }
+					f.SetValue(c, empty);
+				}
+			}
 		}
 
 		internal static void ReplaceTransform(GameObject go, Transform nt)

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+public class SettingsLoginTests
+{
+	static Account Veteran() { return StandInServers.FindAccount(p => p.AccountName == "Veteran"); }
+
+	static void OpenSettingsTab(GameProcess game, string tab, string row)
+	{
+		game.Send("click Buttons/Settings");
+		Assert.True(game.DumpUntil("Row-Invert Mouse Y [UI_SettingsPanelCheckboxRow]"), game.Output);
+		game.Send("click Tabs/" + tab);
+		Assert.True(game.DumpUntil(row), game.Output);
+	}
+
+	// The Controls tab: a key pressed after clicking a bind's first slot becomes that bind, saved on Apply; "reset
+	// controls", once confirmed, drops every saved bind.
+	[Fact]
+	public void AKeyBindIsSavedAndResetControlsDropsIt()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Controls", "Row-Jump [UI_SettingsPanelKeyBindRow");
+			game.Send("click Row-Jump/Button1");
+			game.Send("key J");
+			game.Seen("dump Row-Jump/Button1", "Label \\[TextMesh \"J\"\\]");
+			game.Send("click Settings(Clone)/ApplyButton");
+			Assert.True(game.WaitFor("OpResponse[SaveSettings] - OK"), game.Output);
+			ProfileData.KeyBindData bind = Veteran().Profile.Settings.KeyBindingSettings.Single();
+			Assert.Equal(((int)KeyId.Jump, 0, (int)UnityEngine.KeyCode.J), (bind.Id, bind.Slot, bind.KeyCode));
+
+			int saved = game.Output.Split("OpResponse[SaveSettings] - OK").Length;
+			game.Send("click Row-Restore the default key bindings/Button");
+			Assert.True(game.DumpUntil("OkButton [UIButton]"), game.Output);
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			game.Seen("dump Row-Jump/Button1", "Label \\[TextMesh \"Space\"\\]");
+			Assert.True(game.Output.Split("OpResponse[SaveSettings] - OK").Length > saved, game.Output);
+			Assert.Empty(Veteran().Profile.Settings.KeyBindingSettings);
+		});
+	}
+
+	// About's Log Out leads to the login screen (immediate-mode GUI): the web service refuses a wrong password, and the
+	// right one, entered with Return in the password field, connects to the home server and back to the main menu.
+	[Fact]
+	public void LogoutThenTheLoginScreensEmailLoginReturnsToTheMainMenu()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Account [UI_SettingsPanelButtonRow]");
+			game.Send("click Row-Account/Button");
+			game.Seen("dump", "^  PasswordField #2 \"\"");
+			game.Send("type gui:1 veteran@example.com");
+			game.Send("type gui:2 wrong");
+			game.Send("click gui:Log In");
+			game.Seen("dump", "^  Label \"Account login failed.\"");
+			game.Send("type gui:2 veteran-pass");
+			game.Send("key Return");
+			Assert.True(game.WaitFor("LoginCompleted"), game.Output);
+			game.Seen("dump NavBar(Clone)", "Name \\[TextMesh \"Veteran\"\\]");
+		});
+	}
+
+	// About's redeem code row: a code the home server lists adds its reward to the wallet; any other is refused.
+	[Fact]
+	public void ARedeemCodeFromTheHomeServersListPaysAndAWrongOneIsRefused()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Code [UI_SettingsPanelTextInputRow");
+			game.Send("click Row-Code/InputBackground");
+			game.Send("type gui:1 welcome1000");
+			game.Send("click Row-Code/Button");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"Code redeemed\"\\]");
+			game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"13500\"\\]");
+			game.Send("click SimpleDialog(Clone)/OkButton");
+			game.Send("type gui:1 welcome1001");
+			game.Send("click Row-Code/Button");
+			game.Seen("dump SimpleDialog(Clone)", "Title \\[TextMesh \"Code not redeemed\"\\]");
+			Assert.Equal(13500, Veteran().Profile.Currency.Coins);
+		});
+	}
+
+	// About's player name row (the pane's third row, which the handler updates): the new name goes to the home server.
+	[Fact]
+	public void ThePlayerNameRowRenamesTheAccount()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			OpenSettingsTab(game, "Account", "Row-Player Name [UI_SettingsPanelTextInputRow");
+			game.Send("click Row-Player Name/InputBackground");
+			game.Send("type gui:1 Old Hand");
+			game.Send("click Row-Player Name/Button");
+			for (int i = 0; i < 100 && StandInServers.FindAccount(p => p.AccountName == "Old Hand") == null; i++) Thread.Sleep(100);
+			Assert.NotNull(StandInServers.FindAccount(p => p.AccountName == "Old Hand"));
+			Assert.DoesNotContain("InvalidCastException", game.Output);
+		});
+	}
+}
