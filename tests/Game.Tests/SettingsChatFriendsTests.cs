@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class SettingsChatFriendsTests
@@ -6,7 +8,24 @@ public class SettingsChatFriendsTests
 	// The seeded account of stubs/Servers/profiles.json (tutorials done), with its Steam friend Rookie online.
 	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" }, { "STEAM_FRIENDS", "76561190000000003:Rookie" } };
 
+	static readonly Dictionary<string, string> Rookie = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000003" }, { "STEAM_USER_NAME", "Rookie" } };
+
 	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
+
+	// A second Player on the running servers, on the main menu once the loading overlay is gone.
+	static GameProcess AtTheMainMenu(Dictionary<string, string> account)
+	{
+		GameProcess game = GameProcess.Online(account);
+		Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
+		game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
+		return game;
+	}
+
+	static void Say(GameProcess game, string line)
+	{
+		game.Send("type Chat/ChatObjects/Input " + line);
+		game.Send("key Return");
+	}
 
 	[Fact]
 	public void SettingsPanelAppliesInvertMouseAndTheHomeServerKeepsIt()
@@ -94,6 +113,77 @@ public class SettingsChatFriendsTests
 			Assert.Contains("Event[Chat]", game.Output);
 			Assert.Contains(Account("Recruit").Profile.AccountId, Account("Veteran").Friends);
 		}, "--lobbyCountdown", "60");
+	}
+
+	[Fact]
+	public void UnfriendTakesAFriendOffTheFriendsList()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			OpenLobbyChat(game);
+			Say(game, "/unfriend Rookie");
+			Assert.True(game.DumpUntil("[Text \": Rookie is no longer on your friends list\"]"), game.Output);
+			Assert.Contains("Event[FriendsListRemoveFriend]", game.Output);
+			Assert.DoesNotContain(Account("Rookie").Profile.AccountId, Account("Veteran").Friends);
+		}, "--lobbyCountdown", "60");
+	}
+
+	// /block puts a player on the profile's ignore list and /unblock takes it off; each change reaches the client's profile.
+	[Fact]
+	public void BlockAndUnblockChangeTheProfilesIgnoreList()
+	{
+		GameProcess.OnTheMainMenu(Veteran, game =>
+		{
+			OpenLobbyChat(game);
+			Say(game, "/block Recruit");
+			Assert.True(game.DumpUntil("[Text \": Recruit is now blocked\"]"), game.Output);
+			Assert.Contains(Account("Recruit").Profile.AccountId, Account("Veteran").Profile.Contacts.IgnoresById.Keys);
+			Say(game, "/unblock Recruit");
+			Assert.True(game.DumpUntil("[Text \": Recruit is no longer blocked\"]"), game.Output);
+			Assert.Empty(Account("Veteran").Profile.Contacts.IgnoresById);
+			Assert.Equal(2, Regex.Matches(game.Output, "Event\\[ProfileChange\\]").Count);
+		}, "--lobbyCountdown", "60");
+	}
+
+	// Two players in one lobby: /invite reaches the other, whose /accept makes the party that both clients are told of.
+	[Fact]
+	public void APartyIsMadeByInviteAndAccept()
+	{
+		GameProcess.WithServers(() =>
+		{
+			using GameProcess veteran = AtTheMainMenu(Veteran), rookie = AtTheMainMenu(Rookie);
+			OpenLobbyChat(veteran);
+			OpenLobbyChat(rookie);
+			Say(veteran, "/invite Rookie");
+			Assert.True(rookie.DumpUntil("[Text \": Veteran invited you to a party.\"]"), rookie.Output);
+			Say(rookie, "/accept");
+			Assert.True(rookie.DumpUntil("[Text \": You joined a party.\"]"), rookie.Output);
+			Assert.True(veteran.DumpUntil("[Text \": Rookie joined the party.\"]"), veteran.Output);
+		}, "--lobbyCountdown", "60");
+	}
+
+	// Rookie plays a round; Veteran's Steam friends list shows Rookie in it (rich presence), and its join button asks the
+	// home server, which finds Rookie in that game session, and goes there.
+	[Fact]
+	public void JoiningAFriendFromTheFriendsListGoesToTheFriendsGame()
+	{
+		GameProcess.WithServers(() =>
+		{
+			using GameProcess rookie = AtTheMainMenu(Rookie);
+			rookie.Send("click NavBar(Clone)/Buttons/Play");
+			Assert.True(rookie.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), rookie.Output);
+			rookie.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+			Assert.True(rookie.WaitFor("Received RoundStateUpdate newState = Playing"), rookie.Output);
+			string session = Regex.Matches(rookie.Output, "CallOperation OpCode.JoinSession (\\S+)").Last().Groups[1].Value;
+			string connect = "-joinfriend " + StandInServers.Settings.publicAddress + "/" + session + "/" + Account("Rookie").Profile.AccountId;
+			var veteranInFriendsGame = new Dictionary<string, string>(Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie:In a round:" + connect };
+			using GameProcess veteran = AtTheMainMenu(veteranInFriendsGame);
+			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
+			veteran.Send("click FriendTile(Clone)/JoinGameButton");
+			Assert.True(veteran.WaitFor("OpResponse[JoinFriendRequest] - OK"), veteran.Output);
+			Assert.True(veteran.WaitFor("CallOperation OpCode.JoinSession " + session), veteran.Output);
+			Assert.True(veteran.WaitFor("Received RoundStateUpdate newState = Playing"), veteran.Output);
+		}, "--lobbyCountdown", "1", "--roundSeconds", "60");
 	}
 
 	[Fact]
