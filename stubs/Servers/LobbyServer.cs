@@ -23,6 +23,7 @@ public class LobbyServer : PhotonServer
 				// SendCommandRequest (0 = Id, 1 = Command): the stand-in knows no lobby commands.
 				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
 				break;
+			case GameEvents.OpSendChat: SessionChat.InLobby(peer, request); break;
 			default: Console.WriteLine("[lobby] op " + request.OperationCode + " not handled by the stand-in"); break;
 		}
 	}
