@@ -1,8 +1,11 @@
+using strange.extensions.command.impl;
+
 /// <summary>
-/// Not a Command, so it holds an injected SessionUI and does nothing on its own.
+/// Runs when the game session context is removed; it holds the session UI root that
+/// GameSessionStartCommand binds, and does nothing on its own.
 /// </summary>
-public class GameSessionContextRemovedCommand
+public class GameSessionContextRemovedCommand : Command
 {
     [Inject]
-    public SessionUI SessionUI { get; set; }
+    public SessionUIRoot SessionUI { get; set; }
 }

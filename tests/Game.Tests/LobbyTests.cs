@@ -55,6 +55,8 @@ public class LobbyTests
 			game.Send("click EndOfRoundScreen(Clone)/QuitButton");
 			for (int i = 0; i < 30 && game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) < 0; i++) { game.Send("dump"); System.Threading.Thread.Sleep(1000); }
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
+			// Leaving removes the round's context, whose removal command runs.
+			Assert.DoesNotContain("InjectionException", game.Output.Substring(mark));
 		}, "--lobbyCountdown", "2", "--mapVoteSeconds", "0", "--roundSeconds", "3");
 	}
 
