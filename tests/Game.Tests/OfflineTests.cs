@@ -22,8 +22,9 @@ public class OfflineTests
 		});
 	}
 
+	// On one of the maps the dialog offers beyond the first four of the game data.
 	[Fact]
-	public void SinglePlayerAgainstBotsFromTheModeSelectionStartsTheAiSession()
+	public void SinglePlayerAgainstBotsOnAnAddedMapFromTheModeSelectionStartsTheAiSession()
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
@@ -32,9 +33,9 @@ public class OfflineTests
 			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
 			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
 			game.Send("click SPModeDialog(Clone)/Modes/Annihilator");
-			game.Send("click SPModeDialog(Clone)/Maps/Slums");
+			game.Send("click SPModeDialog(Clone)/Maps/Courtyard");
 			game.Send("click SPModeDialog(Clone)/Play");
-			Assert.True(game.WaitFor("AiGameSession: Loading Level DM-Slums"), game.Output);
+			Assert.True(game.WaitFor("AiGameSession: Loading Level courtyard"), game.Output);
 		});
 	}
 
