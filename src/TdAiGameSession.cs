@@ -270,6 +270,7 @@ public partial class TdAiGameSession : GameSession
                 PrefabSingletonBehaviour<SessionUIRoot>.Instance.OnRoundCountdown(roundState);
                 ScoreboardData.Reset();
                 break;
+            case RoundState.StateEnum.GameOver:
             case RoundState.StateEnum.RoundEnded:
                 if (GameplayState != GameplayStates.Playing)
                 {

@@ -91,6 +91,18 @@ public class OfflineTests
 		Assert.Equal(0, session.ScoreboardData.TeamAScore);
 	}
 
+	// The end zone (Ai_TdEndZone) publishes GameOver when the bots have taken the base, and again after the end screen's
+	// time, which leaves for the main menu.
+	[Fact]
+	public void TheTowerDefenseSessionsSecondGameOverStateLeavesForTheMainMenu()
+	{
+		var session = new TdAiGameSession { GoToGameStateSignal = new GoToGameStateSignal(), GameplayState = GameplayStates.EndOfRound };
+		IGameStateData next = null;
+		session.GoToGameStateSignal.AddListener(data => next = data);
+		session.AiSetGameRoundState(new RoundState { NewState = RoundState.StateEnum.GameOver, StateDuration = 30f, SecondsRemaining = 30f });
+		Assert.IsType<GameStateMainMenuData>(next);
+	}
+
 	// The tower-defense spawner is a scene object (the session stops before it): its wave data and end zone, read as it reads them.
 	[Fact]
 	public void TheTowerDefenseSpawnerReadsTheWavesOfEachTowerDefenseMapAndPlacesTheEndZone()
