@@ -134,4 +134,20 @@ public class OfflineTests
 		view.UnlimitedAmmo = true;
 		Assert.True(view.UnlimitedAmmoHighlight.enabled);
 	}
+
+	// The gameplay tutorial's manager and steps are scene objects (the tutorial stops before them): its view, as the manager loads it.
+	[Fact]
+	public void TheGameplayTutorialViewFindsItsDisplaysAndShowsTheTargetsHitAndTheHealth()
+	{
+		var view = ((GameObject)UnityEngine.Object.Instantiate(ResourceBundle.Load("Prefabs/UI/GameSession/GameplayTutorialUI"))).GetComponent<GameplayTutorialUI>();
+		view.SetTargetsVisibility(true);
+		view.SetTargesHit(2);
+		Assert.Equal(view.TargetsDisplay.HitColor, view.TargetsDisplay.Targets[1].color);
+		Assert.NotEqual(view.TargetsDisplay.HitColor, view.TargetsDisplay.Targets[2].color);
+		view.SetHealthVisibility(true);
+		view.SetHealth(40);
+		Assert.Equal("40", view.HealthDisplay.HealthField.text);
+		view.SetKeyInstructionVisibility(GameplayTutorialKeyInstructionType.None, true);
+		Assert.True(view.KeyDisplays[GameplayTutorialKeyInstructionType.None].gameObject.activeSelf);
+	}
 }
