@@ -115,7 +115,9 @@ public partial class GameplayTutorialManager : View
 		// Game ended normally.
 		GameSession.Instance.GameplayState = GameplayStates.EndOfRound;
 
-		GameSession.Instance.Quit();
+		// The end screen shows the loot; its exit button quits the session.
+		PrefabSingletonBehaviour<SessionUIRoot>.Instance.SetState(SessionUIStates.ENDOFROUND);
+		UIManager.Instance.HUDContainer.GetComponentInChildren<EndOfRoundScreen>(true).FinishedTutorial(loot);
 	}
 
 	private void AddWeaponXP(Twitch.DataContracts.LootPackage loot, string id)
@@ -128,6 +130,7 @@ public partial class GameplayTutorialManager : View
 	{
 		// Quitting out, it is done.
 		PlayerPrefsTG.SetBool("NeedsGameplayTutorial", false);
+		ProfileManager.SetProfileFlag("NeedsGameplayTutorial", false);
 
 		// Hide UI.
 		PopupSignal.Dispatch(new UITutorialDialogData(), false);
