@@ -22,8 +22,9 @@ public class OfflineTests
 		});
 	}
 
+	// On one of the maps the dialog offers beyond the first four of the game data.
 	[Fact]
-	public void SinglePlayerAgainstBotsFromTheModeSelectionStartsTheAiSession()
+	public void SinglePlayerAgainstBotsOnAnAddedMapFromTheModeSelectionStartsTheAiSession()
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
@@ -32,9 +33,9 @@ public class OfflineTests
 			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
 			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
 			game.Send("click SPModeDialog(Clone)/Modes/Annihilator");
-			game.Send("click SPModeDialog(Clone)/Maps/Slums");
+			game.Send("click SPModeDialog(Clone)/Maps/Courtyard");
 			game.Send("click SPModeDialog(Clone)/Play");
-			Assert.True(game.WaitFor("AiGameSession: Loading Level DM-Slums"), game.Output);
+			Assert.True(game.WaitFor("AiGameSession: Loading Level courtyard"), game.Output);
 		});
 	}
 
@@ -90,6 +91,18 @@ public class OfflineTests
 		Assert.Equal(0, session.ScoreboardData.TeamAScore);
 	}
 
+	// The end zone (Ai_TdEndZone) publishes GameOver when the bots have taken the base, and again after the end screen's
+	// time, which leaves for the main menu.
+	[Fact]
+	public void TheTowerDefenseSessionsSecondGameOverStateLeavesForTheMainMenu()
+	{
+		var session = new TdAiGameSession { GoToGameStateSignal = new GoToGameStateSignal(), GameplayState = GameplayStates.EndOfRound };
+		IGameStateData next = null;
+		session.GoToGameStateSignal.AddListener(data => next = data);
+		session.AiSetGameRoundState(new RoundState { NewState = RoundState.StateEnum.GameOver, StateDuration = 30f, SecondsRemaining = 30f });
+		Assert.IsType<GameStateMainMenuData>(next);
+	}
+
 	// The tower-defense spawner is a scene object (the session stops before it): its wave data and end zone, read as it reads them.
 	[Fact]
 	public void TheTowerDefenseSpawnerReadsTheWavesOfEachTowerDefenseMapAndPlacesTheEndZone()
@@ -120,5 +133,21 @@ public class OfflineTests
 		Assert.False(view.RecentShotFields[2].enabled);
 		view.UnlimitedAmmo = true;
 		Assert.True(view.UnlimitedAmmoHighlight.enabled);
+	}
+
+	// The gameplay tutorial's manager and steps are scene objects (the tutorial stops before them): its view, as the manager loads it.
+	[Fact]
+	public void TheGameplayTutorialViewFindsItsDisplaysAndShowsTheTargetsHitAndTheHealth()
+	{
+		var view = ((GameObject)UnityEngine.Object.Instantiate(ResourceBundle.Load("Prefabs/UI/GameSession/GameplayTutorialUI"))).GetComponent<GameplayTutorialUI>();
+		view.SetTargetsVisibility(true);
+		view.SetTargesHit(2);
+		Assert.Equal(view.TargetsDisplay.HitColor, view.TargetsDisplay.Targets[1].color);
+		Assert.NotEqual(view.TargetsDisplay.HitColor, view.TargetsDisplay.Targets[2].color);
+		view.SetHealthVisibility(true);
+		view.SetHealth(40);
+		Assert.Equal("40", view.HealthDisplay.HealthField.text);
+		view.SetKeyInstructionVisibility(GameplayTutorialKeyInstructionType.None, true);
+		Assert.True(view.KeyDisplays[GameplayTutorialKeyInstructionType.None].gameObject.activeSelf);
 	}
 }
