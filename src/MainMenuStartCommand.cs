@@ -52,6 +52,7 @@ public class MainMenuStartCommand : Command
     {
         SetupMainMenuChatLog();
         StartupChecks();
+        ProfileManager.CheckRetentionAwards(dailyRewardsCheckCallback);
         UpdateFriendsListSignal.Dispatch();
         if(pendingJoinFriendRequest != null)
         {

@@ -37,6 +37,7 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
 		{ OpUseRedeemCode, UseRedeemCode },
+		{ OpCheckRetentionAwards, CheckRetentionAwards },
 		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpConvertOXPToGXP, ConvertOXPToGXP },
 		{ OpSellAvatarPart, SellAvatarPart },

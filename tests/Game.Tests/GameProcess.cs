@@ -23,10 +23,10 @@ sealed class GameProcess : IDisposable
 	public static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" } };
 	public static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
 
-	/// <summary>Starts the stand-in servers (any free web port, then the extra settings), runs the body and stops them after.</summary>
+	/// <summary>Starts the stand-in servers (any free web port, no daily reward, then the extra settings), runs the body and stops them after.</summary>
 	public static void WithServers(Action body, params string[] serverArgs)
 	{
-		StandInServers.Start(new[] { "--webPort", "0" }.Concat(serverArgs).ToArray());
+		StandInServers.Start(new[] { "--webPort", "0", "--dailyReward", "false" }.Concat(serverArgs).ToArray());
 		try { body(); }
 		finally { StandInServers.Stop(); }
 	}

@@ -97,4 +97,29 @@ public class SettingsLoginTests
 			Assert.DoesNotContain("InvalidCastException", game.Output);
 		});
 	}
+
+	// The main menu's start asks the home server for the daily reward: the day's first login shows the game data's reward
+	// and pays it into the wallet, and the popup's OK leads on to the sale dialog; a second login that day gets none.
+	[Fact]
+	public void TheDailyRewardIsGrantedOnceADay()
+	{
+		GameProcess.WithServers(() =>
+		{
+			using (var game = GameProcess.Online(GameProcess.Veteran))
+			{
+				game.Seen("dump Popups", "DescriptionField \\[TextMesh \"Today's login reward\"\\][\\s\\S]*AmountField \\[TextMesh \"\\+250\"\\]");
+				game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12750\"\\]");
+				game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
+				game.Send("click DailyRewardPopup(Clone)/OkButton");
+				game.Seen("dump SaleDialog(Clone)", "Body \\[TextMesh \"A sale is on in the shop! Take a look\\?\"\\]");
+			}
+			using (var game = GameProcess.Online(GameProcess.Veteran))
+			{
+				Assert.True(game.WaitFor("OpResponse[CheckRetentionAwards] - OK"), game.Output);
+				game.Seen("dump Popups", "^Popups\\n(?!  )");
+				game.Seen("dump NavBar(Clone)/Wallet", "Coins \\[TextMesh \"12750\"\\]");
+			}
+			Assert.Equal(12750, Veteran().Profile.Currency.Coins);
+		}, "--dailyReward", "true");
+	}
 }
