@@ -103,6 +103,7 @@ public class MainMenuContext : BaseContext
 
 		commandBinder.Bind<RequestMatchmakeSignal>().To<RequestMatchmakeCommand>();
 		commandBinder.Bind<RequestUpdateWalletSignal>().To<RequestUpdateWalletCommand>();
+		commandBinder.Bind<RequestUpdateAccountNameSignal>().To<RequestUpdateAccountNameCommand>();
 		commandBinder.Bind<RequestGameItemDefinitionsSignal>().To<RequestGameItemDefinitionsCommand>();
 		commandBinder.Bind<CraftBodyPartsSignal>().To<CraftBodyPartsCommand>();
 		commandBinder.Bind<ShowSPModeDialogSignal>().To<ShowSPModeDialogCommand>();

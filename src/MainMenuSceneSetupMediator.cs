@@ -67,6 +67,7 @@ public partial class MainMenuSceneSetupMediator : Mediator
 
         BetaAnalytics.Instance.PrepairOneTimeEvent("player_starts_game_first_time");
         BetaAnalytics.Instance.PrepairMainMenuEvent("player_kill/death_count");
+        AccountNameOnFirstTimeStart();
     }
 
     /// <summary>

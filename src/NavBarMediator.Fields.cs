@@ -22,6 +22,8 @@ public partial class NavBarMediator
 	[Inject]
 	public RequestUpdateWalletSignal RequestUpdateWalletSignal { get; set; }
 	[Inject]
+	public RequestUpdateAccountNameSignal RequestUpdateAccountNameSignal { get; set; }
+	[Inject]
 	public UpdateAccountNameSignal UpdateAccountNameSignal { get; set; }
 	[Inject]
 	public UpdateWalletSignal UpdateWalletSignal { get; set; }

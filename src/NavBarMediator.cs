@@ -50,6 +50,8 @@ public partial class NavBarMediator : strange.extensions.mediation.impl.Mediator
 		// This lambda is never removed in OnRemove, so it keeps writing to the view after the
 		// mediator is gone.
 		SteamManager.Instance.OnUserUpdatedEvent.AddListener(u => view.NameText.text = u.Username);
+		UpdateAccountNameSignal.AddListener(UpdateAccountName);
+		RequestUpdateAccountNameSignal.Dispatch();
 		NavigationSignal.AddListener(OnNavigationRequested);
 		ProfileUpdatedSignal.AddListener(OnProfileUpdated);
 	}
@@ -98,8 +100,6 @@ public partial class NavBarMediator : strange.extensions.mediation.impl.Mediator
 		NavigationSignal.RemoveListener(OnNavigationRequested);
 		UpdateWalletSignal.RemoveListener(UpdateWallet);
 		ProfileUpdatedSignal.RemoveListener(OnProfileUpdated);
-		// Removing a listener that was never added here; UpdateAccountName is not subscribed in
-		// OnRegister.
 		UpdateAccountNameSignal.RemoveListener(UpdateAccountName);
 	}
 

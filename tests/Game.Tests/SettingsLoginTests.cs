@@ -122,4 +122,23 @@ public class SettingsLoginTests
 			Assert.Equal(12750, Veteran().Profile.Currency.Coins);
 		}, "--dailyReward", "true");
 	}
+
+	// A new account's first start offers the change-name dialog; the name typed there goes to the home server, and the nav
+	// bar shows it.
+	[Fact]
+	public void TheFirstStartsNameDialogRenamesTheAccount()
+	{
+		var newcomer = new Dictionary<string, string> { { "STEAM_USER_ID", "76561199000000141" }, { "STEAM_USER_NAME", "Newcomer" } };
+		GameProcess.OnTheMainMenu(newcomer, game =>
+		{
+			game.Seen("dump ChangeAccountNameDialog(Clone)", "Label \\[TextMesh \"Newcomer\"\\]");
+			game.Send("click ChangeAccountNameDialog(Clone)/Row-/InputBackground");
+			game.Seen("dump", "^  TextField #1 \"\"");
+			game.Send("type gui:1 Fresh Face");
+			game.Send("click ChangeAccountNameDialog(Clone)/OkButton");
+			game.Seen("dump NavBar(Clone)", "Name \\[TextMesh \"Fresh Face\"\\]");
+			for (int i = 0; i < 100 && StandInServers.FindAccount(p => p.AccountName == "Fresh Face") == null; i++) Thread.Sleep(100);
+			Assert.Equal(76561199000000141UL, StandInServers.FindAccount(p => p.AccountName == "Fresh Face").Profile.SteamId);
+		});
+	}
 }

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+/// <summary>
+/// Payload-free request for an account name refresh.
+/// </summary>
+public class RequestUpdateAccountNameSignal: Signal { }
