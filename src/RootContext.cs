@@ -258,5 +258,7 @@ public class RootContext : BaseContext
         this.mediationBinder.Bind<RepairDurabilityDialog>().To<RepairDurabilityDialogMediator>();
 
         this.mediationBinder.Bind<LoadingOverlay>().To<LoadingOverlayMediator>();
+
+        this.mediationBinder.Bind<Twitch.Client.Shared.Views.AlertMessageOverlay>().To<Twitch.Client.Shared.Views.AlertMessageOverlayMediator>();
     }
 }

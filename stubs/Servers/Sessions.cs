@@ -158,8 +158,11 @@ public abstract class PhotonServer
 	public void Stop()
 	{
 		listener.Stop();
-		lock (peers) foreach (ServerPeer p in peers.ToArray()) p.Dispose();
+		lock (peers) foreach (ServerPeer p in peers.ToArray()) { OnStopping(p); p.Dispose(); }
 	}
+
+	// Before a connection closes because the server stops.
+	protected virtual void OnStopping(ServerPeer peer) { }
 
 	async Task AcceptLoop()
 	{
