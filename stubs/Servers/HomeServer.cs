@@ -38,6 +38,7 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipPWN, EquipPWN },
 		{ OpUseRedeemCode, UseRedeemCode },
 		{ OpCheckRetentionAwards, CheckRetentionAwards },
+		{ OpGetStats, GetStats },
 		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpConvertOXPToGXP, ConvertOXPToGXP },
 		{ OpSellAvatarPart, SellAvatarPart },
