@@ -39,6 +39,8 @@ public partial class HomeServer : PhotonServer
 		{ OpEquipAvatarPart, EquipAvatarPart },
 		{ OpEquipPWN, EquipPWN },
 		{ OpUseRedeemCode, UseRedeemCode },
+		{ OpCheckRetentionAwards, CheckRetentionAwards },
+		{ OpGetStats, GetStats },
 		{ OpGiveSinglePlayerReward, GiveSinglePlayerReward },
 		{ OpConvertOXPToGXP, ConvertOXPToGXP },
 		{ OpSellAvatarPart, SellAvatarPart },
