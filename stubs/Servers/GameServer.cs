@@ -1,8 +1,7 @@
 // Stand-in server: a plain game server (Photon) for the sessions that lobbies hand over. It reserves and describes the
-// session, lets the player join, creates the player and shows it the session's filler players, relays what a player
-// sends to the others, has a filler kill the player once (after the settings' killSeconds) and respawns it on request,
-// runs the round timer and ends the round (the scores, the round award, RoundState Ending then Shutdown). No game
-// simulation.
+// session, lets the player join, creates the player and shows it the session's filler and other players, passes what a player sends on to the others as the remote player's events, has a
+// filler kill the player once (after the settings' killSeconds) and respawns it on request, runs the round timer and ends
+// the round (the scores, the round award, RoundState Ending then Shutdown). No game simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,11 +12,16 @@ using Newtonsoft.Json.Linq;
 
 public class GameServer : PhotonServer
 {
-	const byte OpReserveSession = 17;
+	const byte OpReserveSession = 17, OpMovingPlatformTrigger = 15, OpFireWeapon = 18;
 	const byte EventPeerJoinedSession = 81, EventRoundState = 108, EventPeerLeftSession = 82, EventRoundAwardData = 105, EventSessionScoreUpdate = 115,
-		EventCreateRemotePlayer = 28, EventPlayerKilled = 86, EventUpdatePlayerActions = 128;
-	// ServerToLocalPlayer.ActionCodes Killed and Respawn; ClientPlayerToServer.ActionCodes Respawn.
-	const byte ActionKilled = 5, ActionRespawned = 6, ClientActionRespawn = 3;
+		EventCreateRemotePlayer = 28, EventPlayerKilled = 86, EventUpdatePlayerActions = 128, EventRemoveRemotePlayer = 102,
+		EventUpdateRemotePlayerActions = 129, EventUpdateRemotePlayerState = 130, EventWorldShotFired = 138, EventMovingPlatformTrigger = 76,
+		EventAccountNameChanged = 1;
+	// ServerToLocalPlayer.ActionCodes Killed and Respawn; ClientPlayerToServer.ActionCodes PingUpdate, ChangeWeaponLoadout,
+	// ChangeWeapon and Respawn; ServerToRemotePlayer.ActionCodes PingUpdate, Killed, Respawn, ChangeWeapon, ChangeWeaponLoadout.
+	const byte ActionKilled = 5, ActionRespawned = 6, ClientActionPing = 0, ClientActionChangeWeaponLoadout = 1, ClientActionChangeWeapon = 2,
+		ClientActionRespawn = 3, RemoteActionPing = 0, RemoteActionKilled = 4, RemoteActionRespawn = 5, RemoteActionChangeWeapon = 6,
+		RemoteActionChangeWeaponLoadout = 8;
 	// RoundState.StateEnum: Playing, Ending and Shutdown.
 	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
 
@@ -62,14 +66,72 @@ public class GameServer : PhotonServer
 			case GameEvents.OpSendCommand:
 				peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, request[0] }, { 1, false } });
 				break;
+			// What a player sends in play goes on to the others of its session as the event that tells of it; the rest
+			// (votes, admin requests, consumables) has none.
 			case GameEvents.OpSendClientPlayerActions:
-				Respawn(peer, seat, request);
-				goto default;
-			default:
-				// What a player sends in play (actions, state, chat ...) goes on to the others of its session unchanged.
-				if (seat != null) lock (Sessions.Sync) seat.Game.Broadcast(request.OperationCode, request.Parameters, seat.Player);
+				if (seat == null) break;
+				object[] actions = (request[0] as object[])?[1] as object[] ?? new object[0];
+				object[] remote = RemoteActions(actions, Respawn(peer, seat, actions));
+				if (remote.Length > 0) Relay(seat, EventUpdateRemotePlayerActions, Compact(seat.Player.Id, remote));
+				break;
+			case GameEvents.OpSendClientPlayerState:
+				// SendClientPlayerState (compact: Timestamp, PlayerFlags, Position, LookAt) -> UpdateRemotePlayerState (compact:
+				// PlayerId, Timestamp, Flags, Position, LookAt, Health, FullHealth, Armor); unsimulated, a living player is at full health.
+				object[] state = seat == null ? null : request[0] as object[];
+				if (state != null) Relay(seat, EventUpdateRemotePlayerState, Compact(seat.Player.Id, state[0], state[1], state[2], state[3], seat.Dead ? 0 : 100, 100, 0));
+				break;
+			case OpFireWeapon: if (seat != null) Relay(seat, EventWorldShotFired, ShotFired(seat, (object[])request[0])); break;
+			case OpMovingPlatformTrigger: if (seat != null) Relay(seat, EventMovingPlatformTrigger, request.Parameters); break;
+			case GameEvents.OpAccountNameChanged:
+				// AccountNameChangedRequest (compact: newAccountName) -> AccountNameChangedEvent (compact: accountId, newAccountName).
+				if (seat != null) Relay(seat, EventAccountNameChanged, Compact(seat.Player.AccountId, ((object[])request[0])[0]));
 				break;
 		}
+	}
+
+	static Dictionary<byte, object> Compact(params object[] members)
+	{
+		return new Dictionary<byte, object> { { 0, members } };
+	}
+
+	static void Relay(Seat seat, byte eventCode, Dictionary<byte, object> parameters)
+	{
+		lock (Sessions.Sync) seat.Game.Broadcast(eventCode, parameters, seat.Player);
+	}
+
+	// The remote player's actions (ServerToRemotePlayer) for a player's own (ClientPlayerToServer): its ping, weapon and
+	// loadout changes, and its respawn when the server brought it back; position acks and pwns (which the server's pwn
+	// rules would answer) have none.
+	static object[] RemoteActions(object[] actions, bool respawned)
+	{
+		List<object> remote = new List<object>();
+		foreach (object[] a in actions.OfType<object[]>())
+			switch (Convert.ToByte(a[0]))
+			{
+				case ClientActionPing: remote.Add(new object[] { RemoteActionPing, a[1] }); break;
+				case ClientActionChangeWeapon: remote.Add(new object[] { RemoteActionChangeWeapon, a[1] }); break;
+				case ClientActionChangeWeaponLoadout:
+					remote.Add(new object[] { RemoteActionChangeWeaponLoadout, new object[] { Weapon(a[1] as string), Weapon(a[2] as string), Weapon(a[3] as string), Weapon(a[4] as string), null } });
+					break;
+			}
+		if (respawned) remote.Add(new object[] { RemoteActionRespawn });
+		return remote.ToArray();
+	}
+
+	// FireWeapon (SendClientPlayerFireWeapon, compact: Timestamp, WeaponSlot, Position, Directions, Flags) -> WorldShotFired
+	// (0 = SourcePlayerId, 1 = WeaponSlot, 2 = SourcePosition, 3 = HitEndpoints, 4 = HitFlags): unsimulated, each ray runs to
+	// the MaxRange of the loadout's weapon in that slot and hits nothing.
+	static Dictionary<byte, object> ShotFired(Seat seat, object[] shot)
+	{
+		ProfileData.WeaponLoadoutData l = seat.Player.Account.Profile.Weapons.Loadout;
+		string[] bySlot = { null, l.PrimaryWeaponID, l.SecondaryWeaponID, l.MeleeWeaponID, l.GrenadeWeaponID };
+		int slot = Convert.ToInt32(shot[1]);
+		JToken weapon = slot < bySlot.Length ? StandInServers.GameData["Weapons"].FirstOrDefault(w => (string)w["Id"] == bySlot[slot]) : null;
+		float range = (float?)weapon?["Stats"]?["MaxRange"] ?? 0f;
+		WireVector3 from = (WireVector3)shot[2];
+		object[] ends = ((object[])shot[3]).Select(d => (object)new WireVector3
+			{ X = from.X + ((WireVector3)d).X * range, Y = from.Y + ((WireVector3)d).Y * range, Z = from.Z + ((WireVector3)d).Z * range }).ToArray();
+		return new Dictionary<byte, object> { { 0, seat.Player.Id }, { 1, shot[1] }, { 2, from }, { 3, ends }, { 4, ends.Select(e => (object)(byte)0).ToArray() } };
 	}
 
 	// SessionInfoRequest (0 = SessionId) -> SessionInfoResponse (0 = GameType, 1 = VariationId, 2 = SessionType, 3 = TwitchScene,
@@ -134,7 +196,8 @@ public class GameServer : PhotonServer
 	}
 
 	// CreatePlayerResponse (compact: PlayerId, Team, Position, LookAt, Health, FullHealth, Armor, CurrentWeaponSlot,
-	// WeaponLoadout, WeaponAmmo, AppliedBuffs): the player's own loadout from its profile, at the map's origin.
+	// WeaponLoadout, WeaponAmmo, AppliedBuffs): the player's own loadout from its profile, at the map's origin. The player is
+	// shown the fillers and the other players created, and they the new player.
 	static void CreatePlayer(ServerPeer peer, Seat seat)
 	{
 		if (seat == null)
@@ -142,33 +205,54 @@ public class GameServer : PhotonServer
 			peer.SendResponse(GameEvents.OpCreatePlayer, 3, new Dictionary<byte, object>(), "Not in a session");
 			return;
 		}
-		ProfileData profile = seat.Player.Account.Profile;
-		object[] loadout = new object[] { Weapon(profile.Weapons.Loadout.PrimaryWeaponID), Weapon(profile.Weapons.Loadout.SecondaryWeaponID),
-			Weapon(profile.Weapons.Loadout.MeleeWeaponID), Weapon(profile.Weapons.Loadout.GrenadeWeaponID), null };
 		object[] player = new object[] { seat.Player.Id, seat.Player.Team, new WireVector3(), new WireVector3 { Z = 1 }, 100, 100, 0, (byte)0,
-			loadout, new object[] { 30, 12, 0, 2, 0 }, new object[0] };
+			Loadout(seat.Player.Account.Profile), new object[] { 30, 12, 0, 2, 0 }, new object[0] };
 		peer.SendResponse(GameEvents.OpCreatePlayer, 0, new Dictionary<byte, object> { { 0, player } });
 		SessionPlayer killer;
 		lock (Sessions.Sync)
 		{
 			SendScores(seat.Game, null);
-			foreach (SessionPlayer filler in seat.Game.Players.Where(p => p.Account == null)) peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(filler));
+			foreach (SessionPlayer other in seat.Game.Players.Where(p => p.Account == null || p.Created && p != seat.Player)) peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(other));
+			seat.Player.Created = true;
+			seat.Game.Broadcast(EventCreateRemotePlayer, RemotePlayer(seat.Player), seat.Player);
 			killer = seat.Game.Players.FirstOrDefault(p => p.Account == null);
 		}
 		if (killer != null && StandInServers.Settings.killSeconds > 0) _ = Task.Run(() => KillOnce(peer, seat, killer));
 	}
 
 	// CreateRemotePlayer (compact: PlayerId, AccountId, Name, Team, Position, LookAt, Timestamp, Health, Armor, WaitingToRespawn,
-	// CurrentWeaponSlot, WeaponLoadout, AvatarLoadout, PwnLoadout, Skills, AppliedBuffs) of a filler: a few steps from the
-	// origin facing it, with the game data's first weapon of each slot and first avatar part of each body slot.
-	static Dictionary<byte, object> RemotePlayer(SessionPlayer filler)
+	// CurrentWeaponSlot, WeaponLoadout, AvatarLoadout, PwnLoadout, Skills, AppliedBuffs) of a filler or a player: a few steps
+	// from the origin facing it, with a player's loadout and avatar from its profile, a filler's the game data's first weapon
+	// of each slot and first avatar part of each body slot.
+	static Dictionary<byte, object> RemotePlayer(SessionPlayer member)
 	{
-		object[] weapons = new object[] { Weapon(FirstWeapon("Primary")), Weapon(FirstWeapon("Secondary")), Weapon(FirstWeapon("Melee")), Weapon(FirstWeapon("Grenade")), null };
-		object[] avatar = new[] { "Head", "Chest", "Arms", "Hands", "Legs" }.Select(slot => (object)new object[]
+		ProfileData profile = member.Account?.Profile;
+		object[] weapons = profile != null ? Loadout(profile)
+			: new object[] { Weapon(FirstWeapon("Primary")), Weapon(FirstWeapon("Secondary")), Weapon(FirstWeapon("Melee")), Weapon(FirstWeapon("Grenade")), null };
+		object[] avatar = profile != null ? Avatar(profile) : new[] { "Head", "Chest", "Arms", "Hands", "Legs" }.Select(slot => (object)new object[]
 			{ (string)StandInServers.GameData["AvatarParts"].FirstOrDefault(a => (string)a["BodySlot"] == slot)?["Id"], 1 }).Append(false).ToArray();
-		object[] remote = new object[] { filler.Id, filler.AccountId, filler.Name, filler.Team, new WireVector3 { X = 5, Z = 5 }, new WireVector3 { X = -1, Z = -1 },
+		object[] remote = new object[] { member.Id, member.AccountId, member.Name, member.Team, new WireVector3 { X = 5, Z = 5 }, new WireVector3 { X = -1, Z = -1 },
 			0, 100, 0, false, (byte)1, weapons, avatar, new object[0], new object[] { new object[0] }, new object[0] };
 		return new Dictionary<byte, object> { { 0, remote } };
+	}
+
+	// PlayerWeaponLoadoutData (Primary, Secondary, Melee, Grenade, Special) of the profile's loadout.
+	static object[] Loadout(ProfileData profile)
+	{
+		ProfileData.WeaponLoadoutData l = profile.Weapons.Loadout;
+		return new object[] { Weapon(l.PrimaryWeaponID), Weapon(l.SecondaryWeaponID), Weapon(l.MeleeWeaponID), Weapon(l.GrenadeWeaponID), null };
+	}
+
+	// PlayerAvatarLoadoutData (Head, Chest, Arm, Hand, Leg: ID, Level; TeamSkin) of the profile's avatar loadout.
+	static object[] Avatar(ProfileData profile)
+	{
+		ProfileData.AvatarLoadoutData l = profile.Avatar.Loadout;
+		return new[] { l.HeadSlotIndex, l.ChestSlotIndex, l.ArmSlotIndex, l.HandSlotIndex, l.LegSlotIndex }.Select(i =>
+		{
+			ProfileData.AvatarPartData part;
+			profile.Avatar.PartsByIndex.TryGetValue(i, out part);
+			return (object)new object[] { part?.Id, part?.Level ?? 1 };
+		}).Append(false).ToArray();
 	}
 
 	static string FirstWeapon(string slot)
@@ -189,22 +273,24 @@ public class GameServer : PhotonServer
 			seat.Dead = true;
 			Console.WriteLine("[game] " + killer.Name + " kills " + seat.Player.Name);
 			peer.SendEvent(EventUpdatePlayerActions, new Dictionary<byte, object> { { 0, new object[] { new object[] { new object[] { ActionKilled, killer.Id, weapon, 0, 0f } } } } });
+			seat.Game.Broadcast(EventUpdateRemotePlayerActions, Compact(seat.Player.Id, new object[] { new object[] { RemoteActionKilled, killer.Id, weapon, 0, 0f } }), seat.Player);
 			seat.Game.Broadcast(EventPlayerKilled, new Dictionary<byte, object> { { 0, seat.Player.Id }, { 1, killer.Id }, { 2, killer.AccountId }, { 3, weapon }, { 4, 0 } });
 		}
 	}
 
 	// SendClientPlayerActions (compact: Timestamp, Actions): a dead player's Respawn action brings it back (the Respawn action).
-	static void Respawn(ServerPeer peer, Seat seat, OperationRequest request)
+	// True when it did.
+	static bool Respawn(ServerPeer peer, Seat seat, object[] actions)
 	{
-		object[] actions = seat == null ? null : (request[0] as object[])?[1] as object[];
-		if (actions == null || !actions.OfType<object[]>().Any(a => a.Length > 0 && Convert.ToByte(a[0]) == ClientActionRespawn)) return;
+		if (!actions.OfType<object[]>().Any(a => a.Length > 0 && Convert.ToByte(a[0]) == ClientActionRespawn)) return false;
 		lock (Sessions.Sync)
 		{
-			if (!seat.Dead) return;
+			if (!seat.Dead) return false;
 			seat.Dead = false;
 			Console.WriteLine("[game] " + seat.Player.Name + " respawns");
 			peer.SendEvent(EventUpdatePlayerActions, new Dictionary<byte, object> { { 0, new object[] { new object[] { new object[] { ActionRespawned } } } } });
 		}
+		return true;
 	}
 
 	// SessionScoreUpdate (ScoreData: 0 = PlayerId, 1 = AccountId, 2 = Team, 3 = Score, 4 = Kills, 5 = Deaths, 6 = Assists,
@@ -253,7 +339,8 @@ public class GameServer : PhotonServer
 		lock (Sessions.Sync)
 		{
 			seat.Game.Players.Remove(seat.Player);
-			seat.Game.Broadcast(EventPeerLeftSession, new Dictionary<byte, object> { { 0, seat.Player.AccountId } });
+			if (seat.Player.Created) seat.Game.Broadcast(EventRemoveRemotePlayer, new Dictionary<byte, object> { { 0, seat.Player.Id } });
+			seat.Game.Broadcast(EventPeerLeftSession, Compact(seat.Player.AccountId));
 		}
 	}
 }
