@@ -1,5 +1,6 @@
 // Stand-in server: a plain game server (Photon) for the sessions that lobbies hand over. It reserves and describes the
-// session, lets the player join, creates the player and shows it the session's filler and other players, passes what a player sends on to the others as the remote player's events, has a
+// session, lets the player join (or a spectator, in the settings' spectator seats), creates the player and shows it the
+// session's filler and other players, passes what a player sends on to the others as the remote player's events, has a
 // filler kill the player once (after the settings' killSeconds) and respawns it on request, runs the round timer and ends
 // the round (the scores, the round award, RoundState Ending then Shutdown). No game simulation.
 using System;
@@ -22,6 +23,7 @@ public class GameServer : PhotonServer
 	const byte ActionKilled = 5, ActionRespawned = 6, ClientActionPing = 0, ClientActionChangeWeaponLoadout = 1, ClientActionChangeWeapon = 2,
 		ClientActionRespawn = 3, RemoteActionPing = 0, RemoteActionKilled = 4, RemoteActionRespawn = 5, RemoteActionChangeWeapon = 6,
 		RemoteActionChangeWeaponLoadout = 8;
+	const byte ModeSpectator = 1;   // SessionJoinMode.Spectator
 	// RoundState.StateEnum: Playing, Ending and Shutdown.
 	const byte StatePlaying = 4, StateEnding = 5, StateShutdown = 10;
 
@@ -55,9 +57,11 @@ public class GameServer : PhotonServer
 		switch (request.OperationCode)
 		{
 			case OpReserveSession:
-				// ReserveSessionRequest (0 = SessionId, 1 = Mode, 2 = NumSeconds ...): the session must exist and have room.
+				// ReserveSessionRequest (0 = SessionId, 1 = Mode, 2 = NumSeconds ...): the session must exist and have room
+				// for a player, or a spectator seat.
 				Session reserved = Sessions.Game((Guid)request[0]);
-				peer.SendResponse(request.OperationCode, (short)(reserved != null && reserved.Players.Count < reserved.Capacity ? 0 : 3), new Dictionary<byte, object>());
+				bool room = reserved != null && (IsSpectator(request) ? reserved.Spectators.Count < StandInServers.Settings.spectators : reserved.Players.Count < reserved.Capacity);
+				peer.SendResponse(request.OperationCode, (short)(room ? 0 : 3), new Dictionary<byte, object>());
 				break;
 			case GameEvents.OpSessionInfo: Info(peer, request); break;
 			case GameEvents.OpJoinSession: Join(peer, account, request); break;
@@ -87,6 +91,11 @@ public class GameServer : PhotonServer
 				if (seat != null) Relay(seat, EventAccountNameChanged, Compact(seat.Player.AccountId, ((object[])request[0])[0]));
 				break;
 		}
+	}
+
+	static bool IsSpectator(OperationRequest request)
+	{
+		return request[1] is byte mode && mode == ModeSpectator;
 	}
 
 	static Dictionary<byte, object> Compact(params object[] members)
@@ -135,7 +144,8 @@ public class GameServer : PhotonServer
 	}
 
 	// SessionInfoRequest (0 = SessionId) -> SessionInfoResponse (0 = GameType, 1 = VariationId, 2 = SessionType, 3 = TwitchScene,
-	// 4 = NumPlayers, 5 = MaxPlayers, 6 = NumSpectators, 7 = MaxSpectators, 8 = NumConnections, 9 = AllowConsumables, 10 = ForceRespawn).
+	// 4 = NumPlayers, 5 = MaxPlayers, 6 = NumSpectators, 7 = MaxSpectators (the settings' spectator seats), 8 = NumConnections,
+	// 9 = AllowConsumables, 10 = ForceRespawn).
 	static void Info(ServerPeer peer, OperationRequest request)
 	{
 		Session game = Sessions.Game((Guid)request[0]);
@@ -145,12 +155,16 @@ public class GameServer : PhotonServer
 			return;
 		}
 		JToken variation = Variation(game);
-		int players;
-		lock (Sessions.Sync) players = game.Players.Count(p => p.Peer != null);
+		int players, spectators;
+		lock (Sessions.Sync)
+		{
+			players = game.Players.Count(p => p.Peer != null);
+			spectators = game.Spectators.Count(p => p.Peer != null);
+		}
 		peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object>
 		{
 			{ 0, Array.IndexOf(Sessions.GameTypeNames, game.GameType) }, { 1, game.Variation }, { 2, (byte)0 }, { 3, game.Map },
-			{ 4, players }, { 5, game.Capacity }, { 6, 0 }, { 7, 0 }, { 8, players },
+			{ 4, players }, { 5, game.Capacity }, { 6, spectators }, { 7, StandInServers.Settings.spectators }, { 8, players + spectators },
 			{ 9, (bool?)variation["AllowConsumables"] ?? true }, { 10, (bool?)variation["ForceRespawn"] ?? false },
 		});
 	}
@@ -162,7 +176,8 @@ public class GameServer : PhotonServer
 
 	// JoinSessionRequest (0 = SessionId, 1 = Mode) -> JoinSessionResponse (compact: Code, SessionId, TwitchScene), then the
 	// members (PeerJoinedSession: 0 = AccountId, 1 = AccountName, 2 = PlayerIsCreated) and the round's state (RoundState,
-	// compact: NewState, SecondsRemaining, StateDuration). The first join starts the round.
+	// compact: NewState, SecondsRemaining, StateDuration). The first join starts the round. A spectator, whom the members
+	// are not told of, is shown the players in the round at once (it creates no player of its own).
 	static void Join(ServerPeer peer, Account account, OperationRequest request)
 	{
 		Session game = Sessions.Game((Guid)request[0]);
@@ -174,17 +189,19 @@ public class GameServer : PhotonServer
 		bool start;
 		lock (Sessions.Sync)
 		{
-			SessionPlayer me = game.Member(account, peer);
+			bool spectator = IsSpectator(request);
+			SessionPlayer me = game.Member(account, peer, spectator);
 			peer.UserData = new Seat { Game = game, Player = me };
 			peer.SendResponse(request.OperationCode, 0, new Dictionary<byte, object> { { 0, new object[] { (byte)0, game.Id, game.Map } } });
 			foreach (SessionPlayer p in game.Players)
 				peer.SendEvent(EventPeerJoinedSession, new Dictionary<byte, object> { { 0, p.AccountId }, { 1, p.Name }, { 2, p != me && p.Peer != null } });
-			game.Broadcast(EventPeerJoinedSession, new Dictionary<byte, object> { { 0, me.AccountId }, { 1, me.Name }, { 2, false } }, me);
+			if (!spectator) game.Broadcast(EventPeerJoinedSession, new Dictionary<byte, object> { { 0, me.AccountId }, { 1, me.Name }, { 2, false } }, me);
 			start = !game.Started;
 			game.Started = true;
 			if (start) game.RoundEnds = DateTime.UtcNow.AddSeconds(StandInServers.Settings.roundSeconds);
 			peer.SendEvent(EventRoundState, RoundState(StatePlaying, game));
 			SendScores(game, peer);
+			if (spectator) foreach (SessionPlayer p in game.Players.Where(p => p.Account == null || p.Created)) peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(p));
 		}
 		if (start) _ = Task.Run(() => RunRound(game));
 	}
@@ -197,7 +214,7 @@ public class GameServer : PhotonServer
 
 	// CreatePlayerResponse (compact: PlayerId, Team, Position, LookAt, Health, FullHealth, Armor, CurrentWeaponSlot,
 	// WeaponLoadout, WeaponAmmo, AppliedBuffs): the player's own loadout from its profile, at the map's origin. The player is
-	// shown the fillers and the other players created, and they the new player.
+	// shown the fillers and the other players created, and they (and the spectators) the new player.
 	static void CreatePlayer(ServerPeer peer, Seat seat)
 	{
 		if (seat == null)
@@ -338,6 +355,7 @@ public class GameServer : PhotonServer
 		if (seat == null) return;
 		lock (Sessions.Sync)
 		{
+			if (seat.Game.Spectators.Remove(seat.Player)) return;
 			seat.Game.Players.Remove(seat.Player);
 			if (seat.Player.Created) seat.Game.Broadcast(EventRemoveRemotePlayer, new Dictionary<byte, object> { { 0, seat.Player.Id } });
 			seat.Game.Broadcast(EventPeerLeftSession, Compact(seat.Player.AccountId));

@@ -32,17 +32,19 @@ public class Session
 	public DateTime RoundEnds;
 	public int NextPlayerId = 1;
 	public readonly List<SessionPlayer> Players = new List<SessionPlayer>();
+	public readonly List<SessionPlayer> Spectators = new List<SessionPlayer>();   // the game session's spectators
 	public List<string> MapCandidates;   // the lobby's open map vote, null when none is open
 	public readonly Dictionary<int, string> MapVotes = new Dictionary<int, string>();   // member id -> voted map
 
-	// The account's member of this session (added when it is new), now on this connection.
-	public SessionPlayer Member(Account account, ServerPeer peer)
+	// The account's member (or spectator) of this session (added when it is new), now on this connection.
+	public SessionPlayer Member(Account account, ServerPeer peer, bool spectator = false)
 	{
-		SessionPlayer me = Players.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
+		List<SessionPlayer> seats = spectator ? Spectators : Players;
+		SessionPlayer me = seats.FirstOrDefault(p => p.AccountId == account.Profile.AccountId);
 		if (me == null)
 		{
 			me = new SessionPlayer { Id = NextPlayerId++, AccountId = account.Profile.AccountId, Name = account.Profile.AccountName, SteamId = account.Profile.SteamId, Account = account };
-			Players.Add(me);
+			seats.Add(me);
 		}
 		me.Peer = peer;
 		return me;
@@ -50,7 +52,7 @@ public class Session
 
 	public void Broadcast(byte eventCode, Dictionary<byte, object> parameters, SessionPlayer except = null)
 	{
-		foreach (SessionPlayer p in Players)
+		foreach (SessionPlayer p in Players.Concat(Spectators))
 			if (p.Peer != null && p != except) p.Peer.SendEvent(eventCode, parameters);
 	}
 }

@@ -20,6 +20,7 @@ public class ServerSettings
 	public float mapVoteSeconds;   // seconds the lobby's map vote stays open before the countdown; 0 = no vote
 	public float roundSeconds;     // length of a round on the game server
 	public float killSeconds;      // seconds from a player's creation on the game server to a filler's kill of it; 0 = none
+	public int spectators;         // spectator seats in each game session
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
 	public string gameData;        // the game's data file (prices, items), relative to the settings file

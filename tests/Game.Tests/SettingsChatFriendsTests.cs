@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 public class SettingsChatFriendsTests
@@ -184,6 +185,33 @@ public class SettingsChatFriendsTests
 			Assert.True(veteran.WaitFor("CallOperation OpCode.JoinSession " + session), veteran.Output);
 			Assert.True(veteran.WaitFor("Received RoundStateUpdate newState = Playing"), veteran.Output);
 		}, "--lobbyCountdown", "1", "--roundSeconds", "60");
+	}
+
+	// The same with F3 held: the home server's SpectateFriend sends Veteran to Rookie's round as a spectator, where Rookie is
+	// a remote player whose state and actions (sent each tick) reach Veteran as the remote player's events.
+	[Fact]
+	public void SpectatingAFriendFromTheFriendsListWatchesTheFriendsRound()
+	{
+		GameProcess.WithServers(() =>
+		{
+			using GameProcess rookie = AtTheMainMenu(Rookie);
+			rookie.Send("click NavBar(Clone)/Buttons/Play");
+			Assert.True(rookie.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), rookie.Output);
+			rookie.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+			Assert.True(rookie.WaitFor("Received RoundStateUpdate newState = Playing"), rookie.Output);
+			string session = Regex.Matches(rookie.Output, "CallOperation OpCode.JoinSession (\\S+)").Last().Groups[1].Value;
+			string connect = "-joinfriend " + StandInServers.Settings.publicAddress + "/" + session + "/" + Account("Rookie").Profile.AccountId;
+			var veteranInFriendsGame = new Dictionary<string, string>(Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie:In a round:" + connect };
+			using GameProcess veteran = AtTheMainMenu(veteranInFriendsGame);
+			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
+			veteran.Send("key F3");
+			veteran.Send("click FriendTile(Clone)/JoinGameButton");
+			Assert.True(veteran.WaitFor("OpResponse[SpectateFriendRequest] - OK"), veteran.Output);
+			Assert.True(veteran.DumpUntil("Spectator(Clone) [Camera"), veteran.Output);
+			Assert.True(veteran.DumpUntil("RemotePlayer - Rookie [RemotePlayer"), veteran.Output);
+			Thread.Sleep(1000);
+			Assert.DoesNotContain("Failed to process EventCode", veteran.Output);
+		}, "--lobbyCountdown", "1", "--roundSeconds", "60", "--killSeconds", "0");
 	}
 
 	[Fact]
