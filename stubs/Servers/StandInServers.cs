@@ -21,6 +21,7 @@ public class ServerSettings
 	public float roundSeconds;     // length of a round on the game server
 	public float killSeconds;      // seconds from a player's creation on the game server to a filler's kill of it; 0 = none
 	public bool dailyReward;       // the home server grants the game data's daily reward (once an account a day)
+	public int spectators;         // spectator seats in each game session
 	public string version;         // answer of version/, compared by the game with Resources/ChangesetVersion
 	public string profiles;        // the seed profiles file (relative to the settings file)
 	public string gameData;        // the game's data file (prices, items), relative to the settings file
