@@ -7,7 +7,7 @@ using ExitGames.Client.Photon;
 public partial class HomeServer
 {
 	// The game's Twitch.DataContracts.ChatMessageChannel.SystemToAll.
-	const byte ChannelSystemToAll = 35;
+	const byte ChannelSystemToAll = 31;
 
 	// ChatMessage event (DataContract): 0 = Channel, 1 = Message, 2 = SenderId, 3 = SenderName.
 	protected override void OnStopping(ServerPeer peer)

@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 public class ProfileAlertsTests
@@ -24,12 +23,9 @@ public class ProfileAlertsTests
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
 			StandInServers.Stop();
-			for (int i = 0; i < 50 && !game.Output.Contains("  Label \"The server is shutting down.\""); i++)
-			{
-				game.Send("dump");
-				Thread.Sleep(100);
-			}
-			Assert.Contains("  Label \"The server is shutting down.\"", game.Output);
+			// A look at the screen every ten frames, over twice as long as the alert stays up.
+			for (int i = 0; i < 60; i++) game.Send("wait 10\ndump");
+			Assert.True(game.WaitFor("  Label \"The server is shutting down.\""), game.Output);
 		});
 	}
 }
