@@ -147,9 +147,8 @@ public class VersionCheckCommand : strange.extensions.command.impl.Command
                         betaCanvas.ShowPopup();
                     }
 
-                    // Assumes a LoadingOverlay exists in the scene; if none is found this line
-                    // throws.
-                    UnityEngine.Object.FindObjectOfType<LoadingOverlay>().gameObject.SetActive(false);
+                    // The overlay's own reference, since a Retry finds it already inactive.
+                    LoadingOverlay.Instance.gameObject.SetActive(false);
                     LoadingOverlaySetDataSignal.Dispatch(new LoadingOverlayData()
                     {
                         LargeLabel = LocDataManager.GetString(LocStrings.CONNECTFAILURE_TEXT_6),

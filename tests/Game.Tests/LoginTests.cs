@@ -16,7 +16,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void VersionMismatchStopsTheLoginWithUpdateRequired()
+	public void VersionMismatchStopsTheLoginWithUpdateRequiredAgainOnRetry()
 	{
 		GameProcess.WithServers(() =>
 		{
@@ -24,6 +24,9 @@ public class LoginTests
 			Assert.True(game.WaitFor("Showing startup error overlay"), game.Output);
 			game.Send("dump StartupErrorOverlay");
 			Assert.True(game.WaitFor("Message [Text \"Update required"), game.Output);
+			// Retry hides the overlay and checks the version again, which shows the same error with its buttons.
+			game.Send("click StartupErrorOverlay/Buttons/Retry");
+			game.Seen("dump StartupErrorOverlay", "^StartupErrorOverlay \\[StartupErrorOverlay\\]\\n[\\s\\S]*Message \\[Text \"Update required[\\s\\S]*^\\s*Retry \\[Button\\]");
 			Assert.DoesNotContain("HomeServerClient - Authenticating", game.Output);
 		}, "--version", "9.9.9");
 	}
