@@ -16,6 +16,18 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void TheMainMenusCameraTakesTheAngleOfEachScreen()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			// Each screen switches on its virtual camera (MainMenuSceneSetup's maps) and the last one off.
+			game.Seen("dump MainMenuSceneSetup(Clone)/VirtualCameras", "^\\s*Home \\[CinemachineVirtualCamera\\]");
+			game.Send("click NavBar(Clone)/Buttons/WeaponTree");
+			game.Seen("dump MainMenuSceneSetup(Clone)/VirtualCameras", "^\\s*Home \\(inactive\\)[\\s\\S]*^\\s*WeaponTree \\[CinemachineVirtualCamera\\]");
+		});
+	}
+
+	[Fact]
 	public void VersionMismatchStopsTheLoginWithUpdateRequiredAgainOnRetry()
 	{
 		GameProcess.WithServers(() =>

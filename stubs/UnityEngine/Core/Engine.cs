@@ -812,6 +812,8 @@ namespace UnityEngine
 			{
 				object n;
 				try { n = Activator.CreateInstance(t, true); } catch (Exception) { n = RuntimeHelpers.GetUninitializedObject(t); }
+				// A serializable dictionary (SerializableDictionary) keeps its entries, references mapped into the copy.
+				if (v is IDictionary d) foreach (DictionaryEntry e in d) ((IDictionary)n)[CloneValue(e.Key, map, depth + 1)] = CloneValue(e.Value, map, depth + 1);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType) CopyDeclaredFields(bt, v, n, map, depth + 1);
 				return n;
 			}

@@ -26,6 +26,8 @@
 //                                                  for a member typed as a Component, that object's component of the member's type
 //     {"ref": "Child/Path", "component": "Type"}   that object's component named Type
 //     {"resource": "Other/Path"}                   Resources.Load of another asset, as the member's type (placeholder for art)
+//   A dictionary (a SerializableDictionary) is an object of key: value, each key converted from its name like a value,
+//     e.g. { "HOME": {"ref": "Cameras/Home"}, "WEAPON_TREE": {"ref": "Cameras/WeaponTree"} } for enum keys and component values.
 //   Fields are set after the whole tree exists, so refs may point anywhere in the asset.
 //   A loaded prefab is an inactive template: not in the scene, no messages; Object.Instantiate makes the live copy.
 // OTHER ASSETS in the same file: { "type": "MyScriptableObject", "name": "optional", "fields": { ... } } (no components/children)
@@ -278,6 +280,14 @@ namespace UnityEngine
 				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
 				foreach (JToken e in la) list.Add(Convert(e, type.GetGenericArguments()[0], root));
 				return list;
+			}
+			Type dt = type.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IDictionary<,>));
+			if (v is JObject dj && dt != null && !type.IsAbstract)
+			{
+				System.Collections.IDictionary d = (System.Collections.IDictionary)Activator.CreateInstance(type, true);
+				Type[] kv = dt.GetGenericArguments();
+				foreach (KeyValuePair<string, JToken> e in dj) d[Convert(new JValue(e.Key), kv[0], root)] = Convert(e.Value, kv[1], root);
+				return d;
 			}
 			if (v is JObject jo && type.IsClass && !typeof(Object).IsAssignableFrom(type) && !type.IsGenericType && type != typeof(object) && type != typeof(string))
 			{
