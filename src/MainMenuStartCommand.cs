@@ -77,8 +77,12 @@ public class MainMenuStartCommand : Command
     private void StartupChecks()
     {
         bool needsWeaponTreeTutorialFlag = false;
-        // True only when the tracking flag exists and is set; the result is not used further.
+        // True only when the tracking flag exists and is set; then the weapon tree tutorial starts.
         bool weaponTreeTutorialDataMissing = ProfileManager.Profile.Tracking.TryGetBoolFlag("NeedsWeaponTreeTutorial", out needsWeaponTreeTutorialFlag) && needsWeaponTreeTutorialFlag;
+        if (weaponTreeTutorialDataMissing)
+        {
+            UITutorialWeaponTreeSignal.Dispatch();
+        }
     }
 
     private void dailyRewardsCheckCallback(ReturnCode code, CheckRetentionAwardsResponse response)

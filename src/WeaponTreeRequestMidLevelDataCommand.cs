@@ -77,7 +77,7 @@ public class WeaponTreeRequestMidLevelDataCommand : WeaponTreeBaseDataCommand
 		vo.NodeId = nodeDef.Id;
 		vo.NodeWeaponId = nodeDef.WeaponId;
 		//if this is a level intensity boost increment level and pass to next node
-		if (nodeDef.NodeType.Equals(WeaponNodeTypes.IntensityBoost)) 
+		if (nodeDef.NodeType.Equals(WeaponNodeTypes.Level)) 
 		{
 			// Post-increment: this node gets the current level and its children get one more, e.g.
 			// InitialLevel 2 gives this node 3 and its children 4.

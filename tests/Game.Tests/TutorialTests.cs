@@ -7,6 +7,30 @@ public class TutorialTests
 	static readonly Dictionary<string, string> Newcomer = new Dictionary<string, string> { { "STEAM_USER_ID", "76561199999990001" }, { "STEAM_USER_NAME", "Newcomer" } };
 
 	[Fact]
+	public void ANewAccountsWeaponTreeTutorialStartsOnTheMainMenuAndResearchesTheArbitersLevel2()
+	{
+		GameProcess.OnTheMainMenu(Newcomer, game =>
+		{
+			// The first step points at the nav bar's weapon tree button; its copy above the scrim opens the tree.
+			game.Seen("dump UITutorialDialog(Clone)", "WeaponTree\\(Clone\\) \\[NavBarButton\\][\\s\\S]*\"Open the weapon tree to get new weapons.\"");
+			game.Send("click UITutorialDialog(Clone)/Targets/WeaponTree(Clone)");
+			game.Seen("dump UITutorialDialog(Clone)/Dialog", "\"This is the weapon tree.");
+			game.Send("click UITutorialDialog(Clone)/Dialog/OkButton");
+			game.Seen("dump UITutorialDialog(Clone)/Targets", "Categories\\(Clone\\)");
+			game.Send("click UITutorialDialog(Clone)/Dialog/OkButton");
+			game.Seen("dump UITutorialDialog(Clone)/Targets", "Arbiter\\(Clone\\) \\[WeaponTreeHighLevelNode\\][\\s\\S]*\"Click this weapon\"");
+			game.Send("click UITutorialDialog(Clone)/Targets/Arbiter(Clone)");
+			game.Seen("dump UITutorialDialog(Clone)/Targets", "Nodes\\(Clone\\)");
+			game.Send("click UITutorialDialog(Clone)/Dialog/OkButton");
+			// The level 2 node's buy button; the tutorial researches that node (free) on the home server.
+			game.Seen("dump UITutorialDialog(Clone)/Targets", "WeaponTreeMidLevelNodeLevel2\\(Clone\\)");
+			game.Send("click UITutorialDialog(Clone)/Targets/WeaponTreeMidLevelNodeLevel2(Clone)/BuyButton");
+			game.Seen("dump UITutorialDialog(Clone)/Targets", "WeaponNode\\(Clone\\)");
+			game.Seen("dump WeaponTreeMidLevel(Clone)/Nodes/WeaponTreeMidLevelNodeLevel2/BuyButton", "Cost \\[TextMesh \"100\"\\]");
+		});
+	}
+
+	[Fact]
 	public void ANewAccountsCraftingTutorialLeadsThroughItsFreeFirstCraft()
 	{
 		GameProcess.OnTheMainMenu(Newcomer, game =>
