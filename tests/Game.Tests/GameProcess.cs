@@ -42,12 +42,33 @@ sealed class GameProcess : IDisposable
 	{
 		WithServers(() =>
 		{
-			using var game = Online(account);
-			Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
-			// The loading overlay (drawn with OnGUI) keeps the menu from taking clicks until it has faded out.
-			game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
+			using var game = AtTheMainMenu(account);
 			body(game);
 		}, serverArgs);
+	}
+
+	/// <summary>The Player against the running servers as the account, once the nav bar shows the account's name and the loading overlay is gone.</summary>
+	public static GameProcess AtTheMainMenu(Dictionary<string, string> account)
+	{
+		GameProcess game = Online(account);
+		Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
+		// The loading overlay (drawn with OnGUI) keeps the menu from taking clicks until it has faded out.
+		game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
+		return game;
+	}
+
+	/// <summary>From the main menu: PLAY opens the mode selection.</summary>
+	public void OpenModeSelection()
+	{
+		Send("click NavBar(Clone)/Buttons/Play");
+		Assert.True(DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), Output);
+	}
+
+	/// <summary>PLAY, then any mode; the home server's matchmaking sends the player to a lobby.</summary>
+	public void PlayOnline()
+	{
+		OpenModeSelection();
+		Send("click GameModeSelection(Clone)/Panel/AnyMode");
 	}
 
 	public GameProcess(Dictionary<string, object> prefs = null, Dictionary<string, string> environment = null, params string[] args)

@@ -2,30 +2,12 @@ using Xunit;
 
 public class LobbyTests
 {
-	// From the main menu: PLAY opens the mode selection (clicked again while the menu, still settling, lets it pass).
-	static void ModeSelection(GameProcess game)
-	{
-		for (int i = 0; i < 6; i++)
-		{
-			game.Send("click NavBar(Clone)/Buttons/Play");
-			if (game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]", 10)) return;
-		}
-		Assert.Fail(game.Output);
-	}
-
-	// PLAY, then any mode; the home server's matchmaking sends the player to a lobby.
-	static void PlayOnline(GameProcess game)
-	{
-		ModeSelection(game);
-		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
-	}
-
 	[Fact]
 	public void QuickMatchJoinsALobbyThatShowsThePlayersAndCountsDown()
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			PlayOnline(game);
+			game.PlayOnline();
 			Assert.True(game.WaitFor("Lobby: Received LobbyInfoResponse. Player Count = 2 ChosenMap: Warehouse 1"), game.Output);
 			Assert.True(game.DumpUntil("TopRightText2 [UILabel \"0:2"), game.Output);
 			game.Send("dump Lobby(Clone)/WaitingForPlayers");
@@ -40,7 +22,7 @@ public class LobbyTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			PlayOnline(game);
+			game.PlayOnline();
 			Assert.True(game.WaitFor("GameSession: Session Info [Map=Warehouse][GameType=DeathMatch]"), game.Output);
 			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing Duration: 3"), game.Output);
@@ -65,7 +47,7 @@ public class LobbyTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			ModeSelection(game);
+			game.OpenModeSelection();
 			game.Send("click GameModeSelection(Clone)/Panel/Custom");
 			Assert.True(game.DumpUntil("CustomMapDialog(Clone) [CustomMapDialog]"), game.Output);
 			game.Send("click CustomMapDialog(Clone)/Maps/Courtyard");
@@ -80,7 +62,7 @@ public class LobbyTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			PlayOnline(game);
+			game.PlayOnline();
 			// Registered, the remote player has its nameplate in the HUD's world overlay.
 			game.Seen("dump SessionUIRoot(Clone)/HUD/WorldOverlay", @"Nameplate.*\n\s*Name.*\n\s*Text.*""Filler1""");
 		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "0");
@@ -91,7 +73,7 @@ public class LobbyTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			PlayOnline(game);
+			game.PlayOnline();
 			Assert.True(game.DumpUntil("KillerField [UILabel \"Filler1\"]"), game.Output);
 			Assert.Contains("Victim [TextMeshProUGUI \"Veteran\"]", game.Output);
 			game.Send("click DeathScreen(Clone)/RespawnButton");
@@ -104,7 +86,7 @@ public class LobbyTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			ModeSelection(game);
+			game.OpenModeSelection();
 			game.Send("click GameModeSelection(Clone)/Panel/TeamDeathmatch");
 			game.Seen("dump Lobby(Clone)/MapVote/ActiveVote/Tile1", @"MapName \[UILabel ""Rooftops""\]");
 			game.Send("click Lobby(Clone)/MapVote/ActiveVote/Tile1");

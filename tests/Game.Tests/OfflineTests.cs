@@ -22,19 +22,24 @@ public class OfflineTests
 		});
 	}
 
+	// PLAY, the single-player dialog (Exploration), then the mode and the map.
+	static void PlaySinglePlayer(GameProcess game, string mode, string map)
+	{
+		game.OpenModeSelection();
+		game.Send("click GameModeSelection(Clone)/Panel/Exploration");
+		Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
+		game.Send("click SPModeDialog(Clone)/Modes/" + mode);
+		game.Send("click SPModeDialog(Clone)/Maps/" + map);
+		game.Send("click SPModeDialog(Clone)/Play");
+	}
+
 	// On one of the maps the dialog offers beyond the first four of the game data.
 	[Fact]
 	public void SinglePlayerAgainstBotsOnAnAddedMapFromTheModeSelectionStartsTheAiSession()
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			game.Send("click NavBar(Clone)/Buttons/Play");
-			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
-			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
-			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
-			game.Send("click SPModeDialog(Clone)/Modes/Annihilator");
-			game.Send("click SPModeDialog(Clone)/Maps/Courtyard");
-			game.Send("click SPModeDialog(Clone)/Play");
+			PlaySinglePlayer(game, "Annihilator", "Courtyard");
 			Assert.True(game.WaitFor("AiGameSession: Loading Level courtyard"), game.Output);
 		});
 	}
@@ -44,13 +49,7 @@ public class OfflineTests
 	{
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
-			game.Send("click NavBar(Clone)/Buttons/Play");
-			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
-			game.Send("click GameModeSelection(Clone)/Panel/Exploration");
-			Assert.True(game.DumpUntil("SPModeDialog(Clone) [SPModeDialog]"), game.Output);
-			game.Send("click SPModeDialog(Clone)/Modes/TD");
-			game.Send("click SPModeDialog(Clone)/Maps/Graveyard");
-			game.Send("click SPModeDialog(Clone)/Play");
+			PlaySinglePlayer(game, "TD", "Graveyard");
 			Assert.True(game.WaitFor("TdAiGameSession: Loading Level Graveyard"), game.Output);
 		});
 	}

@@ -13,15 +13,6 @@ public class SettingsChatFriendsTests
 
 	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
 
-	// A second Player on the running servers, on the main menu once the loading overlay is gone.
-	static GameProcess AtTheMainMenu(Dictionary<string, string> account)
-	{
-		GameProcess game = GameProcess.Online(account);
-		Assert.True(game.DumpUntil("Name [TextMesh \"" + account["STEAM_USER_NAME"] + "\"]"), game.Output);
-		game.Seen("dump", "\\A(?![\\s\\S]*^OnGUI$)[\\s\\S]*NavBar\\(Clone\\)");
-		return game;
-	}
-
 	static void Say(GameProcess game, string line)
 	{
 		game.Send("type Chat/ChatObjects/Input " + line);
@@ -62,9 +53,7 @@ public class SettingsChatFriendsTests
 	// again on the Match Details tab.
 	static void OpenLobbyChat(GameProcess game)
 	{
-		game.Send("click NavBar(Clone)/Buttons/Play");
-		Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
-		game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+		game.PlayOnline();
 		Assert.True(game.WaitFor("Lobby: Received LobbyInfoResponse"), game.Output);
 		game.Send("click Lobby(Clone)/Tabs/WeaponLoadout");
 		game.Send("click Lobby(Clone)/Tabs/MatchDetails");
@@ -90,9 +79,7 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
-			game.Send("click NavBar(Clone)/Buttons/Play");
-			Assert.True(game.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), game.Output);
-			game.Send("click GameModeSelection(Clone)/Panel/AnyMode");
+			game.PlayOnline();
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing"), game.Output);
 			game.Seen("key T\ndump Chat/ChatObjects/Input", "^\\s*ChatType \\[Text \"All\"\\]");
 			game.Send("type Chat/ChatObjects/Input gg");
@@ -152,7 +139,7 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess veteran = AtTheMainMenu(Veteran), rookie = AtTheMainMenu(Rookie);
+			using GameProcess veteran = GameProcess.AtTheMainMenu(Veteran), rookie = GameProcess.AtTheMainMenu(Rookie);
 			OpenLobbyChat(veteran);
 			OpenLobbyChat(rookie);
 			Say(veteran, "/invite Rookie");
@@ -163,6 +150,17 @@ public class SettingsChatFriendsTests
 		}, "--lobbyCountdown", "60");
 	}
 
+	// Rookie plays a round (quick match); then Veteran starts, its Steam friends list showing Rookie in that round (rich
+	// presence with the round's join command).
+	static GameProcess WithRookieInARound(GameProcess rookie, out string session)
+	{
+		rookie.PlayOnline();
+		Assert.True(rookie.WaitFor("Received RoundStateUpdate newState = Playing"), rookie.Output);
+		session = Regex.Matches(rookie.Output, "CallOperation OpCode.JoinSession (\\S+)").Last().Groups[1].Value;
+		string connect = "-joinfriend " + StandInServers.Settings.publicAddress + "/" + session + "/" + Account("Rookie").Profile.AccountId;
+		return GameProcess.AtTheMainMenu(new Dictionary<string, string>(Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie:In a round:" + connect });
+	}
+
 	// Rookie plays a round; Veteran's Steam friends list shows Rookie in it (rich presence), and its join button asks the
 	// home server, which finds Rookie in that game session, and goes there.
 	[Fact]
@@ -170,15 +168,9 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess rookie = AtTheMainMenu(Rookie);
-			rookie.Send("click NavBar(Clone)/Buttons/Play");
-			Assert.True(rookie.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), rookie.Output);
-			rookie.Send("click GameModeSelection(Clone)/Panel/AnyMode");
-			Assert.True(rookie.WaitFor("Received RoundStateUpdate newState = Playing"), rookie.Output);
-			string session = Regex.Matches(rookie.Output, "CallOperation OpCode.JoinSession (\\S+)").Last().Groups[1].Value;
-			string connect = "-joinfriend " + StandInServers.Settings.publicAddress + "/" + session + "/" + Account("Rookie").Profile.AccountId;
-			var veteranInFriendsGame = new Dictionary<string, string>(Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie:In a round:" + connect };
-			using GameProcess veteran = AtTheMainMenu(veteranInFriendsGame);
+			using GameProcess rookie = GameProcess.AtTheMainMenu(Rookie);
+			string session;
+			using GameProcess veteran = WithRookieInARound(rookie, out session);
 			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
 			veteran.Send("click FriendTile(Clone)/JoinGameButton");
 			Assert.True(veteran.WaitFor("OpResponse[JoinFriendRequest] - OK"), veteran.Output);
@@ -194,15 +186,8 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess rookie = AtTheMainMenu(Rookie);
-			rookie.Send("click NavBar(Clone)/Buttons/Play");
-			Assert.True(rookie.DumpUntil("GameModeSelection(Clone) [CustomGameDialog]"), rookie.Output);
-			rookie.Send("click GameModeSelection(Clone)/Panel/AnyMode");
-			Assert.True(rookie.WaitFor("Received RoundStateUpdate newState = Playing"), rookie.Output);
-			string session = Regex.Matches(rookie.Output, "CallOperation OpCode.JoinSession (\\S+)").Last().Groups[1].Value;
-			string connect = "-joinfriend " + StandInServers.Settings.publicAddress + "/" + session + "/" + Account("Rookie").Profile.AccountId;
-			var veteranInFriendsGame = new Dictionary<string, string>(Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie:In a round:" + connect };
-			using GameProcess veteran = AtTheMainMenu(veteranInFriendsGame);
+			using GameProcess rookie = GameProcess.AtTheMainMenu(Rookie);
+			using GameProcess veteran = WithRookieInARound(rookie, out _);
 			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
 			veteran.Send("key F3");
 			veteran.Send("click FriendTile(Clone)/JoinGameButton");
