@@ -326,7 +326,7 @@ public class GameServer : PhotonServer
 	// rewards of the awards earned; with no simulation none is earned, so it is empty.
 	static Dictionary<byte, object> RoundAward()
 	{
-		return new Dictionary<byte, object> { { 0, new object[] { 0, 0, 0, 0, new object[0], new object[0], new object[0], new object[0], new object[0] } } };
+		return new Dictionary<byte, object> { { 0, Wire.Loot(0, 0, 0, 0) } };
 	}
 
 	// PlayerWeaponData: WeaponID, Mods, UnlockedNodes.

@@ -30,7 +30,7 @@ public partial class HomeServer
 			changes = ChangeSet(p, ProfileCurrency);
 		});
 		Console.WriteLine("[home] redeem " + code + " by " + account.Profile.AccountName + ": " + (refusal ?? "done"));
-		object[] loot = reward == null ? null : new object[] { reward.Coins, reward.Credits, reward.GXP, reward.OXP, new object[0], new object[0], new object[0], new object[0], new object[0] };
+		object[] loot = reward == null ? null : Wire.Loot(reward.Coins, reward.Credits, reward.GXP, reward.OXP);
 		SendProfileChange(peer, OpUseRedeemCode, refusal, changes, new Dictionary<byte, object> { { 0, new object[] { loot } } });
 	}
 }

@@ -30,7 +30,7 @@ public partial class HomeServer
 			p.Currency.Coins += coins;
 			p.Currency.GXP += gxp;
 			changes = ChangeSet(p, ProfileCurrency);
-			granted.Add(new object[] { AwardLootReceived, new object[] { coins, 0, gxp, 0, new object[0], new object[0], new object[0], new object[0], new object[0] } });
+			granted.Add(new object[] { AwardLootReceived, Wire.Loot(coins, 0, gxp, 0) });
 		});
 		Console.WriteLine("[home] daily reward for " + account.Profile.AccountName + ": " + (changes != null ? coins + " coins, " + gxp + " GXP" : "none"));
 		SendProfileChange(peer, OpCheckRetentionAwards, null, changes, new Dictionary<byte, object> { { 0, new object[] { granted.ToArray() } } });

@@ -246,6 +246,12 @@ public class ProfileData
 // public read-write properties and fields, base class first, in declaration order.
 public static class Wire
 {
+	// A LootPackage of currencies only (compact: Coins, Credits, GXP, OXP, AvatarParts, WeaponXPs, Boosters, PWNs, Weapons).
+	public static object[] Loot(int coins, int credits, int gxp, int oxp)
+	{
+		return new object[] { coins, credits, gxp, oxp, new object[0], new object[0], new object[0], new object[0], new object[0] };
+	}
+
 	public static object Encode(object value)
 	{
 		if (value == null || value is bool || value is byte || value is short || value is int || value is long || value is float
