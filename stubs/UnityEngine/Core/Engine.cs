@@ -282,19 +282,35 @@ namespace UnityEngine
 		// its constructor left null gets an empty instance.
 		static void FillSerialized(Component c)
 		{
-			for (Type t = c.GetType(); t != null && Array.IndexOf(s_coreTypes, t) < 0; t = t.BaseType)
+			List<FieldInfo> fields;
+			if (!s_serializedFields.TryGetValue(c.GetType(), out fields)) s_serializedFields[c.GetType()] = fields = SerializedFields(c.GetType());
+			foreach (FieldInfo f in fields)
+			{
+				if (f.GetValue(c) != null) continue;
+				object empty;
+				if (f.FieldType.IsArray) empty = Array.CreateInstance(f.FieldType.GetElementType(), 0);
+				else try { empty = Activator.CreateInstance(f.FieldType, true); } catch (Exception) { continue; }
+				f.SetValue(c, empty);
+			}
+		}
+
+		// Each behaviour type's serialized fields of a list, an array or a [Serializable] class, found once.
+		static readonly Dictionary<Type, List<FieldInfo>> s_serializedFields = new Dictionary<Type, List<FieldInfo>>();
+
+		static List<FieldInfo> SerializedFields(Type type)
+		{
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = type; t != null && Array.IndexOf(s_coreTypes, t) < 0; t = t.BaseType)
 			{
 				if (t.Assembly == typeof(Object).Assembly) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null) continue;
+					if (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
 					if (!((f.IsPublic && !f.IsInitOnly) || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType, 0)) continue;
-					object empty;
-					if (f.FieldType.IsArray) empty = Array.CreateInstance(f.FieldType.GetElementType(), 0);
-					else try { empty = Activator.CreateInstance(f.FieldType, true); } catch (Exception) { continue; }
-					f.SetValue(c, empty);
+					fields.Add(f);
 				}
 			}
+			return fields;
 		}
 
 		internal static void ReplaceTransform(GameObject go, Transform nt)
