@@ -2,9 +2,10 @@ public enum KeyCategory
 {
 	None,
 	Actions,
-	All,
 	Misc,
 	Movement,
 	UI,
 	Weapons,
+	// "Every category" when setting or resetting binds; no bind has it, so it has no value of its own.
+	All = None,
 }

@@ -31,11 +31,13 @@ public partial class LocalPlayer : MonoBehaviour
     /// <summary>
     /// The current health as determined by the game server.
     /// </summary>
+    [field: SerializeField]
     public int Health { get; private set; }
 
     /// <summary>
     /// The current max health as determined by the game server.
     /// </summary>
+    [field: SerializeField]
     public int FullHealth { get; private set; }
 
     /// <summary>

@@ -214,7 +214,7 @@ public class GameServer : PhotonServer
 
 	// CreatePlayerResponse (compact: PlayerId, Team, Position, LookAt, Health, FullHealth, Armor, CurrentWeaponSlot,
 	// WeaponLoadout, WeaponAmmo, AppliedBuffs): the player's own loadout from its profile, at the map's origin. The player is
-	// shown the fillers and the other players created, and they (and the spectators) the new player.
+	// shown the fillers and the other players created, and those created (and the spectators) the new player.
 	static void CreatePlayer(ServerPeer peer, Seat seat)
 	{
 		if (seat == null)
@@ -231,7 +231,8 @@ public class GameServer : PhotonServer
 			SendScores(seat.Game, null);
 			foreach (SessionPlayer other in seat.Game.Players.Where(p => p.Account == null || p.Created && p != seat.Player)) peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(other));
 			seat.Player.Created = true;
-			seat.Game.Broadcast(EventCreateRemotePlayer, RemotePlayer(seat.Player), seat.Player);
+			foreach (SessionPlayer other in seat.Game.Players.Where(p => p.Created && p != seat.Player).Concat(seat.Game.Spectators).Where(p => p.Peer != null))
+				other.Peer.SendEvent(EventCreateRemotePlayer, RemotePlayer(seat.Player));
 			killer = seat.Game.Players.FirstOrDefault(p => p.Account == null);
 		}
 		if (killer != null && StandInServers.Settings.killSeconds > 0) _ = Task.Run(() => KillOnce(peer, seat, killer));
@@ -288,10 +289,13 @@ public class GameServer : PhotonServer
 			if (seat.Player.Peer != peer || DateTime.UtcNow >= seat.Game.RoundEnds) return;
 			string weapon = FirstWeapon("Primary");
 			seat.Dead = true;
+			killer.Kills++;
+			seat.Player.Deaths++;
 			Console.WriteLine("[game] " + killer.Name + " kills " + seat.Player.Name);
 			peer.SendEvent(EventUpdatePlayerActions, new Dictionary<byte, object> { { 0, new object[] { new object[] { new object[] { ActionKilled, killer.Id, weapon, 0, 0f } } } } });
 			seat.Game.Broadcast(EventUpdateRemotePlayerActions, Compact(seat.Player.Id, new object[] { new object[] { RemoteActionKilled, killer.Id, weapon, 0, 0f } }), seat.Player);
 			seat.Game.Broadcast(EventPlayerKilled, new Dictionary<byte, object> { { 0, seat.Player.Id }, { 1, killer.Id }, { 2, killer.AccountId }, { 3, weapon }, { 4, 0 } });
+			SendScores(seat.Game, null);
 		}
 	}
 
@@ -311,12 +315,13 @@ public class GameServer : PhotonServer
 	}
 
 	// SessionScoreUpdate (ScoreData: 0 = PlayerId, 1 = AccountId, 2 = Team, 3 = Score, 4 = Kills, 5 = Deaths, 6 = Assists,
-	// 7 = PWNs, 8 = Captures) of every connected player, to one peer or to all. Nothing is simulated, so nobody scores: all 0.
+	// 7 = PWNs, 8 = Captures) of every player of the session, fillers included, to one peer or to all. Nothing is simulated,
+	// so only the filler's kill counts (a kill and a death); the rest is 0.
 	static void SendScores(Session game, ServerPeer to)
 	{
-		foreach (SessionPlayer p in game.Players.Where(p => p.Peer != null))
+		foreach (SessionPlayer p in game.Players)
 		{
-			var score = new Dictionary<byte, object> { { 0, p.Id }, { 1, p.AccountId }, { 2, p.Team }, { 3, 0 }, { 4, 0 }, { 5, 0 }, { 6, 0 }, { 7, 0 }, { 8, 0 } };
+			var score = new Dictionary<byte, object> { { 0, p.Id }, { 1, p.AccountId }, { 2, p.Team }, { 3, 0 }, { 4, p.Kills }, { 5, p.Deaths }, { 6, 0 }, { 7, 0 }, { 8, 0 } };
 			if (to != null) to.SendEvent(EventSessionScoreUpdate, score);
 			else game.Broadcast(EventSessionScoreUpdate, score);
 		}

@@ -19,6 +19,7 @@ public class SessionPlayer
 	public Account Account;     // null for a stand-in filler player
 	public ServerPeer Peer;     // its connection to the lobby or game server; null for a filler
 	public bool Created;        // its player is created in the game server's round
+	public int Kills, Deaths;   // in the game server's round
 }
 
 public class Session

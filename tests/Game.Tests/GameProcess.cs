@@ -21,6 +21,8 @@ sealed class GameProcess : IDisposable
 
 	// The seeded account of stubs/Servers/profiles.json, whose tutorials are done.
 	public static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" } };
+	// A second Steam account, a new one on the home server.
+	public static readonly Dictionary<string, string> Rookie = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000003" }, { "STEAM_USER_NAME", "Rookie" } };
 	public static readonly Dictionary<string, object> TutorialDone = new Dictionary<string, object> { { "NeedsGameplayTutorial", 0 } };
 
 	/// <summary>Starts the stand-in servers (any free web port, no daily reward, then the extra settings), runs the body and stops them after.</summary>

@@ -40,6 +40,8 @@ public class LoadoutTests
 			game.Send("click NavBar(Clone)/Buttons/Loadout");
 			game.Seen("dump Loadout(Clone)/ButtonBar", "Character \\[");
 			game.Send("click Loadout(Clone)/ButtonBar/Character");
+			// The preview puts each part of the loadout in its own slot, the arms and hands beside the legs.
+			game.Seen("dump CharacterPreview(Clone)/PlayerModelHolder", "Chest \\[[^\\n]*\\n\\s*Arms \\[[^\\n]*\\n\\s*Hands \\[[^\\n]*\\n\\s*Leg \\[");
 			// The character view opens on the head slot and shows how full the inventory is.
 			game.Seen("dump Inventory(Clone)/SizeLabel", "SizeLabel \\[UILabel \"\\(7/50\\)\"\\]");
 			game.Seen("dump Inventory(Clone)/ItemsPanel/Items", "ItemName \\[UILabel \"Bandana\"\\]\\n\\s*DisabledReason \\[UILabel \"\"\\]");

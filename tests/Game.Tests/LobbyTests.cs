@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class LobbyTests
@@ -27,7 +29,8 @@ public class LobbyTests
 			Assert.True(game.WaitFor("TwitchClient: OnOperationResponse OpCode.JoinSession.  ReturnCode=0"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing Duration: 3"), game.Output);
 			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Shutdown"), game.Output);
-			// The end-of-round screen shows the result; its arrow turns to the scoreboard, its quit button goes to the main menu.
+			// Alone in the round, the player is its top player. The end-of-round screen shows the result; its arrow turns to
+			// the scoreboard, its quit button goes to the main menu.
 			Assert.True(game.DumpUntil("RoundState [UILabel \"VICTORY\"]"), game.Output);
 			game.Send("click EndOfRoundScreen(Clone)/MainArrowRight");
 			Assert.True(game.DumpUntil("Scoreboard(Clone) [UI_InGameScoreboard]"), game.Output);
@@ -39,7 +42,7 @@ public class LobbyTests
 			Assert.True(game.Output.IndexOf("Name [TextMesh \"Veteran\"]", mark) > 0, game.Output);
 			// Leaving removes the round's context, whose removal command runs.
 			Assert.DoesNotContain("InjectionException", game.Output.Substring(mark));
-		}, "--lobbyCountdown", "2", "--mapVoteSeconds", "0", "--roundSeconds", "3");
+		}, "--lobbyCountdown", "2", "--mapVoteSeconds", "0", "--roundSeconds", "3", "--lobbyFillers", "0");
 	}
 
 	[Fact]
@@ -78,7 +81,31 @@ public class LobbyTests
 			Assert.Contains("Victim [TextMeshProUGUI \"Veteran\"]", game.Output);
 			game.Send("click DeathScreen(Clone)/RespawnButton");
 			Assert.True(game.DumpUntil("Label (inactive) [UILabel \"RESPAWNING\"]"), game.Output);
-		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "1");
+			// At the round's end the scoreboard counts the kill for the filler and the death for the player.
+			Assert.True(game.DumpUntil("RoundState [UILabel \"DEFEAT\"]"), game.Output);
+			game.Send("click EndOfRoundScreen(Clone)/MainArrowRight");
+			game.Seen("dump Scoreboard(Clone)/Panes/TopPane", "\"Filler1\"\\][\\s\\S]*?DeathsText \\[TextMesh \"0\"\\][^\\n]*\\n\\s*KillsText \\[TextMesh \"1\"\\]"
+				+ "[\\s\\S]*?\"Veteran\"\\][\\s\\S]*?DeathsText \\[TextMesh \"1\"\\][^\\n]*\\n\\s*KillsText \\[TextMesh \"0\"\\]");
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "1", "--roundSeconds", "10");
+	}
+
+	// Two players who enter a round together: each is shown the other (and the filler) once.
+	[Fact]
+	public void TwoPlayersWhoEnterARoundTogetherEachSeeTheOtherOnce()
+	{
+		GameProcess.WithServers(() =>
+		{
+			using GameProcess veteran = GameProcess.AtTheMainMenu(GameProcess.Veteran), rookie = GameProcess.AtTheMainMenu(GameProcess.Rookie);
+			veteran.PlayOnline();
+			rookie.PlayOnline();
+			foreach ((GameProcess game, string other) in new[] { (veteran, "Rookie"), (rookie, "Veteran") })
+			{
+				game.Seen("dump Server Objects", "RemotePlayer - " + other + " \\[[\\s\\S]*LocalPlayer\\(Clone\\) \\[");
+				string players = game.Seen("dump Server Objects/Remote Players", "^Remote Players\\n(?:[ \\t]+[^\\n]*\\n)*").Value;
+				Assert.Equal(new[] { "Filler1", other }, Regex.Matches(players, "^  RemotePlayer - (\\S+) \\[", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
+				Assert.DoesNotContain("An item with the same key", game.Output);
+			}
+		}, "--lobbyCountdown", "4", "--mapVoteSeconds", "0", "--killSeconds", "0");
 	}
 
 	[Fact]

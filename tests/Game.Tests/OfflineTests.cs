@@ -60,6 +60,8 @@ public class OfflineTests
 		// Any scene but the start's begins the editor session, signed in as the default account.
 		using var game = new GameProcess(null, null, "--scene", "Graveyard");
 		Assert.True(game.DumpUntil("weap-grenade [WeaponScript]"), game.Output);
+		// The HUD shows the player's full health, which the LocalPlayer view gives it.
+		game.Seen("dump Health/HealthText", "HealthText \\[TextMeshProUGUI \"100\"\\]");
 		game.Send("key E");
 		game.Seen("dump FragGrenade(Clone)", "^FragGrenade\\(Clone\\) \\[ProjectileImposter\\] \\[OfflineSessionGrenade\\]");
 		game.Send("key Escape");

@@ -9,8 +9,6 @@ public class SettingsChatFriendsTests
 	// The seeded account of stubs/Servers/profiles.json (tutorials done), with its Steam friend Rookie online.
 	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" }, { "STEAM_FRIENDS", "76561190000000003:Rookie" } };
 
-	static readonly Dictionary<string, string> Rookie = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000003" }, { "STEAM_USER_NAME", "Rookie" } };
-
 	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
 
 	static void Say(GameProcess game, string line)
@@ -139,7 +137,7 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess veteran = GameProcess.AtTheMainMenu(Veteran), rookie = GameProcess.AtTheMainMenu(Rookie);
+			using GameProcess veteran = GameProcess.AtTheMainMenu(Veteran), rookie = GameProcess.AtTheMainMenu(GameProcess.Rookie);
 			OpenLobbyChat(veteran);
 			OpenLobbyChat(rookie);
 			Say(veteran, "/invite Rookie");
@@ -168,7 +166,7 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess rookie = GameProcess.AtTheMainMenu(Rookie);
+			using GameProcess rookie = GameProcess.AtTheMainMenu(GameProcess.Rookie);
 			string session;
 			using GameProcess veteran = WithRookieInARound(rookie, out session);
 			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
@@ -186,7 +184,7 @@ public class SettingsChatFriendsTests
 	{
 		GameProcess.WithServers(() =>
 		{
-			using GameProcess rookie = GameProcess.AtTheMainMenu(Rookie);
+			using GameProcess rookie = GameProcess.AtTheMainMenu(GameProcess.Rookie);
 			using GameProcess veteran = WithRookieInARound(rookie, out _);
 			Assert.True(veteran.DumpUntil("JoinGameButton [UIButton]"), veteran.Output);
 			veteran.Send("key F3");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -23,6 +24,9 @@ public class SettingsLoginTests
 		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
 		{
 			OpenSettingsTab(game, "Controls", "Row-Jump [UI_SettingsPanelKeyBindRow");
+			// A title row for each category that has binds, then the reset.
+			string pane = game.Seen("dump Settings(Clone)", "Row-[\\s\\S]*Row-Reset Controls \\[UI_SettingsPanelTitleRow\\]").Value;
+			Assert.Equal(new[] { "Actions", "Movement", "Interface", "Weapons", "Reset Controls" }, Regex.Matches(pane, "Row-([^\\[]+) \\[UI_SettingsPanelTitleRow\\]").Select(m => m.Groups[1].Value));
 			game.Send("click Row-Jump/Button1");
 			game.Send("key J");
 			game.Seen("dump Row-Jump/Button1", "Label \\[TextMesh \"J\"\\]");
