@@ -7,7 +7,7 @@ using Xunit;
 public class SettingsChatFriendsTests
 {
 	// The seeded account of stubs/Servers/profiles.json (tutorials done), with its Steam friend Rookie online.
-	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string> { { "STEAM_USER_ID", "76561190000000002" }, { "STEAM_USER_NAME", "Veteran" }, { "STEAM_FRIENDS", "76561190000000003:Rookie" } };
+	static readonly Dictionary<string, string> Veteran = new Dictionary<string, string>(GameProcess.Veteran) { ["STEAM_FRIENDS"] = "76561190000000003:Rookie" };
 
 	static Account Account(string name) { return StandInServers.FindAccount(p => p.AccountName == name); }
 
