@@ -192,7 +192,8 @@ public class AiGameSession : GameSession
                 loadingData.DebugLabel = "Opening map...";
                 loadingData.Percentage = 0.8f + (levelLoadSync == null ? 0 : (levelLoadSync.progress * 0.2f));
 
-                for (int i = 0; i < GameObject.Find("_AI").transform.childCount; i++) { GameObject.Find("_AI").transform.GetChild(i).gameObject.SetActive(true); }
+                GameObject aiRoot = GameObject.Find("_AI");
+                if (aiRoot != null) { for (int i = 0; i < aiRoot.transform.childCount; i++) { aiRoot.transform.GetChild(i).gameObject.SetActive(true); } }
                 if (GameObject.Find("TDMode")) { GameObject.Find("TDMode").gameObject.SetActive(false); }
 
                 // One player by default
