@@ -13,7 +13,7 @@ public partial class AiSceneTools : MonoBehaviour {
 
     /// <summary>
     /// Swaps every SO_PlayerSpawn in the scene for an offline spawn prefab at the same place and
-    /// rotation, parented under the spawner's parent, so a spawner at scene root would throw here.
+    /// rotation, parented under the spawner's parent, or at scene root when the spawner has none.
     /// </summary>
     public void ReplacePlayerSpawners() {
 
@@ -25,14 +25,18 @@ public partial class AiSceneTools : MonoBehaviour {
 
             spawner = spawners[i];
 
-            go = Instantiate(prefab_offlinePlayerSpawn, spawner.transform.parent.transform) as GameObject;
+            go = Instantiate(prefab_offlinePlayerSpawn, spawner.transform.parent) as GameObject;
 
             go.transform.position = spawner.transform.position;
             go.transform.rotation = spawner.transform.rotation;
 
-            // Destroy takes the component only, so the spawner's GameObject stays in the scene
+            // Only the component is destroyed, so the spawner's GameObject stays in the scene
             // next to the new spawn.
-            Destroy(spawner);
+            if(Application.isPlaying) {
+                Destroy(spawner);
+            } else {
+                DestroyImmediate(spawner);
+            }
 
         }
 
