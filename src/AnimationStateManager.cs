@@ -35,17 +35,18 @@ public partial class AnimationStateManager : MonoBehaviour
 
 	public void SetClipsOnState(AnimState stateData, AnimationClip[] clips)
 	{
+		AnimationClip[] oldClips = stateData.clips;
 		foreach (Animation animation in this.components)
 		{
 			// The old clips that differ from the new array are removed. clips must be at least as
 			// long as the current array, or clips[i] goes out of range.
-			if (stateData.clips != clips)
+			if (oldClips != clips)
 			{
-				for (int i = stateData.clips.Length - 1; i >= 0; i--)
+				for (int i = oldClips.Length - 1; i >= 0; i--)
 				{
-					if (stateData.clips[i] != clips[i] && animation.GetClip(stateData.clips[i].name) != null)
+					if (oldClips[i] != clips[i] && animation.GetClip(oldClips[i].name) != null)
 					{
-						animation.RemoveClip(stateData.clips[i]);
+						animation.RemoveClip(oldClips[i]);
 					}
 				}
 
