@@ -606,6 +606,7 @@ public class AssetManager
             {
                 onErrorCallback();
             }
+            yield break;
         }
 
         if (onLoadedCallback != null)
@@ -760,6 +761,10 @@ public class AssetManager
             {
                 onPatchingErrorCallback(assetEntry.RelPath);
             }
+
+            completedProgress += totalPercentWork;
+            ProcessNextRequiredUpdate();
+            yield break;
         }
 
         string localCacheFileName = Path.Combine(LocalCachePath, assetEntry.RelPath);
