@@ -69,6 +69,8 @@ internal class AssetManagerDownload : IUpdateQueueItem
         this.www = AssetManager.LoadAssetFile(assetName,
         (string resultAssetName, WWW resultWww) =>
         {
+            this.Bundle = resultWww.assetBundle;
+            this.State = AssetManagerDownload.DownloadState.Complete;
             isDone = true;
         },
         (string resultAssetName, float resultProgress, WWW resultWww) =>
@@ -77,6 +79,7 @@ internal class AssetManagerDownload : IUpdateQueueItem
         },
         () =>
         {
+            this.Errored = true;
             isDone = true;
             this.State = AssetManagerDownload.DownloadState.Failed;
         });
