@@ -135,7 +135,7 @@ internal class AssetManagerUnbundle : IUpdateQueueItem
     /// </summary>
     public override bool IsDone()
     {
-        bool requestDone = assetBundleRequest != null && assetBundleRequest.isDone;
+        bool requestDone = assetBundleRequest == null || assetBundleRequest.isDone;
         bool result = assetBundle == null || requestDone;
         return result;
     }
