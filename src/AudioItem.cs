@@ -404,8 +404,8 @@ public partial class AudioItem : MonoBehaviour
                 // Grab the last item
                 QueuedAudioItem item = audios[audios.Count - 1];
 
-                // Check if the item is null
-                if (item.soundInstance == null)
+                // Check if the item is null or has finished and gone inactive
+                if (item.soundInstance == null || !item.soundInstance.gameObject.activeSelf)
                 {
                     // In some cases (swapping weapons) the item is removed from within the remove action.
                     // Therefore, we must check for null before checking if it is done playing!!!!!!!!
@@ -477,6 +477,7 @@ public partial class AudioItem : MonoBehaviour
                 // The audio item is indeed expired so lets remove it from the queue
                 // I have a feeling that this will just cut off the sound instantly but this is so it doesnt
                 // let the audio fall too far behind.
+                audioQueue[indexOfAudioToRemove].soundInstance.ReturnToPool();
                 audioQueue.RemoveAt(indexOfAudioToRemove);
             }
         }
@@ -548,7 +549,7 @@ public partial class AudioItem : MonoBehaviour
         transform.localPosition = Vector3.zero;
         gameObject.SetActive(false);
         // Undoes per-use scaling such as the Create volumeScalar before reuse.
-        audioSource.volume = startingVolume;
+        UpdateVolume();
 
         if (returnToPoolAction != null)
         {
