@@ -50,6 +50,7 @@ public partial class AvatarItemLoadoutTile : LoadoutTile
                     TierValue.text = "T" + armorItem.Tier;
                 }
                 avatarPartIndex = avatarPart.Index;
+                ID = itemDef.Id;
 
                 if (IsOwned() && !SingletonBehaviour<NewItemNotificationManager>.Instance.AvatarParts.HasBeenViewed(avatarPartIndex))
                 {
