@@ -38,7 +38,7 @@ public partial class BodyPartDetailPanel : MonoBehaviour
         // When the buy button is shown, the sell button's state is left untouched.
         if (!showbuyPartButton)
         {
-            this.SellButton.isEnabled = CanBeSold(partDef, playersPart);
+            this.SellButton.isEnabled = playersPart != null && CanBeSold(partDef, playersPart);
             this.SellButton.UpdateColor(this.SellButton.isEnabled, true);
         }
 
