@@ -484,9 +484,9 @@ public partial class BotPlayerAnimation : MonoBehaviour
 					Vector3 axis;
 					deltaRotation.ToAngleAxis(out angle, out axis);
 
-					// ToAngleAxis returns degrees, so this angular velocity is in degrees per
-					// second even though Rigidbody.angularVelocity is in radians per second.
-					rigidBodyAngularVelocities[i] = axis * angle / Time.deltaTime;
+					// ToAngleAxis returns degrees, so the angle is converted to radians to match
+					// Rigidbody.angularVelocity, which is in radians per second.
+					rigidBodyAngularVelocities[i] = axis * angle * Mathf.Deg2Rad / Time.deltaTime;
 					rigidBodyVelocities[i] = (rb.position - rigidBodyPositions[i]) / Time.deltaTime;
 
 					rigidBodyPositions[i] = rb.position;
@@ -537,10 +537,6 @@ public partial class BotPlayerAnimation : MonoBehaviour
         if( isPwning || IsPwning )
 		{
 			return;
-		}
-		if (isThrowingGrenade)
-		{
-			anim.CrossFade("Throw Grenade", 0.3f);
 		}
 		// When movement starts, legs begin realigning to the torso over legRealignmentDuration
 		// from their current heading.
@@ -593,6 +589,12 @@ public partial class BotPlayerAnimation : MonoBehaviour
 		else
 		{
 			PlayUpperAnim(weaponAnims.standState, 1.0f);
+		}
+
+		// After the upper clip, whose StopAll would otherwise fade the throw out at once.
+		if (isThrowingGrenade)
+		{
+			anim.CrossFade("Throw Grenade", 0.3f);
 		}
 
 		// Lower body animation (independent of upper body animation)
