@@ -23,6 +23,14 @@ public partial class BotPlayerMeshLazyLoader : MonoBehaviour
         // Bundle loads may still finish after destruction; OnLazyLoadComplete checks this flag and
         // destroys the loaded content instead of using it.
         isDestroyed = true;
+
+        foreach (GameObject g in BodyPartInstances)
+            if (g != null)
+                GameObject.Destroy(g);
+
+        foreach (AssetReference reference in assetReferences)
+            reference.Destroy();
+        assetReferences.Clear();
     }
     #endregion
 
