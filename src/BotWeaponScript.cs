@@ -289,8 +289,10 @@ public partial class BotWeaponScript : MonoBehaviour
         ShotType shotType = Settings.ShotType.GetValue();
         if (shotType == ShotType.Hitscan)
         {
+            Vector3 shotOrigin = origin;
             for (int i = 0; i < endPoints.Length; i++)
             {
+                origin = shotOrigin;
                 bool didHit = false;
                 Vector3 endPoint = endPoints[i].ToUnityVector();
 
