@@ -49,7 +49,7 @@ public partial class ChangeAccountNameDialog : BasePopup
     public override void Accept()
     {
         base.Accept();
-        Hide(ChangeAccountNameDialogDismissedType.Ok);
+        OnOkClicked();
     }
 
     public override void Decline()
