@@ -108,7 +108,7 @@ public partial class CharacterPreview : MonoBehaviour
 
         // Currently all avatar parts use lazy content load which instantiates a prefab when it is loaded so changing another avatar part, e.g. clothes, 
         // could mean that the previous body part is added to the body slots because the prefab loading was completed after changed to the other body part.
-        if (bodyPartDefinition != null && currentAvatarLoadout.GetPartInSlot(bodyPartDefinition.BodySlot).ID == partId)
+        if (bodyPartDefinition == null || currentAvatarLoadout.GetPartInSlot(bodyPartDefinition.BodySlot).ID == partId)
         {
             return;
         }
