@@ -53,6 +53,7 @@ public partial class ChatLog : View
     protected override void OnDestroy()
     {
         TextInputControl.OnRawChatInputSignal.RemoveListener(OnRawChatInput);
+        base.OnDestroy();
     }
 
     void Update()
