@@ -143,7 +143,10 @@ public partial class ChatLogMediator : Mediator
         if (sender != null && !string.IsNullOrEmpty(sender.Second))
         {
             sourceString = sender.Second;
-            ReplyTarget = sourceString;
+            if (channel == ChatMessageChannel.PersonalWhisper)
+            {
+                ReplyTarget = sourceString;
+            }
         }
 
         if (channel != ChatMessageChannel.PersonalWhisper)
