@@ -493,8 +493,10 @@ using Twitch.DataContracts.Profile;
 
             AudioSource[] audioSources = baseGO.GetComponentsInChildren<AudioSource>();
             foreach (AudioSource source in audioSources) {
-                // Audio restarts on every call, including calls that disable emission.
-                source.Play();
+                // Audio starts only when emission is enabled and it is not already playing.
+                if (isEnabled && !source.isPlaying) {
+                    source.Play();
+                }
             }
 
         }
