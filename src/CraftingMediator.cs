@@ -126,9 +126,10 @@ public partial class CraftingMediator : strange.extensions.mediation.impl.Mediat
     }
 
     public override void OnRemove() {
-        // ModelUpdatedSignal and CraftBodyPartsSignal are added in OnRegister but are not removed
+        // ModelUpdatedSignal is added in OnRegister but is not removed
         // here.
         view.Inventory.TreeView.TreeViewNodeClickedSignal.RemoveListener(TreeViewNodeClicked);
+        CraftBodyPartsSignal.RemoveListener(OnCraftRequested);
         view.CraftingMachine.ItemRemovedFromMachineSignal.RemoveListener(OnItemReturnedToInventory);
         DispatchInventoryItemDefinitionsSignal.RemoveListener(OnItemsFiltered);
         OnSuccessfulCraftSignal.RemoveListener(OnSuccessfulCraft);
@@ -324,7 +325,7 @@ public partial class CraftingMediator : strange.extensions.mediation.impl.Mediat
             NGUITools.SetActive(tileEmpty.gameObject, true);
 
             if(isBuyItemTile) {
-                UIEventListener.Get(tileEmpty).onClick += OnClickEmptyShopTile;
+                UIEventListener.Get(tileEmpty.gameObject).onClick += OnClickEmptyShopTile;
             }
         }
 
