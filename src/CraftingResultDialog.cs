@@ -150,6 +150,9 @@ public partial class CraftingResultDialog : BaseView
                 break;
 
                 case CraftAvatarResult.PART_TIER_UP:
+                    resultText = Good;
+                break;
+
                 case CraftAvatarResult.PART_TIER_UP_WITH_EXCELENT_FUSE:
                     resultText = Excelent;
                 break;
