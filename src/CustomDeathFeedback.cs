@@ -15,15 +15,15 @@ public partial class CustomDeathFeedback : MonoBehaviour
         }
 
         /// <summary>
-        /// Extends the particle duration cumulatively: each call adds to the previous value instead
-        /// of resetting it.
+        /// Sets the particle duration for this playback, replacing the previous value.
         /// </summary>
         public void PlayFeedback(float duration)
         {
             if (feedbackParticleSystem != null)
             {
+                feedbackParticleSystem.Stop(true, ParticleSystemStopBehavior.StopEmittingAndClear);
                 ParticleSystem.MainModule main = feedbackParticleSystem.main;
-                main.duration += duration;
+                main.duration = duration;
             }
 
             if (feedbackParticleSystem != null)

@@ -8,6 +8,7 @@ namespace UnityEngine
 	public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
 	public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Circle = 10, Edge = 12 }
 	public enum ParticleSystemShapeMultiModeValue { Random = 0, Loop = 1, PingPong = 2, BurstSpread = 3 }
+	public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
 	public class ParticleSystem : Component
 	{
@@ -132,6 +133,7 @@ namespace UnityEngine
 		public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_playing = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_playing = false; }
+		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { Stop(withChildren); if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) Clear(withChildren); }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.m_particles = new Particle[0]; }
 
