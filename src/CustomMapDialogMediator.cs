@@ -312,6 +312,7 @@ public partial class CustomMapDialogMediator : Mediator
 
     public override void OnRemove()
     {
+        this.HomeServerManager.OperationResponseReceived -= this.HomeServerManager_OperationResponseReceived;
         base.OnRemove();
     }
 
