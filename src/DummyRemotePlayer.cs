@@ -165,7 +165,7 @@ public partial class DummyRemotePlayer : Player
                         // respawns.
                         EnabledColliders(false);
 
-                        if (AutoRespawns)
+                        if (AutoRespawns && shootable)
                         {
                             // Passing true plays AnimationToPlay as it rises, instead of Idle.
                             ResetAndStartFromBelowGround(true);
@@ -205,9 +205,9 @@ public partial class DummyRemotePlayer : Player
     private void HideBelowGround()
     {
         Disable();
-        // No dissolve is started here, so Update does nothing with this flag until a later
-        // transition sets endsAt.
+        // A dissolve out is started so Update sinks the target while it fades away.
         easingUp = false;
+        StartDissolveOut();
     }
 
     private void ResetAndStartFromBelowGround(bool playAnim)
@@ -518,7 +518,8 @@ public partial class DummyRemotePlayer : Player
             var timeInDissolving = SecondsToDissolve - Mathf.Max(endsAt - Time.time, 0);
 
             var t = Mathf.Clamp(timeInDissolving / (.5f * SecondsToDissolve), 0f, 1f);
-            SetY(-SinkDepth + (t * SinkDepth));
+            var y = -SinkDepth + (t * SinkDepth);
+            SetY(easingUp.Value ? y : -SinkDepth - y);
         }
     }
 
