@@ -41,9 +41,8 @@ public class EquipPwnCommand : Command
                 }
                 Release();
             });
-            // Fires right away as well as after success, so listeners get the signal twice when
-            // the call succeeds.
-            DispatchLoadoutChangedSignal.Dispatch(ItemTileData.ItemType.Pwn);
+            // Plays the pwn on the avatar preview right away, while the equip call is pending.
+            AvatarPreviewPlayPwnSignal.Dispatch(ID);
         }
         else
         {
