@@ -72,10 +72,13 @@ public partial class FastDecalPool : MonoBehaviour
 
 	public static PoolDecal CreateDecal(Vector3 position, Quaternion orientation, float size, GameObject applyToGameObject, Material material)
 	{
+		RemoveDestroyedDecals(activePool);
+		RemoveDestroyedDecals(inActivePool);
+
 		//create if we are below the pool size
 		int totalDecals = activePool.Count + inActivePool.Count;
-		// The first call, or any call made after OnDestroy emptied the lists, tops the pool up to
-		// POOL_SIZE decals under one new host object that also carries this component.
+		// The first call, or any call made after OnDestroy emptied the lists or destroyed decals were
+		// dropped, tops the pool up to POOL_SIZE decals under one new host object that also carries this component.
 		if (totalDecals < POOL_SIZE)
 		{
 			GameObject decalParent = new GameObject("FastDecalPool");
@@ -142,11 +145,26 @@ public partial class FastDecalPool : MonoBehaviour
 		return node.Value;
 	}
 
+	private static void RemoveDestroyedDecals(LinkedList<PoolDecal> pool)
+	{
+		LinkedListNode<PoolDecal> node = pool.First;
+		while (node != null)
+		{
+			LinkedListNode<PoolDecal> next = node.Next;
+			if (node.Value.GameObject == null)
+			{
+				Destroy(node.Value.Mesh);
+				pool.Remove(node);
+			}
+			node = next;
+		}
+	}
+
 	static bool BuildDecalMesh (PoolDecal decal, Vector3 position, Quaternion orientation, float size, GameObject applyToGameObject)
 	{
 		// The decal transform is placed first because the clip planes, UVs and final mesh are all
 		// derived from this transform.
-		decal.GameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+		decal.GameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f) * size;
 		decal.GameObject.transform.position = position;
 		decal.GameObject.transform.rotation = orientation;
 
@@ -154,7 +172,7 @@ public partial class FastDecalPool : MonoBehaviour
 		Vector3 position_ = applyToGameObject.transform.InverseTransformPoint(decal.GameObject.transform.position);
 		Vector3 rightAxis = applyToGameObject.transform.InverseTransformDirection(decal.GameObject.transform.right);
 		Vector3 upAxis = applyToGameObject.transform.InverseTransformDirection(decal.GameObject.transform.up);
-		Vector3 normalizedSize = new Vector3(0.05f, 0.05f, 0.05f);
+		Vector3 normalizedSize = decal.GameObject.transform.localScale * 0.5f;
 		
 		Vector3 frontAxis_rot = orientation * Vector3.forward;
 		Vector3 rightAxis_rot = orientation * Vector3.right;
@@ -429,6 +447,8 @@ public partial class FastDecalPool : MonoBehaviour
 	//reset the decals
 	public static void Reset() 
 	{
+		RemoveDestroyedDecals(activePool);
+
 		foreach (PoolDecal decal in activePool) 
 		{
 			decal.Renderer.enabled = false;
