@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Twitch;
 using System.IO;
+using System.Text.RegularExpressions;
 
 public static class FilteredWordManager
 {
@@ -96,7 +97,7 @@ public static class FilteredWordManager
         {
             if (!string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(pair.Key))
             {
-                text = text.Replace(pair.Key, pair.Value);
+                text = Regex.Replace(text, Regex.Escape(pair.Key), pair.Value, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
             }
         }
 
