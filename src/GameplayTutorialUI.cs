@@ -76,9 +76,12 @@ public partial class GameplayTutorialUI : MonoBehaviour
     /// </summary>
     public void SetKeyInstructionVisibility(GameplayTutorialKeyInstructionType type, bool vis)
     {
+        GameplayTutorialKeyInstructionDisplay display;
+        if (!KeyDisplays.TryGetValue(type, out display))
+            return;
         if(vis)
-            KeyDisplays[type].Show();
+            display.Show();
         else 
-            KeyDisplays[type].FadeOut();
+            display.FadeOut();
     }
 }
