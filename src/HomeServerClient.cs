@@ -93,11 +93,16 @@ public class HomeServerClient : IPhotonPeerListener
 
         if (operationCode == OpCode.AuthenticationRequest)
         {
-            IsAuthenticated = true;
+            IsAuthenticated = operationResponse.ReturnCode == 0;
 
-            if (Authenticated != null)
+            if (IsAuthenticated && Authenticated != null)
             {
                 Authenticated();
+            }
+            else if (!IsAuthenticated)
+            {
+                // A refused sign-in ends the connection, so the connect's failure path runs.
+                peer.Disconnect();
             }
         }
         else
