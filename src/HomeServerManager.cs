@@ -158,7 +158,7 @@ public partial class HomeServerManager
 		var preferedRegion = ClientPrefs.GetInt("QuickStart.PreferedRegion", 1);
 		if (preferedRegion != 1)
 			url += "?region=" + preferedRegion;
-		url += "&v=2";
+		url += (url.Contains("?") ? "&" : "?") + "v=2";
 
 		WebProxy.GetAsync(url, (www) =>
 		{
