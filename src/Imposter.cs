@@ -344,6 +344,7 @@ public partial class Imposter : MonoBehaviour, IMinimapController
 					
 					switch (MovementType)
 					{
+						case(ImposterMovementTypes.Automatic):
 						case(ImposterMovementTypes.Deterministic):
 							transform.localPosition = newPosition;
 							transform.localRotation = Quaternion.LookRotation(newLookAt);
@@ -399,6 +400,12 @@ public partial class Imposter : MonoBehaviour, IMinimapController
 		// The object is not destroyed here; Update destroys it once this delay has run out.
 		timeLeftToLive = SecondsToLiveAfterRemoved;
 		OnImposterRemove(removeData);
+		// An inactive object gets no Update, so it is destroyed here instead of after the delay.
+		if (gameObject.activeInHierarchy == false)
+		{
+			DestroyingImposter();
+			Destroy(gameObject);
+		}
 	}
 
 	// Protected //////////////////////////////////////////////////////////////
