@@ -153,12 +153,21 @@ public partial class LoadingOverlay : Navigable
     /// </summary>
     public void FadeIn()
     {
-        // Only a hidden overlay (negative alpha) restarts the fade; one already visible signals
-        // fade-in complete at once so waiting callers are not stuck.
+        // A hidden overlay (negative alpha) restarts the fade and one fading out turns back; one
+        // already fading in signals fade-in complete at once so waiting callers are not stuck.
         if (alpha < 0.0f)
         {
             alpha = 0.0f;
             fadingIn = true;
+        }
+        else if (!fadingIn)
+        {
+            fadingIn = true;
+            // Still at full alpha, Update sees no change and would not signal.
+            if (alpha >= 1f && alpha == prevAlpha)
+            {
+                OverlayFadeInCompleteSignal.Dispatch();
+            }
         }
         else
         {
