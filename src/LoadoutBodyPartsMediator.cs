@@ -144,7 +144,7 @@ public partial class LoadoutBodyPartsMediator : Mediator
 
 			if (isExtraEmptyTileForShop)
 			{
-				UIEventListener.Get(bodypartTile).onClick += OnEmptyBodypartShopTile;
+				UIEventListener.Get(bodypartTile.gameObject).onClick += OnEmptyBodypartShopTile;
 			}
 		}
 
@@ -202,6 +202,11 @@ public partial class LoadoutBodyPartsMediator : Mediator
 	private void DataBindLoadout()
 	{
 		InventoryTileService.ReclaimTiles(view.Loadout.transform);
+		if (ProfileManager.Profile == null)
+		{
+			view.Loadout.Reposition();
+			return;
+		}
 		Twitch.DataContracts.Profile.AvatarLoadout avatarLoadout = ProfileManager.Profile.Avatar.Loadout;
 		AddBodyPartTile(avatarLoadout.HeadSlotIndex, view.Loadout.transform);
 		AddBodyPartTile(avatarLoadout.ChestSlotIndex, view.Loadout.transform);
