@@ -167,7 +167,7 @@ public partial class LoadoutPwnsMediator : Mediator
             // Display shop
             if (isEmptyTileShop)
             {
-                UIEventListener.Get(emptyTile).onClick += OnEmptyPwnShopTile;
+                UIEventListener.Get(emptyTile.gameObject).onClick += OnEmptyPwnShopTile;
             }
         }
 
