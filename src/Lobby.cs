@@ -81,9 +81,9 @@ public class Lobby : GameStateBase
             Debug.Log("Lobby: Joined Lobby. Requesting Session Info.");
             Client.RequestSessionInfo(SessionId);
         }
-        else if (response.Code == JoinSessionResponseCode.RejectedByGameServer)
+        else
         {
-            // Other failure codes are ignored, leaving the lobby waiting.
+            // Any failure code returns to the main menu.
             GoToGameStateSignal.Dispatch(new GameStateTempMainMenuData());
         }
     }
@@ -179,6 +179,12 @@ public class Lobby : GameStateBase
         switch ((OpCode)operationResponse.OperationCode)
         {
             case OpCode.GameServer_Authenticate:
+                if (operationResponse.ReturnCode != 0)
+                {
+                    Debug.LogError("Lobby: Authentication failed. ReturnCode: " + operationResponse.ReturnCode);
+                    GoToGameStateSignal.Dispatch(new GameStateTempMainMenuData());
+                    break;
+                }
                 LoggingUtilities.ExternalLog("Authenticated with photon " + CredentialsManager.Account.Id);
                 Debug.Log("Lobby: Requesting to join lobby... SessionID["+ SessionId+"]");
                 // Joining waits for authentication success; JoinedSession then asks for session
