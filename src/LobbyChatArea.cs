@@ -51,8 +51,8 @@ public partial class LobbyChatArea : MonoBehaviour
         newField.name = string.Format("LobbyTextField{0}", ChatCounter--);
         newField.UpdateData(chatMessage.SenderName, chatMessage.Message);
         ChatTable.repositionNow = true;
-        // Springs the panel to the full content height at once (strength 0), to bring the newest
+        // Springs the panel to the full content height at once (maximum strength), to bring the newest
         // line into view.
-        SpringPanel.Begin(DraggablePanel.gameObject, new Vector3(0, NGUIMath.CalculateRelativeWidgetBounds(DraggablePanel.gameObject.transform).size.y, 0), 0 );
+        SpringPanel.Begin(DraggablePanel.gameObject, new Vector3(0, NGUIMath.CalculateRelativeWidgetBounds(DraggablePanel.gameObject.transform).size.y, 0), float.MaxValue );
     }
 }
