@@ -9,6 +9,8 @@ using UnityEngine;
 
 public partial class LobbyMediator : Mediator
 {
+	private bool timerChainPending;
+
 	public LobbyMediator ()
 	{
 		WaitingForPlayers = true;
@@ -103,11 +105,11 @@ public partial class LobbyMediator : Mediator
 			}
 			if ( view.MatchDetailsButton != null )
 			{
-				UIEventListener.Get( view.MatchDetailsButton ).onClick -= OnMatchDetails;
+				UIEventListener.Get( view.MatchDetailsButton.gameObject ).onClick -= OnMatchDetails;
 			}
 			if ( view.WeaponLoadoutButton != null )
 			{
-				UIEventListener.Get( view.WeaponLoadoutButton ).onClick -= OnWeaponLoadout;
+				UIEventListener.Get( view.WeaponLoadoutButton.gameObject ).onClick -= OnWeaponLoadout;
 			}
 
 			if ( LobbyClient != null )
@@ -120,6 +122,7 @@ public partial class LobbyMediator : Mediator
 	            LobbyClient.LobbyMapVoteEnded.RemoveListener( view.MapVote.MapSelected );
     	        LobbyClient.LobbyMapVoteEnded.RemoveListener( MapSelected );
     	        LobbyClient.PeerJoinedLobbySignal.RemoveListener( view.WaitingForPlayers.AddPlayer );
+    	        LobbyClient.PeerJoinedLobbySignal.RemoveListener( view.LobbyTeams.AssignToTeam );
     	        LobbyClient.PeerLeftLobbySignal.RemoveListener( view.WaitingForPlayers.RemovePlayer );
     	        LobbyClient.PeerLeftLobbySignal.RemoveListener( view.LobbyTeams.RemovePlayer );
     	        view.MapVote.MapVoteSignal.RemoveListener( LobbyClient.VoteForMap );
@@ -214,6 +217,7 @@ public partial class LobbyMediator : Mediator
 
 			// Each tick starts one new Wait(); calling DecrementTimer again while a chain runs
 			// starts a second chain that ticks alongside it.
+			timerChainPending = true;
 			StartCoroutine(Wait());
 		}
 		else
@@ -227,6 +231,7 @@ public partial class LobbyMediator : Mediator
 				view.MapVote.TimerText.text = "0:00";
 			}
 			resetTimer = false;
+			timerChainPending = false;
 		}
     }
 
@@ -292,9 +297,9 @@ public partial class LobbyMediator : Mediator
         WaitingForPlayers = true;
         NGUITools.SetActive( view.WaitingForPlayers, true );
         NGUITools.SetEnabled( view.TopRightText2, false );
-        // Makes the next DecrementTimer tick end the running countdown and show 0:00 instead of
-        // rescheduling itself.
-        resetTimer = true;
+        // When a countdown is running, makes its next DecrementTimer tick end it and show 0:00
+        // instead of rescheduling itself.
+        resetTimer = timerChainPending;
         MapVoteVisibility( false );
 		view.WaitingForPlayers.Refresh();
     }
