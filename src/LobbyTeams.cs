@@ -67,6 +67,7 @@ public partial class LobbyTeams : MonoBehaviour {
         {
             ffaRow.Clear();
         }
+        IdToRow = new Dictionary<Guid, LobbyPlayerRow>();
 
         List<LobbyData.LobbyPlayerData> blueTeam;
         if( data.Players.TryGetValue( TwitchTeams.BLUE, out blueTeam ) )
