@@ -898,7 +898,7 @@ public partial class LocalBotPlayer : Player, IMinimapController
                             if (LookAtHistory.TryGetInterpolatedValue(GameSession.Instance.ClientSimulationTimeInMS, ref lastLookAt))
                             {
                                 lastLookAt.Y = 0f;
-                                Twitch.Math.Vector3 localRight = new Twitch.Math.Vector3(lastLookAt.Z, 0f, -lastLookAt.Z);
+                                Twitch.Math.Vector3 localRight = new Twitch.Math.Vector3(lastLookAt.Z, 0f, -lastLookAt.X);
 
                                 float directionTowardsDot = Twitch.Math.Vector3.Dot(localRight, Vector3Utilities.ToTwitchVector(killerDirection));
 
