@@ -488,7 +488,7 @@ public partial class LocalPlayerAnimation : MonoBehaviour {
     public void DoJump() {
         // Jump and land are suppressed while aiming, during a fire cooldown, or during any reload
         // stage.
-        if (IsZoomed || IsFiring || ReloadState != ReloadAnimState.NotReloading) {
+        if (armsAnimSet == null || IsZoomed || IsFiring || ReloadState != ReloadAnimState.NotReloading) {
             return;
         }
         
