@@ -22,6 +22,8 @@ public partial class MapBtnState : UIButton
             this.InactiveMat = new Material(this.InactiveMat);
             this.InactiveMat.mainTexture = this.defaultMat.mainTexture;
         }
+
+        this.SetGrayScale(!this.isEnabled);
     }
 
     /// <summary>
@@ -93,7 +95,7 @@ public partial class MapBtnState : UIButton
     /// <param name="value"></param>
     public void SetGrayScale(bool value)
     {
-        if (this.InactiveMat != null)
+        if (this.InactiveMat != null && this.defaultMat != null)
         {
             // Change material if value is true, else set it back to default.
             if (value)
