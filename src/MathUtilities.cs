@@ -3,9 +3,11 @@ using System.Collections.Generic;
 
 public static class MathUtilities
 {
+	private static readonly System.Random sharedRandom = new System.Random();
+
 	public static int Random(int range)
 	{
-		return new System.Random().Next(range);
+		return sharedRandom.Next(range);
 	}
 
 	/// <summary>
