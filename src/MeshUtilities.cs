@@ -141,13 +141,15 @@ public class MeshUtilities
         Vector2[] uvs = (Vector2[])originalMesh.uv.Clone();
         Vector2[] uvs2 = (Vector2[])originalMesh.uv2.Clone();
         Vector2[] uvs3 = (Vector2[])originalMesh.uv2.Clone();
+        bool[] keepVertexIndex = null;
+        int[] vertexRemap = null;
 
         //We can now remove the vertices that we don't need, if requested
         if (removeVerticesForMissingBones)
         {
             int newVertexCount = 0;
-            bool[] keepVertexIndex = new bool[vertices.Length];
-            int[] vertexRemap = new int[vertices.Length];
+            keepVertexIndex = new bool[vertices.Length];
+            vertexRemap = new int[vertices.Length];
 
             //First we mark the vectors to keep
             for (int index = 0; index < vertices.Length; ++index)
@@ -231,14 +233,33 @@ public class MeshUtilities
         newMesh.hideFlags = originalMesh.hideFlags;
         newMesh.name = originalMesh.name;
         newMesh.normals = normals;
-        newMesh.subMeshCount = originalMesh.subMeshCount;
         newMesh.tangents = tangents;
         newMesh.triangles = triangles;
+        newMesh.subMeshCount = originalMesh.subMeshCount;
+        for (int s = 0; s < originalMesh.subMeshCount; ++s)
+            newMesh.SetTriangles(TrimSubmeshTriangles(originalMesh.GetTriangles(s), keepVertexIndex, vertexRemap), s);
         newMesh.uv = uvs;
         newMesh.uv2 = uvs2;
         newMesh.uv2 = uvs3;
 
         return newMesh;
+    }
+
+    private static int[] TrimSubmeshTriangles(int[] sourceTriangles, bool[] keepLookup, int[] remap)
+    {
+        if (keepLookup == null)
+            return sourceTriangles;
+        List<int> retVal = new List<int>(sourceTriangles.Length);
+        for (int t = 0; t < sourceTriangles.Length; t += 3)
+        {
+            if (keepLookup[sourceTriangles[t]] && keepLookup[sourceTriangles[t + 1]] && keepLookup[sourceTriangles[t + 2]])
+            {
+                retVal.Add(remap[sourceTriangles[t]]);
+                retVal.Add(remap[sourceTriangles[t + 1]]);
+                retVal.Add(remap[sourceTriangles[t + 2]]);
+            }
+        }
+        return retVal.ToArray();
     }
 
     /// <summary>
@@ -652,8 +673,8 @@ public class MeshUtilities
         if (colours.Count == vertices.Count) newMesh.colors = colours.ToArray();
         else newMesh.colors = new Color[0];
         newMesh.name = originalSMR.name;
-        newMesh.normals = normals.ToArray();
-        newMesh.tangents = tangents.ToArray();
+        if (normals.Count == vertices.Count) newMesh.normals = normals.ToArray();
+        if (tangents.Count == vertices.Count) newMesh.tangents = tangents.ToArray();
         newMesh.uv = uv.ToArray();
         // Parts without uv2 contribute their uv as filler so the list stays aligned with the
         // vertices. It is assigned only if at least one mesh had real uv2.
