@@ -90,8 +90,8 @@ public partial class ModTileAnchor : MonoBehaviour
 				continue;
 			}
 
-			// Mods with ShowUnowned false are skipped here whether owned or not.
-			if (!mod.ShowUnowned)
+			// Mods with ShowUnowned false are skipped here only when not owned.
+			if (!mod.ShowUnowned && !weapon.GetAvailableMods(ModCategory).ContainsKey(mod.Id))
 			{
 				continue;
 			}
