@@ -392,7 +392,7 @@ public partial class Nameplate : MonoBehaviour {
 						// anything else first means the view is blocked.
 						float maxDistance = deltaPos.magnitude + 2f;
 						RaycastHit hitInfo;
-						if (Physics.Raycast(lookPosition, deltaPos, out hitInfo, maxDistance) && hitInfo.collider != playerCapsule.GetComponent<Collider>()) {
+						if (Physics.Raycast(lookPosition, deltaPos, out hitInfo, maxDistance, layerMask) && hitInfo.collider != playerCapsule.GetComponent<Collider>()) {
 							IsVisible = false;
 						}
 					}
