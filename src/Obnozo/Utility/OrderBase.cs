@@ -19,6 +19,7 @@ namespace Obnozo.Utility
         {
             // OnStartOrder runs before IsStarted is set, so an order that finishes synchronously
             // dispatches while IsStarted is still false.
+            IsAborted = false;
             OnStartOrder();
             IsStarted = true;
         }
