@@ -11,7 +11,11 @@ public partial class RagdollBodyPart : MonoBehaviour
     private void FixedUpdate()
     {
         // Only a limb driven by physics is touched.
-        if (GetComponent<Rigidbody>().isKinematic) return;
+        if (GetComponent<Rigidbody>().isKinematic)
+        {
+            wasKinematic = true;
+            return;
+        }
         
         // On the first physics step after going limp, a limb that is already touching something is
         // held still to stop it being flung out of the overlap.
