@@ -257,17 +257,17 @@ public partial class RemotePlayer : Player, IMinimapController
             case GameStateConditionCodes.IsEquippedSpecialWeapon:
                 return condition.CompareValue(this.CurrentWeaponSlot == WeaponSlots.Special);
             case GameStateConditionCodes.IsEquippedAssaultRifle:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.AssaultRifle);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.AssaultRifle);
             case GameStateConditionCodes.IsEquippedSniperRifle:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.SniperRifle);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.SniperRifle);
             case GameStateConditionCodes.IsEquippedShotgun:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
             case GameStateConditionCodes.IsEquippedSidearm:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Sidearm);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Sidearm);
             case GameStateConditionCodes.IsEquippedSMG:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Smg);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Smg);
             case GameStateConditionCodes.IsEquippedLauncher:
-                return condition.CompareValue(this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Launcher);
+                return condition.CompareValue(this.EquippedWeapon != null && this.EquippedWeapon.BaseDefinition.Category == WeaponCategory.Launcher);
             case GameStateConditionCodes.IsHoldingKnife:
                 return false;
         }
@@ -684,7 +684,7 @@ public partial class RemotePlayer : Player, IMinimapController
 
         var isReloading = (message.Flags & (int)PositionFlags.IsMaximizeMoveSpeed) > 0;
         var wasReloading = (lastFlags & (int)PositionFlags.IsMaximizeMoveSpeed) > 0;
-        if (isReloading && !wasReloading)
+        if (isReloading && !wasReloading && this.EquippedWeapon != null)
         {
             SingletonBehaviour<WorldAudioManager>.Instance.PlayAudio(this.EquippedWeapon.WeaponFx.reloadSoundClip, WorldAudioManager.AudioSourceType.Reload, this.transform);
         }
