@@ -341,7 +341,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		}
 
 		if (currentUpperState.upperAdditiveClip != null) {
-			AnimationState upperState = anim[weaponAnims.runState.upperAdditiveClip.name];
+			AnimationState upperState = anim[currentUpperState.upperAdditiveClip.name];
 			if (upperState != null && currentUpperState == weaponAnims.runState) {
 				// Weight is 1 when the look is level (90 degrees from up) and falls linearly to 0
 				// when looking straight up or down. Example: 45 degrees from up gives 1 - 45/90 =
@@ -471,13 +471,12 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 			int count = 0;
 			foreach (Rigidbody rigidBod in rigidBodies) {
 				// The rotation change since the last physics step, turned into an angular velocity
-				// below. Angle is in degrees, so the value passed to the ragdoll is scaled by
-				// degrees, not radians.
+				// below. Angle is in degrees and is converted to radians for the ragdoll.
 				Quaternion dr = rigidBod.rotation * Quaternion.Inverse(rigidBodyQuaternions[count]);
 				float angle;
 				Vector3 axis;
 				dr.ToAngleAxis(out angle, out axis);
-				rigidBodyAngularVelocities[count] = axis * angle / Time.deltaTime;
+				rigidBodyAngularVelocities[count] = axis * angle * Mathf.Deg2Rad / Time.deltaTime;
 				rigidBodyVelocities[count] = (rigidBod.position - rigidBodyPositions[count]) / Time.deltaTime;
 				rigidBodyPositions[count] = rigidBod.position;
 				rigidBodyQuaternions[count] = rigidBod.rotation;
@@ -545,9 +544,6 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 			return;
 		}
 
-		if (isThrowingGrenade) {
-			anim.CrossFade("Throw Grenade", 0.3f);
-		}
 		if (isWalking) {
 			destLowerAngle = currUpperAngle;
 			// Records the legs' starting angle only when walking begins, so the swing toward the
@@ -586,6 +582,10 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		}
 		else {
 			PlayUpperAnim(weaponAnims.standState, 1.0f);
+		}
+
+		if (isThrowingGrenade) {
+			anim.CrossFade("Throw Grenade", 0.3f);
 		}
 
 		if (isJumping) {
