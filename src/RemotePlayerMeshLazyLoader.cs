@@ -23,6 +23,12 @@ public partial class RemotePlayerMeshLazyLoader : MonoBehaviour
 	{
 		// Load callbacks may arrive after destruction; this flag makes them release the asset.
 		isDestroyed = true;
+		
+		foreach (var assetReference in assetReferences)
+		{
+			assetReference.Destroy();
+		}
+		assetReferences.Clear();
 	}
 	
 	private void OnLazyLoadComplete(AssetReference assetReference)
