@@ -17,8 +17,8 @@ public partial class RoundTimerFlagDisplay : MonoBehaviour
 		{
 			// Which flag counts as friendly depends on whether team B is the enemy; without a
 			// local player the last read states are kept.
-			friendlyFlagState = (GameSession.Instance.IsEnemyTeam(TwitchTeams.B) ? GameSession.Instance.TeamBFlag.FlagState : GameSession.Instance.TeamAFlag.FlagState);
-			enemyFlagState = (GameSession.Instance.IsEnemyTeam(TwitchTeams.B) ? GameSession.Instance.TeamAFlag.FlagState : GameSession.Instance.TeamBFlag.FlagState);
+			friendlyFlagState = (GameSession.Instance.IsEnemyTeam(TwitchTeams.B) ? GameSession.Instance.TeamAFlag.FlagState : GameSession.Instance.TeamBFlag.FlagState);
+			enemyFlagState = (GameSession.Instance.IsEnemyTeam(TwitchTeams.B) ? GameSession.Instance.TeamBFlag.FlagState : GameSession.Instance.TeamAFlag.FlagState);
 		}
 		UpdateFlagState(friendlyFlagState, blueFlag, onBlueColor, ref friendlyFlagIconState);
 		UpdateFlagState(enemyFlagState, redFlag, onRedColor, ref enemyFlagIconState);
