@@ -62,9 +62,8 @@ public partial class SO_ServerSyncedAnimation : ServerTimeController
                     GetComponent<Animation>()[sa.Anim.name].normalizedTime = (CurrentTime - sa.StartAnimationSeconds) / sa.AnimationDurationSeconds;
                     GetComponent<Animation>().Play(sa.Anim.name); //By now our time has advanced likely causing us to play the animation (movement so it appears that we are missing an entire frame) 
                 }
-                // Stops after the first edge found; any other action crossing in the same tick
-                // waits for the next tick, whose interval no longer contains it.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
+                // Moves on to the next action, so every edge crossed in this tick is handled.
+                continue; //Check the remaining actions too, since several may share a trigger time
             }
             else if (CurrentTime >= sa.StartAnimationSeconds + sa.AnimationDurationSeconds && lastTime < sa.StartAnimationSeconds + sa.AnimationDurationSeconds)
             {
@@ -78,7 +77,7 @@ public partial class SO_ServerSyncedAnimation : ServerTimeController
                     GetComponent<Animation>()[sa.Anim.name].normalizedTime = at_end ? 1.0f : 0.0f; //This makes sure that if we stopped it late, we are snapped to either the start or end of the animation.
                     GetComponent<Animation>().Stop(sa.Anim.name);
                 }
-                break;
+                continue;
             }
 
 
