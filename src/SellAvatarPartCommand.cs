@@ -39,10 +39,15 @@ public class SellAvatarPartCommand : Command
         {
             name = apDefinition.Name;
         }
+        else
+        {
+            Release();
+            return;
+        }
         var simpleDialogData = new SimpleDialogData();
         simpleDialogData.TitleText = LocDataManager.GetString(LocStrings.SELL_AVATAR_PART_TITLE) + " " + name;
-        // The quoted price is 30% of CoinCost, truncated: a cost of 125 shows 37. apDefinition is
-        // dereferenced even when the ID lookup failed.
+        // The quoted price is 30% of CoinCost, truncated: a cost of 125 shows 37. The command ends
+        // before this point when the ID lookup failed.
         simpleDialogData.BodyText = LocDataManager.FormatString(LocStrings.SELL_AVATAR_PART_BODY, name, (int)(apDefinition.CoinCost * 0.3f));
         simpleDialogData.OkButtonText = LocDataManager.GetString(LocStrings.BUTTON_OK);
         simpleDialogData.CancelButtonText = LocDataManager.GetString(LocStrings.BUTTON_CANCEL);
