@@ -63,9 +63,21 @@ public class SendCommandToClientCommand : Command
 
         else if (command == LocDataManager.GetString(LocStrings.CommandJoin))
         {
-            // The argument must be a Guid string; any other text makes the Guid constructor throw
-            // a FormatException.
-            JoinFriendGameSignal.Dispatch(new JoinFriendSignalStruct(commandParams.Count == 0 ? Guid.Empty : new Guid(commandParams[0])));
+            // The argument must be a Guid string; any other text is treated like a missing
+            // argument.
+            Guid friendId = Guid.Empty;
+            if (commandParams.Count > 0)
+            {
+                try
+                {
+                    friendId = new Guid(commandParams[0]);
+                }
+                catch (FormatException)
+                {
+                    friendId = Guid.Empty;
+                }
+            }
+            JoinFriendGameSignal.Dispatch(new JoinFriendSignalStruct(friendId));
         }
 
         else if (command == LocDataManager.GetString(LocStrings.CommandBlock))
