@@ -141,6 +141,7 @@ public partial class SessionUIRoot : UIGenericRootStateMachine<SessionUIRoot, Se
             case SessionUIStates.SPECTATING:
                 break;
             case SessionUIStates.PLAYING:
+                this.wasSpectating = false;
                 break;
             case SessionUIStates.DEATHSCREEN:
                 this.ToggleUIVisibilitySignal.Dispatch(NavigableType.DeathScreen, true);
@@ -742,8 +743,8 @@ public partial class SessionUIRoot : UIGenericRootStateMachine<SessionUIRoot, Se
         }
 
         // Leaving pause goes back to the death screen if the player is dead, to spectating if
-        // spectating was ever left before, and to playing otherwise. wasSpectating is never
-        // cleared in this class.
+        // spectating was left without playing since, and to playing otherwise. wasSpectating is
+        // cleared on entering the playing state.
         if (LocalPlayer.Instance != null && LocalPlayer.Instance.IsDead)
         {
             this.SetState(SessionUIStates.DEATHSCREEN);
