@@ -29,10 +29,9 @@ public partial class SimpleBotMotor : MonoBehaviour
 
   public void DoImpactSlowdown( float slowdownMultiplier, float slowdownSeconds )
   {
-    // A new slowdown is accepted only when none is running and it is stronger (a lower multiplier)
-    // than the stored one. A hit that lands during an active slowdown is dropped, not stacked or
-    // extended.
-    if( CurrentSlowdownSeconds <= 0 && slowdownMultiplier < CurrentSlowdownMultiplier )
+    // A new slowdown is accepted only when none is running and it slows (a multiplier below 1).
+    // A hit that lands during an active slowdown is dropped, not stacked or extended.
+    if( CurrentSlowdownSeconds <= 0 && slowdownMultiplier < 1f )
     {
       CurrentSlowdownMultiplier = slowdownMultiplier;
       CurrentSlowdownSeconds = slowdownSeconds;
@@ -45,7 +44,7 @@ public partial class SimpleBotMotor : MonoBehaviour
     set
     {
       bool wasSprinting = isSprinting;
-      isSprinting = false;
+      isSprinting = value;
 
       if( !wasSprinting && isSprinting && isAirborn )
       {
