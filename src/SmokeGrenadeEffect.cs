@@ -165,7 +165,7 @@ public partial class SmokeGrenadeEffect : MonoBehaviour {
 		while (true) {
 			pos = transform.position;
 			int particleCount = mainParticleSystem.GetParticles(particles);
-			for (int i = 0; i < particles.Length; i++) {
+			for (int i = 0; i < particleCount; i++) {
 				// Particles outside the radius or above height fade out, and each one that dies is
 				// re-emitted while the effect plays, keeping the cloud dense and contained.
 				if ((particles[i].position - pos).sqrMagnitude >= (radius * radius) || particles[i].position.y > (pos.y + height)) {
@@ -198,9 +198,8 @@ public partial class SmokeGrenadeEffect : MonoBehaviour {
 	}
 
 	public AnimationCurve BuildSizeCurveForSmoke() {
-		// 30 keys per second of lifetime; the cast applies before the multiply, so a Lifetime of
-		// 2.9 gives 60 keys.
-		var numberOfFrames = (int)Lifetime * 30;
+		// 30 keys per second of lifetime, rounded down to a whole key count.
+		var numberOfFrames = (int)(Lifetime * 30);
 		var newCurve = new AnimationCurve();
 		var keys = new Keyframe[numberOfFrames];
 		var numberOfGrowthFrames = (int)(GrowthTime * 30);
@@ -237,7 +236,7 @@ public partial class SmokeGrenadeEffect : MonoBehaviour {
 		for (int i = 0; i < frames; i++) {
 			// Time runs in [0, 1), so the final key stops just short of 1.
 			float frameTime = ((float)i / frames);
-			keyframes[i] = new Keyframe(EasingUtility.Interpolate(0f, 1f, frameTime, mode), frameTime);
+			keyframes[i] = new Keyframe(frameTime, EasingUtility.Interpolate(0f, 1f, frameTime, mode));
 		}
 
 		newCurve.keys = keyframes;
