@@ -134,7 +134,7 @@ public partial class SpectatorCameraMount : MonoBehaviour {
 
     /// <summary>
     /// Wraps to (-180, 180] for angles up to 540: 370 gives 10 and 190 gives -170. Negative inputs
-    /// keep their sign through C# %, so -190 stays -190.
+    /// at or below -180 are wrapped too, so -190 gives 170.
     /// </summary>
     private float constrainAngle(float angle) {
         if (angle >= 360f) {
@@ -142,6 +142,10 @@ public partial class SpectatorCameraMount : MonoBehaviour {
         }
         if (angle > 180f) {
             return (angle % 360f) - 360f;   // e.g. 190-> -170
+        }
+        if (angle <= -180f) {
+            float wrapped = angle % 360f;
+            return wrapped <= -180f ? wrapped + 360f : wrapped;   // e.g. -190 -> 170
         }
         return angle % 360f;
     }
