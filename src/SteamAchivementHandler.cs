@@ -392,6 +392,10 @@ public class SteamAchivementHandler : SingletonBehaviour<SteamAchivementHandler>
         SteamStatContainer statContainer = null;
         int iStatValue = 0;
         float fStatValue = 0.0f;
+        if (!SingletonBehaviour<SteamManager>.Instance.SteamIsInitialized)
+        {
+            return;
+        }
         // Walks enum values 0 through Count; this relies on the enum members being numbered from 0
         // in the same order as the dictionary entries, since ElementAt(statIter) and the cast key
         // must point to the same stat.
