@@ -23,6 +23,7 @@ public class SteamLeaderboardsHandler : SingletonBehaviour<SteamLeaderboardsHand
     /// </summary>
     bool uploadJobActive;
     bool leaderBoardSwitched; // bool for knowing when we find a new leaderboard 
+    bool leaderBoardFindFailed; // bool for knowing when a leaderboard could not be found
     /// <summary>
     /// Jobs are appended and never removed, so the coroutine index i walks the whole list that has
     /// built up so far.
@@ -76,9 +77,14 @@ public class SteamLeaderboardsHandler : SingletonBehaviour<SteamLeaderboardsHand
                 SteamAPICall_t findCall = SteamUserStats.FindLeaderboard(leaderBoardList[i].leaderboardName);
                 // Set the call result to the  API callback with 'OnFindLeaderBoard' as the delegate
                 leaderboardFindResult.Set(findCall, new CallResult<LeaderboardFindResult_t>.APIDispatchDelegate(onFindLeaderBoard));
-                // Waits until onFindLeaderBoard sets the flag; if the board is not found the flag
-                // never turns true and the coroutine keeps waiting.
+                // Waits until onFindLeaderBoard sets a flag; if the board is not found the job
+                // is skipped.
                 yield return new WaitForExpression(CheckLeaderboardSwitch);
+                if (leaderBoardFindFailed)
+                {
+                    leaderBoardFindFailed = false;
+                    i++;
+                }
             }
             else
             {
@@ -113,7 +119,7 @@ public class SteamLeaderboardsHandler : SingletonBehaviour<SteamLeaderboardsHand
     }
     bool CheckLeaderboardSwitch()
     {
-        return leaderBoardSwitched;
+        return leaderBoardSwitched || leaderBoardFindFailed;
     }
 
     /// <summary>
@@ -159,6 +165,7 @@ public class SteamLeaderboardsHandler : SingletonBehaviour<SteamLeaderboardsHand
         if(param.m_bLeaderboardFound == 0)
         {
             UnityEngine.Debug.Log("Leaderboard not found");
+            leaderBoardFindFailed = true;
             return;
         }
         
