@@ -222,11 +222,19 @@ public partial class TdAiGameSession : GameSession
                     loadingOverlayData.SmallLabel = LocDataManager.GetString(LocStrings.Process_Level);
                     loadingOverlayData.DebugLabel = "Opening map...";
                     loadingOverlayData.Percentage = 0.8f + ((levelLoadSync != null) ? (levelLoadSync.progress * 0.2f) : 0f);
-                    for (int i = 0; i < GameObject.Find("_AI").transform.childCount; i++)
+                    GameObject aiRoot = GameObject.Find("_AI");
+                    if (aiRoot != null)
                     {
-                        GameObject.Find("_AI").transform.GetChild(i).gameObject.SetActive(true);
+                        for (int i = 0; i < aiRoot.transform.childCount; i++)
+                        {
+                            aiRoot.transform.GetChild(i).gameObject.SetActive(true);
+                        }
                     }
-                    GameObject.Find("_AiSpawner_Session_FFA").SetActive(false);
+                    GameObject aiSpawner = GameObject.Find("_AiSpawner_Session_FFA");
+                    if (aiSpawner != null)
+                    {
+                        aiSpawner.SetActive(false);
+                    }
                     if (levelLoadSync.isDone)
                     {
                         levelLoadSync = null;
@@ -487,7 +495,7 @@ public partial class TdAiGameSession : GameSession
             {
                 offlineSessionGrenade.sourceEntity = bot._bot;
             }
-            offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * ((Component)LocalPlayer.MainCamera).transform.forward, null, weaponInSlot.WeaponScript);
+            offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * bot.transform.forward, null, weaponInSlot.WeaponScript);
         }
         else if (weaponDef.ShotType == ShotType.Hitscan)
         {
