@@ -123,7 +123,7 @@ public partial class ThirdPersonViewer : MonoBehaviour
 
 				StopPwnAnim(succeeded);
 
-				if (GameSession.Instance.IsAISession || GameSession.Instance.IsTdAISession)
+				if (succeeded && (GameSession.Instance.IsAISession || GameSession.Instance.IsTdAISession))
 				{
 					AiScoreManager.Instance.UpdateScoreBoardPwns(LocalPlayer.Instance.ServerId);
 				}
