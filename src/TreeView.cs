@@ -262,8 +262,9 @@ public partial class TreeView : View
 		// rather than "deselect then select", which will cause an anim flicker, just "select"
 		SelectNode(nodeView);
 
-        // Roots collapse before the clicked node's expanded state is read below, so that state can
-        // change here.
+        // The clicked node's expanded state is read before the roots collapse, so it is not changed
+        // by the collapse here.
+        bool wasExpanded = node.IsExpanded;
         if (AutoCollapse)
         {
             for (int i = 0; i < Nodes.Length; i++)
@@ -275,7 +276,7 @@ public partial class TreeView : View
 		// Don't even bother anymore if we don't have any children nodes
 		if (node.HasChildren)
 		{
-			if (node.IsExpanded)
+			if (wasExpanded)
 			{
 				node.Collapse();
 				TreeViewNode.EventArgs eventArgs = new TreeViewNode.EventArgs()
