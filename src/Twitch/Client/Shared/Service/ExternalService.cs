@@ -82,8 +82,8 @@ namespace Twitch.Client.Shared.Service
                 {
                     WebProxy.ReportClientLog(LogLevels.Error, logString, string.Empty, stackTrace);
                     // The text is HTML-encoded before being placed into innerHTML.
-                    string encodedLog = StringUtilities.EncodeHtml(logString);
-                    string encodedStackTrace = StringUtilities.EncodeHtml(stackTrace);
+                    string encodedLog = StringUtilities.EncodeHtml(logString).Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
+                    string encodedStackTrace = StringUtilities.EncodeHtml(stackTrace).Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
                     Application.ExternalEval("document.getElementById('errorOutput').innerHTML = \"" + encodedLog + "<br>\"");
                     Application.ExternalEval("document.getElementById('errorOutput').innerHTML += \"" + encodedStackTrace + "<br>\"");
                 }
