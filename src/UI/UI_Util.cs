@@ -188,19 +188,20 @@ namespace UI
                 {
                     // No usable space break, so characters are removed from the right until the
                     // text fits.
+                    needToCutWord = false;
                     end = remaining.Length;
                     textMesh.text = remaining;
                     width = GetTextWidth();
 
                     while (width > wordWrapWidth)
                     {
-                        end -= 1;
                         // Stops at one character so a line never becomes empty and the outer loop
                         // always advances.
-                        if (end == 1)
+                        if (end <= 1)
                         {
                             break;
                         }
+                        end -= 1;
 
                         line = remaining.Substring(0, end);
                         textMesh.text = line;
