@@ -43,8 +43,8 @@ public partial class UIStretch : MonoBehaviour
 
             if (style == Style.BasedOnHeight)
             {
-                // BasedOnHeight applies the same formula as Both, scaling each axis independently.
-                newScale.x = relativeSize.x * screenWidth + relativeSizeAdjust.x;
+                // BasedOnHeight scales both axes from the screen height, keeping the object's proportions.
+                newScale.x = relativeSize.x * screenHeight + relativeSizeAdjust.x;
                 newScale.y = relativeSize.y * screenHeight + relativeSizeAdjust.y;
             }
             else if (style == Style.FillKeepingRatio)
