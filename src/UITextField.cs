@@ -368,9 +368,9 @@ public partial class UITextField : MonoBehaviour
                     while (tWidth > maxWidth)
                     {
                         // continue to reduce text until we reach the expected width
-                        lastSpaceIndex -= 1;
-                        if (lastSpaceIndex == 1)
+                        if (lastSpaceIndex <= 1)
                             break;
+                        lastSpaceIndex -= 1;
 
                         curText = remainingText.Substring(0, lastSpaceIndex);
                         mesh.text = curText;
