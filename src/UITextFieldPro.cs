@@ -371,9 +371,9 @@ public partial class UITextFieldPro : MonoBehaviour
                     while (tWidth > maxWidth)
                     {
                         // continue to reduce text until we reach the expected width
-                        lastSpaceIndex -= 1;
-                        if (lastSpaceIndex == 1)
+                        if (lastSpaceIndex <= 1)
                             break;
+                        lastSpaceIndex -= 1;
 
                         curText = remainingText.Substring(0, lastSpaceIndex);
                         mesh.text = curText;
