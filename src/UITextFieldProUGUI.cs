@@ -310,8 +310,8 @@ public partial class UITextFieldProUGUI : MonoBehaviour {
         for (int fontSize = startFontSize; fontSize >= MinimumFontSize; --fontSize)
         {
             mesh.fontSize = fontSize;
-            // The setter restores the unwrapped string, so every size is wrapped from scratch.
-            text = rawText;
+            // Restoring the unwrapped string means every size is wrapped from scratch.
+            mesh.text = rawText;
             WrapText(maxWidth);
 
             if (height <= maxHeight)
@@ -413,7 +413,7 @@ public partial class UITextFieldProUGUI : MonoBehaviour {
                     meshWidth = width;
 
                     // chop off low order elements until we're small enough
-                    while (meshWidth > maxWidth)
+                    while (meshWidth > maxWidth && breakIndex > 1)
                     {
                         // chop off one more character
                         --breakIndex;
