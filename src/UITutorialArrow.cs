@@ -86,8 +86,8 @@ public partial class UITutorialArrow : MonoBehaviour
 
 		// Play the tween to reflect the new position.
 		TweenPosition.Play(true);
-		NGUITools.SetEnabled(Arrow, showArrow || noArrowOrText);
-		NGUITools.SetEnabled(SmallArrow, !showArrow || noArrowOrText);
+		NGUITools.SetEnabled(Arrow, showArrow && !noArrowOrText);
+		NGUITools.SetEnabled(SmallArrow, !showArrow && !noArrowOrText);
 
 		// Rotate the arrow and text.
 		ArrowRotation.localRotation = Quaternion.Euler(0.0f, 0.0f, degrees);
