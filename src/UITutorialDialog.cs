@@ -56,9 +56,10 @@ public partial class UITutorialDialog : BasePopup, IPopup
 
 		if(!string.IsNullOrEmpty(data.OkButtonText))
 		{
-			// This adds the handler on every UpdateData, so a reused dialog can call it more than
-			// once per click.
-			UIEventListener.Get(OkButton.gameObject).onClick += OnTutorialTargetClick;
+			// The handler is removed before it is added, so a reused dialog calls it once per click.
+			UIEventListener okListener = UIEventListener.Get(OkButton.gameObject);
+			okListener.onClick -= OnTutorialTargetClick;
+			okListener.onClick += OnTutorialTargetClick;
 		}
 		else
 		{
@@ -335,7 +336,11 @@ public partial class UITutorialDialog : BasePopup, IPopup
 	{
 		ToggleHighlightObject(vo.HighlightObject, false);
 				
-		// Each vo needs an ArrowTarget here even when it was found through a container.
+		// A vo found through a container may have no ArrowTarget, and then there is nothing to reset here.
+		if(vo.ArrowTarget == null)
+		{
+			return;
+		}
 		UIWidget[] widgets = vo.ArrowTarget.GetComponentsInChildren<UIWidget>();
 		foreach(UIWidget clone in widgets) 
 		{
