@@ -30,6 +30,7 @@ public partial class UITutorialDialogMediator : Mediator
 
 	public override void OnRemove()
 	{
+		UITutorialShowTargetSignal.RemoveListener( view.AddTarget );
 		base.OnRemove();
 	}
 }
