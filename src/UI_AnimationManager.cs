@@ -114,16 +114,15 @@ public class UI_AnimationManager
 			minfo = objectToRemove.GetType().GetMember(propertyName)[0];
 		}
 
-		foreach (TweenParams tweenParams in activeTweens)
+		for (int i = activeTweens.Count - 1; i >= 0; i--)
 		{
+			TweenParams tweenParams = activeTweens[i];
 			if (tweenParams.Target == objectToRemove)
 			{
 				if (minfo == null || tweenParams.Member == minfo)
 				{
-					// Only the first match is removed; break is needed because the list changed
-					// mid-loop.
-					activeTweens.Remove(tweenParams);
-					break;
+					// Walking backwards lets every match be removed while the list changes.
+					activeTweens.RemoveAt(i);
 				}					
 			}
 		}
