@@ -142,7 +142,7 @@ public partial class UI_DropDown : MonoBehaviour {
 		float finalPosY = index * -itemHeight;
 		option.transform.SetLocalPosition(y: percent * finalPosY);
 
-		option.gameObject.SetActive(true);
+		option.gameObject.SetActive(index < Options.Length);
 
 		option.defaultColor = (index == SelectedIndex) ? Color.white : Color.gray;
 	}
