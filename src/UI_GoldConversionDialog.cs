@@ -79,6 +79,7 @@ public partial class UI_GoldConversionDialog : BasePopup
     {
         if (code == ReturnCode.OK)
         {
+            PopupSignal.Dispatch(new SimpleDialogData(), false);
             Hide(ConversionDialogDismissedType.Converted);
         }
         else
