@@ -15,7 +15,9 @@ public partial class UI_GrenadeStats : MonoBehaviour
 		// Captured before any icon is applied, so later icons are positioned against the prefab's
 		// original inset.
 		this.defaultIconX = this.grenadeIcon.pixelInset.x;
-		this.SetGrenadeType(this.grenadeType);
+		GrenadeType initialType = this.grenadeType;
+		this.grenadeType = ~initialType;
+		this.SetGrenadeType(initialType);
 		// -1 starts the field at "--" until a real count arrives.
 		this.SetGrenadeQuantity(-1);
 	}
