@@ -197,6 +197,11 @@ public partial class UI_GunRange : MonoBehaviour
 		// made, so neither keeps drawing into the old size.
 		GunRangeManager.Instance.TargetCamera.GetComponent<Camera>().targetTexture = null;
 		TargetTexture.mainTexture = null;
+		if (renderTexture != null)
+		{
+			renderTexture.Release();
+			Destroy(renderTexture);
+		}
 		renderTexture = null;
 		SetupRenderTexture();
 		
