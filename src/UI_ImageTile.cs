@@ -80,12 +80,18 @@ public partial class UI_ImageTile : MonoBehaviour {
 	
 	private void HandleTextureReady(WebTexture webTexture){
 		if(isDestroyed){
+			if(Application.isPlaying){
+				webTexture.Destroy();
+			}
 			return;
 		}
 		
 		// A reply for an older path arriving after SetImagePath is ignored so it cannot overwrite
 		// the newer image.
 		if(webTexture.URL != PATH_PREFIX + path){
+			if(Application.isPlaying){
+				webTexture.Destroy();
+			}
 			return;
 		}
 		
