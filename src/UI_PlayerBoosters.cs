@@ -37,7 +37,7 @@ public partial class UI_PlayerBoosters : Navigable
 		}
 		// A BonusMultiplier of 0.25 shows as "25%"; the value is truncated, not rounded.
 		string percentage = (int)(booster.BonusMultiplier * 100f) + "%";
-		string time = ClientStringUtilities.MinutesToTimeString(booster.MinutesLeft / 60f);
+		string time = ClientStringUtilities.MinutesToTimeString(booster.MinutesLeft);
 		string imageUrl = this.getImageUrl(boosterCat);
 		UI_PlayerBoosters.InternalBoosterDisplay newBoosterDisplay = this.GetNewBoosterDisplay();
 		newBoosterDisplay.Init(imageUrl, percentage, time);
