@@ -79,9 +79,9 @@ public partial class UI_RoundInfo_CapturePointBar : MonoBehaviour {
 			// Control value runs from -100 to 100; e.g. -60 gives 0.6 for team A.
 			float percent = Mathf.Abs(capturePoint.ControlValue) / 100f;
 			// Below 50% the bar shows neutral grey; the team colour appears only from 50%.
-			neutralProgressBar.enabled = percent < 0.5f;
-			friendlyProgressBar.enabled = percent >= 0.5f && alliedProgress;
-			enemyProgressBar.enabled = percent >= 0.5f && !alliedProgress;
+			neutralProgressBar.enabled = percent < 0.5f && progressBG.enabled;
+			friendlyProgressBar.enabled = percent >= 0.5f && alliedProgress && progressBG.enabled;
+			enemyProgressBar.enabled = percent >= 0.5f && !alliedProgress && progressBG.enabled;
 			SetBarWidth(percent);
 			
 			progressLabel.text = capturePoint.DisplayName.Substring(0, 1).ToUpper();
@@ -89,7 +89,7 @@ public partial class UI_RoundInfo_CapturePointBar : MonoBehaviour {
 	}
 	
 	private void SetBarWidth(float percent) {
-		progressBarPanel.enabled = percent > 0f;
+		progressBarPanel.enabled = percent > 0f && progressBG.enabled;
 		Vector4 clipRange = progressBarPanel.clipRange;
 		// The clip width is doubled, so percent = 1 clips to twice the bar's local scale.
 		clipRange.z = 2f * progressBarWidth * percent;
