@@ -110,9 +110,16 @@ public partial class SettingsPanelVolumeRowData : SettingsPanelSliderRowData
 
     public override void Revert()
     {
-        // Revert restores audio and value but does not touch the mixer or the slider text.
+        // Revert restores audio, mixer, value and the slider row.
         CurrentValue = StartingValue;
         float volume = CurrentValue / 100f;
         AudioItem.SetVolume(audioItemType, volume);
+        MasterMixerManager.SetAudioVolume(audioItemType, volume);
+        UI_SettingsPanelSliderRow row = Row as UI_SettingsPanelSliderRow;
+        if (row != null)
+        {
+            row.Apply(this);
+            row.SetValueText(CurrentValue.ToString());
+        }
     }
 }
