@@ -83,25 +83,37 @@ public static class WWWUtilities
     {
         // Letters, digits and -_.!~*'() pass through unchanged. Everything else is escaped.
         string reserved = string.Format("0-9a-zA-Z{0}", System.Text.RegularExpressions.Regex.Escape("-_.!~*'()"));
-        return System.Text.RegularExpressions.Regex.Replace(str, string.Format("[^{0}]", reserved), EncodeEvaluator);
+        return System.Text.RegularExpressions.Regex.Replace(str, string.Format("[\\uD800-\\uDBFF][\\uDC00-\\uDFFF]|[^{0}]", reserved), EncodeEvaluator);
     }
 
     private static string EncodeEvaluator(System.Text.RegularExpressions.Match match)
     {
-        // Space becomes '+'. Other characters are escaped by UTF-16 code unit, not UTF-8 bytes:
-        // 'é' gives "%E9" and '€' gives "%20AC".
-        return match.Value == " " ? "+" : string.Format("%{0:X2}", Convert.ToInt32(match.Value[0]));
+        // Space becomes '+'. Other characters are escaped as their UTF-8 bytes:
+        // 'é' gives "%C3%A9" and '€' gives "%E2%82%AC".
+        if (match.Value == " ") return "+";
+        StringBuilder escaped = new StringBuilder();
+        foreach (byte b in Encoding.UTF8.GetBytes(match.Value))
+        {
+            escaped.AppendFormat("%{0:X2}", b);
+        }
+        return escaped.ToString();
     }
 
     private static string DecodeEvaluator(System.Text.RegularExpressions.Match match)
     {
-        return Convert.ToChar(Int32.Parse(match.Value.Substring(1), System.Globalization.NumberStyles.HexNumber)).ToString();
+        string[] hex = match.Value.Split(new[] { '%' }, StringSplitOptions.RemoveEmptyEntries);
+        byte[] bytes = new byte[hex.Length];
+        for (int i = 0; i < hex.Length; i++)
+        {
+            bytes[i] = byte.Parse(hex[i], System.Globalization.NumberStyles.HexNumber);
+        }
+        return Encoding.UTF8.GetString(bytes);
     }
 
     public static string Decode(string str)
     {
         // '+' becomes a space first, so a literal plus has to arrive as "%2B". Only two-digit
         // escapes are decoded.
-        return System.Text.RegularExpressions.Regex.Replace(str.Replace('+', ' '), "%[0-9a-zA-Z][0-9a-zA-Z]", DecodeEvaluator);
+        return System.Text.RegularExpressions.Regex.Replace(str.Replace('+', ' '), "(%[0-9a-zA-Z][0-9a-zA-Z])+", DecodeEvaluator);
     }
 }
