@@ -618,7 +618,7 @@ public partial class WeaponFx : MonoBehaviour
 			{
 				// Default weapon materials have their shader reset to the global weapon shader
 				// when the effect is removed.
-				if (this.defaultMaterials[k].shader.name.EndsWith("/Weapon"))
+				if (this.defaultMaterials[k] != null && this.defaultMaterials[k].shader.name.EndsWith("/Weapon"))
 				{
 					this.defaultMaterials[k].shader = GlobalResources.GetGlobalResources().Materials.WeaponShader.shader;
 				}
