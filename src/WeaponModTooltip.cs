@@ -44,12 +44,17 @@ public partial class WeaponModTooltip : TooltipBase
 				// shows only the coin cost.
 				XPValue.text = data.NodeOwned ? string.Empty : data.NodeXp.ToString();
 			    CoinValue.text = data.NodeCoin.ToString();
-			 	// Nothing here turns these back on when a later update has a coin cost, so a
-			 	// reused tooltip relies on some other code to re-enable them.
+			 	// These are turned back on when a later update has a coin cost, so a reused
+			 	// tooltip shows the coin cost again.
 			 	if (data.NodeCoin <= 0) //if no coin cost, disable coin and number to allow for better Y positioning
 			    {
 			    	NGUITools.SetEnabled(CoinValue, false);
 			    	NGUITools.SetEnabled(Coin, false);
+			    }
+			    else
+			    {
+			    	NGUITools.SetEnabled(CoinValue, true);
+			    	NGUITools.SetEnabled(Coin, true);
 			    }
 	
 				//size top area
