@@ -19,6 +19,8 @@ public partial class WeaponPreviewNavigableMediator : Mediator
 	{
 		WeaponPreviewSubscribeSignal.RemoveListener(Subscribe);
 		WeaponPreviewHighlightPartSignal.RemoveListener(HighlightPart);
+		WeaponPreviewModPreviewSignal.RemoveListener(PreviewMod);
+		WeaponPreviewClearPreviewSignal.RemoveListener(view.WeaponPreview.RemovePreviews);
 	}
 
 	private void Subscribe(WeaponDefinition weaponDef)
