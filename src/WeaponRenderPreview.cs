@@ -249,9 +249,9 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 			{
 				onErrorCallback();
 			}
+			yield break;
 		}
-		// The loaded callback runs even after an error has been logged and reported, so callers
-		// receive the WWW in either case.
+		// The loaded callback runs only when the download completed without an error.
 		if (onLoadedCallback != null)
 		{
 			onLoadedCallback(assetFileName, waitingWWW);
