@@ -115,6 +115,10 @@ public partial class WeaponReticle : MonoBehaviour
 		if (crosshairGO == null)
 		{
 			InitializeCrosshair(weaponScript);
+			if (crosshair != null)
+			{
+				crosshair.IsVisible = isVisible;
+			}
 		}
 	}
 	
