@@ -302,6 +302,8 @@ public partial class WeaponScript : MonoBehaviour
         if (shiftCrosshairPrefab == CrosshairPrefab)
             return;
 
+        CrosshairPrefab = shiftCrosshairPrefab;
+
         if (CrosshairPrefab != null)
         {
             this.Reticle.InitializeCrosshair(this);
