@@ -158,6 +158,7 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
       else
       {
         NGUITools.SetActive(view.EquipWeaponButton.gameObject, true);
+        UIEventListener.Get(view.EquipWeaponButton).onClick -= EquipWeapon;
         UIEventListener.Get(view.EquipWeaponButton).onClick += EquipWeapon;
       }
     }
@@ -169,6 +170,7 @@ public partial class WeaponTreeDetailLevelMediator : Mediator
     else
     {
       NGUITools.SetActive(view.EquipWeaponButton.gameObject, true);
+      UIEventListener.Get(view.EquipWeaponButton).onClick -= EquipWeapon;
       UIEventListener.Get(view.EquipWeaponButton).onClick += EquipWeapon;
     }
   }
