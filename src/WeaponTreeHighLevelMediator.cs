@@ -194,7 +194,7 @@ public partial class WeaponTreeHighLevelMediator : Mediator {
 		// row.
 		int lineRow = row;
 		for(int i = 0; i < vo.Children.Count; i++) {
-			row = row + i;
+			row = row + (i > 0 ? 1 : 0);
 
 			WeaponTreeLine line = null;
 			if( row == lineRow ) {
