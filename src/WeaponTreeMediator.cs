@@ -50,6 +50,7 @@ public partial class WeaponTreeMediator : Mediator
     {
         // Each handler unsubscribes itself when it runs, so the back button stays bound to the
         // path that opened the detail level.
+        UIEventListener.Get(view.DetailLevel.BackButton.gameObject).onClick -= OnDetailLevelBack;
         UIEventListener.Get(view.DetailLevel.BackButton.gameObject).onClick += OnDetailLevelBack;
         LoadMidLevel(ID);
     }
@@ -94,6 +95,7 @@ public partial class WeaponTreeMediator : Mediator
     /// </summary>
     private void MidLevelWeaponSelected(string ID)
     {
+        UIEventListener.Get(view.DetailLevel.BackButton.gameObject).onClick -= OnDetailLevelBack;
         UIEventListener.Get(view.DetailLevel.BackButton.gameObject).onClick += OnDetailLevelBack;
         MainMenuCameraSignal.Dispatch(MainMenuCamera.WEAPON_PREVIEW);
         LoadDetailLevel(ID);
