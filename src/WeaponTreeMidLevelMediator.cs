@@ -189,6 +189,8 @@ public partial class WeaponTreeMidLevelMediator : Mediator
                         // of an unpurchased one.
                         UIWidget prevWidget = previousInteriorNode.Purchased ? previousInteriorNode.Border : previousInteriorNode.AlphaBackground;
                         CreateLine(interiorNode, prevWidget, previousInteriorNode.NodeType, false, interiorCount);
+                        previousInteriorWidget = interiorNode.BoundsWidget;
+                        previousInteriorNode = interiorNode;
                     }
                     else if(childVO.NodeId < 10)
                     {
