@@ -77,12 +77,11 @@ public partial class InternalWeaponParticleTrigger
 
     public void Init(WeaponParticleEmitterTrigger parent, bool equipped)
     {
-        // The search covers every child of parent, not each listed object, so it runs once per
-        // entry and adds the same emitters again each time.
+        // The search covers each listed object and its children, once per entry.
         foreach (var go in EmittersToAffect)
         {
-            var pemitters = parent.gameObject.GetComponentsInChildren<ParticleEmitter>(true);
-            var psystems = parent.gameObject.GetComponentsInChildren<ParticleSystem>(true);
+            var pemitters = go.GetComponentsInChildren<ParticleEmitter>(true);
+            var psystems = go.GetComponentsInChildren<ParticleSystem>(true);
 
             foreach (var emitter in pemitters)
             {
@@ -300,9 +299,8 @@ public class InternalWeaponShaderEventTrigger
 	
 	private void setShaderProperty(Material mat)
 	{
-		// An absolute colour trigger leaves t at zero here, so the channel is always set to 0
-		// rather than to Value.
-		float t = 0.0f;
+		// An absolute colour trigger keeps t at Value here, so the channel is set to Value.
+		float t = Value;
 			
 		if( hasSubColorProperty )
 		{
