@@ -70,9 +70,8 @@ public class WebTextureManager
                     Debug.LogError("WebTextureMananger download failed: " + download.resource);
                     download.Destroy();
                     completedDownloads.Add(download.RelPath);
-                    // This return leaves the loop early, so the failed download stays in
-                    // activeDownloads and the later cache check is skipped this frame.
-                    return;
+                    // The failed download is removed with the finished ones after the loop.
+                    continue;
                 }
 
                 // A cache object is built even if the path is already cached; then it only serves
@@ -191,10 +190,10 @@ public class WebTextureManager
 
     private static void UpdateWebTextureQueue()
     {
-        // Finished requests are dropped first, freeing slots before new ones are started.
+        // Finished or failed requests are dropped first, freeing slots before new ones are started.
         for (int i = pendingRequests.Count - 1; i >= 0; i--)
         {
-            if (pendingRequests[i].isComplete)
+            if (pendingRequests[i].isComplete || string.IsNullOrEmpty(pendingRequests[i].path) || !activeDownloads.ContainsKey(pendingRequests[i].path))
             {
                 pendingRequests.RemoveAt(i);
             }
