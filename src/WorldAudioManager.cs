@@ -222,7 +222,7 @@ public class WorldAudioManager : SingletonBehaviour<WorldAudioManager>
         Func<Boolean> poll = () =>
         {
             // Check if audiosource exists, if it stopped playing the audio
-            if (newAudioSource != null && !newAudioSource.isPlaying)
+            if (newAudioSource == null || !newAudioSource.isPlaying)
             {
                 // Grab audiosource limits
                 Tuple3<AudioSourceType, Int32, Int32> setupTypeLimits = GetSoundTypeLimits(type);
@@ -234,8 +234,11 @@ public class WorldAudioManager : SingletonBehaviour<WorldAudioManager>
                 }
 
                 // Cleanup
-                newAudioSource.transform.SetParent(this.transform, true);
-                collection.AddObject(newAudioSource);
+                if (newAudioSource != null)
+                {
+                    newAudioSource.transform.SetParent(this.transform, true);
+                    collection.AddObject(newAudioSource);
+                }
 
                 // Remove this poll from active polls
                 return true;
@@ -254,6 +257,8 @@ public class WorldAudioManager : SingletonBehaviour<WorldAudioManager>
 
     IEnumerator AudioSourcePolling()
     {
+        // Wait one frame so the requesting caller can start playback before the first poll pass.
+        yield return (1);
         while (activeAudioSourcePolls != null && activeAudioSourcePolls.Count > 0)
         {
             // Iterating backwards lets finished polls be removed without skipping entries.
