@@ -134,6 +134,7 @@ public partial class WorldOverlay : UIGenericPanel
         if (nameplateEntriesCollection != null && nameplateEntriesCollection.InUseCount > 0)
         {
             nameplateEntriesCollection.ReturnAllInUse();
+            nameplatesActive.Clear();
         }
     }
 
