@@ -764,6 +764,7 @@ namespace ZALDATEC
                 else if (entity.entityType == EntityType.Agent)
                 {
                     _livingEntities.Remove(entity as ILivingEntity);
+                    _agentEntities.Remove(entity as AiBot);
                 }
                 else if (entity.entityType == EntityType.Item)
                 {
