@@ -1705,7 +1705,7 @@ namespace ZALDATEC
                 newState.Flags |= PlayerFlags.IsZooming;
             }
 
-            if (PlayerState != PlayerStates.Pwning)
+            if (PlayerState == PlayerStates.Pwning)
             {
                 newState.Flags |= PlayerFlags.IsPwning;
             }
