@@ -16,6 +16,7 @@ namespace ZALDATEC
         List<LocalBotPlayer> playersBeingPwnd = new List<LocalBotPlayer>();
         float previousHealth;
         float timeSinceLastDamageTaken;
+        float regenRemainder;
         public int id { get; set; }
         public int gameRoundObjectIndex { get; set; }
         public EntityType entityType
@@ -449,11 +450,12 @@ namespace ZALDATEC
                 {
                     if (timeSinceLastDamageTaken >= regenDelay)
                     {
-                        // ApplyHealing truncates the amount with an int cast. Any per-call amount
-                        // below 1 therefore heals nothing, even though amount > 0 passes.
-                        float amount = regenRate * 0.05f;
+                        // ApplyHealing truncates the amount with an int cast, so the fractional
+                        // part is carried over to the next call.
+                        float amount = regenRate * 0.05f + regenRemainder;
                         if (amount > 0)
                         {
+                            regenRemainder = amount - (int)amount;
                             UpdateLocalPlayerActions playerUpdate = new UpdateLocalPlayerActions();
                             playerUpdate.Actions.Add(new ServerToLocalPlayer.ChangeHealthAndArmor((short)ApplyHealing(amount), (short)localPlayer.FullHealth, (short)localPlayer.Armor));
                             localPlayer.ProcessUpdateLocalPlayerActions(playerUpdate);
