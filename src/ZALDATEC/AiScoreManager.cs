@@ -38,8 +38,8 @@ namespace ZALDATEC
             public int KillCombo = 0;
             public ScoreData scoreData = new ScoreData();
             /// <summary>
-            /// -2 means never killed; -1 is set after a revenge kill is paid, so a later kill of
-            /// the same player gives no second revenge bonus.
+            /// -2 means no killer is waiting to be avenged; -1 is set for the kill that pays a
+            /// revenge bonus, so a later kill of the same player gives no second revenge bonus.
             /// </summary>
             public int killedByPlayer = -2;
             /// <summary>
@@ -233,6 +233,12 @@ namespace ZALDATEC
                 {
                     DisplayAwardNotification(playerId, GameplayAwardCodes.Kill_Player);
                 }
+            }
+
+            // The revenge marker only applies to the kill that earned it.
+            if (this.scoreKeeper[playerId].killedByPlayer == -1)
+            {
+                this.scoreKeeper[playerId].killedByPlayer = -2;
             }
 
             // Each kill restarts the timer, so the combo bonus is paid only after a full window
