@@ -279,6 +279,7 @@ namespace ZALDATEC
             {
                 if (fodderPoolId >= fodderPool.Count)
                 {
+                    totalBots -= enemies.Fodder - i;
                     break;
                 }
 
@@ -294,6 +295,7 @@ namespace ZALDATEC
             {
                 if (fodderGunPoolId >= fodderGunPool.Count)
                 {
+                    totalBots -= enemies.FodderGun - i;
                     break;
                 }
 
@@ -309,6 +311,7 @@ namespace ZALDATEC
             {
                 if (tankPoolId >= tankPool.Count)
                 {
+                    totalBots -= enemies.Tank - i;
                     break;
                 }
 
@@ -324,6 +327,7 @@ namespace ZALDATEC
             {
                 if (ninjaPoolId >= ninjaPool.Count)
                 {
+                    totalBots -= enemies.Ninja - i;
                     break;
                 }
 
@@ -339,6 +343,7 @@ namespace ZALDATEC
             {
                 if (mummyPoolId >= mummyLauncherPool.Count)
                 {
+                    totalBots -= enemies.MummyLauncher - i;
                     break;
                 }
 
@@ -354,6 +359,7 @@ namespace ZALDATEC
             {
                 if (pumpkingPoolId >= pumpkingJackPool.Count)
                 {
+                    totalBots -= enemies.PumpkingJack - i;
                     break;
                 }
 
@@ -369,6 +375,7 @@ namespace ZALDATEC
             {
                 if (suicideZombiePoolId >= SuicideZombiePool.Count)
                 {
+                    totalBots -= enemies.SuicideZombie - i;
                     break;
                 }
 
