@@ -432,6 +432,9 @@ namespace ZALDATEC.BotPlayer
 			}
 
 
+			if(shortest == float.MaxValue)
+				return not? score: 0f;
+
 			dir = nearest - position;
 			range = dir.magnitude;
             ray.origin = position;
