@@ -15,7 +15,7 @@ namespace ZALDATEC.BotPlayer {
         public override float Score(IAIContext context) {
             BotPlayerContext c = (BotPlayerContext)context;
 
-            if(c.bot.currentThreat != null) {
+            if(c.bot.currentThreat != null && c.bot.attackTarget != null) {
                 ILivingEntity threat = c.bot.attackTarget;
                 Vector3 oursCamerPos = c.bot.BotPlayer.gunCameraTransform.position;
                 Vector3 enemyPos = threat.position + (Vector3.up * 1.3f);
