@@ -32,9 +32,9 @@ namespace ZALDATEC.BotPlayer {
 
             for (float x = -halfRange; x < halfRange; x += this.samplingDensity) {
                 for (float z = -halfRange; z < halfRange; z += this.samplingDensity) {
-                    // Samples are taken at height 0 with a 1.5-unit search radius, so NavMesh
-                    // surfaces far from y=0 are not found.
-                    start = new Vector3(ourPos.x + x, 0.0f, ourPos.z + z);
+                    // Samples are taken at the bot's height with a 1.5-unit search radius, so NavMesh
+                    // surfaces far from that height are not found.
+                    start = new Vector3(ourPos.x + x, ourPos.y, ourPos.z + z);
 
                     if(NavMesh.SamplePosition(start, out hit, distance, bot.NavMeshAgent.areaMask)) {
                         c.sampledPositions.Add(hit.position);
