@@ -531,6 +531,12 @@ public class LobbyClient
 		{
 			case OpCode.Authenticate:
 			{
+				if( operationResponse.ReturnCode != 0 )
+				{
+					Debug.LogError( "Lobby: Authentication failed. ReturnCode: " + operationResponse.ReturnCode );
+					UnityEngine.Object.FindObjectOfType<LobbyMediator>( ).OnQuit( null );
+					break;
+				}
 				LoggingUtilities.ExternalLog("Authenticated with photon " + CredentialsManager.Account.Id);
 				Debug.Log( "Lobby: Requesting to join lobby... SessionID[" + SessionId + "]" );
 				Client.JoinSession( SessionId, 0 );
