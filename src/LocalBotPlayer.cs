@@ -555,17 +555,17 @@ public partial class LocalBotPlayer : Player, IMinimapController
                 return condition.CompareValue(CurrentWeaponSlot == WeaponSlots.Special);
             case GameStateConditionCodes.IsPistolEquipped:
                 // The weapon-category conditions read the equipped weapon directly.
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Pistol);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.Pistol);
             case GameStateConditionCodes.IsAREquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.AR);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.AR);
             case GameStateConditionCodes.IsSniperEquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Sniper);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.Sniper);
             case GameStateConditionCodes.IsShotgunEquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.Shotgun);
             case GameStateConditionCodes.IsMeleeEquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.MELEE);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.MELEE);
             case GameStateConditionCodes.IsMGEquipped:
-                return condition.CompareValue(EquippedWeapon.BaseDefinition.Category == WeaponCategory.MG);
+                return condition.CompareValue(EquippedWeapon != null && EquippedWeapon.BaseDefinition.Category == WeaponCategory.MG);
             case GameStateConditionCodes.IsLocalPlayer:
                 return false;
             default:
@@ -1024,7 +1024,7 @@ public partial class LocalBotPlayer : Player, IMinimapController
         bool wasReloading = (message.Flags & PlayerFlags.Reloading) > 0;
         bool isReloading = (lastFlags & PlayerFlags.Reloading) > 0;
         // The reload sound plays once, on the update where the Reloading flag first appears.
-        if (wasReloading && !isReloading)
+        if (wasReloading && !isReloading && EquippedWeapon != null)
         {            
             WorldAudioManager.Instance.PlayAudio(EquippedWeapon.WeaponFx.reloadSoundClip, WorldAudioManager.AudioSourceType.Reload, this.transform);
         }
