@@ -39,8 +39,6 @@ public partial class SO_ServerSyncedMaterialSwapper : ServerTimeController
             if (CurrentTime >= sa.TriggerAtSeconds && lastTime < sa.TriggerAtSeconds)
             {
                 GetComponent<Renderer>().sharedMaterials = sa.MaterialsToApply;
-                // Only the first crossed action applies this tick.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
             }
         }
         lastTime = CurrentTime;
