@@ -29,8 +29,6 @@ public partial class SO_ServerSyncedServerObjectEnabler : ServerTimeController
             if (CurrentTime >= sa.TriggerAtSeconds && lastTime < sa.TriggerAtSeconds)
             {
                 SetEnabled(sa.Enable);
-                // Only the first crossed action is applied this tick.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
             }
         }
         lastTime = CurrentTime;
