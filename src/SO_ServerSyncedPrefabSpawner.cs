@@ -27,8 +27,6 @@ public partial class SO_ServerSyncedPrefabSpawner : ServerTimeController
             if (CurrentTime >= sa.TriggerAtSeconds && lastTime < sa.TriggerAtSeconds)
             {
                 Spawn(sa.PrefabToSpawn);
-                // Only one spawn per tick; a second spawn at the same time does not happen.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
             }
         }
         lastTime = CurrentTime;
