@@ -29,8 +29,6 @@ public partial class SO_ServerSyncedGameObjectEnabler : ServerTimeController
             if (CurrentTime >= sa.TriggerAtSeconds && lastTime < sa.TriggerAtSeconds)
             {
                 SetEnabled(sa.Enable);
-                // Only one action per tick; a second action at the same time is not applied.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
             }
         }
         lastTime = CurrentTime;
