@@ -40,9 +40,6 @@ public partial class SO_ServerSyncedComponentEnabler : ServerTimeController
             if (CurrentTime >= sa.TriggerAtSeconds && lastTime < sa.TriggerAtSeconds)
             {
                 SetEnabled(sa.Enable);
-                // Only the first crossed action applies this tick; later ones at the same time are
-                // not applied.
-                break; //Only run one action per update loop to prevent missing an anim with multiple syncs at the same trigger time
             }
         }
         lastTime = CurrentTime;
