@@ -289,9 +289,9 @@ public partial class UITextFieldPro : MonoBehaviour
         {
             mesh.fontSize = fontSize;
 
-            // Setting text restores rawText and reapplies any automatic shrink, which can
-            // overwrite the fontSize set just above.
-            text = rawText;
+            // Restoring rawText on the mesh, not through the setter, keeps any automatic shrink
+            // from overwriting the fontSize set just above.
+            mesh.text = rawText;
             WrapText(maxWidth);
 
             // The height is compared after wrapping; if no size fits, the text stays wrapped at
