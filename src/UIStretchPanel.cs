@@ -45,7 +45,7 @@ public partial class UIStretchPanel : MonoBehaviour
 
             if (style == Style.BasedOnHeight)
             {
-                newScale.x = relativeSize.x * screenWidth + relativeSizeAdjust.x;
+                newScale.x = relativeSize.x * screenHeight + relativeSizeAdjust.x;
                 newScale.y = relativeSize.y * screenHeight + relativeSizeAdjust.y;
             }
             else if (style == Style.FillKeepingRatio)
