@@ -86,13 +86,13 @@ public static class GUITextUtilities
 
 					while(rect.width > maxWidth)
 					{
-						lastIndex--;
-						// Stops at two characters so every line takes at least one and the outer
+						// Stops at one character so every line takes at least one and the outer
 						// loop always moves forward.
-						if(lastIndex == 1)
+						if(lastIndex <= 1)
 						{
 							break;
 						}
+						lastIndex--;
 						
 						testText = remainingText.Substring(0, lastIndex);
 						field.text = testText;
