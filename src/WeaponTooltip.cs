@@ -134,11 +134,15 @@ public partial class WeaponTooltip : TooltipBase
 			// replaces the Coin icon further down.
 			CoinValue.text = (purchasedWithVirtualCurrency) ? weaponDef.CreditCost.ToString() : weaponDef.CoinCost.ToString();
 
-			// This tests CoinCost even when the label shows CreditCost. Nothing re-enables the
-			// label on a later update.
+			// This tests CoinCost even when the label shows CreditCost. A later update with a
+			// coin cost turns the label back on.
 			if(weaponDef.CoinCost <= 0) //if no coin cost, disable label
 			{
 				NGUITools.SetEnabled(CoinValue, false);
+			}
+			else
+			{
+				NGUITools.SetEnabled(CoinValue, true);
 			}
 
 			NGUITools.SetActive(LockedText, (profileWeapon == null && data.Locked));
