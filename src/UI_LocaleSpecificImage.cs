@@ -49,6 +49,9 @@ public partial class UI_LocaleSpecificImage : MonoBehaviour {
 
 	void HandleImageDownloaded(WebTexture webTexture) {
 		if(this == null || webTexture == null) {
+			if(webTexture != null) {
+				webTexture.Destroy();
+			}
 			return;
 		}
 
