@@ -418,7 +418,7 @@ public partial class WeaponPreview : MonoBehaviour
 
         for (int i = 0; i < newMaterials.Length; i++)
         {
-            if (mats[i].shader.name.EndsWith("/Weapon"))
+            if (mats[i] != null && mats[i].shader.name.EndsWith("/Weapon"))
             {
                 newMaterials[i] = MaterialUtilities.MergeMaterial(GlobalResources.GetGlobalResources().Materials.WeaponWithSilhouette, mats[i]);
                 // Merged materials are created at runtime, so they are tracked for destruction on
