@@ -515,7 +515,7 @@ public partial class WeaponRenderPreview : MonoBehaviour {
 		for(int i=0; i<outArr.Length; i++) {
 			// Only materials whose shader name ends in "/Weapon" are merged with the silhouette
 			// material. The merged copies are recorded so they can be destroyed later.
-			if(mats[i].shader.name.EndsWith ("/Weapon")) {
+			if(mats[i] != null && mats[i].shader.name.EndsWith ("/Weapon")) {
 				outArr[i] = GlobalResources.GetGlobalResources().Materials.WeaponWithSilhouette.MergeMaterial (mats[i]);
 				MaterialsToDestroy.Add( outArr[i] );
 			} else {
