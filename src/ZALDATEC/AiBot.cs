@@ -512,6 +512,8 @@ namespace ZALDATEC
             threatData.time_lastEvent = Time.time;
         }
 
+        private float regenRemainder;
+
         public void HealthRegen()
         {
             // Assumes a fixed 0.05 s call interval. Both the delay counter and the healed amount
@@ -523,11 +525,12 @@ namespace ZALDATEC
 
             if (!IsDead && GameSession.Instance.CurrentRoundState == RoundState.StateEnum.Play && Health < FullHealth && timeSinceLastDamageTaken >= healthRegenDelay)
             {
-                // Example: a regen rate of 10 per second gives 0.5 per call, and ApplyHealing
-                // truncates that to 0. Rates below 20 per second therefore heal nothing.
-                float amount = healthRegenRate * 0.05f;
+                // Example: a regen rate of 10 per second gives 0.5 per call; ApplyHealing
+                // truncates it, so the fractional part is carried over to the next call.
+                float amount = healthRegenRate * 0.05f + regenRemainder;
                 if (amount > 0.0f)
                 {
+                    regenRemainder = amount - (int)amount;
                     Health = ApplyHealing(amount);
                 }
             }
