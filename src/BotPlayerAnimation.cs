@@ -410,9 +410,9 @@ public partial class BotPlayerAnimation : MonoBehaviour
 		// update running anim
 		if (currentUpperState.upperAdditiveClip != null)
 		{
-			// The additive state is always read from the run state, and its weight is only changed
+			// The additive state is read from the current upper state, and its weight is only changed
 			// while the run state is the current upper state.
-			AnimationState currUpperAdditive = anim[ weaponAnims.runState.upperAdditiveClip.name ];
+			AnimationState currUpperAdditive = anim[ currentUpperState.upperAdditiveClip.name ];
 			if (currUpperAdditive != null)
 			{
 				if (currentUpperState == weaponAnims.runState)
