@@ -348,7 +348,7 @@ public partial class CharacterPreview : MonoBehaviour
         {
             // The loading placeholder material is left as it is so it is not merged into a
             // silhouette copy.
-            if (materials[matIndex].shader.name.EndsWith("/Weapon") && materials[matIndex] != GlobalResources.GetGlobalResources().Materials.LoadingHiFiEffect)
+            if (materials[matIndex] != null && materials[matIndex].shader.name.EndsWith("/Weapon") && materials[matIndex] != GlobalResources.GetGlobalResources().Materials.LoadingHiFiEffect)
             {
                 materials[matIndex] = MaterialUtilities.MergeMaterial(GlobalResources.GetGlobalResources().Materials.WeaponWithSilhouette, materials[matIndex]);
                 MaterialsToDestroy.Add(materials[matIndex]);
