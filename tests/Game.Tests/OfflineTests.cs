@@ -41,6 +41,8 @@ public class OfflineTests
 		{
 			PlaySinglePlayer(game, "Annihilator", "Courtyard");
 			Assert.True(game.WaitFor("AiGameSession: Loading Level courtyard"), game.Output);
+			// The level's "_AI" object is not there while it loads; the session still joins once the load is done.
+			Assert.True(game.WaitFor("AiGameSession: Level Loaded, Joining Session"), game.Output);
 		});
 	}
 
@@ -51,6 +53,8 @@ public class OfflineTests
 		{
 			PlaySinglePlayer(game, "TD", "Graveyard");
 			Assert.True(game.WaitFor("TdAiGameSession: Loading Level Graveyard"), game.Output);
+			// The level's "_AI" object is not there while it loads; the session still joins once the load is done.
+			Assert.True(game.WaitFor("AiGameSession: Level Loaded, Joining Session"), game.Output);
 		});
 	}
 
