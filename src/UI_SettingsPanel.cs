@@ -470,7 +470,7 @@ public partial class UI_SettingsPanel : Navigable
 			qualityStrings.Add(LocDataManager.GetString(Twitch.LocStrings.OPTION_QUALITY_EDITOR));
 			// The default is 1, the second entry, with five labels for slider positions 0 to 4;
 			// the last label appears only when the slider is at position 4.
-			int value = ClientPrefs.GetInt("GameSettings.GraphicsQuality", 1);
+			int value = ClientPrefs.GetInt("GameSettings.GraphicsQuality", GameOptionsManager.DefaultQualitySetting);
 			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_GRAPHICS_QUALITY), value, 4, graphicsQualityCallback));
 			int @int = ClientPrefs.GetInt("GameSettings.ResolutionX", 0);
 			int int2 = ClientPrefs.GetInt("GameSettings.ResolutionY", 0);
