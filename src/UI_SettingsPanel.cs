@@ -193,14 +193,14 @@ public partial class UI_SettingsPanel : Navigable
 	{
 		// Slider positions run from 0; the stored FOV is the position plus MainCameraFOVMin, so
 		// with a minimum of 60, position 15 saves an FOV of 75.
-		int num = data.CurrentValue + (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMin;
+		int fov = data.CurrentValue + (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMin;
 		if (save)
 		{
-			ProfileManager.Profile.Settings.FOV = num;
+			ProfileManager.Profile.Settings.FOV = fov;
 		}
 		else
 		{
-			data.SliderRow.SetValueText(num.ToString());
+			data.SliderRow.SetValueText(fov.ToString());
 			CheckForChanges();
 		}
 	}
@@ -209,10 +209,10 @@ public partial class UI_SettingsPanel : Navigable
 	{
 		// Slider position 0 maps to 0.05 and the maximum of 495 to 5.00; position 95 gives (95 +
 		// 5) / 100 = 1.00.
-		float num = (float)(data.CurrentValue + 5) / 100f;
+		float mouseSpeed = (float)(data.CurrentValue + 5) / 100f;
 		if (save)
 		{
-			ClientPrefs.SetFloat("GameSettings.MouseSpeedX", num);
+			ClientPrefs.SetFloat("GameSettings.MouseSpeedX", mouseSpeed);
 			return;
 		}
 		// When linked, moving X drives the Y slider to the same position. The inequality check
@@ -223,16 +223,16 @@ public partial class UI_SettingsPanel : Navigable
 			UI_SettingsPanelSliderRow uI_SettingsPanelSliderRow = SensitivityYData.Row as UI_SettingsPanelSliderRow;
 			uI_SettingsPanelSliderRow.Slider.SetValue(data.CurrentValue);
 		}
-		data.SliderRow.SetValueText(string.Format("{0:0.00}", num));
+		data.SliderRow.SetValueText(string.Format("{0:0.00}", mouseSpeed));
 		CheckForChanges();
 	}
 
 	private void mouseSensitivityYCallback(bool save, SettingsPanelSliderRowData data)
 	{
-		float num = (float)(data.CurrentValue + 5) / 100f;
+		float mouseSpeed = (float)(data.CurrentValue + 5) / 100f;
 		if (save)
 		{
-			ClientPrefs.SetFloat("GameSettings.MouseSpeedY", num);
+			ClientPrefs.SetFloat("GameSettings.MouseSpeedY", mouseSpeed);
 			return;
 		}
 		// This mirrors the X callback; the inequality check ends the echo after one round trip.
@@ -241,7 +241,7 @@ public partial class UI_SettingsPanel : Navigable
 			UI_SettingsPanelSliderRow uI_SettingsPanelSliderRow = SensitivityXData.Row as UI_SettingsPanelSliderRow;
 			uI_SettingsPanelSliderRow.Slider.SetValue(data.CurrentValue);
 		}
-		data.SliderRow.SetValueText(string.Format("{0:0.00}", num));
+		data.SliderRow.SetValueText(string.Format("{0:0.00}", mouseSpeed));
 		CheckForChanges();
 	}
 
@@ -451,14 +451,14 @@ public partial class UI_SettingsPanel : Navigable
 	{
 		settings.Clear();
 		keyBinds.Clear();
-		SettingsPaneData settingsPaneData = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_GENERAL_TITLE));
-		settings.Add(settingsPaneData);
-		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_DISPLAY_OPTIONS_TITLE), string.Empty));
+		SettingsPaneData generalPane = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_GENERAL_TITLE));
+		settings.Add(generalPane);
+		generalPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_DISPLAY_OPTIONS_TITLE), string.Empty));
 		// Display options are left out during a game session, so the slider data and quality and
 		// resolution strings are not built and their callbacks cannot run.
 		if (GameSession.Instance != null)
 		{
-			settingsPaneData.Rows.Add(new SettingsPanelSubTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_DISPLAY_UNAVAILABLE_IN_GAME)));
+			generalPane.Rows.Add(new SettingsPanelSubTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTIONS_DISPLAY_UNAVAILABLE_IN_GAME)));
 		}
 		else
 		{
@@ -471,12 +471,12 @@ public partial class UI_SettingsPanel : Navigable
 			// The default is 1, the second entry, with five labels for slider positions 0 to 4;
 			// the last label appears only when the slider is at position 4.
 			int value = ClientPrefs.GetInt("GameSettings.GraphicsQuality", GameOptionsManager.DefaultQualitySetting);
-			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_GRAPHICS_QUALITY), value, 4, graphicsQualityCallback));
-			int @int = ClientPrefs.GetInt("GameSettings.ResolutionX", 0);
-			int int2 = ClientPrefs.GetInt("GameSettings.ResolutionY", 0);
+			generalPane.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_GRAPHICS_QUALITY), value, 4, graphicsQualityCallback));
+			int resolutionX = ClientPrefs.GetInt("GameSettings.ResolutionX", 0);
+			int resolutionY = ClientPrefs.GetInt("GameSettings.ResolutionY", 0);
 			// An unmatched or unset saved resolution falls back to index 0, the first native
 			// resolution.
-			int num = 0;
+			int resolutionIndex = 0;
 			resolutionStrings.Clear();
 			for (int i = 0; i < GameOptionsManager.NativeResolutions.Count; i++)
 			{
@@ -484,68 +484,68 @@ public partial class UI_SettingsPanel : Navigable
 				string empty = string.Empty;
 				string item = resolution.width + "x" + resolution.height + empty;
 				resolutionStrings.Add(item);
-				if (resolution.width == @int && resolution.height == int2)
+				if (resolution.width == resolutionX && resolution.height == resolutionY)
 				{
-					num = i;
+					resolutionIndex = i;
 				}
 			}
 			// The maximum is Count - 1. With no native resolutions it is -1, and the resolution
 			// callback would index past the list.
-			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESOLUTION), num, GameOptionsManager.NativeResolutions.Count - 1, resolutionCallback));
-			bool @bool = ClientPrefs.GetBool("GameSettings.FullScreen", GameOptionsManager.DefaultFullscreenSetting);
-			settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FULL_SCREEN), @bool, fullscreenCallback, true));
-			int int3 = ClientPrefs.GetInt("GameSettings.SSAALevel", 0);
-			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_SSAA), int3, 2, ssaaCallback));
-			int num3 = (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMin;
-			int num4 = (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMax;
-			settingsPaneData.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.FOV), (int)ProfileManager.Profile.Settings.FOV - num3, num4 - num3, fovCallback));
+			generalPane.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESOLUTION), resolutionIndex, GameOptionsManager.NativeResolutions.Count - 1, resolutionCallback));
+			bool fullScreen = ClientPrefs.GetBool("GameSettings.FullScreen", GameOptionsManager.DefaultFullscreenSetting);
+			generalPane.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FULL_SCREEN), fullScreen, fullscreenCallback, true));
+			int ssaaLevel = ClientPrefs.GetInt("GameSettings.SSAALevel", 0);
+			generalPane.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_SSAA), ssaaLevel, 2, ssaaCallback));
+			int fovMin = (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMin;
+			int fovMax = (int)GlobalGameData.Data.GameSettings.Player.MainCameraFOVMax;
+			generalPane.Rows.Add(new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.FOV), (int)ProfileManager.Profile.Settings.FOV - fovMin, fovMax - fovMin, fovCallback));
 		}
-		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_MOUSE), string.Empty));
-		settingsPaneData.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.INVERT_MOUSE_Y), ProfileManager.Profile.Settings.InvertMouse, invertMouseCallback, true));
-		int num5 = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedX", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
-		int num6 = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedY", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
+		generalPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_MOUSE), string.Empty));
+		generalPane.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.INVERT_MOUSE_Y), ProfileManager.Profile.Settings.InvertMouse, invertMouseCallback, true));
+		int mouseSpeedX = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedX", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
+		int mouseSpeedY = (int)(ClientPrefs.GetFloat("GameSettings.MouseSpeedY", GlobalGameData.Data.GameSettings.DefaultMouseSensitivity) * 100f);
 		// The link box starts checked only when both saved speeds land on the same hundredth, so
 		// two speeds saved unlinked but equal also come back linked.
-		bool isChecked = num5 == num6;
+		bool isChecked = mouseSpeedX == mouseSpeedY;
 		LinkSensitivityData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LINK_SENSITIVITY), isChecked, linkMouseSensitivityCallback, false);
-		settingsPaneData.Rows.Add(LinkSensitivityData);
+		generalPane.Rows.Add(LinkSensitivityData);
 		// The stored speed is scaled by 100 and shifted down 5 to get the slider position, the
 		// inverse of the callbacks; a saved 1.00 becomes position 95. A saved speed under 0.05
 		// gives a negative position.
-		SensitivityXData = new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.SENSITIVITY_X_AXIS), num5 - 5, 495, mouseSensitivityXCallback);
-		SensitivityYData = new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.SENSITIVITY_Y_AXIS), num6 - 5, 495, mouseSensitivityYCallback);
-		settingsPaneData.Rows.Add(SensitivityXData);
-		settingsPaneData.Rows.Add(SensitivityYData);
-		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
+		SensitivityXData = new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.SENSITIVITY_X_AXIS), mouseSpeedX - 5, 495, mouseSensitivityXCallback);
+		SensitivityYData = new SettingsPanelSliderRowData(LocDataManager.GetString(Twitch.LocStrings.SENSITIVITY_Y_AXIS), mouseSpeedY - 5, 495, mouseSensitivityYCallback);
+		generalPane.Rows.Add(SensitivityXData);
+		generalPane.Rows.Add(SensitivityYData);
+		generalPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
 		ToggleZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE), ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, true);
-		settingsPaneData.Rows.Add(ToggleZoomData);
+		generalPane.Rows.Add(ToggleZoomData);
 		HoldZoomData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_HOLD), !ProfileManager.Profile.Settings.ZoomToggle, zoomToggleCallback, true);
-		settingsPaneData.Rows.Add(HoldZoomData);
+		generalPane.Rows.Add(HoldZoomData);
 		bool crouchToggle = ProfileManager.Profile.Settings.CrouchToggle;
 		ToggleCrouchData = new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_TOGGLE_CROUCH), crouchToggle, crouchToggleCallback, true);
-		settingsPaneData.Rows.Add(ToggleCrouchData);
-		settingsPaneData.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LANGUAGE), string.Empty));
-		int num7 = 0;
-		string text = LocDataManager.Locale;
+		generalPane.Rows.Add(ToggleCrouchData);
+		generalPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LANGUAGE), string.Empty));
+		int selectedIndex = 0;
+		string selectedName = LocDataManager.Locale;
 		for (int j = 0; j < LangPacks.Length; j++)
 		{
 			// Matching is case-insensitive. The last match wins, and an unknown or empty locale
 			// leaves the first entry, "EN", selected.
-			if (LangPacks[j].ToLower() == text.ToLower())
+			if (LangPacks[j].ToLower() == selectedName.ToLower())
 			{
-				num7 = j;
+				selectedIndex = j;
 			}
 		}
-		settingsPaneData.Rows.Add(new SettingsPanelDropDownRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LOCALE), LangPacks, num7, langPackCallback));
+		generalPane.Rows.Add(new SettingsPanelDropDownRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_LOCALE), LangPacks, selectedIndex, langPackCallback));
 		bool isAdmin = CredentialsManager.Account.IsAdmin;
-		SettingsPaneData settingsPaneData2 = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.CONTROLS));
-		settings.Add(settingsPaneData2);
+		SettingsPaneData controlsPane = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.CONTROLS));
+		settings.Add(controlsPane);
 		Array values = Enum.GetValues(typeof(KeyCategory));
 		foreach (KeyCategory category in values)
 		{
 			if (category != KeyCategory.None && category != KeyCategory.Misc)
 			{
-				settingsPaneData2.Rows.Add(new SettingsPanelTitleRowData(InputManager.GetPrettyCategoryName(category), string.Empty));
+				controlsPane.Rows.Add(new SettingsPanelTitleRowData(InputManager.GetPrettyCategoryName(category), string.Empty));
 				List<KeyBind> list = (from b in InputManager.KeyBindsById.Values
 					where b.Category == category && (!b.OnlyAdmin || isAdmin)
 					select b).ToList();
@@ -571,49 +571,49 @@ public partial class UI_SettingsPanel : Navigable
 						item2.Id != KeyId.ToggleDeathCamAim)
 					{
 						SettingsPanelKeyBindRowData settingsPanelKeyBindRowData = new SettingsPanelKeyBindRowData(item2, onKeyBindingCallback, onClickToBind, onEscapePressed);
-						settingsPaneData2.Rows.Add(settingsPanelKeyBindRowData);
+						controlsPane.Rows.Add(settingsPanelKeyBindRowData);
 						keyBinds.Add(settingsPanelKeyBindRowData);
 					}
 				}
 			}
 		}
-		settingsPaneData2.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESET_KEYBINDS), string.Empty));
-		settingsPaneData2.Rows.Add(new SettingsPanelButtonRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESET_CONTROLS_LABEL), LocDataManager.GetString(Twitch.LocStrings.RESET), onResetKeyBindsClicked));
-		SettingsPaneData settingsPaneData3 = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.AUDIO));
-		settings.Add(settingsPaneData3);
-		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_LEVEL), string.Empty));
-		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_MASTER), AudioItem.AudioItemType.Master, CheckForChanges));
-		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_TYPE_MUSIC), string.Empty));
-		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_MUSIC), AudioItem.AudioItemType.Music, CheckForChanges));
-		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
-		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_SFX), AudioItem.AudioItemType.Gameplay, CheckForChanges));
-		settingsPaneData3.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVERS), string.Empty));
-		settingsPaneData3.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FLAVOR_VO_CHATTER), ProfileManager.Profile.Settings.FlavorVoiceoversEnabled, flavorVoiceOversCallback, true));
-		settingsPaneData3.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVER), AudioItem.AudioItemType.VoiceOver, CheckForChanges));
-		num7 = 0;
+		controlsPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESET_KEYBINDS), string.Empty));
+		controlsPane.Rows.Add(new SettingsPanelButtonRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_RESET_CONTROLS_LABEL), LocDataManager.GetString(Twitch.LocStrings.RESET), onResetKeyBindsClicked));
+		SettingsPaneData audioPane = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.AUDIO));
+		settings.Add(audioPane);
+		audioPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_LEVEL), string.Empty));
+		audioPane.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_MASTER), AudioItem.AudioItemType.Master, CheckForChanges));
+		audioPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_TYPE_MUSIC), string.Empty));
+		audioPane.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_MUSIC), AudioItem.AudioItemType.Music, CheckForChanges));
+		audioPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_ZOOM), string.Empty));
+		audioPane.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_SFX), AudioItem.AudioItemType.Gameplay, CheckForChanges));
+		audioPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVERS), string.Empty));
+		audioPane.Rows.Add(new SettingsPanelCheckboxRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_FLAVOR_VO_CHATTER), ProfileManager.Profile.Settings.FlavorVoiceoversEnabled, flavorVoiceOversCallback, true));
+		audioPane.Rows.Add(new SettingsPanelVolumeRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_VOICE_OVER), AudioItem.AudioItemType.VoiceOver, CheckForChanges));
+		selectedIndex = 0;
 		// With no saved pack the current locale is the fallback, so a locale such as "pt-br" can
 		// never equal a two-letter key and selects index 0.
-		text = ClientPrefs.GetString("LocSoundPackName", LocDataManager.Locale).ToLower();
+		selectedName = ClientPrefs.GetString("LocSoundPackName", LocDataManager.Locale).ToLower();
 		for (int l = 0; l < SoundPacks.Length; l++)
 		{
 			// This matches the same two-letter key that soundPackCallback writes. When nothing
 			// matches, the first pack stays selected.
-			if (SoundPacks[l].ToLower().Substring(0, 2) == text)
+			if (SoundPacks[l].ToLower().Substring(0, 2) == selectedName)
 			{
-				num7 = l;
+				selectedIndex = l;
 			}
 		}
-		settingsPaneData3.Rows.Add(new SettingsPanelDropDownRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_SOUND_PACK), SoundPacks, num7, soundPackCallback));
-		SettingsPaneData settingsPaneData4 = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.ABOUT_HEADING));
-		settings.Add(settingsPaneData4);
+		audioPane.Rows.Add(new SettingsPanelDropDownRowData(LocDataManager.GetString(Twitch.LocStrings.AUDIO_SOUND_PACK), SoundPacks, selectedIndex, soundPackCallback));
+		SettingsPaneData aboutPane = new SettingsPaneData(LocDataManager.GetString(Twitch.LocStrings.ABOUT_HEADING));
+		settings.Add(aboutPane);
 		TextAsset textAsset = Resources.Load<TextAsset>("ChangesetVersion");
-		string text2 = ((textAsset != null) ? textAsset.text : (Application.isEditor ? "<editor>" : "unknown"));
+		string changeset = ((textAsset != null) ? textAsset.text : (Application.isEditor ? "<editor>" : "unknown"));
 		// The version shows as the display version plus the changeset text, or a placeholder when
 		// the resource is missing.
-		settingsPaneData4.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_VERSION), $"{GlobalGameData.Data.GameSettings.WebplayerVersionDisplay}.{text2}"));
-		settingsPaneData4.Rows.Add(new SettingsPanelButtonRowData("Account", "Log Out", onLogoutClicked));
-		settingsPaneData4.Rows.Add(new SettingsPanelTextInputRowData(ProfileManager.Profile.AccountName, 20, "Change Player Name", onChangeAccountNameClicked) { Label = "Player Name" });
-		settingsPaneData4.Rows.Add(new SettingsPanelTextInputRowData("Enter a code", 32, "Redeem Code", onRedeemCodeClicked) { Label = "Code" });
+		aboutPane.Rows.Add(new SettingsPanelTitleRowData(LocDataManager.GetString(Twitch.LocStrings.OPTION_VERSION), $"{GlobalGameData.Data.GameSettings.WebplayerVersionDisplay}.{changeset}"));
+		aboutPane.Rows.Add(new SettingsPanelButtonRowData("Account", "Log Out", onLogoutClicked));
+		aboutPane.Rows.Add(new SettingsPanelTextInputRowData(ProfileManager.Profile.AccountName, 20, "Change Player Name", onChangeAccountNameClicked) { Label = "Player Name" });
+		aboutPane.Rows.Add(new SettingsPanelTextInputRowData("Enter a code", 32, "Redeem Code", onRedeemCodeClicked) { Label = "Code" });
 		// SelectTab(-1) clears the current tab so that the deferred selection of tab 0 one frame
 		// later always rebuilds the panel.
 		BuildTabs();
@@ -721,9 +721,9 @@ public partial class UI_SettingsPanel : Navigable
 		RefocusMouse();
 		// Selecting -2 forces SelectTab to see a different index, so the same tab is rebuilt from
 		// the freshly saved data.
-		int num = lastTabIndex;
+		int tabIndex = lastTabIndex;
 		SelectTab(-2);
-		SelectTab(num);
+		SelectTab(tabIndex);
 		CheckForChanges();
 	}
 
@@ -827,11 +827,11 @@ public partial class UI_SettingsPanel : Navigable
 		Rows.Clear();
 		foreach (SettingsPanelRowData datum in data)
 		{
-			UI_SettingsPanelRow row2 = GetRow(datum.Type);
+			UI_SettingsPanelRow row = GetRow(datum.Type);
 			// Rows stack downward by rowHeight (0.6), so the third row sits at y = -1.2.
-			row2.transform.SetLocalPosition(float.NaN, rowHeight * (float)(-Rows.Count), float.NaN);
-			row2.Apply(datum);
-			Rows.Add(row2);
+			row.transform.SetLocalPosition(float.NaN, rowHeight * (float)(-Rows.Count), float.NaN);
+			row.Apply(datum);
+			Rows.Add(row);
 		}
 		SettingsRowLabel.repositionNow = true;
 		RowsDraggablePanel.ResetPosition();
@@ -899,37 +899,37 @@ public partial class UI_SettingsPanel : Navigable
 		// Dispatching with false dismisses the "press a key" prompt opened by onClickToBind.
 		popup.Dispatch(new SimpleDialogData(), false);
 		SettingsPanelKeyBindRowData settingsPanelKeyBindRowData = null;
-		int num = 0;
-		KeyCode keyCode2 = KeyCode.None;
+		int otherSlot = 0;
+		KeyCode oldKeyCode = KeyCode.None;
 		// One pass finds both the row being rebound, with its current key in that slot, and the
 		// last row that already uses the new key.
-		foreach (SettingsPanelKeyBindRowData keyBind2 in keyBinds)
+		foreach (SettingsPanelKeyBindRowData row in keyBinds)
 		{
-			if (keyBind2.Id == keyBind.Id)
+			if (row.Id == keyBind.Id)
 			{
-				dataGettingNewKey = keyBind2;
-				keyCode2 = ((slot == 0) ? keyBind2.Key1Code : keyBind2.Key2Code);
+				dataGettingNewKey = row;
+				oldKeyCode = ((slot == 0) ? row.Key1Code : row.Key2Code);
 			}
-			if (keyBind2.Key1Code == keyCode || keyBind2.Key2Code == keyCode)
+			if (row.Key1Code == keyCode || row.Key2Code == keyCode)
 			{
-				settingsPanelKeyBindRowData = keyBind2;
-				num = ((keyBind2.Key1Code == keyCode) ? 0 : 1);
+				settingsPanelKeyBindRowData = row;
+				otherSlot = ((row.Key1Code == keyCode) ? 0 : 1);
 			}
 		}
 		// When the key is already on the same bind, the two slots swap, so one bind never holds
 		// the same key twice.
 		if (settingsPanelKeyBindRowData != null && settingsPanelKeyBindRowData.Id == keyBind.Id)
 		{
-			if (num != slot)
+			if (otherSlot != slot)
 			{
 				if (slot == 0)
 				{
 					settingsPanelKeyBindRowData.Key1Code = keyCode;
-					settingsPanelKeyBindRowData.Key2Code = keyCode2;
+					settingsPanelKeyBindRowData.Key2Code = oldKeyCode;
 				}
 				else
 				{
-					settingsPanelKeyBindRowData.Key1Code = keyCode2;
+					settingsPanelKeyBindRowData.Key1Code = oldKeyCode;
 					settingsPanelKeyBindRowData.Key2Code = keyCode;
 				}
 			}
@@ -951,11 +951,11 @@ public partial class UI_SettingsPanel : Navigable
 			{
 				InputManager.GetPrettyKeyCodeName(keyCode),
 				keyBind.KeyName + "-" + LocDataManager.GetString(Twitch.LocStrings.KEY) + " " + (slot + 1),
-				settingsPanelKeyBindRowData.KeyBind.KeyName + "-" + LocDataManager.GetString(Twitch.LocStrings.KEY) + " " + (num + 1)
+				settingsPanelKeyBindRowData.KeyBind.KeyName + "-" + LocDataManager.GetString(Twitch.LocStrings.KEY) + " " + (otherSlot + 1)
 			});
 			// The extra warning is added when the new slot is empty and the other bind's remaining
 			// slot is also empty, meaning the swap would leave that bind with no key.
-			if (keyBind.GetKeyCode(slot) == KeyCode.None && settingsPanelKeyBindRowData.KeyBind.GetKeyCode((num + 1) % 2) == KeyCode.None)
+			if (keyBind.GetKeyCode(slot) == KeyCode.None && settingsPanelKeyBindRowData.KeyBind.GetKeyCode((otherSlot + 1) % 2) == KeyCode.None)
 			{
 				text = text + "\n\n" + LocDataManager.FormatString(Twitch.LocStrings.OPTION_KEYBIND_UNBOUND_WARNING, settingsPanelKeyBindRowData.Id);
 			}
@@ -963,7 +963,7 @@ public partial class UI_SettingsPanel : Navigable
 			// The conflict is kept in fields until the dialog closes; a second conflict before
 			// then overwrites them.
 			dataGettingOldKey = settingsPanelKeyBindRowData;
-			oldSlot = num;
+			oldSlot = otherSlot;
 			newSlot = slot;
 			newKeyCode = keyCode;
 			SimpleDialogData simpleDialogData = new SimpleDialogData();
