@@ -67,7 +67,7 @@ public partial class AwardBannerPanel : UIGenericSlidePanel
 		}
 	}
 
-	public void ShowWithAwardCode( NotificationType type, int killCount = 0, string iconPath = null, GameplayAwardCodes awardCode = (GameplayAwardCodes)0 )
+	public void ShowWithAwardCode( NotificationType type, int killCount = 0, string iconPath = null, GameplayAwardCodes awardCode = GameplayAwardCodes.NONE )
 	{
 		if( awardCode == GameplayAwardCodes.NONE )
 			return;

@@ -299,7 +299,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		}
 
 
-		currStateFlags = (Twitch.DataContracts.GameServer.PlayerFlags)0;
+		currStateFlags = Twitch.DataContracts.GameServer.PlayerFlags.Idle;
 
 		EquipWeapon(null);
 		EnableRagdoll(false);

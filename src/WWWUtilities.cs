@@ -50,7 +50,7 @@ public static class WWWUtilities
     {
         // Defaults to 100 when STATUS is missing, so a missing header reads the same as a real
         // 100.
-        HttpStatusCode statusCode = (HttpStatusCode)100;
+        HttpStatusCode statusCode = HttpStatusCode.Continue;
         string statusResult = string.Empty;
         if (www.responseHeaders.TryGetValue("STATUS", out statusResult))
         {
