@@ -253,7 +253,7 @@ public partial class GameSession : GameStateBase
         if (client.State != TwitchClient.ConnectionStates.Connected)
         {
             // The game server is reached on this fixed port.
-            client.Connect(serverIP, ":5055");
+            client.Connect(serverIP, TwitchClient.GAME_SESSION_PORT_STRING);
         }
         else
         {

@@ -118,7 +118,7 @@ public class LobbyClient
 		Client.EventReceived += LobbyClient_EventReceived;
 		// The lobby always uses port 5054 and the match server 5055; the string includes the
 		// leading colon.
-		Client.Connect( ServerIp, ":5054" );
+		Client.Connect( ServerIp, TwitchClient.LOBBY_SESSION_PORT_STRING );
 	}
 
 	/// <summary>
@@ -481,7 +481,7 @@ public class LobbyClient
 				GameClient.Connected += GameClient_Connected;
 				GameClient.ConnectFailed += GameClient_ConnectFailed;
 
-				GameClient.Connect( GameServerIp, ":5055" );			
+				GameClient.Connect( GameServerIp, TwitchClient.GAME_SESSION_PORT_STRING );			
 				break;
 			case EventCode.LobbyChangeSession:
 				var lobbyClientChangeSession = eventData.Parameters.FromParams<ChangeSession>( );
@@ -492,7 +492,7 @@ public class LobbyClient
 				// Reconnects the same client object, so the events registered in Connect stay
 				// attached and authentication runs again.
 				Client.Disconnect( );
-				Client.Connect( ServerIp, ":5054" );
+				Client.Connect( ServerIp, TwitchClient.LOBBY_SESSION_PORT_STRING );
 				break;
 			case EventCode.LobbyTeamAssignment:
 				var assignment = eventData.Parameters.FromParams<LobbyTeamAssignment>();
