@@ -65,7 +65,7 @@ namespace IxroNix
 		T CreateObject()
 		{
 			if (template == null) return null;
-			GameObject go = (GameObject)Object.Instantiate(template, template.transform.parent);
+			GameObject go = Object.Instantiate(template, template.transform.parent);
 			go.name = template.name;
 			return go.GetComponent<T>();
 		}
