@@ -1250,7 +1250,7 @@ public partial class LocalBotPlayer : Player, IMinimapController
         botWeaponScript.Init(playerWeaponData, this);
         localWeapon.WeaponScript = botWeaponScript;
         
-        SetWeaponInSlot(slot, (LocalBotWeapon)localWeapon);
+        SetWeaponInSlot(slot, localWeapon);
     }
 
     public void MeshBuilt()

@@ -169,13 +169,13 @@ namespace ZALDATEC
 			int armor = localPlayer.Armor;
 			int health = localPlayer.Health;
             // reduce armor by same amount damaged to health, and recalculate
-            armor -= (int)damage;
+            armor -= damage;
 			// Damage is taken from armour first; only the overflow reaches health. Example: armour
 			// 30, health 100, damage 50 leaves armour -20, so health drops by 20 to 80 and armour
 			// is clamped to 0.
 			if (armor < 0)
 			{
-				health -= (int)-armor;
+				health -= -armor;
 				armor = 0;
 			}
 
