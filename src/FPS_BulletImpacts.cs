@@ -164,7 +164,7 @@ public partial class FPS_BulletImpacts : MonoBehaviour
         GameObject audioGo = new GameObject("One shot audio");
         audioGo.transform.parent = transform;
         audioGo.transform.position = position;
-        UnityEngine.AudioSource source = (UnityEngine.AudioSource)audioGo.AddComponent<UnityEngine.AudioSource>();
+        UnityEngine.AudioSource source = audioGo.AddComponent<UnityEngine.AudioSource>();
         source.clip = clip;
         source.volume = volume;
         source.pitch = pitch;

@@ -207,7 +207,7 @@ public partial class WeaponLazyLoader : MonoBehaviour
 	SkinnedMeshRenderer CreateWeaponInstance()
 	{
 		GameObject go = Instantiate(basePrefab);
-		SkinnedMeshRenderer skin = (SkinnedMeshRenderer)go.GetComponentInChildren<SkinnedMeshRenderer>(true);
+		SkinnedMeshRenderer skin = go.GetComponentInChildren<SkinnedMeshRenderer>(true);
 		
 		Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
 		foreach (var ren in renderers)
