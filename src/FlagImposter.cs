@@ -91,7 +91,7 @@ public partial class FlagImposter : Imposter
                 {
                     // The trail is shown only while the flag moves Linked, which is read from the
                     // MovementType property, not from the action.
-                    tr.enabled = ((ImposterMovementTypes)this.MovementType) == ImposterMovementTypes.Linked;
+                    tr.enabled = this.MovementType == ImposterMovementTypes.Linked;
                 }
 
                 break;

@@ -753,7 +753,7 @@ public partial class RemotePlayer : Player, IMinimapController
     {
         // A null weapon material means the defaults are back, which re-enables silhouette updates.
         this.usingDefaultMaterials = weaponMat == null;
-        this.CharacterMesh.sharedMaterials = (Material[])smrMaterials;
+        this.CharacterMesh.sharedMaterials = smrMaterials;
         // Apply to weapon models
         if (this.PrimaryWeapon != null)
         {
