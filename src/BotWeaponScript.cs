@@ -593,7 +593,7 @@ public partial class BotWeaponScript : MonoBehaviour
                 {
                     // AimSpread is converted from degrees to radians so it matches the reticle
                     // spread and the radian input of GetRandomShotDirection.
-                    float zoomSpread = (Settings.AimSpread.GetValue()) * (float)Mathf.Deg2Rad;
+                    float zoomSpread = (Settings.AimSpread.GetValue()) * Mathf.Deg2Rad;
                     float spreadDifference = currentAngularSpread;
                     float zoomPercentage = GlobalResources.GetGlobalResources().ZoomAccuracyCurve.Evaluate(_aiBot.PercentZoomedIn);
                     // This blends hip spread toward zoomed spread by the curve value. For example,

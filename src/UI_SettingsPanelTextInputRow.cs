@@ -69,7 +69,7 @@ public partial class UI_SettingsPanelTextInputRow : UI_SettingsPanelRow
         }
 
         // The label is cut to the background width less 18 units of margin and ends in "..".
-        LabelField.Truncate((float) InputBackground.transform.localScale.x - 18f, "..");
+        LabelField.Truncate(InputBackground.transform.localScale.x - 18f, "..");
         enabled = false;
     }
 
