@@ -127,7 +127,7 @@ public partial class AlertWindow : MonoBehaviour
 			{
 				// The + 1 rounds the countdown up, so 2.3 seconds left shows "(3)" and it never
 				// shows "(0)" while still locked.
-				int secondsLeft = ( (TimeSpan) ( timeWindowUnlocks.Value.Subtract( DateTime.Now ) ) ).Seconds + 1;
+				int secondsLeft = timeWindowUnlocks.Value.Subtract( DateTime.Now ).Seconds + 1;
 				SetYesNoButtons( current.YesButton, current.NoButton, " (" + secondsLeft + ")" );
 			}
 		}

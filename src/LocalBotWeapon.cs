@@ -95,7 +95,7 @@ public partial class LocalBotWeapon
         {
             var skillID = localBotPlayer.Skills[i];
 
-            if (skillID == (short)0)
+            if (skillID == 0)
             {
                 continue;
             }
