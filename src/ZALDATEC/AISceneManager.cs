@@ -49,9 +49,9 @@ namespace ZALDATEC
             // Drops both session references and clears the entity registries. The agent pool is
             // emptied so nothing outlives the scene.
             if (this.aiSession != null)
-                this.aiSession = (AiGameSession)null;
+                this.aiSession = null;
             if (this.tdAiSession != null)
-                this.tdAiSession = (TdAiGameSession)null;
+                this.tdAiSession = null;
             this.UnregisterAll();
             AiAgentManager.Instance.ClearPool();
         }
