@@ -912,7 +912,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		// the animation's momentum. This relies on GetComponentsInChildren returning the bodies in
 		// the same order as when they were measured.
 		if (IsRagdoll) {
-			((Behaviour)anim).enabled = false;
+			anim.enabled = false;
 
 			int i = 0;
 			Rigidbody[] rigidBodies = remotePlayer.GetComponentsInChildren<Rigidbody>(true);
@@ -934,7 +934,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 		else {
 			GoRagdollAt = -1.0f;
 
-			((Behaviour)anim).enabled = true;
+			anim.enabled = true;
 
 			Rigidbody[] rigidBodies = remotePlayer.GetComponentsInChildren<Rigidbody>(true);
 			foreach (Rigidbody rigidBod in rigidBodies) {
@@ -991,7 +991,7 @@ public partial class RemotePlayerAnimation : MonoBehaviour {
 	void EnableBoneColliders(bool en) {
 		foreach (RagdollBodyPart part in RagdollBodyParts) {
 			part.GetComponent<Collider>().enabled = en;
-			((Behaviour)part).enabled = en;
+			part.enabled = en;
 		}
 	}
 

@@ -453,14 +453,14 @@ public partial class TdAiGameSession : GameSession
 
             Object original = ResourceBundle.Load("Prefabs/Server Objects/Imposters/Projectiles/" + value);
             Vector3 position2 = new Vector3(position.X, position.Y, position.Z);
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(original, position2, ((Component)LocalPlayer.GunCamera).transform.rotation);
+            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(original, position2, LocalPlayer.GunCamera.transform.rotation);
             gameObject.transform.parent = ImposterContainer.transform;
             OfflineSessionGrenade offlineSessionGrenade = gameObject.AddComponent<OfflineSessionGrenade>();
             if (GameSession.Instance.IsOfflineSession)
             {
                 offlineSessionGrenade.sourceEntity = ZALDATEC.AiSceneManager.Instance.Player;
             }
-            offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * ((Component)LocalPlayer.MainCamera).transform.forward, weaponInSlot);
+            offlineSessionGrenade.Init(weaponInSlot.Settings.ProjectileSpeed.GetValue() * LocalPlayer.MainCamera.transform.forward, weaponInSlot);
         }
         else if (weaponDef.ShotType == ShotType.Hitscan)
         {
