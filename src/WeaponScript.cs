@@ -495,7 +495,7 @@ public partial class WeaponScript : MonoBehaviour
             // of 30 rounds is 0.1.
             bool lowAmmo = ((float)MagAmmo) / ((float)Settings.RoundsPerMagazine.GetValue()) <= lowAmmoSoundPct; 
             // Tracers are drawn unless the player is zoomed in with a scope texture set.
-            this.WeaponFx.DrawRaysAndFx(hitPositions, !LocalPlayer.Instance.IsZooming || !((bool)ScopeTexture), true, lowAmmo, localPlayerHit, fireFlags);
+            this.WeaponFx.DrawRaysAndFx(hitPositions, !LocalPlayer.Instance.IsZooming || !ScopeTexture, true, lowAmmo, localPlayerHit, fireFlags);
 
             AnimState fireState = cameraAnimation.GetStateData("Fire");
             if (fireState != null)
