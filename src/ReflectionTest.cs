@@ -16,8 +16,7 @@ public class ReflectionTest : MonoBehaviour
             // Logs the on-disk size of each loaded assembly whose name has a Twitch, Assembly- or
             // Photon- prefix.
             System.Reflection.Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            System.Reflection.Assembly[] array = assemblies;
-            foreach (System.Reflection.Assembly assembly in array)
+            foreach (System.Reflection.Assembly assembly in assemblies)
             {
                 if (assembly.FullName.StartsWith("Twitch") || assembly.FullName.StartsWith("Assembly-") || assembly.FullName.StartsWith("Photon-"))
                 {

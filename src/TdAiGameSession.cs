@@ -303,8 +303,7 @@ public partial class TdAiGameSession : GameSession
         GameplayState = GameplayStates.Playing;
         awardsEarnedThisRound.Clear();
         ObjectExploder[] array = Object.FindObjectsOfType(typeof(ObjectExploder)) as ObjectExploder[];
-        ObjectExploder[] array2 = array;
-        foreach (ObjectExploder objectExploder in array2)
+        foreach (ObjectExploder objectExploder in array)
         {
             objectExploder.Reset();
         }
