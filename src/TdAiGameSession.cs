@@ -302,8 +302,8 @@ public partial class TdAiGameSession : GameSession
 
         GameplayState = GameplayStates.Playing;
         awardsEarnedThisRound.Clear();
-        ObjectExploder[] array = Object.FindObjectsOfType(typeof(ObjectExploder)) as ObjectExploder[];
-        foreach (ObjectExploder objectExploder in array)
+        ObjectExploder[] exploders = Object.FindObjectsOfType(typeof(ObjectExploder)) as ObjectExploder[];
+        foreach (ObjectExploder objectExploder in exploders)
         {
             objectExploder.Reset();
         }
