@@ -666,7 +666,7 @@ using Random = UnityEngine.Random;
                     }
                     scrollPosition = GUI.BeginScrollView(new Rect(300f, 60, 300, weaponsSize.y - 80), scrollPosition, new Rect(0, 0, 200, yLength));
 
-                    int jiggyWriggy = 0;
+                    int weaponRowY = 0;
                     foreach (var w in ProfileManager.Profile.Weapons.ByID)
                     {
                         // if you don't own this weapon, don't process it
@@ -675,14 +675,14 @@ using Random = UnityEngine.Random;
 
                         if (WeaponSlot == w.Value.Definition.Slot)
                         {
-                            if (GUI.Button(new Rect(1f, 10 + jiggyWriggy, 300f, 25f), w.Value.Definition.Tier + "-" + w.Key, littleButtonStyle))
+                            if (GUI.Button(new Rect(1f, 10 + weaponRowY, 300f, 25f), w.Value.Definition.Tier + "-" + w.Key, littleButtonStyle))
                             {
                                 // The clicked weapon is equipped and also becomes the weapon whose
                                 // mods are shown.
                                 ProfileManager.EquipWeapon(w.Key);
                                 WeaponIdFromClick = w.Key;
                             }
-                            jiggyWriggy += 20;
+                            weaponRowY += 20;
                         }
                     }
 
@@ -699,16 +699,16 @@ using Random = UnityEngine.Random;
                         var mods = 15 + (weaponDefinition.Mods.Count * 20);
                         GUI.Label(new Rect(10f, 280f, 300f, 25f), "WeaponMods for: " + WeaponIdFromClick, regularLabelStyle);
                         modScrollPosition = GUI.BeginScrollView(new Rect(10f, 300f, 280, weaponsSize.y - 310), modScrollPosition, new Rect(0, 0, 260, mods));
-                        int yjjj = 0;
+                        int modRowY = 0;
                         if (availableMods.Count > 0)
                         {
                             foreach (KeyValuePair<string, WeaponModDefinition> mod in availableMods)
                             {
-                                if (GUI.Button(new Rect(10f, 10 + yjjj, 350f, 20f), mod.Key, littleButtonStyle))
+                                if (GUI.Button(new Rect(10f, 10 + modRowY, 350f, 20f), mod.Key, littleButtonStyle))
                                 {
                                     ProfileManager.AttachWeaponMod(WeaponIdFromClick, mod.Key);
                                 }
-                                yjjj += 20;
+                                modRowY += 20;
                             }
                         }
                         GUI.EndScrollView();
@@ -752,14 +752,14 @@ using Random = UnityEngine.Random;
                     // full pwn list
                     pwnScrollPosition = GUI.BeginScrollView(new Rect(300f, 60, 300, pwnsSize.y - 80), pwnScrollPosition, new Rect(0, 0, 200, ProfileManager.Profile.PWNs.ByID.Count * 20 + 15));
                     
-                    int xJiggyWriggy = 0;
+                    int pwnRowY = 0;
                     foreach (var w in ProfileManager.Profile.PWNs.ByID)
                     {
-                        if (GUI.Button(new Rect(1f, 10 + xJiggyWriggy, 300f, 25f), w.Key, littleButtonStyle))
+                        if (GUI.Button(new Rect(1f, 10 + pwnRowY, 300f, 25f), w.Key, littleButtonStyle))
                         {
                             ProfileManager.EquipPWN(w.Key, PwnClickIndex);
                         }
-                        xJiggyWriggy += 20;
+                        pwnRowY += 20;
                     }
 
                     GUI.EndScrollView();
@@ -898,16 +898,16 @@ using Random = UnityEngine.Random;
                     }
                     avatarScrollPosition = GUI.BeginScrollView(new Rect(380f, 60, 380, avatarsSize.y - 80), avatarScrollPosition, new Rect(0, 0, 200, avatarLength));
 
-                    int jiggyWiggy = 0;
+                    int partRowY = 0;
                     foreach (var p in ProfileManager.Profile.Avatar.PartsByIndex)
                     {
                         if (BodySlot == p.Value.Definition.BodySlot)
                         {
-                            if (GUI.Button(new Rect(1f, 10 + jiggyWiggy, 380f, 25f), p.Value.Definition.Tier + "-" + p.Value.Id + " - " + p.Value.Level + " - " + p.Value.DefenseValue, littleButtonStyle))
+                            if (GUI.Button(new Rect(1f, 10 + partRowY, 380f, 25f), p.Value.Definition.Tier + "-" + p.Value.Id + " - " + p.Value.Level + " - " + p.Value.DefenseValue, littleButtonStyle))
                             {
                                 ProfileManager.EquipAvatarPart(p.Key);
                             }
-                            jiggyWiggy += 20;
+                            partRowY += 20;
                         }
                     }
 
