@@ -51,7 +51,7 @@ public class CheckRegionCommand : Command
 		Debug.LogFormat("Current prefered region: {0} ({1})", (int)preferedRegion, preferedRegion);
 
 		WebProxy.GetAsync(
-			WebProxy.MaiNRESTUri + "servers",
+			WebProxy.MainRESTUri + "servers",
 			www =>
 			{
 				// Transport errors are checked before the status code, since the body may be

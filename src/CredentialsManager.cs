@@ -28,8 +28,8 @@ public static class CredentialsManager
 
     public static void DoSteamLogin(string steamToken, Action onSuccessCallback, Action<string> onFailureCallback)
     {
-        string url = WebProxy.MaiNRESTUri + "auth/st/" + steamToken;
-        UnityEngine.Debug.Log("DoSteamLogin->url: " + WebProxy.MaiNRESTUri + "auth/st/");
+        string url = WebProxy.MainRESTUri + "auth/st/" + steamToken;
+        UnityEngine.Debug.Log("DoSteamLogin->url: " + WebProxy.MainRESTUri + "auth/st/");
 
         WebProxy.GetAsync(url, (www) =>
         {
@@ -89,7 +89,7 @@ public static class CredentialsManager
 
     public static void DoTokenLogin(string token, Action onSuccessCallback, Action<LocStrings> onFailureCallback)
     {
-        string url = WebProxy.MaiNRESTUri + "Account.svc/" + token;
+        string url = WebProxy.MainRESTUri + "Account.svc/" + token;
 
         WebProxy.GetAsync(url, (www) =>
         {
@@ -147,7 +147,7 @@ public static class CredentialsManager
         ValvafenLoginCredentials loginCredentials = new ValvafenLoginCredentials { Email = email, Password = encryptedPassword };
         string loginCredentialsJson = loginCredentials.ToJSON();
 
-        string url = WebProxy.MaiNRESTUri + "Account.svc/login/valvafen";
+        string url = WebProxy.MainRESTUri + "Account.svc/login/valvafen";
 
         WebProxy.PostAsync(url, loginCredentialsJson, (www) =>
         {

@@ -82,7 +82,7 @@ public class DevOverlay : MonoBehaviour
                                            localVersionString,
                                            serverVersionString,
                                            userAccountId,
-                                           WebProxy.MaiNRESTUri,
+                                           WebProxy.MainRESTUri,
                                            HomeServerManager.HomeServerIP,
                                            gameServerIP, 
                                            changesetVersionString);

@@ -152,7 +152,7 @@ public partial class HomeServerManager
 
 		if (progressCallback != null) progressCallback(LocDataManager.GetString(LocStrings.ConnectingToQuickstart));
 
-		var url = WebProxy.MaiNRESTUri + "system/" + CredentialsManager.Token;
+		var url = WebProxy.MainRESTUri + "system/" + CredentialsManager.Token;
 
 		// A region value of 1 means no region parameter is added.
 		var preferedRegion = ClientPrefs.GetInt("QuickStart.PreferedRegion", 1);

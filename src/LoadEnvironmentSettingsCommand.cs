@@ -24,7 +24,7 @@ public class LoadEnvironmentSettingsCommand : Command
 			SmallLabel = LocDataManager.GetString(LocStrings.CLIENT_ENVIRONMENT_SETTINGS_LOAD),
 			DebugLabel = "Loading Environment Settings"
 		});
-		string text = WebProxy.MaiNRESTUri + "GameData.svc/envSettings";
+		string text = WebProxy.MainRESTUri + "GameData.svc/envSettings";
 		Debug.Log("url " + text);
 		// Any transport error or a status other than 200 cancels startup.
 		WebProxy.GetAsync(text, new Action<WWW>(delegate(WWW www)

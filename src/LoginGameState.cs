@@ -148,7 +148,7 @@ public class LoginGameState : GameStateBase
 	{
 		// The response body is plain text, decoded as UTF-8 and trimmed. Any status other than 200
 		// shows a localized "no status" message instead.
-		string url = WebProxy.MaiNRESTUri + "Account.svc/getMaintenenaceStatusText";
+		string url = WebProxy.MainRESTUri + "Account.svc/getMaintenenaceStatusText";
 		WebProxy.GetAsync(url, req =>
 		{
 			HttpStatusCode statusCode = WWWUtilities.GetStatusCode(req);

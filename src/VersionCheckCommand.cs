@@ -36,7 +36,7 @@ public class VersionCheckCommand : strange.extensions.command.impl.Command
         }
 
         // Relies on the region endpoint having been set earlier in the startup sequence.
-        var url = WebProxy.MaiNRESTUri + "version/";
+        var url = WebProxy.MainRESTUri + "version/";
 
         WebProxy.GetAsync(url, (www) =>
         {

@@ -46,7 +46,7 @@ public class WebProxy
 	/// <value>
 	/// The service host URI.
 	/// </value>
-	public static string MaiNRESTUri
+	public static string MainRESTUri
 	{
 		get { return ServiceHostURI; }
 	}
