@@ -28,7 +28,7 @@ public partial class CharacterBundleTester : MonoBehaviour
 			string bundleName = assetReference.BundleName;
 			GameObject prefab = assetReference.Prefab;
 			// A missing prefab still counts as loaded and leaves an empty slot in parts.
-			if ((bool)prefab)
+			if (prefab)
 			{
 				parts[loaded] = prefab;
 			}

@@ -211,7 +211,7 @@ public class PostProcessEffectSet
 		if (overrides.BloomAndLensFlares != null)
 		{
 			BloomAndLensFlares = null;
-			if ((bool)BloomAndLensFlares)
+			if (BloomAndLensFlares)
 			{
 				BloomAndLensFlares = new BloomAndLensFlares();
 			}
@@ -221,7 +221,7 @@ public class PostProcessEffectSet
 		if (overrides.ColorCorrectionCurves != null)
 		{
 			ColorCorrectionCurves = null;
-			if ((bool)ColorCorrectionCurves)
+			if (ColorCorrectionCurves)
 			{
 				ColorCorrectionCurves = new ColorCorrectionCurves();
 			}
@@ -231,7 +231,7 @@ public class PostProcessEffectSet
 		if (overrides.DepthOfFieldScatter != null)
 		{
 			DepthOfFieldScatter = null;
-			if ((bool)DepthOfFieldScatter)
+			if (DepthOfFieldScatter)
 			{
 				DepthOfFieldScatter = new DepthOfFieldScatter();
 			}
@@ -241,7 +241,7 @@ public class PostProcessEffectSet
 		if (overrides.GlobalFog != null)
 		{
 			GlobalFog = null;
-			if ((bool)GlobalFog)
+			if (GlobalFog)
 			{
 				GlobalFog = new GlobalFog();
 			}
@@ -251,7 +251,7 @@ public class PostProcessEffectSet
 		if (overrides.SunShafts != null)
 		{
 			SunShafts = null;
-			if ((bool)SunShafts)
+			if (SunShafts)
 			{
 				SunShafts = new SunShafts();
 			}
@@ -278,7 +278,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			DepthOfFieldScatter component2 = mainCamera.GetComponent<DepthOfFieldScatter>();
-			if ((bool)component2)
+			if (component2)
 			{
 				component2.enabled = false;
 			}
@@ -296,7 +296,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			GlobalFog component4 = mainCamera.GetComponent<GlobalFog>();
-			if ((bool)component4)
+			if (component4)
 			{
 				component4.enabled = false;
 			}
@@ -314,7 +314,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			GlobalFogOpaque component6 = mainCamera.GetComponent<GlobalFogOpaque>();
-			if ((bool)component6)
+			if (component6)
 			{
 				component6.enabled = false;
 			}
@@ -332,7 +332,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			SunShafts component8 = mainCamera.GetComponent<SunShafts>();
-			if ((bool)component8)
+			if (component8)
 			{
 				component8.enabled = false;
 			}
@@ -359,7 +359,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			BloomAndLensFlares component2 = gunCamera.GetComponent<BloomAndLensFlares>();
-			if ((bool)component2)
+			if (component2)
 			{
 				component2.enabled = false;
 			}
@@ -377,7 +377,7 @@ public class PostProcessEffectSet
 		else if (disableMissingEffects)
 		{
 			ColorCorrectionCurves component4 = gunCamera.GetComponent<ColorCorrectionCurves>();
-			if ((bool)component4)
+			if (component4)
 			{
 				component4.enabled = false;
 			}
