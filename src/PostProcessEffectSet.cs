@@ -267,74 +267,74 @@ public class PostProcessEffectSet
 	{
 		if (DepthOfFieldScatter != null)
 		{
-			DepthOfFieldScatter component = mainCamera.GetComponent<DepthOfFieldScatter>();
-			if (component == null)
+			DepthOfFieldScatter depthOfFieldScatter = mainCamera.GetComponent<DepthOfFieldScatter>();
+			if (depthOfFieldScatter == null)
 			{
-				component = mainCamera.gameObject.AddComponent<DepthOfFieldScatter>();
+				depthOfFieldScatter = mainCamera.gameObject.AddComponent<DepthOfFieldScatter>();
 			}
-			DepthOfFieldScatter.CopyValuesTo(component);
-			component.enabled = DepthOfFieldScatterEnabled;
+			DepthOfFieldScatter.CopyValuesTo(depthOfFieldScatter);
+			depthOfFieldScatter.enabled = DepthOfFieldScatterEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			DepthOfFieldScatter component2 = mainCamera.GetComponent<DepthOfFieldScatter>();
-			if (component2)
+			DepthOfFieldScatter depthOfFieldScatter = mainCamera.GetComponent<DepthOfFieldScatter>();
+			if (depthOfFieldScatter)
 			{
-				component2.enabled = false;
+				depthOfFieldScatter.enabled = false;
 			}
 		}
 		if (GlobalFog != null)
 		{
-			GlobalFog component3 = mainCamera.GetComponent<GlobalFog>();
-			if (component3 == null)
+			GlobalFog globalFog = mainCamera.GetComponent<GlobalFog>();
+			if (globalFog == null)
 			{
-				component3 = mainCamera.gameObject.AddComponent<GlobalFog>();
+				globalFog = mainCamera.gameObject.AddComponent<GlobalFog>();
 			}
-			GlobalFog.CopyValuesTo(component3);
-			component3.enabled = GlobalFogEnabled;
+			GlobalFog.CopyValuesTo(globalFog);
+			globalFog.enabled = GlobalFogEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			GlobalFog component4 = mainCamera.GetComponent<GlobalFog>();
-			if (component4)
+			GlobalFog globalFog = mainCamera.GetComponent<GlobalFog>();
+			if (globalFog)
 			{
-				component4.enabled = false;
+				globalFog.enabled = false;
 			}
 		}
 		if (GlobalFogOpaque != null)
 		{
-			GlobalFogOpaque component5 = mainCamera.GetComponent<GlobalFogOpaque>();
-			if (component5 == null)
+			GlobalFogOpaque globalFogOpaque = mainCamera.GetComponent<GlobalFogOpaque>();
+			if (globalFogOpaque == null)
 			{
-				component5 = mainCamera.gameObject.AddComponent<GlobalFogOpaque>();
+				globalFogOpaque = mainCamera.gameObject.AddComponent<GlobalFogOpaque>();
 			}
-			GlobalFogOpaque.CopyValuesTo(component5);
-			component5.enabled = GlobalFogOpaqueEnabled;
+			GlobalFogOpaque.CopyValuesTo(globalFogOpaque);
+			globalFogOpaque.enabled = GlobalFogOpaqueEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			GlobalFogOpaque component6 = mainCamera.GetComponent<GlobalFogOpaque>();
-			if (component6)
+			GlobalFogOpaque globalFogOpaque = mainCamera.GetComponent<GlobalFogOpaque>();
+			if (globalFogOpaque)
 			{
-				component6.enabled = false;
+				globalFogOpaque.enabled = false;
 			}
 		}
 		if (SunShafts != null)
 		{
-			SunShafts component7 = mainCamera.GetComponent<SunShafts>();
-			if (component7 == null)
+			SunShafts sunShafts = mainCamera.GetComponent<SunShafts>();
+			if (sunShafts == null)
 			{
-				component7 = mainCamera.gameObject.AddComponent<SunShafts>();
+				sunShafts = mainCamera.gameObject.AddComponent<SunShafts>();
 			}
-			SunShafts.CopyValuesTo(component7);
-			component7.enabled = SunShaftsEnabled;
+			SunShafts.CopyValuesTo(sunShafts);
+			sunShafts.enabled = SunShaftsEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			SunShafts component8 = mainCamera.GetComponent<SunShafts>();
-			if (component8)
+			SunShafts sunShafts = mainCamera.GetComponent<SunShafts>();
+			if (sunShafts)
 			{
-				component8.enabled = false;
+				sunShafts.enabled = false;
 			}
 		}
 	}
@@ -348,38 +348,38 @@ public class PostProcessEffectSet
 	{
 		if (BloomAndLensFlares != null)
 		{
-			BloomAndLensFlares component = gunCamera.GetComponent<BloomAndLensFlares>();
-			if (component == null)
+			BloomAndLensFlares bloomAndLensFlares = gunCamera.GetComponent<BloomAndLensFlares>();
+			if (bloomAndLensFlares == null)
 			{
-				component = gunCamera.gameObject.AddComponent<BloomAndLensFlares>();
+				bloomAndLensFlares = gunCamera.gameObject.AddComponent<BloomAndLensFlares>();
 			}
-			BloomAndLensFlares.CopyValuesTo(component);
-			component.enabled = BloomAndLensFlaresEnabled;
+			BloomAndLensFlares.CopyValuesTo(bloomAndLensFlares);
+			bloomAndLensFlares.enabled = BloomAndLensFlaresEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			BloomAndLensFlares component2 = gunCamera.GetComponent<BloomAndLensFlares>();
-			if (component2)
+			BloomAndLensFlares bloomAndLensFlares = gunCamera.GetComponent<BloomAndLensFlares>();
+			if (bloomAndLensFlares)
 			{
-				component2.enabled = false;
+				bloomAndLensFlares.enabled = false;
 			}
 		}
 		if (ColorCorrectionCurves != null)
 		{
-			ColorCorrectionCurves component3 = gunCamera.GetComponent<ColorCorrectionCurves>();
-			if (component3 == null)
+			ColorCorrectionCurves colorCorrectionCurves = gunCamera.GetComponent<ColorCorrectionCurves>();
+			if (colorCorrectionCurves == null)
 			{
-				component3 = gunCamera.gameObject.AddComponent<ColorCorrectionCurves>();
+				colorCorrectionCurves = gunCamera.gameObject.AddComponent<ColorCorrectionCurves>();
 			}
-			ColorCorrectionCurves.CopyValuesTo(component3);
-			component3.enabled = ColorCorrectionCurvesEnabled;
+			ColorCorrectionCurves.CopyValuesTo(colorCorrectionCurves);
+			colorCorrectionCurves.enabled = ColorCorrectionCurvesEnabled;
 		}
 		else if (disableMissingEffects)
 		{
-			ColorCorrectionCurves component4 = gunCamera.GetComponent<ColorCorrectionCurves>();
-			if (component4)
+			ColorCorrectionCurves colorCorrectionCurves = gunCamera.GetComponent<ColorCorrectionCurves>();
+			if (colorCorrectionCurves)
 			{
-				component4.enabled = false;
+				colorCorrectionCurves.enabled = false;
 			}
 		}
 		ApplyToMainCamera(mainCamera, disableMissingEffects);
