@@ -57,40 +57,40 @@ public class LocalPlayerCameraPostProcess
 	public static PostProcessEffectSet GetMainAndGunCameraEffectSet(Camera mainCam, Camera gunCam)
 	{
 		PostProcessEffectSet postProcessEffectSet = new PostProcessEffectSet();
-		BloomAndLensFlares component = gunCam.GetComponent<BloomAndLensFlares>();
-		if (component != null)
+		BloomAndLensFlares bloomAndLensFlares = gunCam.GetComponent<BloomAndLensFlares>();
+		if (bloomAndLensFlares != null)
 		{
 			postProcessEffectSet.BloomAndLensFlares = new BloomAndLensFlares();
-			component.CopyValuesTo(postProcessEffectSet.BloomAndLensFlares);
-			postProcessEffectSet.BloomAndLensFlaresEnabled = component.enabled;
+			bloomAndLensFlares.CopyValuesTo(postProcessEffectSet.BloomAndLensFlares);
+			postProcessEffectSet.BloomAndLensFlaresEnabled = bloomAndLensFlares.enabled;
 		}
-		ColorCorrectionCurves component2 = gunCam.GetComponent<ColorCorrectionCurves>();
-		if (component2 != null)
+		ColorCorrectionCurves colorCorrectionCurves = gunCam.GetComponent<ColorCorrectionCurves>();
+		if (colorCorrectionCurves != null)
 		{
 			postProcessEffectSet.ColorCorrectionCurves = new ColorCorrectionCurves();
-			component2.CopyValuesTo(postProcessEffectSet.ColorCorrectionCurves);
-			postProcessEffectSet.ColorCorrectionCurvesEnabled = component2.enabled;
+			colorCorrectionCurves.CopyValuesTo(postProcessEffectSet.ColorCorrectionCurves);
+			postProcessEffectSet.ColorCorrectionCurvesEnabled = colorCorrectionCurves.enabled;
 		}
-		SunShafts component3 = mainCam.GetComponent<SunShafts>();
-		if (component3 != null)
+		SunShafts sunShafts = mainCam.GetComponent<SunShafts>();
+		if (sunShafts != null)
 		{
 			postProcessEffectSet.SunShafts = new SunShafts();
-			component3.CopyValuesTo(postProcessEffectSet.SunShafts);
-			postProcessEffectSet.SunShaftsEnabled = component3.enabled;
+			sunShafts.CopyValuesTo(postProcessEffectSet.SunShafts);
+			postProcessEffectSet.SunShaftsEnabled = sunShafts.enabled;
 		}
-		DepthOfFieldScatter component4 = mainCam.GetComponent<DepthOfFieldScatter>();
-		if (component4 != null)
+		DepthOfFieldScatter depthOfFieldScatter = mainCam.GetComponent<DepthOfFieldScatter>();
+		if (depthOfFieldScatter != null)
 		{
 			postProcessEffectSet.DepthOfFieldScatter = new DepthOfFieldScatter();
-			component4.CopyValuesTo(postProcessEffectSet.DepthOfFieldScatter);
-			postProcessEffectSet.DepthOfFieldScatterEnabled = component4.enabled;
+			depthOfFieldScatter.CopyValuesTo(postProcessEffectSet.DepthOfFieldScatter);
+			postProcessEffectSet.DepthOfFieldScatterEnabled = depthOfFieldScatter.enabled;
 		}
-		GlobalFog component5 = mainCam.GetComponent<GlobalFog>();
-		if (component5 != null)
+		GlobalFog globalFog = mainCam.GetComponent<GlobalFog>();
+		if (globalFog != null)
 		{
 			postProcessEffectSet.GlobalFog = new GlobalFog();
-			component5.CopyValuesTo(postProcessEffectSet.GlobalFog);
-			postProcessEffectSet.GlobalFogEnabled = component5.enabled;
+			globalFog.CopyValuesTo(postProcessEffectSet.GlobalFog);
+			postProcessEffectSet.GlobalFogEnabled = globalFog.enabled;
 		}
 		return postProcessEffectSet;
 	}
@@ -150,30 +150,30 @@ public class LocalPlayerCameraPostProcess
 		}
 		// Quality limits run last, so they override any set that turned an effect on. They only
 		// turn effects off, never on.
-		BloomAndLensFlares component = gunCamera.GetComponent<BloomAndLensFlares>();
-		if (component != null && lastKnownQualityLevel < BloomThreshold)
+		BloomAndLensFlares bloomAndLensFlares = gunCamera.GetComponent<BloomAndLensFlares>();
+		if (bloomAndLensFlares != null && lastKnownQualityLevel < BloomThreshold)
 		{
-			component.enabled = false;
+			bloomAndLensFlares.enabled = false;
 		}
-		SunShafts component2 = mainCamera.GetComponent<SunShafts>();
-		if (component2 != null && lastKnownQualityLevel < SunShaftsThreshold)
+		SunShafts sunShafts = mainCamera.GetComponent<SunShafts>();
+		if (sunShafts != null && lastKnownQualityLevel < SunShaftsThreshold)
 		{
-			component2.enabled = false;
+			sunShafts.enabled = false;
 		}
-		DepthOfFieldScatter component3 = mainCamera.GetComponent<DepthOfFieldScatter>();
-		if (component3 != null && lastKnownQualityLevel < DepthOfFieldThreshold)
+		DepthOfFieldScatter depthOfFieldScatter = mainCamera.GetComponent<DepthOfFieldScatter>();
+		if (depthOfFieldScatter != null && lastKnownQualityLevel < DepthOfFieldThreshold)
 		{
-			component3.enabled = false;
+			depthOfFieldScatter.enabled = false;
 		}
-		ColorCorrectionCurves component4 = gunCamera.GetComponent<ColorCorrectionCurves>();
-		if (component4 != null && lastKnownQualityLevel < ColorCorrectionThreshold)
+		ColorCorrectionCurves colorCorrectionCurves = gunCamera.GetComponent<ColorCorrectionCurves>();
+		if (colorCorrectionCurves != null && lastKnownQualityLevel < ColorCorrectionThreshold)
 		{
-			component4.enabled = false;
+			colorCorrectionCurves.enabled = false;
 		}
-		GlobalFog component5 = mainCamera.GetComponent<GlobalFog>();
-		if (component5 != null && lastKnownQualityLevel < GlobalFogThreshold)
+		GlobalFog globalFog = mainCamera.GetComponent<GlobalFog>();
+		if (globalFog != null && lastKnownQualityLevel < GlobalFogThreshold)
 		{
-			component5.enabled = false;
+			globalFog.enabled = false;
 		}
 	}
 }
