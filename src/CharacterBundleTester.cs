@@ -40,12 +40,12 @@ public partial class CharacterBundleTester : MonoBehaviour
 
 	private void LoadProxies()
 	{
-		GameObject gameObject = (GameObject)ResourceBundle.Load("Proxies/Proxy_Head");
-		GameObject gameObject2 = (GameObject)ResourceBundle.Load("Proxies/Proxy_Chest");
-		GameObject gameObject3 = (GameObject)ResourceBundle.Load("Proxies/Proxy_Arm");
-		GameObject gameObject4 = (GameObject)ResourceBundle.Load("Proxies/Proxy_Hand");
-		GameObject gameObject5 = (GameObject)ResourceBundle.Load("Proxies/Proxy_Leg");
-		parts = new GameObject[5] { gameObject, gameObject2, gameObject3, gameObject4, gameObject5 };
+		GameObject headProxy = (GameObject)ResourceBundle.Load("Proxies/Proxy_Head");
+		GameObject chestProxy = (GameObject)ResourceBundle.Load("Proxies/Proxy_Chest");
+		GameObject armProxy = (GameObject)ResourceBundle.Load("Proxies/Proxy_Arm");
+		GameObject handProxy = (GameObject)ResourceBundle.Load("Proxies/Proxy_Hand");
+		GameObject legProxy = (GameObject)ResourceBundle.Load("Proxies/Proxy_Leg");
+		parts = new GameObject[5] { headProxy, chestProxy, armProxy, handProxy, legProxy };
 		FinishedLoading();
 	}
 
