@@ -75,26 +75,26 @@ public partial class WeaponDetailPanel : MonoBehaviour
 		float headShotDamageValue = settingsForMaxedWeapon.AdditionalHeadshotDamage.GetValue() + settingsForMaxedWeapon.DamagePerRound.GetValue();
 		// Each bar is scaled against the best value in the same weapon category, so bars compare
 		// weapons within a category only.
-		float bestStatInWeaponCategory = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.DamagePerRound.GetValue() + o.AdditionalHeadshotDamage.GetValue(), weaponDef.Category, true);
+		float bestHeadShotDamage = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.DamagePerRound.GetValue() + o.AdditionalHeadshotDamage.GetValue(), weaponDef.Category, true);
 		float bodyShotDamageValue = settingsForMaxedWeapon.DamagePerRound.GetValue();
-		float bestStatInWeaponCategory2 = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.DamagePerRound.GetValue(), weaponDef.Category, true);
-		StatBarHeadshotDamage.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_DAMAGE_HEAD), headShotDamageValue, bestStatInWeaponCategory, null);
-		StatBarBodyDamage.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_DAMAGE_BODY), bodyShotDamageValue, bestStatInWeaponCategory2, null);
+		float bestBodyShotDamage = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.DamagePerRound.GetValue(), weaponDef.Category, true);
+		StatBarHeadshotDamage.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_DAMAGE_HEAD), headShotDamageValue, bestHeadShotDamage, null);
+		StatBarBodyDamage.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_DAMAGE_BODY), bodyShotDamageValue, bestBodyShotDamage, null);
 		float shotsPerSecond = settingsForMaxedWeapon.ShotsPerSecond.GetValue();
-		float bestStatInWeaponCategory3 = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.ShotsPerSecond.GetValue(), weaponDef.Category, true);
-		StatBarRoundsPerMin.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_SHOOTING_RATE), shotsPerSecond, bestStatInWeaponCategory3, null);
-		float num = (float)settingsForMaxedWeapon.RoundsPerMagazine.GetValue();
-		float bestStatInWeaponCategory4 = WeaponCalculator.GetBestStatInWeaponCategory<int>((Twitch.AugmentedWeaponSettings o) => o.RoundsPerMagazine.GetValue(), weaponDef.Category, true);
-		StatBarAmmoCapacity.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_AMMO_CAPACITY), num, bestStatInWeaponCategory4, null);
-		float num2 = settingsForMaxedWeapon.OptimalRange.GetValue();
-		float bestStatInWeaponCategory5 = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.OptimalRange.GetValue(), weaponDef.Category, true);
-		StatBarEffectiveRange.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_EFFECTIVE_RANGE), num2, bestStatInWeaponCategory5, null);
-		float num3 = settingsForMaxedWeapon.SecondsToReload.GetValue();
-		float bestStatInWeaponCategory6 = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.SecondsToReload.GetValue(), weaponDef.Category, true);
-		StatBarReloadTime.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_RELOAD_SPEED), num3, bestStatInWeaponCategory6, LocDataManager.GetString(LocStrings.STAT_UNITS_SECONDS));
-		float num4 = settingsForMaxedWeapon.SecondsToEquip.GetValue();
-		float bestStatInWeaponCategory7 = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.SecondsToEquip.GetValue(), weaponDef.Category, true);
-		StatBarEquipTime.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_EQUIP_SPEED), num4, bestStatInWeaponCategory7, LocDataManager.GetString(LocStrings.STAT_UNITS_SECONDS));
+		float bestShotsPerSecond = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.ShotsPerSecond.GetValue(), weaponDef.Category, true);
+		StatBarRoundsPerMin.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_SHOOTING_RATE), shotsPerSecond, bestShotsPerSecond, null);
+		float roundsPerMagazine = (float)settingsForMaxedWeapon.RoundsPerMagazine.GetValue();
+		float bestRoundsPerMagazine = WeaponCalculator.GetBestStatInWeaponCategory<int>((Twitch.AugmentedWeaponSettings o) => o.RoundsPerMagazine.GetValue(), weaponDef.Category, true);
+		StatBarAmmoCapacity.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_AMMO_CAPACITY), roundsPerMagazine, bestRoundsPerMagazine, null);
+		float optimalRange = settingsForMaxedWeapon.OptimalRange.GetValue();
+		float bestOptimalRange = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.OptimalRange.GetValue(), weaponDef.Category, true);
+		StatBarEffectiveRange.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_EFFECTIVE_RANGE), optimalRange, bestOptimalRange, null);
+		float secondsToReload = settingsForMaxedWeapon.SecondsToReload.GetValue();
+		float bestSecondsToReload = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.SecondsToReload.GetValue(), weaponDef.Category, true);
+		StatBarReloadTime.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_RELOAD_SPEED), secondsToReload, bestSecondsToReload, LocDataManager.GetString(LocStrings.STAT_UNITS_SECONDS));
+		float secondsToEquip = settingsForMaxedWeapon.SecondsToEquip.GetValue();
+		float bestSecondsToEquip = WeaponCalculator.GetBestStatInWeaponCategory<float>((Twitch.AugmentedWeaponSettings o) => o.SecondsToEquip.GetValue(), weaponDef.Category, true);
+		StatBarEquipTime.UpdateData(LocDataManager.GetString(LocStrings.STAT_NAME_EQUIP_SPEED), secondsToEquip, bestSecondsToEquip, LocDataManager.GetString(LocStrings.STAT_UNITS_SECONDS));
 		// Old bonus rows are removed before new ones are built, so rebinding never stacks entries.
 		GameObjectUtilities.DestroyAllChildren(this.BuffsTable.transform, false);
 		// Bonuses follow the same rule as the stats: definition by default, the player's weapon
