@@ -83,53 +83,53 @@ public partial class SimpleDialog : BasePopup
     public override void UpdateData(IPopupData newData)
     {
         data = (SimpleDialogData)newData;
-        Vector2 vector = new Vector2(data.Width, 100f);
+        Vector2 size = new Vector2(data.Width, 100f);
         titleText.text = data.TitleText;
         bodyText.text = data.BodyText;
-        bodyText.WrapText(vector.x - 20f);
-        float num = additionalHeight;
+        bodyText.WrapText(size.x - 20f);
+        float extraHeight = additionalHeight;
         // Height is the wrapped text height plus the prefab margin; the 100 set above is always
         // replaced.
-        vector.y = (float)bodyText.height + num;
+        size.y = (float)bodyText.height + extraHeight;
         NGUITools.SetEnabled(closeButton, data.ShowCloseButton);
-        bool flag = !string.IsNullOrEmpty(data.CancelButtonText);
-        NGUITools.SetEnabled(cancelButton, flag);
-        if (flag)
+        bool hasCancel = !string.IsNullOrEmpty(data.CancelButtonText);
+        NGUITools.SetEnabled(cancelButton, hasCancel);
+        if (hasCancel)
         {
             cancelButton.SetText(data.CancelButtonText, true);
         }
 
-        bool flag2 = !string.IsNullOrEmpty(data.OkButtonText);
-        NGUITools.SetEnabled(okButton, flag2);
-        if (flag2)
+        bool hasOk = !string.IsNullOrEmpty(data.OkButtonText);
+        NGUITools.SetEnabled(okButton, hasOk);
+        if (hasOk)
         {
             okButton.SetText(data.OkButtonText, true);
         }
 
-        float num2 = startingTextOffsetY;
+        float textOffsetY = startingTextOffsetY;
         // With no buttons the panel shrinks by two button spacings and the text moves down by one.
-        if (!flag && !flag2)
+        if (!hasCancel && !hasOk)
         {
-            vector.y -= 2f * buttonSpacingY;
-            num2 -= buttonSpacingY;
+            size.y -= 2f * buttonSpacingY;
+            textOffsetY -= buttonSpacingY;
         }
 
-        MathUtilities.SetLocalScale(bodyBackground.transform, vector.x, vector.y, float.NaN);
-        MathUtilities.SetLocalPosition(bodyText.transform, 0f, num2, float.NaN);
+        MathUtilities.SetLocalScale(bodyBackground.transform, size.x, size.y, float.NaN);
+        MathUtilities.SetLocalPosition(bodyText.transform, 0f, textOffsetY, float.NaN);
         if (titleText != null)
         {
-            MathUtilities.SetLocalPosition(titleText.transform, -0.5f * vector.x + 10f, 0.5f * vector.y - 3f, float.NaN);
+            MathUtilities.SetLocalPosition(titleText.transform, -0.5f * size.x + 10f, 0.5f * size.y - 3f, float.NaN);
         }
         if (closeButton != null)
         {
-            MathUtilities.SetLocalPosition(closeButton.transform, 0.5f * vector.x, 0.5f * vector.y, float.NaN);
+            MathUtilities.SetLocalPosition(closeButton.transform, 0.5f * size.x, 0.5f * size.y, float.NaN);
         }
 
         // OK is centred when there is no cancel button, else kept at its prefab X.
-        MathUtilities.SetLocalPosition(okButton.transform, (!flag) ? 0f : startingOkButtonX, -0.5f * vector.y + buttonSpacingY, float.NaN);
+        MathUtilities.SetLocalPosition(okButton.transform, (!hasCancel) ? 0f : startingOkButtonX, -0.5f * size.y + buttonSpacingY, float.NaN);
         if (cancelButton != null)
         {
-            MathUtilities.SetLocalPosition(cancelButton.transform, float.NaN, -0.5f * vector.y + buttonSpacingY, float.NaN);
+            MathUtilities.SetLocalPosition(cancelButton.transform, float.NaN, -0.5f * size.y + buttonSpacingY, float.NaN);
         }
     }
 
