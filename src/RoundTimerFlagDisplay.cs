@@ -26,18 +26,18 @@ public partial class RoundTimerFlagDisplay : MonoBehaviour
 
 	private void UpdateFlagState(CTFFlagState flag, Image flagIcon, Color onColor, ref bool toggle)
 	{
-		bool flag2 = true;
+		bool iconOn = true;
 		if (flag != CTFFlagState.Home)
 		{
 			// Away from home the icon alternates every half second: Time.time 3.4 gives 6, even,
 			// so on; 3.6 gives 7, odd, so off.
-			flag2 = ((int)(Time.time * 2f) % 2 == 0);
+			iconOn = ((int)(Time.time * 2f) % 2 == 0);
 		}
 		// Colour is only written when the on/off state changes.
-		if (flag2 != toggle)
+		if (iconOn != toggle)
 		{
-			flagIcon.color = ((!flag2) ? offColor : onColor);
-			toggle = flag2;
+			flagIcon.color = ((!iconOn) ? offColor : onColor);
+			toggle = iconOn;
 		}
 	}
 

@@ -114,16 +114,16 @@ public partial class WorldOverlayNameplate : WorldOverlayBase
 			}
 			float maxDistance = vector2.magnitude + 2f;
 			RaycastHit raycastHit;
-			bool flag2 = false;
+			bool lookingAtPlayer = false;
 			// Looking straight at the capsule keeps the name up for 1 s on hostiles, 2 s on
 			// friendlies.
 			if (Physics.Raycast(position, mainCamera.transform.forward, out raycastHit, maxDistance, lookAtLayerMask) && raycastHit.collider == playerCapsule.GetComponent<Collider>())
 			{
 				visibleUntill = Time.time + (this.isHostile ? 1f : 2f);
-				flag2 = true;
+				lookingAtPlayer = true;
 				player.UpdateSilhouetteScale(1f);
 			}
-			if (!flag2)
+			if (!lookingAtPlayer)
 			{
 				// Without direct aim, the name only stays while already shown and within its
 				// timer.
