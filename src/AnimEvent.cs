@@ -7,10 +7,10 @@ public partial class AnimEvent : MonoBehaviour
 		// normalizedTime grows past 1 on looping clips, so only its fractional part is used as the
 		// position in the current loop.
 		AnimationState animationState = base.GetComponentInChildren<Animation>()[this.animationName];
-		float num = animationState.normalizedTime - Mathf.Floor(animationState.normalizedTime);
+		float loopPosition = animationState.normalizedTime - Mathf.Floor(animationState.normalizedTime);
 		// A drop in position means the clip wrapped; an event skipped at the end of the last loop
 		// fires now, then the flag resets.
-		if (num < this.timeAtLastUpdate)
+		if (loopPosition < this.timeAtLastUpdate)
 		{
 			if (!this.isEventAlreadyFired && animationState.weight >= this.ignoreBelowWeight)
 			{
@@ -20,8 +20,8 @@ public partial class AnimEvent : MonoBehaviour
 		}
 		// frame is counted at 30 frames per second. Example: frame 15 of a 2 second clip triggers
 		// at 0.25.
-		float num2 = this.frame / 30f / animationState.length;
-		if (num >= num2 && !this.isEventAlreadyFired)
+		float eventPosition = this.frame / 30f / animationState.length;
+		if (loopPosition >= eventPosition && !this.isEventAlreadyFired)
 		{
 			// Low-weight blends mark the event as fired without acting, so it is not retried later
 			// in the loop.
@@ -31,7 +31,7 @@ public partial class AnimEvent : MonoBehaviour
 			}
 			this.isEventAlreadyFired = true;
 		}
-		this.timeAtLastUpdate = num;
+		this.timeAtLastUpdate = loopPosition;
 	}
 
 	protected virtual void PerformEventAction()
