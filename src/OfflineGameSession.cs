@@ -259,14 +259,14 @@ public partial class OfflineGameSession : GameSession
 	private void CreateLocalPlayer()
 	{
 		CreatePlayerResponse createPlayerResponse = new CreatePlayerResponse();
-		SO_PlayerSpawn[] array = (SO_PlayerSpawn[])UnityEngine.Object.FindObjectsOfType(typeof(SO_PlayerSpawn));
+		SO_PlayerSpawn[] spawns = (SO_PlayerSpawn[])UnityEngine.Object.FindObjectsOfType(typeof(SO_PlayerSpawn));
 		// Picks a random spawn point from the loaded scene. If the scene has none, it falls back
 		// to a fixed position and facing.
-		if (array.Length > 0)
+		if (spawns.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, array.Length);
-			createPlayerResponse.Position = array[num].transform.position.ToTwitchVector();
-			createPlayerResponse.LookAt = array[num].transform.forward.ToTwitchVector();
+			int spawnIndex = UnityEngine.Random.Range(0, spawns.Length);
+			createPlayerResponse.Position = spawns[spawnIndex].transform.position.ToTwitchVector();
+			createPlayerResponse.LookAt = spawns[spawnIndex].transform.forward.ToTwitchVector();
 		}
 		else
 		{
