@@ -24,10 +24,10 @@ public class LoadEnvironmentSettingsCommand : Command
 			SmallLabel = LocDataManager.GetString(LocStrings.CLIENT_ENVIRONMENT_SETTINGS_LOAD),
 			DebugLabel = "Loading Environment Settings"
 		});
-		string text = WebProxy.MainRESTUri + "GameData.svc/envSettings";
-		Debug.Log("url " + text);
+		string url = WebProxy.MainRESTUri + "GameData.svc/envSettings";
+		Debug.Log("url " + url);
 		// Any transport error or a status other than 200 cancels startup.
-		WebProxy.GetAsync(text, new Action<WWW>(delegate(WWW www)
+		WebProxy.GetAsync(url, new Action<WWW>(delegate(WWW www)
 		{
 			if (!string.IsNullOrEmpty(www.error) || WWWUtilities.GetStatusCode(www) != System.Net.HttpStatusCode.OK)
 			{
@@ -42,9 +42,9 @@ public class LoadEnvironmentSettingsCommand : Command
 			}
 			else
 			{
-				string @string = Encoding.UTF8.GetString(www.bytes);
+				string json = Encoding.UTF8.GetString(www.bytes);
 				// An empty body is treated as a failure rather than parsed into default settings.
-				if (string.IsNullOrEmpty(@string))
+				if (string.IsNullOrEmpty(json))
 				{
 					Debug.LogError("LoadEnvironmentSettings got an empty result");
 					this.LoadingOverlaySetDataSignal.Dispatch(new LoadingOverlayData
@@ -57,7 +57,7 @@ public class LoadEnvironmentSettingsCommand : Command
 				}
 				else
 				{
-					EnvironmentSettings value = JSONUtility.ToObject<EnvironmentSettings>(@string);
+					EnvironmentSettings value = JSONUtility.ToObject<EnvironmentSettings>(json);
 					// The old binding is replaced so later injections get the loaded settings.
 					this.injectionBinder.Unbind<EnvironmentSettings>();
 					this.injectionBinder.Bind<EnvironmentSettings>().ToValue(value);
