@@ -27,7 +27,7 @@ public class LoadEnvironmentSettingsCommand : Command
 		string url = WebProxy.MainRESTUri + "GameData.svc/envSettings";
 		Debug.Log("url " + url);
 		// Any transport error or a status other than 200 cancels startup.
-		WebProxy.GetAsync(url, new Action<WWW>(delegate(WWW www)
+		WebProxy.GetAsync(url, delegate(WWW www)
 		{
 			if (!string.IsNullOrEmpty(www.error) || WWWUtilities.GetStatusCode(www) != System.Net.HttpStatusCode.OK)
 			{
@@ -67,6 +67,6 @@ public class LoadEnvironmentSettingsCommand : Command
 					this.Release();
 				}
 			}
-		}));
+		});
 	}
 }
