@@ -135,8 +135,8 @@ public partial class ChatCanvas : MonoBehaviour
 		// seconds gives alpha 0.5; idle 7 or more gives 0.
 		if (this.shouldFadeByIdle && Time.unscaledTime - this.lastActivityTime >= this.idleHoldTime)
 		{
-			float num = Mathf.Clamp01(1f - (Time.unscaledTime - (this.lastActivityTime + this.idleHoldTime)) / this.idleFadeTime);
-			this.messagesContainerCanvasGroup.alpha = num;
+			float alpha = Mathf.Clamp01(1f - (Time.unscaledTime - (this.lastActivityTime + this.idleHoldTime)) / this.idleFadeTime);
+			this.messagesContainerCanvasGroup.alpha = alpha;
 		}
 		// Must run last in Update so WasTakingInput reflects the state before any input handling
 		// next frame.
@@ -149,25 +149,25 @@ public partial class ChatCanvas : MonoBehaviour
 	/// </summary>
 	public float GetDesiredChatRootHeight()
 	{
-		float num = 10f;
+		float height = 10f;
 		if (this.isTakingInput)
 		{
-			num += 40f;
+			height += 40f;
 		}
 		if (this.messagesList.Count > 0)
 		{
-			num += 10f;
+			height += 10f;
 		}
-		float num2 = 0f;
+		float messagesHeight = 0f;
 		foreach (Text text in this.messagesList)
 		{
-			num2 += text.preferredHeight + 3f;
+			messagesHeight += text.preferredHeight + 3f;
 		}
 		// Example: maxTextElements 8, heightPerTextElement 20 caps message height at 184 however
 		// long the lines are.
-		num2 = Mathf.Min(num2, (float)this.maxTextElements * (this.heightPerTextElement + 3f));
-		num += num2;
-		return num;
+		messagesHeight = Mathf.Min(messagesHeight, (float)this.maxTextElements * (this.heightPerTextElement + 3f));
+		height += messagesHeight;
+		return height;
 	}
 
 	/// <summary>
@@ -656,8 +656,8 @@ public partial class ChatCanvas : MonoBehaviour
 		// Oldest lines are destroyed first so at most maxTextElements stay on screen.
 		while (this.messagesList.Count > this.maxTextElements)
 		{
-			Text text2 = this.messagesList.Dequeue();
-			UnityEngine.Object.Destroy(text2.gameObject);
+			Text oldestText = this.messagesList.Dequeue();
+			UnityEngine.Object.Destroy(oldestText.gameObject);
 		}
 		if (this.isTakingInput)
 		{
@@ -665,8 +665,8 @@ public partial class ChatCanvas : MonoBehaviour
 		}
 		// Only keeps the view pinned to the bottom if the user was already near it, so reading
 		// older messages is not interrupted.
-		bool flag = this.messagesScrollView.verticalNormalizedPosition < 0.1f;
-		if (flag)
+		bool wasNearBottom = this.messagesScrollView.verticalNormalizedPosition < 0.1f;
+		if (wasNearBottom)
 		{
 			// Layout must be rebuilt before and after scrolling so the new line's height is
 			// included and the scroll holds.
