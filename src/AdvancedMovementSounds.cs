@@ -89,11 +89,11 @@ public partial class AdvancedMovementSounds : MonoBehaviour
                 {
                     soundByMaterial = GetSoundByMaterial(ColliderMaterialTypes.Default, advancedMovementSoundData);
                 }
-                int num = randomSound;
+                int previousSound = randomSound;
                 randomSound = Random.Range(0, soundByMaterial.Count);
                 // Rerolls to avoid repeating the previous clip, except when running or when only
                 // one clip exists.
-                while (randomSound == num && soundByMaterial.Count > 1 && !isRunning)
+                while (randomSound == previousSound && soundByMaterial.Count > 1 && !isRunning)
                 {
                     randomSound = Random.Range(0, soundByMaterial.Count);
                 }
@@ -119,9 +119,9 @@ public partial class AdvancedMovementSounds : MonoBehaviour
                         soundByMaterial2 = GetSoundByMaterial(ColliderMaterialTypes.Default, advancedMovementSoundData2);
                     }
 
-                    var num2 = randomSound;
+                    var previousSound = randomSound;
                     randomSound = Random.Range(0, soundByMaterial2.Count);
-                    while (randomSound == num2 && soundByMaterial2.Count > 1 && !isRunning)
+                    while (randomSound == previousSound && soundByMaterial2.Count > 1 && !isRunning)
                     {
                         randomSound = Random.Range(0, soundByMaterial2.Count);
                     }
