@@ -109,12 +109,12 @@ public class ScoreboardData
 				}
 				return;
 			}
-			GameSession instance2 = GameSession.Instance;
-			if (instance2.LocalPlayer != null && instance2.LocalPlayer.ServerId == PlayerId)
+			GameSession session = GameSession.Instance;
+			if (session.LocalPlayer != null && session.LocalPlayer.ServerId == PlayerId)
 			{
-				Name = instance2.LocalPlayer.AccountName;
-				Team = instance2.LocalPlayer.Team;
-				Ping = instance2.ServerPing;
+				Name = session.LocalPlayer.AccountName;
+				Team = session.LocalPlayer.Team;
+				Ping = session.ServerPing;
 				IsLocalPlayer = true;
 				HasSessionData = true;
 			}
@@ -124,12 +124,12 @@ public class ScoreboardData
 				// the bot list. In TD-AI sessions only the local player can be resolved.
 				if (GameSession.Instance.IsAISession)
 				{
-					LocalBotPlayer value2;
-					if (GameSession.Instance is AiGameSession && (GameSession.Instance as AiGameSession).BotPlayers.TryGetValue(PlayerId, out value2))
+					LocalBotPlayer bot;
+					if (GameSession.Instance is AiGameSession && (GameSession.Instance as AiGameSession).BotPlayers.TryGetValue(PlayerId, out bot))
 					{
-						Name = value2.AccountName;
-						Team = value2.Team;
-						Ping = value2.Ping;
+						Name = bot.AccountName;
+						Team = bot.Team;
+						Ping = bot.Ping;
 						HasSessionData = true;
 					}
 				}
@@ -296,11 +296,11 @@ public class ScoreboardData
 	public PlayerScore GetTopPlayer()
 	{
 		PlayerScore playerScore = null;
-		foreach (global::System.Collections.Generic.KeyValuePair<int, PlayerScore> playerScore2 in PlayerScores)
+		foreach (global::System.Collections.Generic.KeyValuePair<int, PlayerScore> entry in PlayerScores)
 		{
-			if (playerScore == null || playerScore2.Value.Score > playerScore.Score)
+			if (playerScore == null || entry.Value.Score > playerScore.Score)
 			{
-				playerScore = playerScore2.Value;
+				playerScore = entry.Value;
 			}
 		}
 		return playerScore;
@@ -327,11 +327,11 @@ public class ScoreboardData
 	{
 		global::System.Collections.Generic.List<PlayerScore> sortedScores = GetSortedScores();
 		PlayerScore playerScore = null;
-		foreach (global::System.Collections.Generic.KeyValuePair<int, PlayerScore> playerScore2 in PlayerScores)
+		foreach (global::System.Collections.Generic.KeyValuePair<int, PlayerScore> entry in PlayerScores)
 		{
-			if (playerScore2.Value.PlayerId == localPlayer.ServerId)
+			if (entry.Value.PlayerId == localPlayer.ServerId)
 			{
-				playerScore = playerScore2.Value;
+				playerScore = entry.Value;
 			}
 		}
 		if (playerScore == null)
