@@ -397,7 +397,7 @@ public partial class Imposter : MonoBehaviour, IMinimapController
 	public void ProcessRemoveImposter(RemoveImposter removeData)
 	{
 		isBeingDestroyed = true;
-		// The object is not destroyed here; Update destroys it once this delay has run out.
+		// An active object is not destroyed here; Update destroys it once this delay has run out.
 		timeLeftToLive = SecondsToLiveAfterRemoved;
 		OnImposterRemove(removeData);
 		// An inactive object gets no Update, so it is destroyed here instead of after the delay.

@@ -31,7 +31,7 @@ public class SellAvatarPartCommand : Command
 
     public override void Execute()
     {
-        // Retained across the popup and server round trip; Release happens only in OnSellPart.
+        // Retained across the popup and server round trip; Release happens in OnSellPart, or below when the ID is unknown.
         Retain();
         AvatarPartDefinition apDefinition = null;
         var name = String.Empty;

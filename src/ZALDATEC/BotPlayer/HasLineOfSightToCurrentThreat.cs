@@ -5,7 +5,7 @@ namespace ZALDATEC.BotPlayer {
     using UnityEngine;
 
     /// <summary>
-    /// Gated on currentThreat, but the ray is cast toward attackTarget.
+    /// Gated on currentThreat and attackTarget; the ray is cast toward attackTarget.
     /// </summary>
     public sealed class HasLineOfSightToCurrentThreat : ContextualScorerBase {
 
