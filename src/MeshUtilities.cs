@@ -189,26 +189,7 @@ public class MeshUtilities
                 uvs3 = TrimVertexArray<Vector2>(uvs3, keepVertexIndex, newVertexCount);
 
             //We also need to update the mesh's triangle array to reflect the vertex remapping
-            int[] newTriangles = new int[triangles.Length];
-            int newTriangleCount = 0;
-            for (int t = 0; t < triangles.Length; t += 3)
-            {
-                // A triangle survives only if all three corners survive. Any triangle touching a
-                // dropped vertex is discarded rather than left with a dangling index.
-                if (keepVertexIndex[triangles[t]] &&
-                    keepVertexIndex[triangles[t + 1]] &&
-                    keepVertexIndex[triangles[t + 2]])
-                {
-                    newTriangles[newTriangleCount] = vertexRemap[triangles[t]];
-                    newTriangles[newTriangleCount + 1] = vertexRemap[triangles[t + 1]];
-                    newTriangles[newTriangleCount + 2] = vertexRemap[triangles[t + 2]];
-                    newTriangleCount += 3;
-                }
-            }
-
-            //Resize the triangle array
-            triangles = new int[newTriangleCount];
-            Array.Copy(newTriangles, 0, triangles, 0, newTriangleCount);
+            triangles = TrimSubmeshTriangles(triangles, keepVertexIndex, vertexRemap);
         }
 
         //Remap our bone indices to the original bones
@@ -252,6 +233,8 @@ public class MeshUtilities
         List<int> retVal = new List<int>(sourceTriangles.Length);
         for (int t = 0; t < sourceTriangles.Length; t += 3)
         {
+            // A triangle survives only if all three corners survive. Any triangle touching a
+            // dropped vertex is discarded rather than left with a dangling index.
             if (keepLookup[sourceTriangles[t]] && keepLookup[sourceTriangles[t + 1]] && keepLookup[sourceTriangles[t + 2]])
             {
                 retVal.Add(remap[sourceTriangles[t]]);
@@ -580,24 +563,7 @@ public class MeshUtilities
                 //Remove vertices if requested (we need to remove triangles that connect to those vertices)
                 if (removeVerticesForMissingBones)
                 {
-                    int[] trimmedTriangles = new int[partTriangles.Length];
-                    int trimmedTriangleCount = 0;
-                    for (int t = 0; t < partTriangles.Length; t += 3)
-                    {
-                        if (keepVertexIndex[partTriangles[t]] &&
-                            keepVertexIndex[partTriangles[t + 1]] &&
-                            keepVertexIndex[partTriangles[t + 2]])
-                        {
-                            trimmedTriangles[trimmedTriangleCount] = vertexRemap[partTriangles[t]];
-                            trimmedTriangles[trimmedTriangleCount + 1] = vertexRemap[partTriangles[t + 1]];
-                            trimmedTriangles[trimmedTriangleCount + 2] = vertexRemap[partTriangles[t + 2]];
-                            trimmedTriangleCount += 3;
-                        }
-                    }
-
-                    //Resize the triangle array
-                    partTriangles = new int[trimmedTriangleCount];
-                    Array.Copy(trimmedTriangles, 0, partTriangles, 0, trimmedTriangleCount);
+                    partTriangles = TrimSubmeshTriangles(partTriangles, keepVertexIndex, vertexRemap);
                 }
 
                 //Add to the current vertex index, since this mesh will be appended to the others
@@ -902,24 +868,7 @@ public class MeshUtilities
                 //Remove vertices if requested (we need to remove triangles that connect to those vertices)
                 if (removeVerticesForMissingBones)
                 {
-                    int[] trimmedTriangles = new int[partTriangles.Length];
-                    int trimmedTriangleCount = 0;
-                    for (int t = 0; t < partTriangles.Length; t += 3)
-                    {
-                        if (keepVertexIndex[partTriangles[t]] &&
-                            keepVertexIndex[partTriangles[t + 1]] &&
-                            keepVertexIndex[partTriangles[t + 2]])
-                        {
-                            trimmedTriangles[trimmedTriangleCount] = vertexRemap[partTriangles[t]];
-                            trimmedTriangles[trimmedTriangleCount + 1] = vertexRemap[partTriangles[t + 1]];
-                            trimmedTriangles[trimmedTriangleCount + 2] = vertexRemap[partTriangles[t + 2]];
-                            trimmedTriangleCount += 3;
-                        }
-                    }
-
-                    //Resize the triangle array
-                    partTriangles = new int[trimmedTriangleCount];
-                    Array.Copy(trimmedTriangles, 0, partTriangles, 0, trimmedTriangleCount);
+                    partTriangles = TrimSubmeshTriangles(partTriangles, keepVertexIndex, vertexRemap);
                 }
 
                 //Add to the current vertex index, since this mesh will be appended to the others
