@@ -2,6 +2,7 @@
 // GameObject holding RootContextView, then runs frames and reads one command a line on standard input between them.
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -34,6 +35,10 @@ static class Program
 		var commands = new BlockingCollection<string>();
 		new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) commands.Add(line); commands.CompleteAdding(); }) { IsBackground = true }.Start();
 		int waitFrames = 0;
+		// Frames are paced to real time, one each Engine.FrameSeconds at most, as the engine's frame rate limit does, so the
+		// game's clock does not run ahead of the servers' and the user's.
+		var clock = Stopwatch.StartNew();
+		double nextFrame = 0;
 		while (!Engine.QuitRequested)
 		{
 			if (waitFrames == 0 && commands.TryTake(out string command))
@@ -44,7 +49,8 @@ static class Program
 			if (waitFrames == 0 && commands.IsCompleted) break;
 			if (waitFrames > 0) waitFrames--;
 			Engine.Frame();
-			Thread.Sleep(1);
+			nextFrame = Math.Max(nextFrame + Engine.FrameSeconds, clock.Elapsed.TotalSeconds);
+			Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0.001, nextFrame - clock.Elapsed.TotalSeconds)));
 		}
 		if (!Engine.QuitRequested) Engine.Quit();
 		return 0;

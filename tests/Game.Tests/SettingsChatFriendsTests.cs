@@ -65,6 +65,8 @@ public class SettingsChatFriendsTests
 		GameProcess.OnTheMainMenu(Veteran, game =>
 		{
 			OpenLobbyChat(game);
+			// The chat takes no line within its spam timeout (5 s) of the start.
+			game.Send("wait 300");
 			game.Send("type Chat/ChatObjects/Input hello lobby");
 			game.Send("key Return");
 			Assert.True(game.DumpUntil("[Text \"Veteran: hello lobby\"]"), game.Output);
