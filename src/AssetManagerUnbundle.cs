@@ -107,11 +107,12 @@ internal class AssetManagerUnbundle : IUpdateQueueItem
             return;
         }
 
-        // The first name in the bundle is taken as the main asset; the legacy holder lookup is
-        // used only for bundles with no listed names.
-        if(assetBundle.GetAllAssetNames().Length > 0)
+        // The holder asset names the main asset; older bundles keep their holder under the legacy
+        // name.
+        if(assetBundle.Contains(MAIN_ASSET_NAME))
         {
-            this.assetBundleRequest = assetBundle.LoadAssetAsync(assetBundle.GetAllAssetNames()[0], typeof(UnityEngine.Object));
+            StringHolder mainAssetHolder = (StringHolder)assetBundle.LoadAsset(MAIN_ASSET_NAME, typeof(StringHolder));
+            this.assetBundleRequest = assetBundle.LoadAssetAsync(mainAssetHolder.MainAssetName, typeof(UnityEngine.Object));
         }
         else if(assetBundle.Contains(MAIN_ASSET_NAME_LEGACY))
         {
