@@ -72,9 +72,7 @@ public partial class FriendsListMediator : strange.extensions.mediation.impl.Med
     view.FriendsListTable.sorted = false;
     view.FriendsListTable.repositionNow = true;
 
-    // The dispatched value is twice the online friend count; for 3 online friends the presence bar
-    // receives 6.
-    view.FriendCountChangedSignal.Dispatch(count * 2);
+    view.FriendCountChangedSignal.Dispatch(count);
 
     // Reposition is requested again after the frame ends, once the new tiles have finished setting
     // up.
