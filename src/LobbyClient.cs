@@ -309,6 +309,9 @@ public class LobbyClient
 					Callback = type => { UnityEngine.Object.FindObjectOfType<LobbyMediator>( ).OnQuit( null ); }
 				}, true );
 			}
+
+			Client = null;
+			IsConnected = false;
 		}
 
 		lastDisconnectData = null;
@@ -571,7 +574,7 @@ public class LobbyClient
 		if( response.SessionId != SessionId )
 		{
 			Debug.LogError( "Lobby: Received LobbyInfoResponse for wrong session SessionId: " + SessionId + " Response SessionId: " + response.SessionId );
-			Client.Disconnect( );
+			Disconnect( );
 			return;
 		}
 
