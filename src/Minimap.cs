@@ -135,14 +135,14 @@ public partial class Minimap : MonoBehaviour
 
     void Update()
     {
-        if (InputManager.GetButtonDown(KeyId.ZoomMinimapIn))
+        if (InputManager.GetButtonDown(KeyId.ZoomMinimapOut))
         {
             // Each press steps zoom by 0.1, kept within 0.4125 to 2.0, and saves it at once.
             mapScale = Mathf.Max(0.4125f, mapScale - 0.1f);
             ClientPrefs.SetFloat("Minimap Zoom", mapScale);
         }
 
-        if (InputManager.GetButtonDown(KeyId.ZoomMinimapOut))
+        if (InputManager.GetButtonDown(KeyId.ZoomMinimapIn))
         {
             mapScale = Mathf.Min(2.0f, mapScale + 0.1f);
             ClientPrefs.SetFloat("Minimap Zoom", mapScale);
@@ -233,7 +233,7 @@ public partial class Minimap : MonoBehaviour
 
             target.gameObject.GetComponent<Renderer>().material.color = currentColor;
 
-            target.offMapIconGameObject.GetComponent<Renderer>().enabled = false;
+            target.offMapIconGameObject.GetComponent<Renderer>().enabled = target.visible && isTwoLocalTargetOutSideCameraView && target.lockToMapEdge;
 
             if (target.offMapIconGameObject.GetComponent<Renderer>().enabled)
             {

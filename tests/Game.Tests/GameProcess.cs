@@ -142,6 +142,14 @@ sealed class GameProcess : IDisposable
 		return null;
 	}
 
+	/// <summary>Quits the Player and returns the preferences it saved on the way out.</summary>
+	public string QuitAndReadPrefs()
+	{
+		Send("quit");
+		process.WaitForExit(10000);
+		return File.ReadAllText(Path.Combine(folder, "playerprefs.json"));
+	}
+
 	public void Dispose()
 	{
 		try

@@ -71,6 +71,19 @@ public class LobbyTests
 		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "0");
 	}
 
+	// In a round, the minimap's zoom-in key ([) brings the map closer: its scale grows by a step and is kept.
+	[Fact]
+	public void TheMinimapsZoomInKeyEnlargesTheMap()
+	{
+		GameProcess.OnTheMainMenu(GameProcess.Veteran, game =>
+		{
+			game.PlayOnline();
+			Assert.True(game.WaitFor("Received RoundStateUpdate newState = Playing"), game.Output);
+			game.Send("key LeftBracket");
+			Assert.Matches("\"Minimap Zoom\": 1\\.1", game.QuitAndReadPrefs());
+		}, "--lobbyCountdown", "1", "--mapVoteSeconds", "0", "--killSeconds", "0");
+	}
+
 	[Fact]
 	public void AFillerKillsThePlayerWhoSeesTheDeathScreenAndRespawns()
 	{
