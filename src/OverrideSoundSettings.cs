@@ -25,8 +25,9 @@ internal partial class OverrideSoundSettings : MonoBehaviour
                     audioSource.loop = component.loop;
                     audioSource.playOnAwake = component.playOnAwake;
                     audioSource.name = component.name;
-                    // Plays immediately whatever playOnAwake says.
-                    audioSource.Play();
+                    // Started here only when the original would have played on awake.
+                    if (audioSource.playOnAwake)
+                        audioSource.Play();
                 }
             }
         }
