@@ -49,11 +49,7 @@ namespace ZALDATEC.BotPlayer {
             for (int i = 0; i < c.list_threats_all.Count; i++) {
                 this.threatData = c.list_threats_all[i];
 
-                if(this.threatData.entity == null) {
-                    continue;
-                }
-
-                if(this.threatData.threatType == ThreatType.Enemy) {
+                if(this.threatData.entity != null && this.threatData.threatType == ThreatType.Enemy) {
 
                     this.livingEntity = this.threatData.entity;
                     float verticalOffset = 0.0f;
