@@ -47,13 +47,16 @@ public partial class NavBarMediator : strange.extensions.mediation.impl.Mediator
 		RequestUpdateWalletSignal.Dispatch();
 
 		view.NameText.text = SteamManager.Instance.UserData.Username;
-		// This lambda is never removed in OnRemove, so it keeps writing to the view after the
-		// mediator is gone.
-		SteamManager.Instance.OnUserUpdatedEvent.AddListener(u => view.NameText.text = u.Username);
+		SteamManager.Instance.OnUserUpdatedEvent.AddListener(OnUserUpdated);
 		UpdateAccountNameSignal.AddListener(UpdateAccountName);
 		RequestUpdateAccountNameSignal.Dispatch();
 		NavigationSignal.AddListener(OnNavigationRequested);
 		ProfileUpdatedSignal.AddListener(OnProfileUpdated);
+	}
+
+	void OnUserUpdated(SteamManager.SteamFriendUserInfo u)
+	{
+		view.NameText.text = u.Username;
 	}
 
 	void UpdateAccountName()
@@ -101,6 +104,7 @@ public partial class NavBarMediator : strange.extensions.mediation.impl.Mediator
 		UpdateWalletSignal.RemoveListener(UpdateWallet);
 		ProfileUpdatedSignal.RemoveListener(OnProfileUpdated);
 		UpdateAccountNameSignal.RemoveListener(UpdateAccountName);
+		SteamManager.Instance.OnUserUpdatedEvent.RemoveListener(OnUserUpdated);
 	}
 
 	void onClick(GameObject obj)
