@@ -636,7 +636,7 @@ public class AssetManager
 
     private static WWW LoadAssetFileFromServer(string assetFileName, System.Action<string, WWW> onLoadedCallback, System.Action<string, float, WWW> onProgressCallback, System.Action onErrorCallback)
     {
-        return StartDownload(new WWW(assetFileName), assetFileName, onLoadedCallback, onProgressCallback, onErrorCallback);
+        return LoadAssetFile(assetFileName, onLoadedCallback, onProgressCallback, onErrorCallback);
     }
 
     public static void LoadAssetFileAsText(string assetFileName, System.Action<string, string> onLoadedCallback, System.Action onErrorCallback)
