@@ -310,8 +310,7 @@ public class LobbyClient
 				}, true );
 			}
 
-			Client = null;
-			IsConnected = false;
+			Disconnect( );
 		}
 
 		lastDisconnectData = null;
